@@ -1,0 +1,20 @@
+using CytaVan.UI;
+using Mivezo.UI.Popup;
+using UnityEngine;
+
+namespace Mivezo.Scene.Game
+{
+    /// <summary>
+    /// Scene controller that only reports the level's achievement when the scene starts.
+    /// </summary>
+    [CytaVan.Scene.SceneName("6_2_Train", "", false, false)]
+    public class Train_6_2 : MivezoSceneController
+    {
+        void Start()
+        {
+            CytaVan.Core.DonDestroyMonoSingleton<GameServiceContext>.Instance.ReportAchievment("ACHIEVEMENT_ID_TRAIN_6_2");
+
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Mivezo.UI.Shops
+{
+    /// <summary>
+    /// View компонента отвечающего за управление предложениями выбора для игрока
+    /// </summary>
+    public class RecommendationsTabView : ShopTabView
+    {
+    }
+}
