@@ -1,0 +1,163 @@
+// Stand-in for the Unity engine: Input. Keys, axes and touches are what the host or a test presses through
+// EngineHost; nothing is pressed by itself.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public static class Input
+    {
+        private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
+        private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
+        internal static readonly List<Touch> _touches = new List<Touch>();
+        private static int _pressFrame = -1;
+
+        public static Vector3 mousePosition { get; internal set; }
+
+        public static bool multiTouchEnabled { get; set; } = true;
+
+        public static bool anyKey
+        {
+            get { return _held.Count > 0; }
+        }
+
+        public static bool anyKeyDown
+        {
+            get { Sync(); return _down.Count > 0; }
+        }
+
+        public static int touchCount
+        {
+            get { return _touches.Count; }
+        }
+
+        public static Touch[] touches
+        {
+            get { return _touches.ToArray(); }
+        }
+
+        public static Touch GetTouch(int index)
+        {
+            return _touches[index];
+        }
+
+        // Down and up states last for the frame in which they were pressed.
+        private static void Sync()
+        {
+            if (_pressFrame != Time.frameCount && _pressFrame != Time.frameCount - 1)
+            {
+                _down.Clear();
+                _up.Clear();
+            }
+        }
+
+        internal static void Press(KeyCode key, bool down)
+        {
+            _pressFrame = Time.frameCount;
+            _down.Clear();
+            _up.Clear();
+            if (down)
+            {
+                _held.Add(key);
+                _down.Add(key);
+            }
+            else
+            {
+                _held.Remove(key);
+                _up.Add(key);
+            }
+        }
+
+        internal static void SetAxis(string name, float value)
+        {
+            _axes[name] = value;
+        }
+
+        internal static void Reset()
+        {
+            _held.Clear();
+            _down.Clear();
+            _up.Clear();
+            _axes.Clear();
+            _touches.Clear();
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return _held.Contains(key);
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            Sync();
+            return _down.Contains(key);
+        }
+
+        public static bool GetKeyUp(KeyCode key)
+        {
+            Sync();
+            return _up.Contains(key);
+        }
+
+        public static bool GetButton(string buttonName)
+        {
+            return GetAxisRaw(buttonName) != 0f;
+        }
+
+        public static bool GetButtonDown(string buttonName)
+        {
+            return false;
+        }
+
+        public static bool GetButtonUp(string buttonName)
+        {
+            return false;
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return _held.Contains(KeyCode.Mouse0 + button);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return GetKeyDown(KeyCode.Mouse0 + button);
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return GetKeyUp(KeyCode.Mouse0 + button);
+        }
+
+        public static float GetAxis(string axisName)
+        {
+            return GetAxisRaw(axisName);
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            float v;
+            return _axes.TryGetValue(axisName, out v) ? v : 0f;
+        }
+    }
+}

@@ -1,0 +1,204 @@
+// Stand-in for the Unity engine: UnityEngine.Object, the base of every engine object, with the engine's null test.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        private static int _nextId = 1;
+        internal int _id = _nextId++;
+        private string _name = "";
+        internal bool _destroyed;
+
+        public string name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
+        public HideFlags hideFlags { get; set; }
+
+        internal Object ShallowCopy()
+        {
+            Object copy = (Object)MemberwiseClone();
+            copy._id = _nextId++;
+            return copy;
+        }
+
+        public int GetInstanceID()
+        {
+            return _id;
+        }
+
+        public override string ToString()
+        {
+            return _name + " (" + GetType().FullName + ")";
+        }
+
+        public override bool Equals(object other)
+        {
+            Object o = other as Object;
+            if ((object)o == null && other != null)
+            {
+                return false;
+            }
+            return CompareBaseObjects(this, o);
+        }
+
+        public override int GetHashCode()
+        {
+            return _id;
+        }
+
+        private static bool CompareBaseObjects(Object a, Object b)
+        {
+            bool aNull = (object)a == null || a._destroyed;
+            bool bNull = (object)b == null || b._destroyed;
+            if (aNull || bNull)
+            {
+                return aNull && bNull;
+            }
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            return CompareBaseObjects(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !CompareBaseObjects(a, b);
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return (object)o != null && !o._destroyed;
+        }
+
+        // Instantiate
+
+        public static Object Instantiate(Object original)
+        {
+            return Engine.Clone(original, null, false, null, null);
+        }
+
+        public static Object Instantiate(Object original, Transform parent)
+        {
+            return Engine.Clone(original, parent, false, null, null);
+        }
+
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
+        {
+            return Engine.Clone(original, parent, instantiateInWorldSpace, null, null);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return Engine.Clone(original, null, true, position, rotation);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+        {
+            return Engine.Clone(original, parent, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)Engine.Clone(original, null, false, null, null);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        {
+            return (T)Engine.Clone(original, parent, false, null, null);
+        }
+
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
+        {
+            return (T)Engine.Clone(original, parent, worldPositionStays, null, null);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Engine.Clone(original, null, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        {
+            return (T)Engine.Clone(original, parent, true, position, rotation);
+        }
+
+        // Destroy
+
+        public static void Destroy(Object obj)
+        {
+            Engine.Destroy(obj, 0f);
+        }
+
+        public static void Destroy(Object obj, float t)
+        {
+            Engine.Destroy(obj, t);
+        }
+
+        public static void DestroyImmediate(Object obj)
+        {
+            Engine.DestroyNow(obj);
+        }
+
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            Engine.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject;
+            if ((object)go == null && target is Component)
+            {
+                go = ((Component)target).gameObject;
+            }
+            if ((object)go != null)
+            {
+                go.transform.root.gameObject._keepOnLoad = true;
+            }
+        }
+
+        // Find
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            return Engine.FindObjects(type).FirstOrDefault();
+        }
+
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Engine.FindObjects(typeof(T)).Cast<T>().ToArray();
+        }
+
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            return Engine.FindObjects(type).ToArray();
+        }
+    }
+
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+}

@@ -1,0 +1,201 @@
+// Stand-in for the Unity engine: Resources and TextAsset. A TextAsset is read from the resources folder
+// that the host sets (src/Resources/<path>.json|.txt|.bytes); any other asset is a blank placeholder.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        private readonly byte[] _bytes;
+
+        public TextAsset() : this("")
+        {
+        }
+
+        public TextAsset(string text)
+        {
+            _bytes = Encoding.UTF8.GetBytes(text);
+        }
+
+        internal TextAsset(byte[] bytes)
+        {
+            _bytes = bytes;
+        }
+
+        public string text
+        {
+            get
+            {
+                int skip = _bytes.Length >= 3 && _bytes[0] == 0xEF && _bytes[1] == 0xBB && _bytes[2] == 0xBF ? 3 : 0;
+                return Encoding.UTF8.GetString(_bytes, skip, _bytes.Length - skip);
+            }
+        }
+
+        public byte[] bytes
+        {
+            get { return _bytes; }
+        }
+
+        public override string ToString()
+        {
+            return text;
+        }
+    }
+
+    public static class Resources
+    {
+        internal static string _folder;
+        private static readonly string[] TextExtensions = { ".json", ".txt", ".bytes", ".xml", ".csv" };
+        private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
+
+        private static string FindText(string path)
+        {
+            if (_folder == null)
+            {
+                return null;
+            }
+            foreach (string ext in TextExtensions)
+            {
+                string file = Path.Combine(_folder, path + ext);
+                if (File.Exists(file))
+                {
+                    return file;
+                }
+            }
+            return null;
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return (T)Load(path, typeof(T));
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            string file = FindText(path);
+            if (systemTypeInstance == typeof(TextAsset) || (file != null && systemTypeInstance == typeof(Object)))
+            {
+                if (file == null)
+                {
+                    return null;
+                }
+                TextAsset asset = new TextAsset(File.ReadAllBytes(file));
+                asset.name = Path.GetFileName(path);
+                return asset;
+            }
+            return Placeholder(path, systemTypeInstance);
+        }
+
+        private static Object Placeholder(string path, Type type)
+        {
+            string name = Path.GetFileName(path);
+            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab;
+                if (!_prefabs.TryGetValue(path, out prefab) || prefab._destroyed)
+                {
+                    prefab = new GameObject(name);
+                    prefab._activeSelf = false;
+                    prefab._isAsset = true;
+                    Engine.Unregister(prefab);
+                    _prefabs[path] = prefab;
+                }
+                if (typeof(Component).IsAssignableFrom(type))
+                {
+                    return prefab.GetComponent(type) ?? prefab.AddComponent(type);
+                }
+                return prefab;
+            }
+            if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+            {
+                return null;
+            }
+            Object placeholder = (Object)Activator.CreateInstance(type);
+            placeholder.name = name;
+            return placeholder;
+        }
+
+        public static Object[] LoadAll(string path)
+        {
+            return LoadAll(path, typeof(Object));
+        }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            return LoadAll(path, typeof(T)).Cast<T>().ToArray();
+        }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            List<Object> result = new List<Object>();
+            if (_folder != null && Directory.Exists(Path.Combine(_folder, path)))
+            {
+                foreach (string file in Directory.GetFiles(Path.Combine(_folder, path)).OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    if (TextExtensions.Contains(Path.GetExtension(file)))
+                    {
+                        string rel = path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(file);
+                        Object o = Load(rel, systemTypeInstance == typeof(Object) ? typeof(TextAsset) : systemTypeInstance);
+                        if ((object)o != null)
+                        {
+                            result.Add(o);
+                        }
+                    }
+                }
+            }
+            return result.ToArray();
+        }
+
+        public static ResourceRequest LoadAsync(string path)
+        {
+            return LoadAsync(path, typeof(Object));
+        }
+
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object
+        {
+            return LoadAsync(path, typeof(T));
+        }
+
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            ResourceRequest request = new ResourceRequest(Load(path, type));
+            request.Complete();
+            return request;
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            AsyncOperation op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+    }
+
+    public class ResourceRequest : AsyncOperation
+    {
+        private readonly Object _asset;
+
+        internal ResourceRequest(Object asset)
+        {
+            _asset = asset;
+        }
+
+        public Object asset
+        {
+            get { return _asset; }
+        }
+    }
+}

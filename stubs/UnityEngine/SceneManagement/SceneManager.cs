@@ -1,0 +1,216 @@
+// Stand-in for the Unity engine: scenes. Loading a scene destroys the objects of the scenes before it,
+// but those kept by DontDestroyOnLoad, asks the host to fill the new scene, then raises sceneLoaded.
+using System;
+using System.Linq;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single,
+        Additive
+    }
+
+    public struct Scene
+    {
+        private readonly int _handle;
+
+        internal Scene(int handle)
+        {
+            _handle = handle;
+        }
+
+        public int handle
+        {
+            get { return _handle; }
+        }
+
+        public string name
+        {
+            get { return _handle == -1 ? "DontDestroyOnLoad" : SceneManager.NameOf(_handle); }
+        }
+
+        public int buildIndex
+        {
+            get { return -1; }
+        }
+
+        public bool isLoaded
+        {
+            get { return SceneManager.NameOf(_handle) != null; }
+        }
+
+        public bool IsValid()
+        {
+            return isLoaded;
+        }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            int h = _handle;
+            return Engine.GameObjects().Where(g => (object)g.transform.parent == null && g.scene.handle == h).ToArray();
+        }
+
+        public static bool operator ==(Scene a, Scene b) { return a._handle == b._handle; }
+        public static bool operator !=(Scene a, Scene b) { return a._handle != b._handle; }
+        public override bool Equals(object other) { return other is Scene && ((Scene)other)._handle == _handle; }
+        public override int GetHashCode() { return _handle; }
+    }
+
+    public static class SceneManager
+    {
+        internal static int _activeHandle = 1;
+        private static int _nextHandle = 2;
+        private static readonly System.Collections.Generic.Dictionary<int, string> _names = new System.Collections.Generic.Dictionary<int, string>();
+
+        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+        public static event UnityAction<Scene> sceneUnloaded;
+        public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+        internal static Action<string> Filler;
+
+        static SceneManager()
+        {
+            _names[1] = "";
+        }
+
+        internal static string NameOf(int handle)
+        {
+            string name;
+            return _names.TryGetValue(handle, out name) ? name : null;
+        }
+
+        public static int sceneCount
+        {
+            get { return _names.Count; }
+        }
+
+        public static Scene GetActiveScene()
+        {
+            return new Scene(_activeHandle);
+        }
+
+        public static Scene GetSceneByName(string name)
+        {
+            foreach (System.Collections.Generic.KeyValuePair<int, string> pair in _names)
+            {
+                if (pair.Value == name)
+                {
+                    return new Scene(pair.Key);
+                }
+            }
+            return new Scene(0);
+        }
+
+        public static void LoadScene(string sceneName)
+        {
+            LoadScene(sceneName, LoadSceneMode.Single);
+        }
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        {
+            Request(sceneName, mode, null);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        {
+            AsyncOperation op = new AsyncOperation();
+            Request(sceneName, mode, op);
+            return op;
+        }
+
+        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        {
+            Scene scene = GetSceneByName(sceneName);
+            foreach (GameObject go in scene.GetRootGameObjects())
+            {
+                Engine.DestroyNow(go);
+            }
+            _names.Remove(scene.handle);
+            if (sceneUnloaded != null)
+            {
+                sceneUnloaded(scene);
+            }
+            AsyncOperation op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+
+        // The engine loads a scene at the end of the frame in which it was asked for.
+        private static void Request(string sceneName, LoadSceneMode mode, AsyncOperation op)
+        {
+            if (Engine.InFrame)
+            {
+                Engine.EndOfFrame += () => Load(sceneName, mode, op);
+            }
+            else
+            {
+                Load(sceneName, mode, op);
+            }
+        }
+
+        internal static void Load(string sceneName, LoadSceneMode mode, AsyncOperation op)
+        {
+            Scene previous = GetActiveScene();
+            if (mode == LoadSceneMode.Single)
+            {
+                foreach (GameObject go in Engine.GameObjects().Where(g => (object)g.transform.parent == null && !g._keepOnLoad).ToArray())
+                {
+                    Engine.DestroyNow(go);
+                }
+                foreach (int handle in _names.Keys.ToArray())
+                {
+                    _names.Remove(handle);
+                    if (sceneUnloaded != null)
+                    {
+                        sceneUnloaded(new Scene(handle));
+                    }
+                }
+            }
+            int newHandle = _nextHandle++;
+            _names[newHandle] = sceneName;
+            int saved = _activeHandle;
+            _activeHandle = newHandle;
+            if (mode == LoadSceneMode.Single)
+            {
+                Time.LevelLoaded();
+            }
+            if (Filler != null)
+            {
+                Filler(sceneName);
+            }
+            if (mode == LoadSceneMode.Additive)
+            {
+                _activeHandle = saved;
+            }
+            if (op != null)
+            {
+                op.Complete();
+            }
+            if (sceneLoaded != null)
+            {
+                sceneLoaded(new Scene(newHandle), mode);
+            }
+            if (mode == LoadSceneMode.Single && activeSceneChanged != null)
+            {
+                activeSceneChanged(previous, GetActiveScene());
+            }
+        }
+
+        internal static void Reset()
+        {
+            _names.Clear();
+            _activeHandle = 1;
+            _names[1] = "";
+            sceneLoaded = null;
+            sceneUnloaded = null;
+            activeSceneChanged = null;
+        }
+    }
+}
