@@ -1,0 +1,34 @@
+using System;
+
+namespace CytaVan.Scene
+{
+    /// <summary>
+    /// Names the scene that a scene controller runs in.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class SceneNameAttribute : Attribute
+    {
+        private readonly string _name;
+        private readonly string _bundle;
+        private readonly bool _isAdditive;
+        private readonly bool _isMultiplayer;
+
+        public SceneNameAttribute(string name, string bundle = "", bool isAdditive = false, bool isMultiplayer = false)
+        {
+            _name = name;
+            _bundle = bundle;
+            _isAdditive = isAdditive;
+            _isMultiplayer = isMultiplayer;
+        }
+
+        public string Name
+        {
+            get { return _name; }
+        }
+
+        public bool IsMultiplayer
+        {
+            get { return _isMultiplayer; }
+        }
+    }
+}
