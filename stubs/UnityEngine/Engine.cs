@@ -30,8 +30,17 @@ namespace UnityEngine
             public float Repeat;
         }
 
+        // A fresh start: the objects of the run before are gone, without messages.
         internal static void Reset()
         {
+            foreach (GameObject go in _objects)
+            {
+                go._destroyed = true;
+                foreach (Component c in go._components)
+                {
+                    c._destroyed = true;
+                }
+            }
             _objects.Clear();
             _coroutines.Clear();
             _invokes.Clear();
