@@ -19,8 +19,14 @@ namespace UnityEngine
         private static readonly List<Object> _toDestroy = new List<Object>();
         private static readonly List<KeyValuePair<Object, float>> _timedDestroy = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+        private static readonly List<Object> _assets = new List<Object>();
         internal static bool InFrame;
         internal static Action EndOfFrame;
+
+        // Libraries that run inside the player loop (tweens) hook in here: called after Update with the
+        // scaled and the unscaled delta time, and told when the host starts afresh.
+        internal static event Action<float, float> LibraryUpdate;
+        internal static event Action LibraryReset;
 
         private class InvokeCall
         {
@@ -39,6 +45,11 @@ namespace UnityEngine
             _timedDestroy.Clear();
             InFrame = false;
             EndOfFrame = null;
+            _assets.Clear();
+            if (LibraryReset != null)
+            {
+                LibraryReset();
+            }
         }
 
         internal static void Register(GameObject go)
@@ -49,6 +60,29 @@ namespace UnityEngine
         internal static void Unregister(GameObject go)
         {
             _objects.Remove(go);
+        }
+
+        // Objects that live outside any GameObject (materials), for Resources.FindObjectsOfTypeAll.
+        internal static void RegisterAsset(Object asset)
+        {
+            _assets.Add(asset);
+        }
+
+        // Every object loaded: GameObjects, active or not, their components, and the other assets.
+        internal static IEnumerable<Object> AllObjects()
+        {
+            foreach (GameObject go in _objects.Where(g => !g._destroyed).ToArray())
+            {
+                yield return go;
+                foreach (Component c in go._components.Where(c => !c._destroyed))
+                {
+                    yield return c;
+                }
+            }
+            foreach (Object asset in _assets.Where(a => !a._destroyed))
+            {
+                yield return asset;
+            }
         }
 
         internal static IEnumerable<GameObject> GameObjects()
@@ -669,6 +703,10 @@ namespace UnityEngine
             }
             SendAll("FixedUpdate");
             SendAll("Update");
+            if (LibraryUpdate != null)
+            {
+                LibraryUpdate(Time.deltaTime, Time.unscaledDeltaTime);
+            }
             RunInvokes();
             RunCoroutines(false);
             SendAll("LateUpdate");

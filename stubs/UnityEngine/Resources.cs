@@ -172,6 +172,15 @@ namespace UnityEngine
             return request;
         }
 
+        // Every loaded object of the type, in the scene or not, as an array of that type.
+        public static Object[] FindObjectsOfTypeAll(Type type)
+        {
+            Object[] found = Engine.AllObjects().Where(type.IsInstanceOfType).ToArray();
+            Array result = Array.CreateInstance(type, found.Length);
+            Array.Copy(found, result, found.Length);
+            return (Object[])result;
+        }
+
         public static void UnloadAsset(Object assetToUnload)
         {
         }

@@ -1,0 +1,54 @@
+// Stand-in for the Unity engine: the immediate-mode GUI. Nothing is drawn and nothing is clicked.
+namespace UnityEngine
+{
+    public class GUIStyle
+    {
+    }
+
+    public sealed class GUISkin : Object
+    {
+        public GUIStyle box { get; set; } = new GUIStyle();
+    }
+
+    public static class GUI
+    {
+        public static GUISkin skin { get; set; } = new GUISkin();
+    }
+
+    public static class GUILayout
+    {
+        public static void BeginArea(Rect screenRect)
+        {
+        }
+
+        public static void EndArea()
+        {
+        }
+
+        public static void BeginHorizontal(GUIStyle style)
+        {
+        }
+
+        public static void EndHorizontal()
+        {
+        }
+
+        public static Vector2 BeginScrollView(Vector2 scrollPosition)
+        {
+            return scrollPosition;
+        }
+
+        public static void EndScrollView()
+        {
+        }
+
+        public static void Label(string text)
+        {
+        }
+
+        public static bool Button(string text)
+        {
+            return false;
+        }
+    }
+}
