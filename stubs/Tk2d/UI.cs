@@ -1,0 +1,46 @@
+// Stand-in for 2D Toolkit (tk2d): buttons, progress bars and scrollable areas. Nothing is drawn or touched;
+// a scrollable area scrolls when its Value is set (by the game, the host or a test) and tells its listeners.
+using System;
+using UnityEngine;
+
+public class tk2dButton : MonoBehaviour
+{
+}
+
+public class tk2dUIProgressBar : MonoBehaviour
+{
+    private float _value;
+
+    // The filled part, from 0 to 1.
+    public float Value
+    {
+        get { return _value; }
+        set { _value = Mathf.Clamp01(value); }
+    }
+}
+
+public class tk2dUIScrollableArea : MonoBehaviour
+{
+    private float _value;
+
+    public event Action<tk2dUIScrollableArea> OnScroll;
+
+    // The scroll position, from 0 (start) to 1 (end).
+    public float Value
+    {
+        get { return _value; }
+        set
+        {
+            float clamped = Mathf.Clamp01(value);
+            if (clamped == _value)
+            {
+                return;
+            }
+            _value = clamped;
+            if (OnScroll != null)
+            {
+                OnScroll(this);
+            }
+        }
+    }
+}
