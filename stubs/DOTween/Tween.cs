@@ -1,0 +1,291 @@
+// Stand-in for DOTween (DG.Tweening): tweens, moved by the engine's frame loop after Update. A tween waits
+// its delay, reads its start value, moves towards its end value over its duration (eased, looped), and is
+// killed when it completes or when its target is destroyed.
+using System;
+using System.Collections.Generic;
+using DG.Tweening.Core;
+
+namespace DG.Tweening
+{
+    public enum Ease
+    {
+        Unset,
+        Linear,
+        InSine,
+        OutSine,
+        InOutSine,
+        InQuad,
+        OutQuad,
+        InOutQuad
+    }
+
+    public enum LoopType
+    {
+        Restart,
+        Yoyo
+    }
+
+    public enum RotateMode
+    {
+        Fast,
+        FastBeyond360
+    }
+
+    public abstract class Tween
+    {
+        internal object _target;
+        internal float _duration;
+        internal float _delay;
+        internal float _elapsedDelay;
+        internal float _position;
+        internal int _loops = 1;
+        internal int _completedLoops;
+        internal LoopType _loopType = LoopType.Restart;
+        internal Ease _ease = Ease.OutQuad;
+        internal bool _unscaledTime;
+        internal bool _playing = true;
+        internal bool _started;
+        internal bool _killed;
+
+        // Reads the start value; called when the delay is over.
+        internal abstract void Startup();
+
+        // Sets the target to the value at the eased fraction t of the way from start to end.
+        internal abstract void Apply(float t);
+
+        internal void Advance(float deltaTime)
+        {
+            if (_killed || !_playing)
+            {
+                return;
+            }
+            if (_elapsedDelay < _delay)
+            {
+                _elapsedDelay += deltaTime;
+                if (_elapsedDelay < _delay)
+                {
+                    return;
+                }
+                deltaTime = _elapsedDelay - _delay;
+            }
+            if (!_started)
+            {
+                _started = true;
+                Startup();
+            }
+            _position += deltaTime;
+            while (_position >= _duration)
+            {
+                if (_loops >= 0 && _completedLoops + 1 >= Math.Max(_loops, 1))
+                {
+                    Complete();
+                    return;
+                }
+                _completedLoops++;
+                _position -= _duration;
+                if (_duration <= 0f)
+                {
+                    break;
+                }
+            }
+            Apply(Evaluate(_duration > 0f ? _position / _duration : 1f, _completedLoops));
+        }
+
+        // Goes to the end of the last loop and ends the tween; a tween that loops for ever has no end.
+        internal void Complete()
+        {
+            if (_killed || _loops < 0)
+            {
+                return;
+            }
+            if (!_started)
+            {
+                _started = true;
+                Startup();
+            }
+            Apply(Evaluate(1f, Math.Max(_loops, 1) - 1));
+            _killed = true;
+        }
+
+        internal void RewindToStart(bool includeDelay)
+        {
+            if (_killed)
+            {
+                return;
+            }
+            if (_started)
+            {
+                Apply(Evaluate(0f, 0));
+            }
+            _position = 0f;
+            _completedLoops = 0;
+            if (includeDelay)
+            {
+                _elapsedDelay = 0f;
+            }
+            _playing = false;
+        }
+
+        private float Evaluate(float t, int loop)
+        {
+            if (_loopType == LoopType.Yoyo && loop % 2 == 1)
+            {
+                t = 1f - t;
+            }
+            switch (_ease)
+            {
+                case Ease.Linear:
+                    return t;
+                case Ease.InSine:
+                    return 1f - (float)Math.Cos(t * Math.PI / 2);
+                case Ease.OutSine:
+                    return (float)Math.Sin(t * Math.PI / 2);
+                case Ease.InOutSine:
+                    return (float)(1 - Math.Cos(t * Math.PI)) / 2f;
+                case Ease.InQuad:
+                    return t * t;
+                case Ease.InOutQuad:
+                    return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
+                default:
+                    return 1f - (1f - t) * (1f - t);
+            }
+        }
+    }
+
+    public abstract class Tweener : Tween
+    {
+    }
+
+    // A tween of one value, read and written through the target's getter and setter.
+    internal sealed class ValueTweener<T> : Tweener
+    {
+        private readonly Func<T> _getter;
+        private readonly Action<T> _setter;
+        private readonly Func<T, T, float, T> _lerp;
+        private readonly T _end;
+        private T _start;
+
+        internal ValueTweener(object target, Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp)
+        {
+            _target = target;
+            _getter = getter;
+            _setter = setter;
+            _end = end;
+            _duration = duration;
+            _lerp = lerp;
+            TweenManager.Add(this);
+        }
+
+        internal override void Startup()
+        {
+            _start = _getter();
+        }
+
+        internal override void Apply(float t)
+        {
+            _setter(_lerp(_start, _end, t));
+        }
+    }
+
+    public static class TweenSettingsExtensions
+    {
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            t._delay = delay;
+            return t;
+        }
+
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            t._ease = ease == Ease.Unset ? Ease.OutQuad : ease;
+            return t;
+        }
+
+        // true: the tween runs on unscaled time, so it goes on while Time.timeScale is 0.
+        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
+        {
+            t._unscaledTime = isIndependentUpdate;
+            return t;
+        }
+
+        // -1 loops for ever.
+        public static T SetLoops<T>(this T t, int loops) where T : Tween
+        {
+            t._loops = loops;
+            return t;
+        }
+
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        {
+            t._loops = loops;
+            t._loopType = loopType;
+            return t;
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        // complete: first sends the target to its end value.
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (complete)
+            {
+                t.Complete();
+            }
+            t._killed = true;
+        }
+
+        // Sends the target back to its start value and pauses the tween.
+        public static void Rewind(this Tween t, bool includeDelay = true)
+        {
+            t.RewindToStart(includeDelay);
+        }
+    }
+}
+
+namespace DG.Tweening.Core
+{
+    // Moves the live tweens each frame; a tween whose target was destroyed is killed, as in DOTween's safe mode.
+    internal static class TweenManager
+    {
+        private static readonly List<Tween> _tweens = new List<Tween>();
+
+        static TweenManager()
+        {
+            UnityEngine.Engine.LibraryUpdate += Update;
+            UnityEngine.Engine.LibraryReset += _tweens.Clear;
+        }
+
+        internal static void Add(Tween tween)
+        {
+            _tweens.Add(tween);
+        }
+
+        private static void Update(float deltaTime, float unscaledDeltaTime)
+        {
+            foreach (Tween tween in _tweens.ToArray())
+            {
+                UnityEngine.Object target = tween._target as UnityEngine.Object;
+                if ((object)target != null && !target)
+                {
+                    tween._killed = true;
+                }
+                if (tween._killed)
+                {
+                    _tweens.Remove(tween);
+                    continue;
+                }
+                tween.Advance(tween._unscaledTime ? unscaledDeltaTime : deltaTime);
+            }
+        }
+    }
+}
+
+namespace DG.Tweening.Plugins.Options
+{
+    // Only declares the namespace, which the game names in a using (an empty namespace would not reach
+    // another assembly).
+    internal static class NamespaceMarker
+    {
+    }
+}
