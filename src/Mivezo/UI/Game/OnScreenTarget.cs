@@ -19,9 +19,9 @@ namespace Mivezo.UI.Game
         private float _screenOffset = 0.5f;
 
         [SerializeField]
-        private Camera _cameraUI;
+        private UnityEngine.Camera _cameraUI;
 
-        private Camera _camera;
+        private UnityEngine.Camera _camera;
         private Transform _transform;
         private Renderer _renderer;
 
@@ -29,7 +29,7 @@ namespace Mivezo.UI.Game
 
         private void Awake()
         {
-            _camera = Camera.main;
+            _camera = UnityEngine.Camera.main;
             _transform = transform;
             _renderer = GetComponent<Renderer>();
         }

@@ -37,7 +37,7 @@ namespace Mivezo.UI.Game
             }
 
             Vector3 targetPos = target.position + _targetOffset;
-            Vector3 pos = RectTransformUtility.WorldToScreenPoint(Camera.main, targetPos);
+            Vector3 pos = RectTransformUtility.WorldToScreenPoint(UnityEngine.Camera.main, targetPos);
             Vector2 screenBounds = new Vector2(Screen.width, Screen.height);
 
             // The marker is shown only while the OnScreenTarget renderer is enabled, and is

@@ -1,7 +1,6 @@
 using UnityEngine;
 using CytaVan.UI;
 using Mivezo.Configuration;
-using CytaVan.Core.Lang;
 
 namespace Mivezo.UI.Popup {
 	/// <summary>

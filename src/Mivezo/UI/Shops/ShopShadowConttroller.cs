@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using CytaVan;
 using CytaVan.UI;
-using Mivezo.App;
-using Mivezo.UI.GameTutorial;
 
 namespace Mivezo.UI.Shops
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using CytaVan.Core;
-using CytaVan.Core.Extensions;
 
 namespace Mivezo.UI.Game.Camera.PostEffect
 {
