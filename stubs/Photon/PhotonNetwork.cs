@@ -15,7 +15,6 @@ public class ServerSettings
 {
     public string AppID = "";
     public string ServerAddress = "127.0.0.1";
-    public int ServerPort = 5055;
 }
 
 public class PhotonPlayer
@@ -39,7 +38,7 @@ public static class PhotonNetwork
 
     public static string ServerAddress
     {
-        get { return _settings.ServerAddress + ":" + _settings.ServerPort; }
+        get { return _settings.ServerAddress; }
     }
 
     public static string gameVersion { get; set; } = "";
