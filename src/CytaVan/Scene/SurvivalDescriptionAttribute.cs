@@ -1,0 +1,33 @@
+using System;
+
+namespace CytaVan.Scene
+{
+    /// <summary>
+    /// Describes a survival map: the localization keys of its title and objective, and the sprite of
+    /// its preview.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public class SurvivalDescriptionAttribute : Attribute
+    {
+        private readonly string _titleKey;
+        private readonly string _objectiveKey;
+        private readonly string _previewKey;
+
+        public SurvivalDescriptionAttribute(string titleKey, string objectiveKey, string previewKey)
+        {
+            _titleKey = titleKey;
+            _objectiveKey = objectiveKey;
+            _previewKey = previewKey;
+        }
+
+        public string TitleKey
+        {
+            get { return _titleKey; }
+        }
+
+        public string PreviewKey
+        {
+            get { return _previewKey; }
+        }
+    }
+}
