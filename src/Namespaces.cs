@@ -4,7 +4,10 @@ namespace CytaVan.Loaders { }
 namespace CytaVan.Social { }
 namespace Mivezo.Core.DataAccess { }
 namespace Mivezo.Core.Save { }
+namespace Mivezo.Domain.Purchases { }
 namespace Mivezo.Game.Multiplayer { }
 namespace Mivezo.Loading.Gesture { }
+namespace Mivezo.Main { }
 namespace Mivezo.UI.Game { }
 namespace Mivezo.UI.Hud { }
+namespace Mivezo.UI.Popups { }

@@ -16,5 +16,35 @@ namespace CytaVan.Utils
         {
             Directory.CreateDirectory(folder);
         }
+
+        /// <summary>
+        /// Writes the text to the file, or adds it at the end when append is set. With
+        /// createDirectory the file's folder is made first when it is missing.
+        /// </summary>
+        public static void SaveStrings(string folder, string fileName, string data, bool append, bool createDirectory)
+        {
+            string path = Path.Combine(folder, fileName);
+            if (createDirectory)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+            }
+            if (append)
+            {
+                File.AppendAllText(path, data);
+            }
+            else
+            {
+                File.WriteAllText(path, data);
+            }
+        }
+
+        /// <summary>
+        /// The file's text, or null when there is no such file.
+        /// </summary>
+        public static string ReadStrings(string folder, string fileName)
+        {
+            string path = Path.Combine(folder, fileName);
+            return File.Exists(path) ? File.ReadAllText(path) : null;
+        }
     }
 }

@@ -1,0 +1,7 @@
+namespace Mivezo.Configuration
+{
+    public enum AnimalType
+    {
+        None = 0
+    }
+}

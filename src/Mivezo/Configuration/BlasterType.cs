@@ -1,0 +1,8 @@
+namespace Mivezo.Configuration
+{
+    public enum BlasterType
+    {
+        None = 0,
+        Default = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace Mivezo.Configuration
+{
+    public class EnemyWagonConfig
+    {
+        public float Health;
+        public float Speed;
+    }
+}

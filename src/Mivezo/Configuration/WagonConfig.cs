@@ -1,0 +1,8 @@
+namespace Mivezo.Configuration
+{
+    public class WagonConfig
+    {
+        public float Health;
+        public float Speed;
+    }
+}

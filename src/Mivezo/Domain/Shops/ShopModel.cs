@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using CytaVan.Core;
+using CytaVan.Domain;
+using CytaVan.Domain.Observer;
+using Mivezo.Configuration;
+
+namespace Mivezo.Domain.Shops
+{
+    /// <summary>
+    /// The player's items by kind. A change to any item it watches is passed on to its own
+    /// observers.
+    /// </summary>
+    public class ShopModel : DomainObject, IObserver
+    {
+        private List<SlugItem> _attackSlugs = new List<SlugItem>();
+        private List<SlugItem> _defenceSlugs = new List<SlugItem>();
+        private List<SlugItem> _specialSlugs = new List<SlugItem>();
+        private List<BlasterItem> _blasters = new List<BlasterItem>();
+        private List<ArmorItem> _armors = new List<ArmorItem>();
+        private List<AssistantItem> _assistants = new List<AssistantItem>();
+        private List<ConsumableItem> _consumables = new List<ConsumableItem>();
+        private List<FoeItem> _foes = new List<FoeItem>();
+        private int _availableMultiplier = 1;
+
+        public List<SlugItem> AttackSlugs
+        {
+            get { return _attackSlugs; }
+            set { _attackSlugs = value ?? new List<SlugItem>(); }
+        }
+
+        public List<SlugItem> DefenceSlugs
+        {
+            get { return _defenceSlugs; }
+            set { _defenceSlugs = value ?? new List<SlugItem>(); }
+        }
+
+        public List<SlugItem> SpecialSlugs
+        {
+            get { return _specialSlugs; }
+            set { _specialSlugs = value ?? new List<SlugItem>(); }
+        }
+
+        public List<BlasterItem> Blasters
+        {
+            get { return _blasters; }
+            set { _blasters = value ?? new List<BlasterItem>(); }
+        }
+
+        public List<ArmorItem> Armors
+        {
+            get { return _armors; }
+            set { _armors = value ?? new List<ArmorItem>(); }
+        }
+
+        public List<AssistantItem> Assistants
+        {
+            get { return _assistants; }
+            set { _assistants = value ?? new List<AssistantItem>(); }
+        }
+
+        public List<ConsumableItem> Consumables
+        {
+            get { return _consumables; }
+            set { _consumables = value ?? new List<ConsumableItem>(); }
+        }
+
+        public List<FoeItem> Foes
+        {
+            get { return _foes; }
+            set { _foes = value ?? new List<FoeItem>(); }
+        }
+
+        /// <summary>
+        /// The factor rewards are multiplied by: 1, or 2 while a multiplier subscription is on.
+        /// </summary>
+        public int AvailableMultiplier
+        {
+            get { return _availableMultiplier; }
+            set
+            {
+                _availableMultiplier = value;
+                CommitAndNotify();
+            }
+        }
+
+        /// <summary>
+        /// The slug of that kind, whichever list holds it, or null when the player has none.
+        /// </summary>
+        public SlugItem GetSlug(SlugType type)
+        {
+            return _attackSlugs.Find(item => item.Type == type)
+                ?? _defenceSlugs.Find(item => item.Type == type)
+                ?? _specialSlugs.Find(item => item.Type == type);
+        }
+
+        public BlasterItem GetBlaster(BlasterType type)
+        {
+            return _blasters.Find(item => item.Type == type);
+        }
+
+        public ArmorItem GetArmor(ArmorType type)
+        {
+            return _armors.Find(item => item.Type == type);
+        }
+
+        public AssistantItem GetAssistant(AllyType type)
+        {
+            return _assistants.Find(item => item.Type == type);
+        }
+
+        public ConsumableItem GetConsumable(ConsumableType type)
+        {
+            return _consumables.Find(item => item.Type == type);
+        }
+
+        /// <summary>
+        /// The assistants the player owns.
+        /// </summary>
+        public List<AssistantItem> GetAvailableAssistants()
+        {
+            return _assistants.FindAll(item => item.IsBought);
+        }
+
+        /// <summary>
+        /// Adds each item of the given model whose kind this one lacks, so content added to the
+        /// data after a save still reaches the player; the items already here are kept as they are.
+        /// </summary>
+        public void AddMissingItems(ShopModel other)
+        {
+            AddMissing(_attackSlugs, other._attackSlugs, item => item.Type);
+            AddMissing(_defenceSlugs, other._defenceSlugs, item => item.Type);
+            AddMissing(_specialSlugs, other._specialSlugs, item => item.Type);
+            AddMissing(_blasters, other._blasters, item => item.Type);
+            AddMissing(_armors, other._armors, item => item.Type);
+            AddMissing(_assistants, other._assistants, item => item.Type);
+            AddMissing(_consumables, other._consumables, item => item.Type);
+            AddMissing(_foes, other._foes, item => item.Type);
+        }
+
+        /// <summary>
+        /// Starts watching every item, so that a change to one is passed on.
+        /// </summary>
+        public void ObserveItems()
+        {
+            foreach (DomainObject item in AllItems())
+            {
+                item.AddObserver(this);
+            }
+        }
+
+        public void OnObjectChanged(object observable)
+        {
+            CommitAndNotify();
+        }
+
+        private IEnumerable<DomainObject> AllItems()
+        {
+            List<DomainObject> items = new List<DomainObject>();
+            items.AddRange(_attackSlugs);
+            items.AddRange(_defenceSlugs);
+            items.AddRange(_specialSlugs);
+            items.AddRange(_blasters);
+            items.AddRange(_armors);
+            items.AddRange(_assistants);
+            items.AddRange(_consumables);
+            items.AddRange(_foes);
+            return items;
+        }
+
+        private static void AddMissing<T, K>(List<T> items, List<T> others, Func<T, K> key)
+        {
+            foreach (T other in others)
+            {
+                K otherKey = key(other);
+                if (!items.Exists(item => Equals(key(item), otherKey)))
+                {
+                    items.Add(other);
+                }
+            }
+        }
+    }
+}

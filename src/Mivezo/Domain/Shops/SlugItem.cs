@@ -1,0 +1,113 @@
+using CytaVan.Domain;
+using Mivezo.Configuration;
+using Newtonsoft.Json;
+
+namespace Mivezo.Domain.Shops
+{
+    /// <summary>
+    /// Player-owned slug state. Level, lock, unlock-flag and bought changes are committed and
+    /// announced; type and backpack changes are not.
+    /// </summary>
+    public class SlugItem : DomainObject
+    {
+        private SlugType _type;
+        private bool _isBackpack;
+        private int _level;
+        private bool _isLocked;
+        private bool _isJustUnlocked;
+        private bool _isBought;
+        private int _recommendedLevel = -1;
+        private bool _isRequired;
+
+        public SlugItem()
+        {
+        }
+
+        /// <summary>
+        /// Fields are set directly, so construction never commits or notifies.
+        /// </summary>
+        public SlugItem(SlugType type, int level = 0, bool isLocked = false, bool isBought = true)
+        {
+            _type = type;
+            _level = level;
+            _isLocked = isLocked;
+            _isBought = isBought;
+        }
+
+        public SlugType Type
+        {
+            get { return _type; }
+            set { _type = value; }
+        }
+
+        public bool IsBackpack
+        {
+            get { return _isBackpack; }
+            set { _isBackpack = value; }
+        }
+
+        public int Level
+        {
+            get { return _level; }
+            set
+            {
+                _level = value;
+                CommitAndNotify();
+            }
+        }
+
+        public bool IsLocked
+        {
+            get { return _isLocked; }
+            set
+            {
+                // Only a locked-to-unlocked change raises the just-unlocked flag.
+                if (_isLocked && !value)
+                {
+                    _isJustUnlocked = true;
+                }
+                _isLocked = value;
+                CommitAndNotify();
+            }
+        }
+
+        public bool IsJustUnlocked
+        {
+            get { return _isJustUnlocked; }
+            set
+            {
+                _isJustUnlocked = value;
+                CommitAndNotify();
+            }
+        }
+
+        public bool IsBought
+        {
+            get { return _isBought; }
+            set
+            {
+                // A bought item is no longer shown as newly unlocked.
+                if (value)
+                {
+                    _isJustUnlocked = false;
+                }
+                _isBought = value;
+                CommitAndNotify();
+            }
+        }
+
+        [JsonIgnore]
+        public int RecommendedLevel
+        {
+            get { return _recommendedLevel; }
+            set { _recommendedLevel = value; }
+        }
+
+        [JsonIgnore]
+        public bool IsRequired
+        {
+            get { return _isRequired; }
+            set { _isRequired = value; }
+        }
+    }
+}
