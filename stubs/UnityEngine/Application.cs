@@ -38,6 +38,7 @@ namespace UnityEngine
 
         internal static string _persistentDataPath;
         internal static bool _quitRequested;
+        internal static RuntimePlatform _platform = RuntimePlatform.LinuxPlayer;
 
         public static event LogCallback logMessageReceived;
 
@@ -71,7 +72,7 @@ namespace UnityEngine
 
         public static RuntimePlatform platform
         {
-            get { return RuntimePlatform.LinuxPlayer; }
+            get { return _platform; }
         }
 
         public static bool isEditor

@@ -32,6 +32,19 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // What the previous run left is destroyed first, with its messages, as when the application ends.
+            for (int pass = 0; pass < 3; pass++)
+            {
+                GameObject[] left = GameObjects().Where(g => (object)g.transform._parent == null).ToArray();
+                if (left.Length == 0)
+                {
+                    break;
+                }
+                foreach (GameObject go in left)
+                {
+                    DestroyNow(go);
+                }
+            }
             _objects.Clear();
             _coroutines.Clear();
             _invokes.Clear();

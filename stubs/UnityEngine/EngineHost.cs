@@ -7,10 +7,19 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
+        // The stand-ins of the outside services forget what the previous run gave and wrote.
+        internal static event Action Restarting;
+
         // Starts afresh: no objects, time at zero, a data folder (a new temporary one when null).
         public static void Start(string resourcesFolder, string dataPath, Action<string> sceneFiller)
         {
             Engine.Reset();
+            Application._platform = RuntimePlatform.LinuxPlayer;
+            WebServer.Reset();
+            if (Restarting != null)
+            {
+                Restarting();
+            }
             Time.Reset();
             Input.Reset();
             SceneManagement.SceneManager.Reset();
@@ -29,6 +38,19 @@ namespace UnityEngine
         {
             Screen._width = width;
             Screen._height = height;
+        }
+
+        // The platform that Application.platform answers (LinuxPlayer by default).
+        public static void SetPlatform(RuntimePlatform platform)
+        {
+            Application._platform = platform;
+        }
+
+        // Where every web request goes, whatever address the code names (127.0.0.1 and the address's own port by default).
+        public static void SetWebServer(string host, int port)
+        {
+            WebServer.Host = host;
+            WebServer.Port = port;
         }
 
         public static void LoadScene(string sceneName)
