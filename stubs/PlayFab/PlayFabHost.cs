@@ -32,7 +32,7 @@ namespace PlayFab
         [ModuleInitializer]
         internal static void ForgetOnRestart()
         {
-            EngineHost.Restarting += Reset;
+            Engine.LibraryReset += Reset;
         }
 
         public static IDictionary<string, string> TitleData

@@ -36,9 +36,10 @@ namespace UnityEngine
             public float Repeat;
         }
 
+        // A fresh start: the objects of the run before are gone. They are destroyed with their messages first,
+        // as when the application ends, so that they let go of static events; whatever is left is then gone without.
         internal static void Reset()
         {
-            // What the previous run left is destroyed first, with its messages, as when the application ends.
             for (int pass = 0; pass < 3; pass++)
             {
                 GameObject[] left = GameObjects().Where(g => (object)g.transform._parent == null).ToArray();
@@ -49,6 +50,14 @@ namespace UnityEngine
                 foreach (GameObject go in left)
                 {
                     DestroyNow(go);
+                }
+            }
+            foreach (GameObject go in _objects)
+            {
+                go._destroyed = true;
+                foreach (Component c in go._components)
+                {
+                    c._destroyed = true;
                 }
             }
             _objects.Clear();

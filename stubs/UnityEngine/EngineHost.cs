@@ -7,19 +7,12 @@ namespace UnityEngine
 {
     public static class EngineHost
     {
-        // The stand-ins of the outside services forget what the previous run gave and wrote.
-        internal static event Action Restarting;
-
         // Starts afresh: no objects, time at zero, a data folder (a new temporary one when null).
         public static void Start(string resourcesFolder, string dataPath, Action<string> sceneFiller)
         {
             Engine.Reset();
             Application._platform = RuntimePlatform.LinuxPlayer;
             WebServer.Reset();
-            if (Restarting != null)
-            {
-                Restarting();
-            }
             Time.Reset();
             Input.Reset();
             SceneManagement.SceneManager.Reset();
