@@ -36,22 +36,9 @@ namespace UnityEngine
             public float Repeat;
         }
 
-        // A fresh start: the objects of the run before are gone. They are destroyed with their messages first,
-        // as when the application ends, so that they let go of static events; whatever is left is then gone without.
+        // A fresh start: the objects of the run before are gone, without messages.
         internal static void Reset()
         {
-            for (int pass = 0; pass < 3; pass++)
-            {
-                GameObject[] left = GameObjects().Where(g => (object)g.transform._parent == null).ToArray();
-                if (left.Length == 0)
-                {
-                    break;
-                }
-                foreach (GameObject go in left)
-                {
-                    DestroyNow(go);
-                }
-            }
             foreach (GameObject go in _objects)
             {
                 go._destroyed = true;

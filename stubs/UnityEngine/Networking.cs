@@ -36,13 +36,9 @@ namespace UnityEngine
             return builder.Uri;
         }
 
-        internal static Task<HttpResponseMessage> Send(string url, HttpContent content)
+        internal static Task<HttpResponseMessage> Get(string url)
         {
-            Uri uri = new Uri(url, UriKind.Absolute);
-            HttpRequestMessage message = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, Redirect(uri));
-            message.Headers.Host = uri.Authority;
-            message.Content = content;
-            return _client.SendAsync(message);
+            return _client.GetAsync(Redirect(new Uri(url, UriKind.Absolute)));
         }
     }
 
@@ -62,7 +58,7 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private readonly Task<HttpResponseMessage> _request;
         private bool _finished;
@@ -73,7 +69,7 @@ namespace UnityEngine
         {
             try
             {
-                _request = WebServer.Send(url, null);
+                _request = WebServer.Get(url);
             }
             catch (Exception e)
             {
@@ -99,7 +95,7 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes
+        private byte[] bytes
         {
             get
             {
@@ -108,18 +104,20 @@ namespace UnityEngine
             }
         }
 
-        public string text
+        // The answer read as an image.
+        public Texture2D texture
         {
-            get { return System.Text.Encoding.UTF8.GetString(bytes); }
+            get
+            {
+                Texture2D image = new Texture2D(2, 2);
+                image.LoadImage(bytes);
+                return image;
+            }
         }
 
         public override bool keepWaiting
         {
             get { return !isDone; }
-        }
-
-        public void Dispose()
-        {
         }
 
         private void Wait()
