@@ -122,6 +122,18 @@ namespace CytaVan.Plugins{
             });
         }
 
+        /// <summary>
+        /// Tells AppsFlyer that a rewarded video was watched to the end, under the current level.
+        /// </summary>
+        public void TrackAppsFlyerAdsAttribution()
+        {
+            AppsFlyer.trackRichEvent("RewardedVideoFinished", new Dictionary<string, string>()
+            {
+                {"LevelName", currentLevel},
+                {"Minutes From Start", GetMinutesFromFirstStart().ToString()}
+            });
+        }
+
         public void TrackAdsStatus(string AdsType, string status)
         {
             LogEvent(AdsType, status, GetMinutesFromFirstStart().ToString());

@@ -76,7 +76,7 @@ namespace CytaVan.Utils
         /// </summary>
         public void CheckInternet (
             System.Action OnSuccess,
-            System.Action<string> OnFail,
+            System.Action<string> OnFail = null,
             bool isForceCheck = false)
         {
             _forceCheck = isForceCheck;

@@ -46,5 +46,22 @@ namespace CytaVan.Utils
             string path = Path.Combine(folder, fileName);
             return File.Exists(path) ? File.ReadAllText(path) : null;
         }
+
+        /// <summary>
+        /// Writes the bytes to the file, or adds them at the end when append is set. With
+        /// createDirectory the file's folder is made first when it is missing.
+        /// </summary>
+        public static void SaveBytes(string folder, string fileName, ref byte[] bytes, bool append, bool createDirectory)
+        {
+            string path = Path.Combine(folder, fileName);
+            if (createDirectory)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+            }
+            using (FileStream stream = new FileStream(path, append ? FileMode.Append : FileMode.Create))
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
+        }
     }
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CytaVan.Core.Scene;
 using CytaVan.Plugins;
 
 using System;

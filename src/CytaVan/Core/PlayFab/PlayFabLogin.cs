@@ -198,7 +198,7 @@ namespace CytaVan.Core.PlayFab
 			}
 		}
 
-		private void OnLoginResult(PlayFab.ClientModels.LoginResult result)
+		private void OnLoginResult(global::PlayFab.ClientModels.LoginResult result)
 		{
 			// Drops the retry handler and every other OnPlayFabError subscriber, so later failures
 			// reach no one until new handlers are added.
@@ -215,12 +215,12 @@ namespace CytaVan.Core.PlayFab
 			GetAccountInfo();
 		}
 
-		private void OnGameCenterLoginResult(PlayFab.ClientModels.LoginResult result)
+		private void OnGameCenterLoginResult(global::PlayFab.ClientModels.LoginResult result)
 		{
 			OnLoginResult(result);
 		}
 
-		private void OnGoogleAccountLoginResult(PlayFab.ClientModels.LoginResult result)
+		private void OnGoogleAccountLoginResult(global::PlayFab.ClientModels.LoginResult result)
 		{
 			OnLoginResult(result);
 		}

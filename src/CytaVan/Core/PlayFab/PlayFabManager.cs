@@ -133,7 +133,7 @@ namespace CytaVan.Core.PlayFab
 				return;
 			}
 
-			PlayFab.ClientModels.AndroidDevicePushNotificationRegistrationRequest registerRequest = new PlayFab.ClientModels.AndroidDevicePushNotificationRegistrationRequest();
+			global::PlayFab.ClientModels.AndroidDevicePushNotificationRegistrationRequest registerRequest = new global::PlayFab.ClientModels.AndroidDevicePushNotificationRegistrationRequest();
 			registerRequest.DeviceToken = _PushToken;
 
 			PlayFabClientAPI.AndroidDevicePushNotificationRegistration(registerRequest, pushRegisterSuccess =>
