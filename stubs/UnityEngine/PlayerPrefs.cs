@@ -101,7 +101,7 @@ namespace UnityEngine
                 sb.Append(type).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
             }
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, sb.ToString(), Encoding.UTF8);
+            File.WriteAllText(FilePath, sb.ToString(), new UTF8Encoding(false));
         }
 
         public static bool HasKey(string key)
