@@ -1,4 +1,5 @@
 // Namespaces of the game that the built files name in a using, and that hold no built class yet.
+namespace CytaVan.Core.Utils { }
 namespace CytaVan.Game { }
 namespace CytaVan.Loaders { }
 namespace CytaVan.Social { }

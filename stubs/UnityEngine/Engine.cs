@@ -38,6 +38,15 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // Objects of the run before are gone, so references kept to them (singletons) compare equal to null.
+            foreach (GameObject go in _objects)
+            {
+                go._destroyed = true;
+                foreach (Component c in go._components)
+                {
+                    c._destroyed = true;
+                }
+            }
             _objects.Clear();
             _coroutines.Clear();
             _invokes.Clear();

@@ -12,7 +12,7 @@ namespace CytaVan.UI
         private readonly List<PopupView> _registered = new List<PopupView>();
         private readonly List<PopupView> _showing = new List<PopupView>();
 
-        public event Action OnPopupClose;
+        public event Action<PopupView> OnPopupClose;
 
         public bool IsShowing
         {
@@ -75,7 +75,7 @@ namespace CytaVan.UI
         {
             if (_showing.Remove(popup) && OnPopupClose != null)
             {
-                OnPopupClose();
+                OnPopupClose(popup);
             }
         }
     }

@@ -1,0 +1,8 @@
+namespace CytaVan.UI.View.ScrollView
+{
+    public enum ScrollDirection
+    {
+        Vertical,
+        Horizontal
+    }
+}
