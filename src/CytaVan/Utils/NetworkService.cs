@@ -151,9 +151,12 @@ namespace CytaVan.Utils
                     OnSuccess(folderToSave + "/" + fileName);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                if (OnFail != null)
+                {
+                    OnFail(ex.ToString());
+                }
             }
            
             }
