@@ -9,3 +9,4 @@ namespace Mivezo.Game.Multiplayer { }
 namespace Mivezo.Loading.Gesture { }
 namespace Mivezo.UI.Game { }
 namespace Mivezo.UI.Hud { }
+namespace UI.TimerEvent { }

@@ -1,10 +1,58 @@
-// Stand-in for 2D Toolkit (tk2d): buttons, progress bars and scrollable areas. Nothing is drawn or touched;
-// a scrollable area scrolls when its Value is set (by the game, the host or a test) and tells its listeners.
+// Stand-in for 2D Toolkit (tk2d): buttons, UI items, toggles, progress bars and scrollable areas. Nothing is
+// drawn or touched; a button or item is clicked by SimulateClick (from the game, the host or a test) and a
+// scrollable area scrolls when its Value is set, and each tells its listeners.
 using System;
 using UnityEngine;
 
 public class tk2dButton : MonoBehaviour
 {
+    // The object that the click's message goes to, and the message.
+    public GameObject targetObject;
+    public string messageName = "";
+
+    public void SimulateClick()
+    {
+        if (targetObject != null && !string.IsNullOrEmpty(messageName))
+        {
+            targetObject.SendMessage(messageName, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
+
+public class tk2dUIItem : MonoBehaviour
+{
+    public event Action OnClick;
+
+    public void SimulateClick()
+    {
+        if (OnClick != null)
+        {
+            OnClick();
+        }
+    }
+}
+
+// A toggle: each click of its item turns it on or off, and its on-state object shows which.
+public class tk2dUIToggleButton : MonoBehaviour
+{
+    public tk2dUIItem uiItem;
+    public GameObject onStateGO;
+
+    private void Awake()
+    {
+        if (uiItem != null)
+        {
+            uiItem.OnClick += Toggle;
+        }
+    }
+
+    private void Toggle()
+    {
+        if (onStateGO != null)
+        {
+            onStateGO.SetActive(!onStateGO.activeSelf);
+        }
+    }
 }
 
 public class tk2dUIProgressBar : MonoBehaviour

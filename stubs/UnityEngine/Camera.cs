@@ -38,6 +38,11 @@ namespace UnityEngine
             get { return Object.FindObjectsOfType<Camera>(); }
         }
 
+        public static int allCamerasCount
+        {
+            get { return allCameras.Length; }
+        }
+
         public int pixelWidth
         {
             get { return Screen.width; }

@@ -65,8 +65,16 @@ namespace CytaVan.Core.Input
         /// </summary>
         protected override void OnCreate()
         {
-            _strategy = new KeyboardInputStrategy();
-            _controllerStrategy = new BaseJoysticInputStrategy();
+            if (Application.platform == RuntimePlatform.tvOS)
+            {
+                _strategy = new TvOSKeyboardInputStrategy();
+                _controllerStrategy = new TVosInputStrategy();
+            }
+            else
+            {
+                _strategy = new KeyboardInputStrategy();
+                _controllerStrategy = new ETJoysticInputStrategy();
+            }
             _controllerStrategy.OnMoveEvent_movement += OnStickMove;
             _controllerStrategy.OnMoveEndEvent_movement += OnStickMoveEnd;
             _controllerStrategy.OnMoveEvent_rotation += OnStickRotate;

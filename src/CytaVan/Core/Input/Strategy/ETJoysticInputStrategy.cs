@@ -19,7 +19,7 @@ namespace CytaVan.Core.Input.Strategy
         public ETJoysticInputStrategy() {
             SceneManager.sceneLoaded += OnSceneLoaded;
         }
-        private void OnSceneLoaded(Scene scene, LoadSceneMode mode) {
+        private void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, LoadSceneMode mode) {
             List<ETCJoystick> joysticks = UnityEngine.Object.FindObjectsOfType<ETCJoystick>().ToList();
             // Match on the exact GameObject name. If no object has that name, the field becomes
             // null.

@@ -362,15 +362,15 @@ namespace CytaVan.Core.Input.Strategy
 			
 		private bool GetKeyUp(KeyCode key)
 		{
-			return Input.GetKeyUp(key);
+			return UnityEngine.Input.GetKeyUp(key);
 		}
 		private bool GetKeyDown(KeyCode key)
 		{
-			return Input.GetKeyDown(key);
+			return UnityEngine.Input.GetKeyDown(key);
 		}
 		private bool GetKeyPress(KeyCode key)
 		{
-			return Input.GetKey(key);
+			return UnityEngine.Input.GetKey(key);
 		}
 	}
 }
