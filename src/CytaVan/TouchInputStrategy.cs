@@ -45,15 +45,11 @@ namespace CytaVan
         }
 
         /// <summary>
-        /// A press held when the strategy is turned off ends there, so nothing stays pressed.
+        /// A press held when the strategy is turned off is forgotten.
         /// </summary>
         public virtual void Deactivate()
         {
-            if (_touched)
-            {
-                _touched = false;
-                Manager.RaiseTouchEnd(_startPosition, Time.unscaledTime - _startTime);
-            }
+            _touched = false;
         }
 
         public virtual void Update()
