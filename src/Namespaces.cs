@@ -1,4 +1,5 @@
 // Namespaces of the game that the built files name in a using, and that hold no built class yet.
+namespace CytaVan.Core.Utils { }
 namespace CytaVan.Game { }
 namespace CytaVan.Loaders { }
 namespace CytaVan.Social { }
@@ -11,3 +12,4 @@ namespace Mivezo.Main { }
 namespace Mivezo.UI.Game { }
 namespace Mivezo.UI.Hud { }
 namespace Mivezo.UI.Popups { }
+namespace UI.TimerEvent { }
