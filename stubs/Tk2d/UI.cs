@@ -5,6 +5,18 @@ using UnityEngine;
 
 public class tk2dButton : MonoBehaviour
 {
+    private Vector3 _defaultScale = Vector3.one;
+
+    private void Awake()
+    {
+        _defaultScale = transform.localScale;
+    }
+
+    // Back to the scale the button had before any press animation.
+    public void ResetScale()
+    {
+        transform.localScale = _defaultScale;
+    }
 }
 
 public class tk2dUIProgressBar : MonoBehaviour

@@ -5,6 +5,13 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool isTrigger { get; set; }
+
+        // A disabled collider takes no touches; nothing else reads it here.
+        public bool enabled { get; set; } = true;
+    }
+
+    public class BoxCollider : Collider
+    {
     }
 
     public struct RaycastHit
