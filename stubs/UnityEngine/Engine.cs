@@ -221,9 +221,10 @@ namespace UnityEngine
             Send(c, "Awake");
         }
 
+        // A prefab asset's scripts get no messages: only its instances run.
         internal static void ComponentAdded(Component c)
         {
-            if (!(c is MonoBehaviour) || !c._gameObject.activeInHierarchy)
+            if (!(c is MonoBehaviour) || !c._gameObject.activeInHierarchy || c._gameObject._isAsset)
             {
                 return;
             }
@@ -236,6 +237,10 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject go, bool active)
         {
+            if (go._isAsset)
+            {
+                return;
+            }
             foreach (Component c in go._components.ToArray())
             {
                 MonoBehaviour b = c as MonoBehaviour;

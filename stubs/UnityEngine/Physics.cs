@@ -1,5 +1,10 @@
-// Stand-in for the Unity engine: colliders, raycast hits and Physics. Nothing is simulated: a ray hits
-// nothing and an overlap finds nothing; trigger and collision messages come only from the host or a test.
+// Stand-in for the Unity engine: colliders, rigidbodies, raycast hits and Physics. Nothing is simulated: a ray
+// or a sphere cast hits nothing; an overlap finds the enabled colliders of active objects on the mask's layers
+// whose shape (a sphere around their object's position) reaches the sphere; trigger and collision messages
+// come only from the host or a test.
+using System;
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public class Collider : Component
@@ -8,16 +13,86 @@ namespace UnityEngine
 
         // A disabled collider takes no touches; nothing else reads it here.
         public bool enabled { get; set; } = true;
+
+        // How far the shape reaches from its object's position.
+        internal virtual float Reach
+        {
+            get { return 0f; }
+        }
     }
 
     public class BoxCollider : Collider
     {
+        public Vector3 size { get; set; } = Vector3.one;
+
+        internal override float Reach
+        {
+            get { return size.magnitude / 2f * transform.lossyScale.x; }
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public float radius { get; set; } = 0.5f;
+
+        internal override float Reach
+        {
+            get { return radius * transform.lossyScale.x; }
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+
+        internal override float Reach
+        {
+            get { return radius * transform.lossyScale.x; }
+        }
+    }
+
+    // Moves only where it is told to; it is grounded when its last move did not go up.
+    public class CharacterController : Collider
+    {
+        public float radius { get; set; } = 0.5f;
+        public float height { get; set; } = 2f;
+        public bool isGrounded { get; private set; } = true;
+
+        internal override float Reach
+        {
+            get { return radius * transform.lossyScale.x; }
+        }
+
+        public void Move(Vector3 motion)
+        {
+            transform.position += motion;
+            isGrounded = motion.y <= 0f;
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public bool isKinematic { get; set; }
+        public Vector3 velocity { get; set; }
+    }
+
+    public enum QueryTriggerInteraction
+    {
+        UseGlobal,
+        Ignore,
+        Collide
     }
 
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
+        public Collider collider { get; set; }
+        public Transform transform
+        {
+            get { return collider != null ? collider.transform : null; }
+        }
     }
 
     public static class Physics
@@ -47,9 +122,38 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
         {
-            return new Collider[0];
+            List<Collider> found = new List<Collider>();
+            foreach (GameObject go in Engine.GameObjects())
+            {
+                if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0)
+                {
+                    continue;
+                }
+                foreach (Collider collider in go.GetComponents<Collider>())
+                {
+                    if (collider.enabled && (collider.transform.position - position).magnitude <= radius + collider.Reach)
+                    {
+                        found.Add(collider);
+                    }
+                }
+            }
+            return found.ToArray();
+        }
+
+        public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            hitInfo = new RaycastHit();
+            return false;
         }
     }
 }
