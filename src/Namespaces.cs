@@ -9,6 +9,5 @@ namespace Mivezo.Domain.Purchases { }
 namespace Mivezo.Game.Multiplayer { }
 namespace Mivezo.Loading.Gesture { }
 namespace Mivezo.Main { }
-namespace Mivezo.UI.Game { }
 namespace Mivezo.UI.Hud { }
 namespace Mivezo.UI.Popups { }

@@ -1,0 +1,111 @@
+using System;
+using CytaVan.Core;
+using Mivezo.App;
+using Mivezo.Configuration;
+using Mivezo.Domain;
+using Mivezo.Domain.App.Settings;
+using Mivezo.Domain.Game.UI;
+using Mivezo.Domain.Game.Units;
+using Mivezo.Domain.Game.Units.Slugs;
+using Mivezo.Domain.Shops;
+using UnityEngine;
+
+namespace Mivezo.UI.Game
+{
+    /// <summary>
+    /// The mission being played: it builds the mission's model, the player's humanoid (Eli) with the
+    /// blaster, armour and slugs of the mission setting, and keeps the mission's state: played,
+    /// showing a cut scene, won or failed.
+    /// </summary>
+    public class GameController : MonoBehaviour
+    {
+        private const float ELI_HEALTH = 100f;
+        private const float ELI_WALK_SPEED = 2f;
+        private const float ELI_RUN_SPEED = 4.5f;
+
+        private GameModel _model;
+        private bool _isPlayCutScene;
+
+        public event Action<bool> OnPlayCutSceneEvent;
+
+        public GameModel Model
+        {
+            get
+            {
+                if (_model == null)
+                {
+                    _model = new GameModel(CreateEli());
+                }
+                return _model;
+            }
+        }
+
+        /// <summary>
+        /// How the current level is played; a story mission when no level is current.
+        /// </summary>
+        public LevelType LevelType
+        {
+            get
+            {
+                LevelItem level = MonoSingleton<AppController>.Instance.GetCurrentGameLevel();
+                return level != null ? level.Type : LevelType.Action;
+            }
+        }
+
+        public bool IsPlayCutScene
+        {
+            get { return _isPlayCutScene; }
+        }
+
+        public void PlayCutScene(bool isPlaying)
+        {
+            _isPlayCutScene = isPlaying;
+            Model.State = isPlaying ? GameState.CutScene : GameState.Play;
+            if (OnPlayCutSceneEvent != null)
+            {
+                OnPlayCutSceneEvent(isPlaying);
+            }
+        }
+
+        public void OnFinishGame(bool isWon)
+        {
+            Model.State = isWon ? GameState.Won : GameState.Failed;
+        }
+
+        private Humanoid CreateEli()
+        {
+            HumanoidLevels config = new HumanoidLevels();
+            config.Health = ELI_HEALTH;
+            config.WalkSpeed = ELI_WALK_SPEED;
+            config.RunSpeed = ELI_RUN_SPEED;
+            Humanoid eli = new Humanoid(config);
+            GameConfiguration configuration = MonoSingleton<GameConfiguration>.Instance;
+            eli.SetBlaster(configuration.BlasterConfigManager.GetBlasterParams(BlasterType.Default, 0), BlasterType.Default);
+
+            AppModel appModel = MonoSingleton<AppController>.Instance.Model;
+            if (appModel == null || appModel.MissionSetting == null)
+            {
+                return eli;
+            }
+            MissionSetting setting = appModel.MissionSetting;
+            BlasterItem blaster = setting.Blaster;
+            if (blaster != null && blaster.Type != BlasterType.None)
+            {
+                eli.SetBlaster(configuration.BlasterConfigManager.GetBlasterParams(blaster.Type, blaster.Level), blaster.Type);
+            }
+            ArmorItem armor = setting.Armor;
+            if (armor != null && armor.Type != ArmorType.None)
+            {
+                eli.SetArmor(configuration.ArmorConfigManager.GetArmorParams(armor.Type, armor.Level));
+            }
+            foreach (SlugItem slug in new[] { setting.AttackSlug, setting.DefenceSlug, setting.SpecialSlug })
+            {
+                if (slug != null && slug.Type != SlugType.None)
+                {
+                    eli.AddSlug(new Slug(slug.Type, slug.Level));
+                }
+            }
+            return eli;
+        }
+    }
+}
