@@ -11,3 +11,8 @@ namespace Mivezo.Loading.Gesture { }
 namespace Mivezo.Main { }
 namespace Mivezo.UI.Hud { }
 namespace Mivezo.UI.Popups { }
+namespace CytaVan.Core.Extensions { }
+namespace Mivezo.Game.AI { }
+namespace Mivezo.Game.Effects { }
+namespace Mivezo.Game.Units.Player { }
+namespace Mivezo.Game.Units.Slugs.AI { }
