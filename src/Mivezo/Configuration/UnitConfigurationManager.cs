@@ -48,5 +48,15 @@ namespace Mivezo.Configuration
             FoeConfig config;
             return _units.bossConfigs.TryGetValue(type, out config) ? config : null;
         }
+
+        public AnimalLevels GetAnimalsConfigurationLevel(AnimalType type, int level)
+        {
+            AnimalConfig config;
+            if (!_units.animalsConfigs.TryGetValue(type, out config) || level < 0 || level >= config.levels.Count)
+            {
+                return null;
+            }
+            return config.levels[level];
+        }
     }
 }
