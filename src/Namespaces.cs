@@ -16,3 +16,5 @@ namespace Mivezo.Game.AI { }
 namespace Mivezo.Game.Effects { }
 namespace Mivezo.Game.Units.Player { }
 namespace Mivezo.Game.Units.Slugs.AI { }
+namespace Mivezo.Notifications { }
+namespace Mivezo.Scene.Game { }

@@ -19,6 +19,7 @@ namespace Mivezo.Scene
         private static Type _loadingScene;
 
         public static event Action OnSceneChangedEvent;
+        public static event Action OnSceneReload;
 
         public static string GetSceneName(Type sceneType)
         {
@@ -84,6 +85,22 @@ namespace Mivezo.Scene
             {
                 Go(_nextScene, withLoadingScene);
             }
+        }
+
+        /// <summary>
+        /// Loads the current scene again; the listeners of OnSceneReload are told first.
+        /// </summary>
+        public static void ReloadScene(bool withLoadingScene = true)
+        {
+            if (_currentScene == null)
+            {
+                return;
+            }
+            if (OnSceneReload != null)
+            {
+                OnSceneReload();
+            }
+            Go(_currentScene, withLoadingScene);
         }
 
         public static void OnSceneChanged()
