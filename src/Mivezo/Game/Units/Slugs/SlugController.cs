@@ -18,6 +18,8 @@ namespace Mivezo.Game.Units.Slugs
 
         [SerializeField]
         private GameObject _explosionPrefab;
+        [SerializeField]
+        private bool _isSplash;
 
         protected ISlugStrategy _strategy;
         private Slug _model;
@@ -68,9 +70,12 @@ namespace Mivezo.Game.Units.Slugs
             get { return _model != null ? _model.Damage : 0f; }
         }
 
+        /// <summary>
+        /// A splash slug deals its damage to all around where it hits, not only to what it hits.
+        /// </summary>
         public bool IsSplash
         {
-            get { return _model != null && _model.HittingArea > 0f; }
+            get { return _isSplash; }
         }
 
         public float Speed
