@@ -12,10 +12,26 @@ namespace UnityEngine
         private string _name = "";
         internal bool _destroyed;
 
+        // A component's name is its object's, as in the engine.
         public string name
         {
-            get { return _name; }
-            set { _name = value; }
+            get
+            {
+                Component component = this as Component;
+                return component != null && (object)component._gameObject != null ? component._gameObject.name : _name;
+            }
+            set
+            {
+                Component component = this as Component;
+                if (component != null && (object)component._gameObject != null)
+                {
+                    component._gameObject.name = value;
+                }
+                else
+                {
+                    _name = value;
+                }
+            }
         }
 
         public HideFlags hideFlags { get; set; }

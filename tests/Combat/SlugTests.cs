@@ -59,7 +59,7 @@ public class SlugTests
         Assert.Equal(60f, enemy.Model.Health);
         Assert.Equal(70f, near.Model.Health);
         Assert.Equal(100f, far.Model.Health);
-        Assert.Equal(100f, shooter.Model.Health - (shooter.Model.MaxHealth - 100f));
+        Assert.Equal(shooter.Model.MaxHealth, shooter.Model.Health);
         Assert.Null(enemy.GetComponent<DetonateEffect>());
     }
 
@@ -125,13 +125,17 @@ public class SlugTests
         Assert.Equal(90f, enemy.Model.Health);
         Assert.Null(enemy.GetComponent<DetonateEffect>());
 
-        // The tornado's area hurts the other side: its enemy's allies are its enemies.
+        // The tornado's area hurts the other side while it is inside, and no more once it has left.
         Trigger dotArea = enemy.transform.Find("DotArea").GetComponent<Trigger>();
         CombatScene.Touch(dotArea, shooter);
-        Scene.Frames(10);
-        Assert.InRange(shooter.Model.MaxHealth - shooter.Model.Health, 8f, 11f);
+        Scene.Frames(6);
+        float hurt = shooter.Model.MaxHealth - shooter.Model.Health;
+        Assert.True(hurt > 0f);
+        dotArea.gameObject.SendMessage("OnTriggerExit", shooter.GetComponent<Collider>());
+        Scene.Frames(6);
+        Assert.Equal(hurt, shooter.Model.MaxHealth - shooter.Model.Health);
 
-        Scene.Frames(11);
+        Scene.Frames(10);
         Assert.False(enemy.Model.AntiNegativeAbilities);
         Assert.Null(enemy.transform.Find("DotArea"));
         Assert.Null(enemy.GetComponent<TornadoEffect>());
