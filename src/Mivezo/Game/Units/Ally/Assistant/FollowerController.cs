@@ -1,3 +1,4 @@
+using CytaVan.Core;
 using Mivezo.Configuration;
 using Mivezo.Domain.Game.Units;
 using Mivezo.Game.Units.ConfigStrategy;
@@ -37,6 +38,11 @@ namespace Mivezo.Game.Units.Ally.Assistant
             base.OnCreate();
             FollowerConfigStrategy configStrategy = new FollowerConfigStrategy(this);
             configStrategy.LoadConfiguration(ref _model);
+            // The allies' configuration gives no blaster: the prefab's is taken.
+            if (BlasterType != BlasterType.None)
+            {
+                _model.SetBlaster(MonoSingleton<GameConfiguration>.Instance.BlasterConfigManager.GetBlasterParams(BlasterType, BlasterLevel), BlasterType);
+            }
             GameObject.layer = LayerMask.NameToLayer("AllyLayer");
             ViewArea.SetTargetLayers("EnemyLayer");
         }
@@ -53,14 +59,17 @@ namespace Mivezo.Game.Units.Ally.Assistant
             }
         }
 
+        /// <summary>
+        /// The health is lowered before the hit is told, so the listeners see the wound it left.
+        /// </summary>
         public override void OnDamage(float damage, Attacker attacker = null)
         {
             if (Model == null || Model.IsDead())
             {
                 return;
             }
-            base.OnDamage(damage, attacker);
             _model.Health -= damage;
+            OnDamageRecieved(damage, attacker);
             if (_model.IsDead())
             {
                 OnDead();
