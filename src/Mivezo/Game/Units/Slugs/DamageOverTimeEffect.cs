@@ -3,8 +3,8 @@ using UnityEngine;
 namespace Mivezo.Game.Units.Slugs
 {
     /// <summary>
-    /// Hurts a unit for a time, a tenth of a second's share of its damage per second at each tenth.
-    /// Args: unit, time, damage per second, attacker, [effect prefab].
+    /// Hurts a unit for a time, a tenth of a second's share of its damage per second at each tenth
+    /// of a second of it. Args: unit, time, damage per second, attacker, [effect prefab].
     /// </summary>
     public class DamageOverTimeEffect : UnitEffect
     {
@@ -15,6 +15,7 @@ namespace Mivezo.Game.Units.Slugs
         private float _damagePerSecond;
         private Attacker _attacker;
         private float _nextDamage;
+        private int _ticksLeft;
         private GameObject _effect;
 
         protected override void OnStart(object[] args)
@@ -24,6 +25,7 @@ namespace Mivezo.Game.Units.Slugs
             _damagePerSecond = (float)args[2];
             _attacker = args.Length > 3 ? args[3] as Attacker : null;
             _nextDamage = Time.time + SPAN;
+            _ticksLeft = Mathf.RoundToInt((float)args[1] / SPAN);
             GameObject effectPrefab = args.Length > 4 ? args[4] as GameObject : null;
             if (_effect == null && effectPrefab != null)
             {
@@ -39,12 +41,14 @@ namespace Mivezo.Game.Units.Slugs
                 Finish(true);
                 return;
             }
-            while (_nextDamage <= Time.time && _nextDamage <= _finishTime)
+            // A tick due within a thousandth of a second counts as due, against the sum of frame times.
+            while (_ticksLeft > 0 && _nextDamage <= Time.time + 0.001f)
             {
                 _controller.OnDamage(_damagePerSecond * SPAN, _attacker);
                 _nextDamage += SPAN;
+                _ticksLeft--;
             }
-            if (_finishTime <= Time.time)
+            if (_ticksLeft == 0 || _finishTime + 0.001f < Time.time)
             {
                 Finish(true);
             }
