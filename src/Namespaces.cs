@@ -18,3 +18,8 @@ namespace Mivezo.Game.Units.Player { }
 namespace Mivezo.Game.Units.Slugs.AI { }
 namespace Mivezo.Notifications { }
 namespace Mivezo.Scene.Game { }
+namespace CytaVan.Core.Audio { }
+namespace CytaVan.Core.Model { }
+namespace CytaVan.Core.Tween { }
+namespace CytaVan.Core.Tween.Bezier.Modifier { }
+namespace Mivezo.App.Modifier { }
