@@ -6,6 +6,19 @@ using UnityEngine;
 
 public class tk2dButton : MonoBehaviour
 {
+    private Vector3 _defaultScale = Vector3.one;
+
+    private void Awake()
+    {
+        _defaultScale = transform.localScale;
+    }
+
+    // Back to the scale the button had before any press animation.
+    public void ResetScale()
+    {
+        transform.localScale = _defaultScale;
+    }
+
     // The object that the click's message goes to, and the message.
     public GameObject targetObject;
     public string messageName = "";
