@@ -28,9 +28,6 @@ public static class BillingHost
         get { return _owned; }
     }
 
-    // The last message the plugin was asked to show.
-    public static AndroidMessage LastMessage { get; internal set; }
-
     public static void PayPurchases(bool pays)
     {
         _pays = pays;
@@ -81,7 +78,6 @@ public static class BillingHost
         _owned.Clear();
         _pays = false;
         _orders = 0;
-        LastMessage = null;
         AndroidInAppPurchaseManager.Reset();
     }
 }
