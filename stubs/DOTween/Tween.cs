@@ -46,6 +46,7 @@ namespace DG.Tweening
         internal bool _playing = true;
         internal bool _started;
         internal bool _killed;
+        internal TweenCallback _onUpdate;
 
         // Reads the start value; called when the delay is over.
         internal abstract void Startup();
@@ -89,6 +90,10 @@ namespace DG.Tweening
                 }
             }
             Apply(Evaluate(_duration > 0f ? _position / _duration : 1f, _completedLoops));
+            if (_onUpdate != null)
+            {
+                _onUpdate();
+            }
         }
 
         // Goes to the end of the last loop and ends the tween; a tween that loops for ever has no end.

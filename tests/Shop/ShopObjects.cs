@@ -1,4 +1,5 @@
 using System.IO;
+using Mivezo.App;
 using Mivezo.UI.Shops;
 using Mivezo.UI.Shops.PaymentStates;
 using UnityEngine;
@@ -7,10 +8,19 @@ using UnityEngine;
 // four price buttons and their price labels, the fields set as the scene sets them.
 internal static class ShopObjects
 {
-    public static void StartEngine()
+    public static string StartEngine()
     {
         string data = Path.Combine(Path.GetTempPath(), "shop-test-" + Path.GetRandomFileName());
         EngineHost.Start(Program.FindResources(), data, null);
+        return data;
+    }
+
+    // The app as the splash scene starts it: a fresh engine, then the model loaded.
+    public static AppModel StartApp()
+    {
+        StartEngine();
+        AppController.Instance.Load();
+        return AppController.Instance.Model;
     }
 
     public static GameObject Child(GameObject parent, string name)

@@ -126,10 +126,10 @@ namespace Mivezo.InAppPurchases {
     void CheckMissedPay( ) {
       if( _activSubContext != null && _activSubContext.nameSub != string.Empty ) {
         if( _activSubContext.donePay < _activSubContext.countPay ) {
-          // Payouts still due are those with a whole period left before dateEnd plus one; anything
-          // beyond that and donePay is owed now. Example: countPay 30, periodPay 86400, 10 days
-          // left, donePay 15 gives 30-11-15 = 4.
-          int countMissetPays = _activSubContext.countPay - ( (int)(_activSubContext.dateEnd - DateTime.Now).TotalSeconds / _activSubContext.periodPay + 1 ) - _activSubContext.donePay;
+          // Payouts still due are those with a whole period left before dateEnd plus one (none once
+          // dateEnd is past); anything beyond that and donePay is owed now. Example: countPay 30,
+          // periodPay 86400, 10 days left, donePay 15 gives 30-11-15 = 4.
+          int countMissetPays = _activSubContext.countPay - Math.Max( 0, (int)(_activSubContext.dateEnd - DateTime.Now).TotalSeconds / _activSubContext.periodPay + 1 ) - _activSubContext.donePay;
 
           for( int i = 0; i < countMissetPays; i++ ) {
             AddGold( int.Parse( ( (SubscriptionItemGold)_activSubContext.sItem ).GoldDaily ) );

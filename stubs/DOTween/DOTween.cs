@@ -1,0 +1,34 @@
+// Stand-in for DOTween (DG.Tweening): the generic tween of a value through a getter and a setter, and the
+// update callback, called each frame the tween moves.
+using UnityEngine;
+using DG.Tweening.Core;
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    public static class DOTween
+    {
+        public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
+        {
+            return new ValueTweener<int>(null, () => getter(), v => setter(v), endValue, duration,
+                (from, to, t) => Mathf.RoundToInt(Mathf.LerpUnclamped(from, to, t)));
+        }
+    }
+
+    public static class TweenCallbackExtensions
+    {
+        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t._onUpdate = action;
+            return t;
+        }
+    }
+}
+
+namespace DG.Tweening.Core
+{
+    public delegate T DOGetter<out T>();
+
+    public delegate void DOSetter<in T>(T pNewValue);
+}
