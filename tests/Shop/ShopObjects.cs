@@ -1,5 +1,6 @@
 using System.IO;
 using Mivezo.App;
+using Mivezo.UI.Popup;
 using Mivezo.UI.Shops;
 using Mivezo.UI.Shops.PaymentStates;
 using UnityEngine;
@@ -21,6 +22,22 @@ internal static class ShopObjects
         StartEngine();
         AppController.Instance.Load();
         return AppController.Instance.Model;
+    }
+
+    // The confirm popup of the scene, with its message label.
+    public static PopupConfirmView ConfirmPopup()
+    {
+        GameObject go = new GameObject("PopupConfirm");
+        go.SetActive(false);
+        PopupConfirmView popup = go.AddComponent<PopupConfirmView>();
+        Scene.Set(popup, "_lblMessage", Label(go, "lblMessage"));
+        go.SetActive(true);
+        return popup;
+    }
+
+    public static string Message(PopupConfirmView popup)
+    {
+        return Scene.Get<TextMesh>(popup, "_lblMessage").text;
     }
 
     public static GameObject Child(GameObject parent, string name)

@@ -4,6 +4,11 @@ using CytaVan.Core;
 using CytaVan.Domain;
 using CytaVan.Domain.Observer;
 using Mivezo.Configuration;
+using CytaVan.UI;
+using Mivezo.App;
+using Mivezo.Domain.Game.HealthRestoration;
+using Mivezo.UI.Popup;
+using UnityEngine;
 
 namespace Mivezo.Domain.Shops
 {
@@ -153,6 +158,234 @@ namespace Mivezo.Domain.Shops
         {
             CommitAndNotify();
         }
+
+        #region Payment
+
+        public const string NOT_ENOUGH_GOLD_KEY = "alert_not_enough_gold";
+        public const string NOT_ENOUGH_GEMS_KEY = "alert_not_enough_gems";
+
+        /// <summary>
+        /// Whether the wallet holds the gold price. When it does not and showPopup is set, the
+        /// player is told so in the confirm popup.
+        /// </summary>
+        public bool CanBuySimple(float price, bool showPopup)
+        {
+            return CanPay(AppController.Instance.Model.Wallet.Gold, price, NOT_ENOUGH_GOLD_KEY, showPopup);
+        }
+
+        public bool OnBuySlug(SlugItem item)
+        {
+            if (item == null || item.IsBought)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.SlugConfigManager.GetSlugParams(item.Type, 0), 1))
+            {
+                return false;
+            }
+            item.IsBought = true;
+            return true;
+        }
+
+        public bool OnBuyBlaster(BlasterItem item)
+        {
+            if (item == null || item.IsBought)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.BlasterConfigManager.GetBlasterParams(item.Type, 0), 1))
+            {
+                return false;
+            }
+            item.IsBought = true;
+            return true;
+        }
+
+        public bool OnBuyArmor(ArmorItem item)
+        {
+            if (item == null || item.IsBought)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.ArmorConfigManager.GetArmorParams(item.Type, 0), 1))
+            {
+                return false;
+            }
+            item.IsBought = true;
+            return true;
+        }
+
+        public bool OnBuyAssistant(AssistantItem item)
+        {
+            if (item == null || item.IsBought)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.UnitConfigurationManager.GetAlliesConfigurationLevel(item.Type, 0), 1))
+            {
+                return false;
+            }
+            item.IsBought = true;
+            return true;
+        }
+
+        /// <summary>
+        /// Buys count units at the unit price.
+        /// </summary>
+        public bool OnBuyConsumable(ConsumableItem item, int count)
+        {
+            if (item == null || count <= 0)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.ConsumableConfigurationManager.GetConsumableProperties(item.Type).priceData, count))
+            {
+                return false;
+            }
+            item.Count += count;
+            return true;
+        }
+
+        /// <summary>
+        /// Raises an owned item one level, at the price of the level it goes to; the last level
+        /// configured is the top.
+        /// </summary>
+        public bool OnUpgradeSlug(SlugItem item)
+        {
+            if (item == null || !item.IsBought || item.Level + 1 >= Configuration.SlugConfigManager.GetSlugConfiguration(item.Type).levels.Count)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.SlugConfigManager.GetSlugParams(item.Type, item.Level + 1), 1))
+            {
+                return false;
+            }
+            item.Level++;
+            return true;
+        }
+
+        public bool OnUpgradeBlaster(BlasterItem item)
+        {
+            if (item == null || !item.IsBought || item.Level + 1 >= Configuration.BlasterConfigManager.GetBlusterConfiguration(item.Type).levels.Count)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.BlasterConfigManager.GetBlasterParams(item.Type, item.Level + 1), 1))
+            {
+                return false;
+            }
+            item.Level++;
+            return true;
+        }
+
+        public bool OnUpgradeArmor(ArmorItem item)
+        {
+            if (item == null || !item.IsBought || item.Level + 1 >= Configuration.ArmorConfigManager.GetArmorConfiguration(item.Type).levels.Count)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.ArmorConfigManager.GetArmorParams(item.Type, item.Level + 1), 1))
+            {
+                return false;
+            }
+            item.Level++;
+            return true;
+        }
+
+        /// <summary>
+        /// Heals a slug that is still restoring (its restore time not reached), at its restoration
+        /// price.
+        /// </summary>
+        public bool OnRecoverSlug(SlugItem item)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            RestoreHealthConfiguration health = Configuration.RestoreHealthConfigurationManager;
+            return Recover(health.GetHealthConfiguration(item.Type), health.GetHealPrice(item.Type, item.Level));
+        }
+
+        public bool OnRecoverAssistant(AssistantItem item)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            RestoreHealthConfiguration health = Configuration.RestoreHealthConfigurationManager;
+            return Recover(health.GetHealthConfiguration(item.Type), health.GetHealPrice(item.Type, item.Level));
+        }
+
+        private static GameConfiguration Configuration
+        {
+            get { return MonoSingleton<GameConfiguration>.Instance; }
+        }
+
+        private static bool Recover(AbstractHealthData health, float price)
+        {
+            // Restoring until its restore time; the record's own IsFullyRestored always answers yes.
+            if (health.TimeWhenObjectIsRestored <= DateTime.UtcNow || !CanPay(AppController.Instance.Model.Wallet.Gold, price, NOT_ENOUGH_GOLD_KEY, true))
+            {
+                return false;
+            }
+            AppController.Instance.Model.Wallet.Gold -= (int)price;
+            health.Heal();
+            Configuration.RestoreHealthConfigurationManager.Save();
+            return true;
+        }
+
+        /// <summary>
+        /// Takes the price of count units off the wallet: in gold, or in gems for an item priced
+        /// in gems only. Nothing is taken when the wallet holds too little.
+        /// </summary>
+        private static bool Pay(BasePriceConfig price, int count)
+        {
+            if (price == null)
+            {
+                return false;
+            }
+            Wallet wallet = AppController.Instance.Model.Wallet;
+            if (price.priceGold <= 0 && price.priceGems > 0)
+            {
+                float gems = price.priceGems * count;
+                if (!CanPay(wallet.Gems, gems, NOT_ENOUGH_GEMS_KEY, true))
+                {
+                    return false;
+                }
+                wallet.Gems -= (int)gems;
+                return true;
+            }
+            float gold = price.priceGold * count;
+            if (!CanPay(wallet.Gold, gold, NOT_ENOUGH_GOLD_KEY, true))
+            {
+                return false;
+            }
+            wallet.Gold -= (int)gold;
+            return true;
+        }
+
+        private static bool CanPay(int held, float price, string messageKey, bool showPopup)
+        {
+            if (held >= price)
+            {
+                return true;
+            }
+            if (showPopup)
+            {
+                PopupConfirmView popup = DonDestroyMonoSingleton<PopupManager>.Instance.GetRegisteredPopup<PopupConfirmView>();
+                if (popup != null)
+                {
+                    popup.Show(messageKey, () => { }, null, true, true);
+                }
+                else
+                {
+                    Debug.LogWarning("ShopModel: " + Localization.GetValue(messageKey, messageKey));
+                }
+            }
+            return false;
+        }
+
+        #endregion
 
         private IEnumerable<DomainObject> AllItems()
         {
