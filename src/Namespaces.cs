@@ -12,3 +12,4 @@ namespace Mivezo.Main { }
 namespace Mivezo.UI.Game { }
 namespace Mivezo.UI.Hud { }
 namespace Mivezo.UI.Popups { }
+namespace Mivezo.Domain.App.Battle { }

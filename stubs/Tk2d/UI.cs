@@ -23,6 +23,9 @@ public class tk2dUIProgressBar : MonoBehaviour
 {
     private float _value;
 
+    // The sliced sprite drawn as the filled part.
+    public tk2dSlicedSprite slicedSpriteBar;
+
     // The filled part, from 0 to 1.
     public float Value
     {
