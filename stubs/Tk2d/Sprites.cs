@@ -1,4 +1,5 @@
-// Stand-in for 2D Toolkit (tk2d): sprites and sliced sprites. Nothing is drawn; a sprite keeps its colour.
+// Stand-in for 2D Toolkit (tk2d): sprites and sliced sprites. Nothing is drawn; a sprite keeps its colour
+// and the name of the sprite of its collection it shows.
 using UnityEngine;
 
 public class tk2dBaseSprite : MonoBehaviour
@@ -6,10 +7,19 @@ public class tk2dBaseSprite : MonoBehaviour
     [SerializeField]
     private Color _color = Color.white;
 
+    [SerializeField]
+    private string _spriteName = string.Empty;
+
     public Color color
     {
         get { return _color; }
         set { _color = value; }
+    }
+
+    // The collection is not loaded, so any name is taken.
+    public void SetSprite(string spriteName)
+    {
+        _spriteName = spriteName;
     }
 }
 

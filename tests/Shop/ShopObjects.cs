@@ -101,6 +101,29 @@ internal static class ShopObjects
         return controller;
     }
 
+    // A row of the backpack's recommended list, with its payment button.
+    public static RecommendedItemView RecommendedRow()
+    {
+        GameObject go = new GameObject("RecommendedItem");
+        go.SetActive(false);
+        RecommendedItemView view = go.AddComponent<RecommendedItemView>();
+        Scene.Set(view, "_title", Label(go, "lblTitle"));
+        Scene.Set(view, "_level", Label(go, "lblLevel"));
+        Scene.Set(view, "_itemPreview", Child(go, "preview").AddComponent<tk2dSprite>());
+        foreach (string part in new[] { "_buyView", "_acquiredView", "_equipButton", "_equippedMark", "_requiredBadge" })
+        {
+            Scene.Set(view, part, Child(go, part.Substring(1)));
+        }
+        Scene.Set(view, "_paymentButton", PaymentButton(go));
+        go.SetActive(true);
+        return view;
+    }
+
+    public static GameObject Part(RecommendedItemView view, string field)
+    {
+        return Scene.Get<GameObject>(view, field);
+    }
+
     public static GameObject Root(AbstractPaymentState state)
     {
         return Scene.Get<GameObject>(state, "_rootObject");

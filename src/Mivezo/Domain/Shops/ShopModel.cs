@@ -292,6 +292,20 @@ namespace Mivezo.Domain.Shops
             return true;
         }
 
+        public bool OnUpgradeAssistant(AssistantItem item)
+        {
+            if (item == null || !item.IsBought || item.Level + 1 >= Configuration.UnitConfigurationManager.GetAlliesConfig(item.Type).levels.Count)
+            {
+                return false;
+            }
+            if (!Pay(Configuration.UnitConfigurationManager.GetAlliesConfigurationLevel(item.Type, item.Level + 1), 1))
+            {
+                return false;
+            }
+            item.Level++;
+            return true;
+        }
+
         /// <summary>
         /// Heals a slug that is still restoring (its restore time not reached), at its restoration
         /// price.
