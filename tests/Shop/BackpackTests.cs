@@ -106,3 +106,32 @@ public class BackpackTests
         Assert.Equal("Ads;", ShopObjects.ShownPrices(row.PaymentButton.View));
     }
 }
+
+[Collection("Engine")]
+public class ShopScenesTests
+{
+    [Fact]
+    public void TheShopOpensFromTheBackpackAndBackReturnsToIt()
+    {
+        System.Collections.Generic.List<string> loaded = new System.Collections.Generic.List<string>();
+        EngineHost.Start(Program.FindResources(), System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shop-test-" + System.IO.Path.GetRandomFileName()), name =>
+        {
+            loaded.Add(name);
+            Program.FillScene(name);
+        });
+        AppController.Instance.Load();
+        Mivezo.Scene.SceneLoader.LoadScene<Mivezo.Scene.BackpackSceneController>(false);
+        EngineHost.RunFrames(2, 0.1f);
+
+        Mivezo.Scene.SceneLoader.LoadScene<Mivezo.Scene.ShopSceneController>(false);
+        EngineHost.RunFrames(5, 0.1f);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<Mivezo.Scene.ShopSceneController>());
+
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.RunFrames(1, 0.1f);
+        EngineHost.ReleaseKey(KeyCode.Escape);
+        EngineHost.RunFrames(5, 0.1f);
+
+        Assert.Equal(new[] { "BackpackScene", "ShopScene", "BackpackScene" }, loaded);
+    }
+}
