@@ -11,6 +11,7 @@ namespace CytaVan.Social { }
 namespace Mivezo.App.Modifier { }
 namespace Mivezo.Core.DataAccess { }
 namespace Mivezo.Core.Save { }
+namespace Mivezo.Domain.App.Battle { }
 namespace Mivezo.Domain.Purchases { }
 namespace Mivezo.Game.AI { }
 namespace Mivezo.Game.Effects { }
