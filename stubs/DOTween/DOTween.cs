@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the generic tween of a value through a getter and a setter, and the
-// update callback, called each frame the tween moves.
+// update callback, called each frame the tween moves, and the completion callback.
 using UnityEngine;
 using DG.Tweening.Core;
 
@@ -21,6 +21,13 @@ namespace DG.Tweening
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
         {
             t._onUpdate = action;
+            return t;
+        }
+
+        // Called once the tween reaches its end.
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t._onComplete = action;
             return t;
         }
     }

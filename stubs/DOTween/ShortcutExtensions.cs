@@ -15,9 +15,10 @@ namespace DG.Tweening
             return new ValueTweener<float>(target, () => target.localPosition.x, v => target.localPosition = new Vector3(v, target.localPosition.y, target.localPosition.z), endValue, duration, Mathf.LerpUnclamped);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
+        // With snapping the value moves in whole units.
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return new ValueTweener<float>(target, () => target.localPosition.y, v => target.localPosition = new Vector3(target.localPosition.x, v, target.localPosition.z), endValue, duration, Mathf.LerpUnclamped);
+            return new ValueTweener<float>(target, () => target.localPosition.y, v => target.localPosition = new Vector3(target.localPosition.x, snapping ? Mathf.Round(v) : v, target.localPosition.z), endValue, duration, Mathf.LerpUnclamped);
         }
 
         public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)

@@ -47,6 +47,7 @@ namespace DG.Tweening
         internal bool _started;
         internal bool _killed;
         internal TweenCallback _onUpdate;
+        internal TweenCallback _onComplete;
 
         // Reads the start value; called when the delay is over.
         internal abstract void Startup();
@@ -110,6 +111,10 @@ namespace DG.Tweening
             }
             Apply(Evaluate(1f, Math.Max(_loops, 1) - 1));
             _killed = true;
+            if (_onComplete != null)
+            {
+                _onComplete();
+            }
         }
 
         internal void RewindToStart(bool includeDelay)

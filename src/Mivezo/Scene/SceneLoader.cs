@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CytaVan.Scene;
+using Mivezo.Scene.Daily;
 using UnityEngine.SceneManagement;
 
 namespace Mivezo.Scene
@@ -101,6 +102,23 @@ namespace Mivezo.Scene
                 OnSceneReload();
             }
             Go(_currentScene, withLoadingScene);
+        }
+
+        /// <summary>
+        /// Adds to the loaded scene, a daily map, the scene of the day's daily mission. The added
+        /// scene is not kept in the history: leaving the map leaves it too.
+        /// </summary>
+        public static void LoadAdditiveScene(bool async)
+        {
+            string sceneName = GetSceneName(DailySceneManager.GetDaily().Logic);
+            if (async)
+            {
+                SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+            }
+            else
+            {
+                SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
+            }
         }
 
         public static void OnSceneChanged()

@@ -30,7 +30,7 @@ namespace Mivezo.UI.Popup
             _unavailable.SetActive(true);
 
             var model = MonoSingleton<Mivezo.App.AppController>.Instance.Model;
-            var level = model.GetLevelItem(typeof(QuietLawn_2_3));
+            var level = model.GetLevelItem(typeof(Mivezo.Scene.Game.QuietLawn_2_3));
 
             if(level.Status == Domain.Game.UI.LevelStatus.Completed)
             {

@@ -1,0 +1,12 @@
+using CytaVan.Scene;
+
+namespace Mivezo.Scene.Game
+{
+    /// <summary>
+    /// A daily mission on daily map 01: a defence. Its scene is added to the map's scene.
+    /// </summary>
+    [SceneName("DailyMission_01_Defence_01", "", true)]
+    public class DailyMission_01_Defence_01 : MivezoSceneController
+    {
+    }
+}

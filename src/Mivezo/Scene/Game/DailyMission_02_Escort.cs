@@ -1,0 +1,12 @@
+using CytaVan.Scene;
+
+namespace Mivezo.Scene.Game
+{
+    /// <summary>
+    /// A daily mission on daily map 02: an escort. Its scene is added to the map's scene.
+    /// </summary>
+    [SceneName("DailyMission_02_Escort", "", true)]
+    public class DailyMission_02_Escort : MivezoSceneController
+    {
+    }
+}

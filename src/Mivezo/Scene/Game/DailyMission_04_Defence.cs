@@ -1,0 +1,12 @@
+using CytaVan.Scene;
+
+namespace Mivezo.Scene.Game
+{
+    /// <summary>
+    /// A daily mission on daily map 04: a defence. Its scene is added to the map's scene.
+    /// </summary>
+    [SceneName("DailyMission_04_Defence", "", true)]
+    public class DailyMission_04_Defence : MivezoSceneController
+    {
+    }
+}
