@@ -15,6 +15,7 @@ namespace Mivezo.Configuration
         private ConsumableConfigurationManager _consumableConfigurationManager;
         private RestoreHealthConfiguration _restoreHealthConfiguration;
         private AnnouncementConfiguration _announcementConfiguration;
+        private LevelsConfigurationManager _levelsConfigurationManager;
 
         public SlugConfigManager SlugConfigManager
         {
@@ -51,6 +52,11 @@ namespace Mivezo.Configuration
             get { return _announcementConfiguration; }
         }
 
+        public LevelsConfigurationManager LevelsConfigurationManager
+        {
+            get { return _levelsConfigurationManager; }
+        }
+
         protected override void OnCreate()
         {
             _slugConfigManager = new SlugConfigManager();
@@ -73,6 +79,9 @@ namespace Mivezo.Configuration
 
             _announcementConfiguration = new AnnouncementConfiguration();
             _announcementConfiguration.Initialize();
+
+            _levelsConfigurationManager = new LevelsConfigurationManager();
+            _levelsConfigurationManager.Initialize();
         }
     }
 }

@@ -2,7 +2,6 @@ namespace Mivezo.Game.Triggers
 {
     using UnityEngine;
 
-    using Unit = Mivezo.Game.Units.Unit;
     using WagonController = Mivezo.Game.Units.Mechanisms.WagonController;
 
     /// <summary>

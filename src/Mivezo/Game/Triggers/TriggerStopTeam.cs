@@ -2,7 +2,6 @@ namespace Mivezo.Game.Triggers
 {
     using UnityEngine;
 
-    using Unit = Mivezo.Game.Units.Unit;
     using TeamController = Mivezo.Game.Units.Mechanisms.Spline.TeamController;
 
     /// <summary>

@@ -15,6 +15,12 @@ namespace Mivezo.Domain.Game.UI
     {
         private static Dictionary<string, Type> _sceneTypes;
 
+        /// <summary>
+        /// The objectives' results in the mission being played, by objective index, until they are
+        /// applied to its level.
+        /// </summary>
+        private static readonly Dictionary<int, int> _newObjectiveStatuses = new Dictionary<int, int>();
+
         private string _sceneName = string.Empty;
         private string _name = string.Empty;
         private LevelType _type;
@@ -68,6 +74,63 @@ namespace Mivezo.Domain.Game.UI
                 _status = value;
                 CommitAndNotify();
             }
+        }
+
+        /// <summary>
+        /// The kept result of that objective (a LevelObjectiveStatus value), None when it has none.
+        /// </summary>
+        public int GetObjectiveStatus(int objective)
+        {
+            if (objective < 0 || objective >= _scores.Count)
+            {
+                return (int)LevelObjectiveStatus.None;
+            }
+            return _scores[objective];
+        }
+
+        /// <summary>
+        /// Keeps the results of the mission just played: a success stays a success, and a failure
+        /// is kept only where nothing better was.
+        /// </summary>
+        public void ApplyNewObjectiveStatuses()
+        {
+            foreach (KeyValuePair<int, int> status in _newObjectiveStatuses)
+            {
+                while (_scores.Count <= status.Key)
+                {
+                    _scores.Add((int)LevelObjectiveStatus.None);
+                }
+                if (status.Value == (int)LevelObjectiveStatus.Success || _scores[status.Key] == (int)LevelObjectiveStatus.None)
+                {
+                    _scores[status.Key] = status.Value;
+                }
+            }
+            CommitAndNotify();
+        }
+
+        /// <summary>
+        /// Records an objective's result in the mission being played.
+        /// </summary>
+        public static void SetNewObjectiveStatus(int objective, int status)
+        {
+            _newObjectiveStatuses[objective] = status;
+        }
+
+        /// <summary>
+        /// The result of that objective in the mission being played, None while it has none.
+        /// </summary>
+        public static int GetNewObjectiveStatus(int objective)
+        {
+            int status;
+            return _newObjectiveStatuses.TryGetValue(objective, out status) ? status : (int)LevelObjectiveStatus.None;
+        }
+
+        /// <summary>
+        /// Forgets the results of the last mission, as a new one starts.
+        /// </summary>
+        public static void ClearNewObjectiveStatuses()
+        {
+            _newObjectiveStatuses.Clear();
         }
 
         public bool IsLevelOf(Type scene)

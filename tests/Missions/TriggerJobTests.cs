@@ -1,0 +1,117 @@
+using Mivezo.Game.Triggers;
+using Mivezo.Game.Units.Mechanisms;
+using Mivezo.Game.Units.Mechanisms.Spline;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Missions
+{
+    [Collection("Engine")]
+    public class TriggerJobTests
+    {
+        [Fact]
+        public void StopTeamTrigger_HaltsTheTeamWhenThePlayerEntersIt()
+        {
+            MissionWorld.Start();
+            TeamController team = MissionWorld.Team(new Vector3(0, 0, 100));
+            team.SetSpeed(10f, 10f, 5f);
+            team.OnMove();
+            Component trigger = MissionWorld.Inactive("Mivezo.Game.Triggers.TriggerStopTeam", "Stop");
+            Scene.Set(trigger, "_controller", team);
+            Scene.Set(trigger, "_layers", (LayerMask)LayerMask.GetMask("PlayerLayer"));
+            trigger.gameObject.SetActive(true);
+            MissionWorld.Frames(10);
+            Assert.True(team.Speed > 0f);
+
+            trigger.gameObject.SendMessage("OnTriggerEnter", MissionWorld.Collider("Enemy", "EnemyLayer"));
+            MissionWorld.Frames(1);
+            Assert.True(team.IsMoving);
+
+            trigger.gameObject.SendMessage("OnTriggerEnter", MissionWorld.Collider("Player", "PlayerLayer"));
+            float stoppedAt = team.transform.position.z;
+            MissionWorld.Frames(10);
+            Assert.False(team.IsMoving);
+            Assert.Equal(0f, team.Speed);
+            Assert.Equal(stoppedAt, team.transform.position.z);
+        }
+
+        [Fact]
+        public void BrakeTeamTrigger_SlowsTheTeamOnlyWhileSomethingStaysInside()
+        {
+            MissionWorld.Start();
+            TeamController team = MissionWorld.Team(new Vector3(0, 0, 100));
+            team.SetSpeed(10f, 20f, 5f);
+            team.OnMove();
+            Component trigger = MissionWorld.Inactive("Mivezo.Game.Triggers.TriggerBrakeTeam", "Brake");
+            Scene.Set(trigger, "_controller", team);
+            Scene.Set(trigger, "_layers", (LayerMask)LayerMask.GetMask("PlayerLayer"));
+            trigger.gameObject.SetActive(true);
+            MissionWorld.Frames(10);
+            Assert.Equal(5f, team.Speed, 3);
+
+            Collider player = MissionWorld.Collider("Player", "PlayerLayer");
+            for (int i = 0; i < 2; i++)
+            {
+                trigger.gameObject.SendMessage("OnTriggerStay", player);
+                MissionWorld.Frames(1);
+            }
+            Assert.Equal(1f, team.Speed, 3);
+
+            // Entering does nothing in the stay mode the brake sets for itself.
+            trigger.gameObject.SendMessage("OnTriggerEnter", player);
+            MissionWorld.Frames(1);
+            Assert.Equal(2f, team.Speed, 3);
+        }
+
+        [Fact]
+        public void BrakeWagonTrigger_RidesWithTheWagonAndBrakesIt()
+        {
+            MissionWorld.Start();
+            WagonController wagon = MissionWorld.Inactive<WagonController>("Wagon");
+            Scene.Set(wagon, "_speed", 4f);
+            Scene.Set(wagon, "_deceleration", 10f);
+            wagon.gameObject.SetActive(true);
+            Component trigger = MissionWorld.Inactive("Mivezo.Game.Triggers.TriggerBrakeWagon", "WagonBrake");
+            Scene.Set(trigger, "_controller", wagon);
+            Scene.Set(trigger, "_layers", (LayerMask)LayerMask.GetMask("PlayerLayer"));
+            trigger.gameObject.SetActive(true);
+            MissionWorld.Frames(5);
+            Assert.True(wagon.transform.position.z > 1.5f);
+            Assert.Equal(wagon.transform.position, trigger.transform.position);
+            Assert.Equal(4f, wagon.CurrentSpeed);
+
+            trigger.gameObject.SendMessage("OnTriggerEnter", MissionWorld.Collider("Player", "PlayerLayer"));
+            MissionWorld.Frames(1);
+            Assert.Equal(3f, wagon.CurrentSpeed, 3);
+        }
+
+        [Fact]
+        public void RunAnimationsTrigger_PlaysEachClipOnItsAnimationAfterTheDelay()
+        {
+            MissionWorld.Start();
+            Animation crane = MissionWorld.Object("Crane").AddComponent<Animation>();
+            Animation barrel = MissionWorld.Object("Barrel").AddComponent<Animation>();
+            AnimationClip lower = new AnimationClip();
+            AnimationClip roll = new AnimationClip();
+            TriggerRunAnimations trigger = MissionWorld.Inactive<TriggerRunAnimations>("Animations");
+            Scene.Set(trigger, "_animations", new[]
+            {
+                new TriggerRunAnimations.AnimationSettings { animation = crane, clip = lower },
+                new TriggerRunAnimations.AnimationSettings { animation = barrel, clip = roll }
+            });
+            Scene.Set(trigger, "_layers", (LayerMask)LayerMask.GetMask("PlayerLayer"));
+            Scene.Set(trigger, "_delay", 0.5f);
+            trigger.gameObject.SetActive(true);
+            MissionWorld.Frames(1);
+
+            trigger.gameObject.SendMessage("OnTriggerEnter", MissionWorld.Collider("Player", "PlayerLayer"));
+            MissionWorld.Frames(2);
+            Assert.False(crane.isPlaying);
+
+            MissionWorld.Frames(5);
+            Assert.True(crane.isPlaying);
+            Assert.Same(lower, crane.clip);
+            Assert.Same(roll, barrel.clip);
+        }
+    }
+}
