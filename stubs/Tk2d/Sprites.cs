@@ -11,6 +11,21 @@ public class tk2dBaseSprite : MonoBehaviour
         get { return _color; }
         set { _color = value; }
     }
+
+    [SerializeField]
+    private string _spriteName = string.Empty;
+
+    // Shows the sprite of that name from the sprite's collection; nothing is drawn, the name is kept.
+    public bool SetSprite(string spriteName)
+    {
+        _spriteName = spriteName ?? string.Empty;
+        return true;
+    }
+
+    public string GetSpriteName()
+    {
+        return _spriteName;
+    }
 }
 
 public class tk2dSprite : tk2dBaseSprite

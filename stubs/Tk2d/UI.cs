@@ -17,6 +17,10 @@ public class tk2dButton : MonoBehaviour
     {
         transform.localScale = _defaultScale;
     }
+
+    // The object told of a click, and the message it is sent.
+    public GameObject targetObject;
+    public string messageName = string.Empty;
 }
 
 public class tk2dUIProgressBar : MonoBehaviour

@@ -44,6 +44,17 @@ namespace CytaVan.Core
             return key != null && _texts.TryGetValue(key, out text) ? text : fallback;
         }
 
+        /// <summary>
+        /// Localizes a text mesh as the scene set it: its text is taken as the key of its text.
+        /// </summary>
+        public void ConfigTextMesh(TextMesh textMesh)
+        {
+            if (textMesh != null)
+            {
+                textMesh.text = GetValueByKey(textMesh.text);
+            }
+        }
+
         public static string GetValue(string key)
         {
             return Instance.GetValueByKey(key);
