@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Mivezo.Game.Triggers;
 using Mivezo.Game.Units.Mechanisms;
 using Mivezo.Game.Units.Mechanisms.Spline;
@@ -18,7 +19,7 @@ namespace Tests.Missions
             team.OnMove();
             Component trigger = MissionWorld.Inactive("Mivezo.Game.Triggers.TriggerStopTeam", "Stop");
             Scene.Set(trigger, "_controller", team);
-            Scene.Set(trigger, "_layers", (LayerMask)LayerMask.GetMask("PlayerLayer"));
+            Scene.Set(trigger, "_layers", new List<string> { "PlayerLayer" });
             trigger.gameObject.SetActive(true);
             MissionWorld.Frames(10);
             Assert.True(team.Speed > 0f);
@@ -36,29 +37,27 @@ namespace Tests.Missions
         }
 
         [Fact]
-        public void BrakeTeamTrigger_SlowsTheTeamOnlyWhileSomethingStaysInside()
+        public void BrakeTeamTrigger_SlowsTheTeamWhileThePlayerIsInside()
         {
             MissionWorld.Start();
+            // Made before the team, the brake acts in the frame before the team moves, as the
+            // physics step does.
+            Component trigger = MissionWorld.Inactive("Mivezo.Game.Triggers.TriggerBrakeTeam", "Brake");
             TeamController team = MissionWorld.Team(new Vector3(0, 0, 100));
             team.SetSpeed(10f, 20f, 5f);
             team.OnMove();
-            Component trigger = MissionWorld.Inactive("Mivezo.Game.Triggers.TriggerBrakeTeam", "Brake");
             Scene.Set(trigger, "_controller", team);
-            Scene.Set(trigger, "_layers", (LayerMask)LayerMask.GetMask("PlayerLayer"));
+            Scene.Set(trigger, "_layers", new List<string> { "PlayerLayer" });
             trigger.gameObject.SetActive(true);
             MissionWorld.Frames(10);
             Assert.Equal(5f, team.Speed, 3);
 
             Collider player = MissionWorld.Collider("Player", "PlayerLayer");
-            for (int i = 0; i < 2; i++)
-            {
-                trigger.gameObject.SendMessage("OnTriggerStay", player);
-                MissionWorld.Frames(1);
-            }
+            trigger.gameObject.SendMessage("OnTriggerEnter", player);
+            MissionWorld.Frames(2);
             Assert.Equal(1f, team.Speed, 3);
 
-            // Entering does nothing in the stay mode the brake sets for itself.
-            trigger.gameObject.SendMessage("OnTriggerEnter", player);
+            trigger.gameObject.SendMessage("OnTriggerExit", player);
             MissionWorld.Frames(1);
             Assert.Equal(2f, team.Speed, 3);
         }
@@ -73,7 +72,7 @@ namespace Tests.Missions
             wagon.gameObject.SetActive(true);
             Component trigger = MissionWorld.Inactive("Mivezo.Game.Triggers.TriggerBrakeWagon", "WagonBrake");
             Scene.Set(trigger, "_controller", wagon);
-            Scene.Set(trigger, "_layers", (LayerMask)LayerMask.GetMask("PlayerLayer"));
+            Scene.Set(trigger, "_layers", new List<string> { "PlayerLayer" });
             trigger.gameObject.SetActive(true);
             MissionWorld.Frames(5);
             Assert.True(wagon.transform.position.z > 1.5f);
@@ -99,7 +98,7 @@ namespace Tests.Missions
                 new TriggerRunAnimations.AnimationSettings { animation = crane, clip = lower },
                 new TriggerRunAnimations.AnimationSettings { animation = barrel, clip = roll }
             });
-            Scene.Set(trigger, "_layers", (LayerMask)LayerMask.GetMask("PlayerLayer"));
+            Scene.Set(trigger, "_layers", new List<string> { "PlayerLayer" });
             Scene.Set(trigger, "_delay", 0.5f);
             trigger.gameObject.SetActive(true);
             MissionWorld.Frames(1);

@@ -1,31 +1,27 @@
+using System.Collections;
+using System.Collections.Generic;
+using CytaVan.Core;
+using UnityEngine;
+
 namespace Mivezo.Game.Triggers
 {
-    using System.Collections;
-
-    using UnityEngine;
-
     /// <summary>
-    /// A zone of a level that acts when a collider of one of its layers sets it off, through the
-    /// trigger message its mode names, after its delay. Subclasses act in OnTrigger and hook in
-    /// through OnStart and OnUpdate.
+    /// An area of a level that acts (OnTrigger) when objects of its layers set it off: once each
+    /// time one enters or leaves, after its delay, or each frame while any is inside. A trigger set
+    /// to act once acts on the first of these only.
     /// </summary>
-    public class Trigger : MonoBehaviour
+    public abstract class Trigger : BaseMonoBehaviour
     {
         [SerializeField]
+        private List<string> _layers = new List<string>();
+        [SerializeField]
         private TriggerMode _mode = TriggerMode.OnEnter;
-
         [SerializeField]
         private float _delay;
-
         [SerializeField]
         private bool _once;
 
-        /// <summary>
-        /// The layers whose colliders set the trigger off.
-        /// </summary>
-        [SerializeField]
-        private LayerMask _layers;
-
+        private readonly List<Collider> _inside = new List<Collider>();
         private bool _isTriggered;
 
         public TriggerMode Mode
@@ -35,7 +31,7 @@ namespace Mivezo.Game.Triggers
         }
 
         /// <summary>
-        /// Seconds between the trigger message and the action.
+        /// Seconds between an enter or exit and the action.
         /// </summary>
         public float Delay
         {
@@ -45,66 +41,74 @@ namespace Mivezo.Game.Triggers
 
         public void AddLayer(string layerName)
         {
-            _layers = _layers.value | (1 << LayerMask.NameToLayer(layerName));
+            if (!_layers.Contains(layerName))
+            {
+                _layers.Add(layerName);
+            }
         }
 
         /// <summary>
-        /// Whether the collider is on one of the layers that set the trigger off.
+        /// Whether the collider's object is on one of the trigger's layers.
         /// </summary>
-        public bool ActivateByTriggers(Collider collider)
+        protected bool ActivateByTriggers(Collider collider)
         {
-            return collider != null && (_layers.value & (1 << collider.gameObject.layer)) != 0;
+            if (collider == null)
+            {
+                return false;
+            }
+            foreach (string layerName in _layers)
+            {
+                if (collider.gameObject.layer == LayerMask.NameToLayer(layerName))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
-        protected virtual void OnStart()
+        protected virtual void OnTriggerEnter(Collider collider)
         {
+            if (!ActivateByTriggers(collider))
+            {
+                return;
+            }
+            _inside.Add(collider);
+            if (_mode == TriggerMode.OnEnter)
+            {
+                Activate();
+            }
         }
 
-        protected virtual void OnUpdate()
+        protected virtual void OnTriggerExit(Collider collider)
         {
+            if (!_inside.Remove(collider))
+            {
+                return;
+            }
+            if (_mode == TriggerMode.OnExit)
+            {
+                Activate();
+            }
+        }
+
+        protected override void OnUpdate()
+        {
+            base.OnUpdate();
+            _inside.RemoveAll(c => c == null || !c.gameObject.activeInHierarchy);
+            if (_mode == TriggerMode.OnStay && _inside.Count > 0 && !(_once && _isTriggered))
+            {
+                _isTriggered = true;
+                OnTrigger();
+            }
         }
 
         protected virtual void OnTrigger()
         {
         }
 
-        private void Start()
+        private void Activate()
         {
-            OnStart();
-        }
-
-        private void Update()
-        {
-            OnUpdate();
-        }
-
-        protected virtual void OnTriggerEnter(Collider collider)
-        {
-            if (_mode == TriggerMode.OnEnter)
-            {
-                Activate(collider);
-            }
-        }
-
-        protected virtual void OnTriggerExit(Collider collider)
-        {
-            if (_mode == TriggerMode.OnExit)
-            {
-                Activate(collider);
-            }
-        }
-
-        protected virtual void OnTriggerStay(Collider collider)
-        {
-            if (_mode == TriggerMode.OnStay)
-            {
-                Activate(collider);
-            }
-        }
-
-        private void Activate(Collider collider)
-        {
-            if (!ActivateByTriggers(collider) || (_once && _isTriggered))
+            if (_once && _isTriggered)
             {
                 return;
             }
