@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using Mivezo.Configuration;
+using Mivezo.Domain.Game.Units.Slugs;
 using Mivezo.Game.Triggers;
+using Mivezo.Game.Units.Slugs;
 using Mivezo.Game.Units.Mechanisms;
 using Mivezo.Game.Units.Mechanisms.Spline;
 using UnityEngine;
@@ -111,6 +114,37 @@ namespace Tests.Missions
             Assert.True(crane.isPlaying);
             Assert.Same(lower, crane.clip);
             Assert.Same(roll, barrel.clip);
+        }
+    
+        [Fact]
+        public void SlugDestroyTrigger_GoesWithItsEffectWhenASlugOfItsKindHitsIt_NotAFlopper()
+        {
+            MissionWorld.Start();
+            GameObject fx = MissionWorld.Object("Sparks");
+            fx.SetActive(false);
+            Component rock = MissionWorld.Inactive("Mivezo.Game.Missions.SlugDestroyTrigger", "Rock");
+            Scene.Set(rock, "_types", new List<SlugType> { SlugType.Infurnus });
+            Scene.Set(rock, "DestroyAllSlugs", true);
+            Scene.Set(rock, "_fxObject", fx);
+            rock.gameObject.SetActive(true);
+            MissionWorld.Frames(1);
+            Assert.NotNull(rock.GetComponent<Mivezo.Game.Units.HitMarker>());
+
+            rock.gameObject.SendMessage("OnTriggerEnter", Slug(SlugType.Flopper));
+            MissionWorld.Frames(1);
+            Assert.True(rock != null);
+
+            rock.gameObject.SendMessage("OnTriggerEnter", Slug(SlugType.Infurnus));
+            MissionWorld.Frames(1);
+            Assert.True(rock == null);
+            Assert.Contains(Object.FindObjectsOfType<GameObject>(), g => g != fx && g.name.StartsWith("Sparks") && g.activeSelf);
+        }
+
+        private static Collider Slug(SlugType type)
+        {
+            SlugController slug = MissionWorld.Object("Slug").AddComponent<SlugController>();
+            slug.SetSlug(new Slug(type, 1));
+            return slug.gameObject.AddComponent<Collider>();
         }
     }
 }
