@@ -18,3 +18,11 @@ namespace Mivezo.Game.Units.Player { }
 namespace Mivezo.Game.Units.Slugs.AI { }
 namespace Mivezo.Notifications { }
 namespace Mivezo.Scene.Game { }
+namespace Mivezo.Domain.Game.Settings { }
+namespace Mivezo.Domain.Game.Shop.BlasterShop { }
+namespace Mivezo.Game.Objects.Bullets { }
+namespace Mivezo.Game.Objects.Units.Slug { }
+namespace Mivezo.Game.Units.Bosses { }
+namespace Mivezo.Game.Level { }
+namespace Mivezo.Domain.Utilites.Manager { }
+namespace Mivezo.Game.Data { }

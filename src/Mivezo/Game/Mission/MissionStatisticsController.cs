@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Mivezo.Configuration;
 using Mivezo.Game.Units;
 using UnityEngine;
@@ -12,7 +13,7 @@ namespace Mivezo.Game.Mission
     public class MissionStatisticsController : MonoBehaviour
     {
         private readonly MissionStatistics _model = new MissionStatistics();
-        private int _eliFiresAll;
+        private readonly List<SlugType> _eliFiresAll = new List<SlugType>();
 
         public event Action<SlugType> OnEliFireEvent;
         public event Action<Attacker, UnitController> OnEnemyKilledEvent;
@@ -22,7 +23,10 @@ namespace Mivezo.Game.Mission
             get { return _model; }
         }
 
-        public int EliFiresAll
+        /// <summary>
+        /// The slug of each of the player's shots, in order.
+        /// </summary>
+        public List<SlugType> EliFiresAll
         {
             get { return _eliFiresAll; }
         }
@@ -34,11 +38,16 @@ namespace Mivezo.Game.Mission
 
         public void OnEliFire(SlugType type)
         {
-            _eliFiresAll++;
+            _eliFiresAll.Add(type);
             if (OnEliFireEvent != null)
             {
                 OnEliFireEvent(type);
             }
+        }
+
+        public void OnWaveFinished()
+        {
+            _model.WaveCount++;
         }
 
         public void OnEnemyKilled(Attacker attacker, UnitController unit)
