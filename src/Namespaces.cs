@@ -26,3 +26,15 @@ namespace Mivezo.Game.Units.Bosses { }
 namespace Mivezo.Game.Level { }
 namespace Mivezo.Domain.Utilites.Manager { }
 namespace Mivezo.Game.Data { }
+namespace Mivezo.Events { }
+namespace Mivezo.Scene.Tutorial { }
+namespace Mivezo.Data { }
+namespace Mivezo.Data.Meta { }
+namespace Mivezo.Biege { }
+namespace Mivezo.Network { }
+namespace Mivezo.Game.UI { }
+namespace Mivezo.UI.YogaTutorial { }
+namespace Mivezo.UI.Controls { }
+namespace Mivezo.Managers { }
+namespace Mivezo.UI.Personal { }
+namespace Mivezo.Sound { }

@@ -8,7 +8,7 @@ namespace Mivezo.Scene.Game
     /// <summary>
     /// Links this controller to the yoga variant of level 2-2.
     /// </summary>
-    [SceneName("2_2_QuietLawn@yoga")]
+    [CytaVan.Scene.SceneName("2_2_QuietLawn@yoga")]
     public class QuietLawn_2_2_yoga : MivezoSceneController
     {
 	}

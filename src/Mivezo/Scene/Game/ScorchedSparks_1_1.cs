@@ -1,7 +1,6 @@
 using CytaVan.Scene;
 using Mivezo.Data;
 using Mivezo.Data.Meta;
-using Mivezo.Game.Slug;
 using Mivezo.Scene;
 using Mivezo.Scene.Tutorial;
 using Mivezo.UI.Controls;

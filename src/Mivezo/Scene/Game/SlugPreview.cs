@@ -1,5 +1,4 @@
 using UnityEngine;
-using Mivezo.Game.Slug;
 using Mivezo.Scene;
 
 namespace Mivezo.Scene.Game
