@@ -5,9 +5,11 @@ namespace CytaVan.Core.Model { }
 namespace CytaVan.Core.Tween { }
 namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace CytaVan.Core.Utils { }
+namespace CytaVan.Data { }
 namespace CytaVan.Game { }
 namespace CytaVan.Loaders { }
 namespace CytaVan.Social { }
+namespace CytaVan.UI.Window { }
 namespace Mivezo.App.Modifier { }
 namespace Mivezo.Biege { }
 namespace Mivezo.Core.DataAccess { }
@@ -15,6 +17,7 @@ namespace Mivezo.Core.Save { }
 namespace Mivezo.Data { }
 namespace Mivezo.Data.Meta { }
 namespace Mivezo.Domain.App.Battle { }
+namespace Mivezo.Domain.Descriptors { }
 namespace Mivezo.Domain.Game.Settings { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
 namespace Mivezo.Domain.Purchases { }
@@ -31,6 +34,7 @@ namespace Mivezo.Game.UI { }
 namespace Mivezo.Game.Units.Bosses { }
 namespace Mivezo.Game.Units.Player { }
 namespace Mivezo.Game.Units.Slugs.AI { }
+namespace Mivezo.Level { }
 namespace Mivezo.Loading.Gesture { }
 namespace Mivezo.Main { }
 namespace Mivezo.Managers { }
@@ -43,4 +47,5 @@ namespace Mivezo.UI.Hud { }
 namespace Mivezo.UI.Personal { }
 namespace Mivezo.UI.Popups { }
 namespace Mivezo.UI.YogaTutorial { }
+namespace Mivezo.Weapons { }
 namespace UI.TimerEvent { }

@@ -77,6 +77,22 @@ namespace Mivezo.Scene
         }
 
         /// <summary>
+        /// Goes back to the last scene of that type left behind, forgetting the scenes left after
+        /// it; with none such, loads it as a new scene.
+        /// </summary>
+        public static void LoadFromPrev<T>(bool withLoadingScene = true) where T : SceneController
+        {
+            int index = _history.LastIndexOf(typeof(T));
+            if (index < 0)
+            {
+                LoadScene(typeof(T), withLoadingScene);
+                return;
+            }
+            _history.RemoveRange(index, _history.Count - index);
+            Go(typeof(T), withLoadingScene);
+        }
+
+        /// <summary>
         /// Called by the loading scene: loads the scene that the last load asked for.
         /// </summary>
         public static void LoadNextScene(bool withLoadingScene)
