@@ -21,6 +21,11 @@ public class tk2dBaseSprite : MonoBehaviour
     {
         _spriteName = spriteName;
     }
+
+    public string GetSpriteName()
+    {
+        return _spriteName;
+    }
 }
 
 public class tk2dSprite : tk2dBaseSprite
