@@ -8,6 +8,8 @@ namespace CytaVan.Core.Tween { }
 namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace CytaVan.Core.Utils { }
 namespace CytaVan.Data { }
+namespace CytaVan.Domain.Langs { }
+namespace CytaVan.Domain.Multiplayer { }
 namespace CytaVan.Game { }
 namespace CytaVan.IO { }
 namespace CytaVan.Loaders { }
@@ -24,6 +26,7 @@ namespace Mivezo.Core.Save { }
 namespace Mivezo.Data { }
 namespace Mivezo.Data.Meta { }
 namespace Mivezo.Domain.App.Battle { }
+namespace Mivezo.Domain.App.GameService { }
 namespace Mivezo.Domain.Descriptors { }
 namespace Mivezo.Domain.Game.Settings { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
@@ -48,12 +51,16 @@ namespace Mivezo.Main { }
 namespace Mivezo.Managers { }
 namespace Mivezo.Network { }
 namespace Mivezo.Notifications { }
+namespace Mivezo.Scene.Game.MissionExecutor { }
+namespace Mivezo.Scene.Missions { }
 namespace Mivezo.Scene.Tutorial { }
 namespace Mivezo.Sound { }
 namespace Mivezo.UI.Controls { }
 namespace Mivezo.UI.Hud { }
+namespace Mivezo.UI.InGamePopup { }
 namespace Mivezo.UI.Personal { }
 namespace Mivezo.UI.Popups { }
+namespace Mivezo.UI.Widgets { }
 namespace Mivezo.UI.YogaTutorial { }
 namespace Mivezo.Utils { }
 namespace Mivezo.Weapons { }

@@ -18,6 +18,11 @@ namespace Mivezo
         public int numberOfDownloadedBundles { get; private set; }
 
         /// <summary>
+        /// Raised with a bundle's name once it is downloaded.
+        /// </summary>
+        public event Action<string> finishedBundleLoading;
+
+        /// <summary>
         /// With an empty bundle list only the loading scene and the move to nextScene are used.
         /// </summary>
         public void LoadBundlesWithDownloadScene(string[] bundles, Type nextScene)

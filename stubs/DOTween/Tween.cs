@@ -16,7 +16,9 @@ namespace DG.Tweening
         InOutSine,
         InQuad,
         OutQuad,
-        InOutQuad
+        InOutQuad,
+        InBack,
+        OutBack
     }
 
     public enum LoopType
@@ -156,6 +158,11 @@ namespace DG.Tweening
                     return t * t;
                 case Ease.InOutQuad:
                     return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
+                // The back eases overshoot by DOTween's default amount, 1.70158.
+                case Ease.InBack:
+                    return t * t * (2.70158f * t - 1.70158f);
+                case Ease.OutBack:
+                    return 1f + (t - 1f) * (t - 1f) * (2.70158f * (t - 1f) + 1.70158f);
                 default:
                     return 1f - (1f - t) * (1f - t);
             }

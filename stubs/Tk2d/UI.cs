@@ -87,6 +87,12 @@ public class tk2dUIScrollableArea : MonoBehaviour
 {
     private float _value;
 
+    // The object that holds the scrolled content; the scene sets it.
+    public GameObject contentContainer;
+
+    // The length of the content along the scroll.
+    public float ContentLength { get; set; }
+
     public event Action<tk2dUIScrollableArea> OnScroll;
 
     // The scroll position, from 0 (start) to 1 (end).

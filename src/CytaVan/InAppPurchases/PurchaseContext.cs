@@ -25,6 +25,11 @@ namespace CytaVan.InAppPurchases {
     //Field
     protected PurchaseService _strategy;
 
+    /// <summary>
+    /// Raised with the product's ID once a purchase is confirmed and its goods given.
+    /// </summary>
+    public event Action<string> OnSuccessPurchase;
+
     //Function
     protected abstract List<InAppPurchase> GetInApps();
 
@@ -100,6 +105,9 @@ namespace CytaVan.InAppPurchases {
     /// </summary>
     void UpdateSuccessPurchase( string productId, int validThru ) {
       InApps.ALL_INAPPS.Find( obj => obj.ProductID == productId ).OnSuccessBuy.Invoke( validThru );
+      if( OnSuccessPurchase != null ) {
+        OnSuccessPurchase( productId );
+      }
     }
   }
 }
