@@ -1,5 +1,6 @@
 // Stand-in for Photon's LoadBalancing client (ExitGames.Client.Photon): a second client that only lists the
-// rooms of a lobby. Offline: each call is answered on the next Service(), from the rooms on this machine.
+// rooms of a lobby. Offline: each call is answered on the next Service(), from the rooms open on this machine
+// under the same app version; a change of those rooms is told as a list update.
 using System;
 using System.Collections.Generic;
 
@@ -58,6 +59,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
         private readonly Queue<Action> _pending = new Queue<Action>();
         private readonly LoadBalancingPeer _peer = new LoadBalancingPeer();
         private readonly Dictionary<string, RoomInfo> _rooms = new Dictionary<string, RoomInfo>();
+        private int _listedVersion = -1;
 
         public string AppId { get; set; }
         public string AppVersion { get; set; }
@@ -107,14 +109,26 @@ namespace ExitGames.Client.Photon.LoadBalancing
             _pending.Enqueue(() =>
             {
                 SetState(ClientState.JoinedLobby);
-                // No room is open on this machine, so the list is empty.
-                _rooms.Clear();
-                if (OnEventAction != null)
-                {
-                    OnEventAction(new EventData { Code = EventCode.GameList });
-                }
+                ListRooms(EventCode.GameList);
             });
             return true;
+        }
+
+        private void ListRooms(byte code)
+        {
+            _listedVersion = LocalServer.LobbyVersion;
+            _rooms.Clear();
+            foreach (Room room in LocalServer.Rooms)
+            {
+                if (room.IsVisible && room._appVersion == AppVersion)
+                {
+                    _rooms[room.Name] = room.ToLobbyInfo();
+                }
+            }
+            if (OnEventAction != null)
+            {
+                OnEventAction(new EventData { Code = code });
+            }
         }
 
         // Delivers what has happened since the last call.
@@ -124,6 +138,10 @@ namespace ExitGames.Client.Photon.LoadBalancing
             for (int i = 0; i < count; i++)
             {
                 _pending.Dequeue()();
+            }
+            if (State == ClientState.JoinedLobby && _listedVersion != LocalServer.LobbyVersion)
+            {
+                ListRooms(EventCode.GameListUpdate);
             }
         }
 

@@ -23,6 +23,12 @@ public class tk2dUIScrollableArea : MonoBehaviour
 {
     private float _value;
 
+    // The object the scrolled items are children of.
+    public GameObject contentContainer;
+
+    // The length of the scrolled content along the scroll axis.
+    public float ContentLength { get; set; }
+
     public event Action<tk2dUIScrollableArea> OnScroll;
 
     // The scroll position, from 0 (start) to 1 (end).
