@@ -1,4 +1,5 @@
 // Namespaces of the game that the built files name in a using, and that hold no built class yet.
+namespace CytaVan.Core.Utils { }
 namespace CytaVan.Game { }
 namespace CytaVan.Loaders { }
 namespace CytaVan.Social { }
@@ -10,7 +11,11 @@ namespace Mivezo.Game.Multiplayer { }
 namespace Mivezo.Loading.Gesture { }
 namespace Mivezo.Main { }
 namespace Mivezo.Scene.Missions { }
-namespace Mivezo.UI.Game { }
 namespace Mivezo.UI.Hud { }
 namespace Mivezo.UI.MapMenu { }
 namespace Mivezo.UI.Popups { }
+namespace CytaVan.Core.Extensions { }
+namespace Mivezo.Game.AI { }
+namespace Mivezo.Game.Effects { }
+namespace Mivezo.Game.Units.Player { }
+namespace Mivezo.Game.Units.Slugs.AI { }
