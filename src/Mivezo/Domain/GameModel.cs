@@ -11,6 +11,7 @@ namespace Mivezo.Domain
     {
         private readonly Humanoid _eli;
         private Humanoid _assistant;
+        private Unit _boss;
         private GameState _state = GameState.Play;
 
         public GameModel(Humanoid eli)
@@ -27,6 +28,15 @@ namespace Mivezo.Domain
         {
             get { return _assistant; }
             set { _assistant = value; }
+        }
+
+        /// <summary>
+        /// The boss the player faces in a duel; in a network duel, the other player.
+        /// </summary>
+        public Unit Boss
+        {
+            get { return _boss; }
+            set { _boss = value; }
         }
 
         public GameState State

@@ -24,5 +24,11 @@ namespace Mivezo.Domain.Game.UI
         public float firstObjectiveRepeatRewardGems;
         public float secondaryObjectiveRepeatRewardGold;
         public float secondaryObjectiveRepeatRewardGems;
+
+        // A duel map's rewards: for a win (before the shop's multiplier), and for a loss or a draw.
+        public float realMainObjectiveGoldReward;
+        public float realMainObjectiveGemsReward;
+        public float realMainObjectiveFailGoldReward;
+        public float realMainObjectiveFailGemsReward;
     }
 }

@@ -1,0 +1,9 @@
+namespace Mivezo.Multiplayer
+{
+    public enum DuelResult
+    {
+        Won,
+        Lost,
+        Draw
+    }
+}

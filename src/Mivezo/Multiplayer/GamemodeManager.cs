@@ -1,0 +1,16 @@
+namespace Mivezo.Multiplayer
+{
+    public static class GamemodeManager
+    {
+        private static Gamemode _currentGamemode;
+
+        /// <summary>
+        /// The game mode of the map being played, or null.
+        /// </summary>
+        public static Gamemode CurrentGamemode
+        {
+            get { return _currentGamemode != null ? _currentGamemode : null; }
+            set { _currentGamemode = value; }
+        }
+    }
+}
