@@ -1,4 +1,6 @@
 using Mivezo;
+using Mivezo.App;
+using Mivezo.Scene.Multiplayer;
 using Mivezo.Configuration;
 using Mivezo.Domain.Game.Units;
 using Mivezo.Multiplayer;
@@ -21,9 +23,15 @@ namespace Tests.Multiplayer
 
         // The duel map as the master sees it: the foe in the room, both fighters' models, the game mode and its
         // result views; both players report ready and the duel starts after its delay.
+        private int _gold;
+        private int _gems;
+
         private void StartDuel(float duration)
         {
-            MultiplayerHost.Start();
+            AppModel model = MultiplayerHost.Start();
+            model.MissionSetting.Mission = typeof(ScorchedSparksMultiplayer);
+            _gold = model.Wallet.Gold;
+            _gems = model.Wallet.Gems;
             new GameObject("Network").AddComponent<NetworkConnector>().Connect();
             MultiplayerHost.Frames(1);
             PhotonNetwork.CreateRoom("duel", new RoomOptions { MaxPlayers = 2 }, null);
@@ -68,6 +76,7 @@ namespace Tests.Multiplayer
         {
             StartDuel(60f);
             Assert.False(_duel.IsFinished);
+            AppController.Instance.Model.ShopModel.AvailableMultiplier = 2;
 
             _game.Model.Boss.Health = 0f;
             MultiplayerHost.Frames(1);
@@ -76,6 +85,10 @@ namespace Tests.Multiplayer
             Assert.True(_game.Model.GameWon);
             Assert.True(_win.activeSelf);
             Assert.False(_lose.activeSelf);
+            // The map's win rewards, doubled by the shop's multiplier.
+            Wallet wallet = AppController.Instance.Model.Wallet;
+            Assert.Equal(_gold + 300, wallet.Gold);
+            Assert.Equal(_gems + 4, wallet.Gems);
         }
 
         [Fact]
@@ -92,6 +105,8 @@ namespace Tests.Multiplayer
             Assert.Equal(DuelResult.Lost, _duel.Result);
             Assert.True(_game.Model.GameFailed);
             Assert.True(_lose.activeSelf);
+            // A loss gives the map's fail rewards, without the multiplier.
+            Assert.Equal(_gold + 40, AppController.Instance.Model.Wallet.Gold);
         }
 
         [Fact]
