@@ -10,6 +10,12 @@ namespace DG.Tweening
             return new ValueTweener<Vector3>(target, () => target.localScale, v => target.localScale = v, endValue, duration, Vector3.LerpUnclamped);
         }
 
+        // The same scale on every axis.
+        public static Tweener DOScale(this Transform target, float endValue, float duration)
+        {
+            return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
+        }
+
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return new ValueTweener<float>(target, () => target.localPosition.x, v => target.localPosition = new Vector3(v, target.localPosition.y, target.localPosition.z), endValue, duration, Mathf.LerpUnclamped);

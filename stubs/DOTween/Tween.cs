@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
+using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -43,6 +44,7 @@ namespace DG.Tweening
         internal LoopType _loopType = LoopType.Restart;
         internal Ease _ease = Ease.OutQuad;
         internal bool _unscaledTime;
+        internal bool _relative;
         internal bool _playing = true;
         internal bool _started;
         internal bool _killed;
@@ -164,6 +166,7 @@ namespace DG.Tweening
         private readonly Func<T, T, float, T> _lerp;
         private readonly T _end;
         private T _start;
+        private T _to;
 
         internal ValueTweener(object target, Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp)
         {
@@ -179,16 +182,38 @@ namespace DG.Tweening
         internal override void Startup()
         {
             _start = _getter();
+            _to = _relative ? Add(_start, _end) : _end;
         }
 
         internal override void Apply(float t)
         {
-            _setter(_lerp(_start, _end, t));
+            _setter(_lerp(_start, _to, t));
+        }
+
+        // A relative tween's end is its start moved by the end value.
+        private static T Add(T a, T b)
+        {
+            if (a is float)
+            {
+                return (T)(object)((float)(object)a + (float)(object)b);
+            }
+            if (a is Vector3)
+            {
+                return (T)(object)((Vector3)(object)a + (Vector3)(object)b);
+            }
+            return b;
         }
     }
 
     public static class TweenSettingsExtensions
     {
+        // The end value is taken as a change from the start value.
+        public static T SetRelative<T>(this T t) where T : Tween
+        {
+            t._relative = true;
+            return t;
+        }
+
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             t._delay = delay;

@@ -1,10 +1,5 @@
-using Mivezo;
 using Mivezo.App;
-using Mivezo.Scene.Multiplayer;
-using Mivezo.Configuration;
-using Mivezo.Domain.Game.Units;
 using Mivezo.Multiplayer;
-using Mivezo.Multiplayer.Events;
 using Mivezo.UI.Game;
 using UnityEngine;
 using Xunit;
@@ -21,47 +16,20 @@ namespace Tests.Multiplayer
         private GameObject _lose;
         private GameObject _draw;
 
-        // The duel map as the master sees it: the foe in the room, both fighters' models, the game mode and its
-        // result views; both players report ready and the duel starts after its delay.
         private int _gold;
         private int _gems;
 
         private void StartDuel(float duration)
         {
-            AppModel model = MultiplayerHost.Start();
-            model.MissionSetting.Mission = typeof(ScorchedSparksMultiplayer);
-            _gold = model.Wallet.Gold;
-            _gems = model.Wallet.Gems;
-            new GameObject("Network").AddComponent<NetworkConnector>().Connect();
-            MultiplayerHost.Frames(1);
-            PhotonNetwork.CreateRoom("duel", new RoomOptions { MaxPlayers = 2 }, null);
-            MultiplayerHost.Frames(1);
-            _foe = PhotonRemotePlayer.JoinRoom("Foe", null);
-
-            _game = new GameObject("Game").AddComponent<GameController>();
-            _game.Model.Boss = new Humanoid(new HumanoidLevels { Health = 100f });
-
-            GameObject events = new GameObject("NetworkEvents");
-            events.SetActive(false);
-            events.AddComponent<PhotonView>().viewID = 1;
-            NetworkEventsDispatcher dispatcher = events.AddComponent<NetworkEventsDispatcher>();
-            events.SetActive(true);
-
-            _duel = MultiplayerHost.Inactive<GamemodeDuel>("Duel");
-            _win = View("Win");
-            _lose = View("Lose");
-            _draw = View("Draw");
-            MultiplayerHost.Set(_duel, "_duration", duration);
-            MultiplayerHost.Set(_duel, "_winView", _win);
-            MultiplayerHost.Set(_duel, "_loseView", _lose);
-            MultiplayerHost.Set(_duel, "_drawView", _draw);
-            _duel.gameObject.SetActive(true);
-            MultiplayerHost.Frames(1);
-
-            dispatcher.photonView.RPC("RpcPlayerReady", PhotonTargets.All, PhotonNetwork.player.ID);
-            _foe.RPC(dispatcher.photonView, "RpcPlayerReady", _foe.Player.ID);
-            MultiplayerHost.Frames(51);
-            Assert.True(_duel.IsStarted);
+            DuelMap map = DuelMap.Open(duration, result => View(result.ToString()));
+            _win = MultiplayerHost.Get<GameObject>(map.Duel, "_winView");
+            _lose = MultiplayerHost.Get<GameObject>(map.Duel, "_loseView");
+            _draw = MultiplayerHost.Get<GameObject>(map.Duel, "_drawView");
+            _foe = map.Foe;
+            _game = map.Game;
+            _duel = map.Duel;
+            _gold = map.Model.Wallet.Gold;
+            _gems = map.Model.Wallet.Gems;
         }
 
         private static GameObject View(string name)

@@ -290,6 +290,27 @@ namespace CytaVan.Plugins{
                 {"Bonus", "Loose"}
             });
         }
+        /// <summary>
+        /// Set when the duel's foe is a bot rather than another player.
+        /// </summary>
+        public bool multiplayerWithBot;
+
+        public void MultiplayerLevelWon(bool withBot)
+        {
+            FlurryAnalyticsLogEventParams(currentLevel, new Dictionary<string, string> {
+                {"GameStatus", "MultiplayerWon"},
+                {"WithBot", withBot.ToString()}
+            });
+        }
+
+        public void MultiplayerLevelLoose(bool withBot)
+        {
+            FlurryAnalyticsLogEventParams(currentLevel, new Dictionary<string, string> {
+                {"GameStatus", "MultiplayerLoose"},
+                {"WithBot", withBot.ToString()}
+            });
+        }
+
         public void InAppPurchased(string inAppID)
         {
             FlurryAnalyticsLogEventParams(currentLevel, new Dictionary<string, string>() { {

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -49,6 +50,18 @@ namespace CytaVan.Utils
         public static bool IsNullOrEmpty <T> (this List<T> list)
         {
             return list == null || list.Count == 0;
+        }
+
+        /// <summary>
+        /// Waits the given seconds of real time, whatever the time scale.
+        /// </summary>
+        public static IEnumerator WaitForRealSeconds(float seconds)
+        {
+            float end = Time.realtimeSinceStartup + seconds;
+            while (Time.realtimeSinceStartup < end)
+            {
+                yield return null;
+            }
         }
     }
 }

@@ -1,4 +1,4 @@
-using CytaVan.App;
+using CytaVan.Core;
 using CytaVan.Domain.Multiplayer;
 using CytaVan.Domain.Multiplayer.Packages;
 using CytaVan.UI;

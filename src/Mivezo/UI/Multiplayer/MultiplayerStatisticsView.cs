@@ -176,7 +176,7 @@ namespace Mivezo.UI.Multiplayer
 			int obtainedObj = item.GetObjectiveStatus(index);
             int newObj = LevelItem.GetNewObjectiveStatus(index);
 			
-			bool isEcho = item.Type == ScoreType.Echo;
+			bool isEcho = item.Type.ToString() == ScoreType.Echo.ToString();
 			
 			if(!isEcho )
 			{

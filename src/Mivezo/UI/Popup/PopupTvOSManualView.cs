@@ -40,7 +40,7 @@ namespace Mivezo.UI.Popup
             gameObject.SetActive(false);
         }
 
-        private void ShowHelp()
+        public void ShowHelp()
         {
             Debug.Log("PopupTvOSManualView::ShowHelp");
 

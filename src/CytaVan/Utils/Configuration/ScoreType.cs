@@ -1,0 +1,8 @@
+namespace CytaVan.Utils.Configuration
+{
+    public enum ScoreType
+    {
+        Default,
+        Echo
+    }
+}
