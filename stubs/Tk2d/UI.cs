@@ -87,10 +87,10 @@ public class tk2dUIScrollableArea : MonoBehaviour
 {
     private float _value;
 
-    // The object that holds the scrolled content; the scene sets it.
+    // The object the scrolled items are children of.
     public GameObject contentContainer;
 
-    // The length of the content along the scroll.
+    // The length of the scrolled content along the scroll axis.
     public float ContentLength { get; set; }
 
     public event Action<tk2dUIScrollableArea> OnScroll;
