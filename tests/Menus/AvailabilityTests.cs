@@ -122,6 +122,34 @@ public class AvailabilityTests
     }
 
     [Fact]
+    public void TicketsBoughtInTheDuelMenu_ShowOnlyOncePaid()
+    {
+        AppModel model = MenusHost.Start();
+        model.Wallet.Ticket = 0;
+        PlayerPrefs.SetString("NextTicketsDate", DateTime.Now.AddMinutes(60).ToString());
+        MenusHost.Go<MainSceneController>();
+        BillingHost.SetPrice("com.cytavan.mivezo.5mptickets", 0.99f, "USD", "$0.99");
+        CytaVan.Core.DonDestroyMonoSingleton<Mivezo.InAppPurchases.MivezoPurchaseContext>.Instance.ToString();
+        MenusHost.Frames(3);
+        MultiplayerMenuView view = MultiplayerMenu();
+        Assert.Equal("$0.99", Scene.Get<TextMesh>(view, "_moneyText").text);
+
+        view.OnBtnBuyClick();
+        MenusHost.Frames(5);
+        Assert.Equal(0f, view.CurTicketCount);
+        Assert.True(PlayerPrefs.HasKey("NextTicketsDate"));
+
+        BillingHost.PayPurchases(true);
+        AppsFlyer.ReceiptsValid = true;
+        view.OnBtnBuyClick();
+        MenusHost.Frames(5);
+        Assert.True(model.Wallet.Ticket > 0);
+        Assert.Equal((float)model.Wallet.Ticket, view.CurTicketCount);
+        Assert.Equal(model.Wallet.Ticket.ToString(), view.infoCount[0].text);
+        Assert.False(PlayerPrefs.HasKey("NextTicketsDate"));
+    }
+
+    [Fact]
     public void TheDuelPopup_ShowsOnlyTheBodyAskedFor_AndItsMapButtonSendsANewPlayerToTheTutorial()
     {
         MenusHost.Start();

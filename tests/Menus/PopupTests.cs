@@ -59,6 +59,28 @@ public class PopupTests
     }
 
     [Fact]
+    public void TheSubscriptionAnnouncementShowsItsPrice_AndBackTurnsItDown()
+    {
+        MenusHost.Start();
+        MenusHost.Go<MapSceneController>();
+        BillingHost.SetPrice("com.cytavan.mivezo.2x_multiplier", 4.99f, "USD", "$4.99");
+        CytaVan.Core.DonDestroyMonoSingleton<Mivezo.InAppPurchases.MivezoPurchaseContext>.Instance.ToString();
+        MenusHost.Frames(3);
+        PopupSubscriptionAnnouncementView popup = Popup<PopupSubscriptionAnnouncementView>();
+        TextMesh price = MenusHost.Child(popup.gameObject, "lblPrice").AddComponent<TextMesh>();
+        Scene.Set(popup, "_priceLbl", price);
+        Mivezo.Configuration.AnnounceStatus? answer = null;
+        popup.Open(new Mivezo.Configuration.AnnouncementContents { InAppPurchaseIdAndroid = "com.cytavan.mivezo.2x_multiplier" }, status => answer = status);
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.Equal("$4.99", price.text);
+
+        MenusHost.Back();
+        Assert.Equal(Mivezo.Configuration.AnnounceStatus.Ignored, answer);
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Equal("MapScene", MenusHost.ActiveScene);
+    }
+
+    [Fact]
     public void TheTvOSManualOpensOnHelpAndClosesOnBack_TheGearWarningStaysOpenOnBack()
     {
         MenusHost.Start();

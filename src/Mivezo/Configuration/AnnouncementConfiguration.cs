@@ -109,6 +109,7 @@ namespace Mivezo.Configuration
 
 		public string InAppPurchaseIdAndroid = string.Empty;
 		public string InAppPurchaseIdIos = string.Empty;
+		public string InAppPurchaseIdApple = string.Empty;
 
 		/// <summary>
 		/// Newtonsoft calls this constructor first, so ListContents and Conditions are never null
