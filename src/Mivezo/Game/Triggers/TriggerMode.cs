@@ -1,12 +1,12 @@
 namespace Mivezo.Game.Triggers
 {
     /// <summary>
-    /// When a trigger acts: once when something of its layers enters, or each frame while something
-    /// is inside.
+    /// Which trigger message sets a trigger off: a collider entering, leaving, or staying inside.
     /// </summary>
     public enum TriggerMode
     {
         OnEnter = 0,
-        OnStay = 1
+        OnExit = 1,
+        OnStay = 2
     }
 }
