@@ -1,6 +1,7 @@
 // Namespaces of the game that the built files name in a using, and that hold no built class yet.
 namespace CytaVan.Core.Audio { }
 namespace CytaVan.Core.AudioControl { }
+namespace CytaVan.Core.Configuration { }
 namespace CytaVan.Core.Extensions { }
 namespace CytaVan.Core.Model { }
 namespace CytaVan.Core.MultipeerConnectivity { }
@@ -14,6 +15,7 @@ namespace CytaVan.Domain.Multiplayer.Packages { }
 namespace CytaVan.Game { }
 namespace CytaVan.Loaders { }
 namespace CytaVan.Social { }
+namespace CytaVan.Utils.Configuration { }
 namespace Mivezo.App.Modifier { }
 namespace Mivezo.Biege { }
 namespace Mivezo.Common { }
@@ -28,6 +30,7 @@ namespace Mivezo.Domain.Game.Scoring { }
 namespace Mivezo.Domain.Game.Settings { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
 namespace Mivezo.Domain.Purchases { }
+namespace Mivezo.Domain.Shared { }
 namespace Mivezo.Domain.UI.Wallet { }
 namespace Mivezo.Domain.Utilites.Manager { }
 namespace Mivezo.Events { }

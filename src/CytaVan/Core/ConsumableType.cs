@@ -1,7 +1,9 @@
 namespace CytaVan.Core
 {
     /// <summary>
-    /// The kinds of consumables. Health is the name some screens give HealthIncrease.
+    /// The kinds of consumables. The health consumable goes by several names in the screens and
+    /// tutorials (a medkit, a medicine, the health booster, the first kind); they all name
+    /// HealthIncrease.
     /// </summary>
     public enum ConsumableType
     {
@@ -10,6 +12,12 @@ namespace CytaVan.Core
         ArmorBoost = 2,
         SpeedBoost = 3,
         SlugFood = 4,
-        Health = HealthIncrease
+        Health = HealthIncrease,
+        Medkit = HealthIncrease,
+        Medicine = HealthIncrease,
+        BoosterHealth = HealthIncrease,
+        Boost = HealthIncrease,
+        CW = HealthIncrease,
+        First = HealthIncrease
     }
 }

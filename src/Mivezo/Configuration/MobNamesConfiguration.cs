@@ -3,6 +3,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using CytaVan.Core;
+using CytaVan.Core.Configuration;
+using Mivezo.Domain.Shared;
 
 
 namespace Mivezo.Configuration

@@ -14,6 +14,18 @@ namespace Mivezo.Configuration
         Crystalid = 6,
         ThresherGhoul = 7,
         CrystalidGhoul = 8,
-        EnemySlug = 9
+        EnemySlug = 9,
+        InfurnusGhoul = 10,
+
+        /// <summary>
+        /// Not a slug: it stands for the slugs' kinds at large, as when an arena object takes a hit
+        /// of any slug but the flopper.
+        /// </summary>
+        Size = 11,
+
+        /// <summary>
+        /// The name an arena object gives None.
+        /// </summary>
+        NONE = None
     }
 }

@@ -176,7 +176,7 @@ namespace Mivezo.UI.Multiplayer
 			int obtainedObj = item.GetObjectiveStatus(index);
             int newObj = LevelItem.GetNewObjectiveStatus(index);
 			
-			bool isEcho = item.Type.ToString() == ScoreType.Echo.ToString();
+			bool isEcho = item.Type == LevelType.Echo;
 			
 			if(!isEcho )
 			{

@@ -125,7 +125,7 @@ namespace Mivezo.UI.Popup
 				if(offer.Armor != Mivezo.Configuration.ArmorType.None){
 					missionSettings.OfferedArmor  = new Domain.Shops.ArmorItem(offer.Armor,0,false,true);
 				}
-				if (offer.Assistant != Mivezo.Configuration.AssistantType.None) {
+				if (offer.Assistant != Mivezo.Configuration.AllyType.None) {
 					missionSettings.OfferedAssistant  = new Domain.Shops.AssistantItem(offer.Assistant,offer.AssistantLevel,false,true);
 				}
 			}

@@ -185,7 +185,7 @@ namespace Mivezo.UI.Shops
 
             // Arena levels show the rivals chooser instead and hide this screen; the code below
             // still runs and fills the lists.
-            if (levelItem.Type == LevelScreen.Arena)
+            if (levelItem.Type == LevelType.Arena)
             {
                 _arenaRivalsChoicePrefab.SetActive(true);
                 this.gameObject.SetActive(false);

@@ -58,7 +58,7 @@ namespace Mivezo.Game.Units.ConfigStrategy
             model = new Humanoid(enemyConfig);
             // Outside training, prefab armour and blaster are applied first, so resource config in
             // subclasses can overwrite them; in training only the resource path runs.
-            if (_gameController.LevelType != GameType.Training)
+            if (_gameController.LevelType != Domain.Game.UI.LevelType.Training)
             {
                 SetArmorAndBlasterFromPrefab(ref model);
                 if (_controller.UseDefaultConfig)

@@ -38,7 +38,7 @@ namespace Mivezo.Game.Units.NetPlayer
             {
                 // In a duel the remote player takes the boss role and the enemy layer, so the
                 // local slugs' enemy-layer filter can hit it.
-                if (MonoSingleton<AppController>.Instance.GetCurrentGameLevel().Type == GameLevelType.Duel)
+                if (MonoSingleton<AppController>.Instance.GetCurrentGameLevel().Type == Domain.Game.UI.LevelType.Arena)
                 {
                     FindObjectOfType<GameController>().Model.Boss = _model;
                     gameObject.layer = LayerMask.NameToLayer("EnemyLayer");

@@ -13,6 +13,7 @@ namespace Mivezo.Domain.Game.Units.Slugs
         private readonly int _level;
         private bool _available = true;
         private bool _isBought = true;
+        private float _nextFire;
         private SlugLevels _config;
 
         public Slug(SlugType type, int level)
@@ -43,9 +44,18 @@ namespace Mivezo.Domain.Game.Units.Slugs
             set { _isBought = value; }
         }
 
+        /// <summary>
+        /// The time from which the slug may be fired again; 0 while it has not been fired.
+        /// </summary>
+        public float NextFire
+        {
+            get { return _nextFire; }
+            set { _nextFire = value; }
+        }
+
         public bool IsGhoul
         {
-            get { return _type == SlugType.ThresherGhoul || _type == SlugType.CrystalidGhoul; }
+            get { return _type == SlugType.ThresherGhoul || _type == SlugType.CrystalidGhoul || _type == SlugType.InfurnusGhoul; }
         }
 
         /// <summary>
@@ -63,6 +73,9 @@ namespace Mivezo.Domain.Game.Units.Slugs
                     case SlugType.Crystalid:
                     case SlugType.CrystalidGhoul:
                         return SlugType.CrystalidGhoul;
+                    case SlugType.Infurnus:
+                    case SlugType.InfurnusGhoul:
+                        return SlugType.InfurnusGhoul;
                     default:
                         return SlugType.None;
                 }
@@ -82,6 +95,8 @@ namespace Mivezo.Domain.Game.Units.Slugs
                         return SlugType.Thresher;
                     case SlugType.CrystalidGhoul:
                         return SlugType.Crystalid;
+                    case SlugType.InfurnusGhoul:
+                        return SlugType.Infurnus;
                     default:
                         return _type;
                 }

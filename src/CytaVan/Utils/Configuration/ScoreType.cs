@@ -1,8 +1,0 @@
-namespace CytaVan.Utils.Configuration
-{
-    public enum ScoreType
-    {
-        Default,
-        Echo
-    }
-}
