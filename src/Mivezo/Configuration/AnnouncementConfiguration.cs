@@ -16,6 +16,21 @@ namespace Mivezo.Configuration
         public float priceGold;
 		public float priceGems;
         public string productId = string.Empty;
+
+        /// <summary>
+        /// A consumable's packs: a small one of 5 units and a large one of 10, at the unit price.
+        /// </summary>
+        [JsonIgnore]
+        public float smallPackPrice
+        {
+            get { return priceGold * 5; }
+        }
+
+        [JsonIgnore]
+        public float largePackPrice
+        {
+            get { return priceGold * 10; }
+        }
     }
 
 	/// <summary>

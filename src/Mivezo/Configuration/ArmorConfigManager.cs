@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -46,6 +47,25 @@ namespace Mivezo.Configuration
                 return null;
             }
             return config.levels[level];
+        }
+
+        /// <summary>
+        /// The gold price of the armor at the level; 0 for an unknown armor or a level it does not
+        /// have.
+        /// </summary>
+        public float GetArmorPriceGold(ArmorType type, int level)
+        {
+            ArmorLevels levels = GetArmorParams(type, level);
+            return levels != null ? levels.priceGold : 0;
+        }
+
+        /// <summary>
+        /// The kind of armor of that name (as the data writes it, case and all), or None.
+        /// </summary>
+        public ArmorType GetArmorTypeByName(string name)
+        {
+            ArmorType type;
+            return Enum.TryParse(name, out type) && Enum.IsDefined(typeof(ArmorType), name) ? type : ArmorType.None;
         }
     }
 }

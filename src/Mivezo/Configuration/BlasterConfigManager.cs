@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -12,6 +13,7 @@ namespace Mivezo.Configuration
         private const string CONFIG_PATH = "Configs/Blasters/Blasters";
 
         private List<BlasterConfig> _configs = new List<BlasterConfig>();
+        private float _maxBlasterEnergy;
 
         /// <summary>
         /// A missing data file leaves the configurations as they were.
@@ -23,6 +25,22 @@ namespace Mivezo.Configuration
             {
                 _configs = JsonConvert.DeserializeObject<List<BlasterConfig>>(asset.text);
             }
+            _maxBlasterEnergy = 0;
+            foreach (BlasterConfig config in _configs)
+            {
+                foreach (BlasterLevels level in config.levels)
+                {
+                    _maxBlasterEnergy = Mathf.Max(_maxBlasterEnergy, level.Energy);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The most energy any blaster has at any level; the scale of the shop's energy bars.
+        /// </summary>
+        public float MaxBlasterEnergy
+        {
+            get { return _maxBlasterEnergy; }
         }
 
         public List<BlasterConfig> GetBlasterConfigs()
@@ -47,6 +65,41 @@ namespace Mivezo.Configuration
                 return null;
             }
             return config.levels[level];
+        }
+
+        /// <summary>
+        /// The gold price of the blaster at the level; 0 for an unknown blaster or a level it does
+        /// not have.
+        /// </summary>
+        public float GetBlasterPriceGold(BlasterType type, int level)
+        {
+            BlasterLevels levels = GetBlasterParams(type, level);
+            return levels != null ? levels.priceGold : 0;
+        }
+
+        public float GetBlasterPriceGems(BlasterType type, int level)
+        {
+            BlasterLevels levels = GetBlasterParams(type, level);
+            return levels != null ? levels.priceGems : 0;
+        }
+
+        /// <summary>
+        /// The store's product sold for the blaster at the level, or an empty string when it is
+        /// bought with gold or gems.
+        /// </summary>
+        public string GetBlasterInApp(BlasterType type, int level)
+        {
+            BlasterLevels levels = GetBlasterParams(type, level);
+            return levels != null && levels.productId != null ? levels.productId : string.Empty;
+        }
+
+        /// <summary>
+        /// The kind of blaster of that name (as the data writes it, case and all), or None.
+        /// </summary>
+        public BlasterType GetBlasterTypeByName(string name)
+        {
+            BlasterType type;
+            return Enum.TryParse(name, out type) && Enum.IsDefined(typeof(BlasterType), name) ? type : BlasterType.None;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using CytaVan.Core;
 using Newtonsoft.Json;
@@ -32,6 +33,25 @@ namespace Mivezo.Configuration
         public ConsumableProperties GetConsumableProperties(ConsumableType type)
         {
             return _configs.Find(config => config.type == type);
+        }
+
+        /// <summary>
+        /// The gold price of count units of the consumable, at its unit price; 0 for one the data
+        /// does not name.
+        /// </summary>
+        public float GetConsumablePrice(ConsumableType type, int count)
+        {
+            ConsumableProperties properties = GetConsumableProperties(type);
+            return properties != null ? properties.priceData.priceGold * count : 0;
+        }
+
+        /// <summary>
+        /// The kind of consumable of that name (as the data writes it, case and all), or None.
+        /// </summary>
+        public ConsumableType GetConsumableTypeByName(string name)
+        {
+            ConsumableType type;
+            return Enum.TryParse(name, out type) && Enum.IsDefined(typeof(ConsumableType), name) ? type : ConsumableType.None;
         }
     }
 }

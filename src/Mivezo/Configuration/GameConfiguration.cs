@@ -16,6 +16,9 @@ namespace Mivezo.Configuration
         private RestoreHealthConfiguration _restoreHealthConfiguration;
         private AnnouncementConfiguration _announcementConfiguration;
         private LevelsConfigurationManager _levelsConfigurationManager;
+        private OffersConfiguration _offersConfiguration;
+        private RecommendationConfiguration _recommendationConfiguration;
+        private SpecialPacksConfiguration _specialPacksConfiguration;
 
         public SlugConfigManager SlugConfigManager
         {
@@ -57,6 +60,21 @@ namespace Mivezo.Configuration
             get { return _levelsConfigurationManager; }
         }
 
+        public OffersConfiguration OffersConfiguration
+        {
+            get { return _offersConfiguration; }
+        }
+
+        public RecommendationConfiguration RecommendationConfiguration
+        {
+            get { return _recommendationConfiguration; }
+        }
+
+        public SpecialPacksConfiguration SpecialPacksConfiguration
+        {
+            get { return _specialPacksConfiguration; }
+        }
+
         protected override void OnCreate()
         {
             _slugConfigManager = new SlugConfigManager();
@@ -82,6 +100,15 @@ namespace Mivezo.Configuration
 
             _levelsConfigurationManager = new LevelsConfigurationManager();
             _levelsConfigurationManager.Initialize();
+
+            _offersConfiguration = new OffersConfiguration();
+            _offersConfiguration.Initialize();
+
+            _recommendationConfiguration = new RecommendationConfiguration();
+            _recommendationConfiguration.Initialize();
+
+            _specialPacksConfiguration = new SpecialPacksConfiguration();
+            _specialPacksConfiguration.Initialize();
         }
     }
 }

@@ -47,5 +47,39 @@ namespace Mivezo.Configuration
             }
             return descriptions[objective];
         }
+
+        /// <summary>
+        /// The text key of the level's title, or an empty string for a level the data does not name.
+        /// </summary>
+        public string GetLevelDesc(string scene)
+        {
+            return GetLevelProperties(scene).levelDesc;
+        }
+
+        /// <summary>
+        /// The ids of the level's recommendations; empty for a level that has none.
+        /// </summary>
+        public List<string> GetLevelRecommendationsList(string scene)
+        {
+            return GetLevelProperties(scene).recommendations;
+        }
+
+        /// <summary>
+        /// The id of the special pack offered for the level, or an empty string.
+        /// </summary>
+        public string GetLevelSpecialPack(string scene)
+        {
+            return GetLevelProperties(scene).specialPack;
+        }
+
+        /// <summary>
+        /// The name of the level whose completion unlocks the foe, or an empty string for a foe no
+        /// level unlocks.
+        /// </summary>
+        public string GetLevelWhenBossWillUnlocked(string boss)
+        {
+            LevelProperties level = _configs.Find(config => config.unlocksBosses.Contains(boss));
+            return level != null ? level.name : string.Empty;
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -46,6 +47,24 @@ namespace Mivezo.Configuration
                 return null;
             }
             return config.levels[level];
+        }
+
+        /// <summary>
+        /// The gold price of the slug at the level; 0 for an unknown slug or a level it does not have.
+        /// </summary>
+        public float GetSlugPriceGold(SlugType type, int level)
+        {
+            SlugLevels levels = GetSlugParams(type, level);
+            return levels != null ? levels.priceGold : 0;
+        }
+
+        /// <summary>
+        /// The kind of slug of that name (as the data writes it, case and all), or None.
+        /// </summary>
+        public SlugType GetSlugTypeByName(string name)
+        {
+            SlugType type;
+            return Enum.TryParse(name, out type) && Enum.IsDefined(typeof(SlugType), name) ? type : SlugType.None;
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -41,6 +43,67 @@ namespace Mivezo.Configuration
                 return null;
             }
             return config.levels[level];
+        }
+
+        /// <summary>
+        /// The levels of every assistant, from the first up to the given one.
+        /// </summary>
+        public List<HumanoidLevels> GetAssistantConfigurationsLevels(int level)
+        {
+            List<HumanoidLevels> levels = new List<HumanoidLevels>();
+            foreach (HumanoidConfig config in _units.alliesConfigs.Values)
+            {
+                for (int index = 0; index <= level && index < config.levels.Count; index++)
+                {
+                    levels.Add(config.levels[index]);
+                }
+            }
+            return levels;
+        }
+
+        /// <summary>
+        /// The enemy's stats at the level. An enemy is met at the level of the player's slugs,
+        /// which may pass the enemy's last level: that gives the last one. Null for an unknown enemy.
+        /// </summary>
+        public HumanoidLevels GetEnemiesConfigurationLevel(EnemyType type, int level)
+        {
+            HumanoidConfig config;
+            if (!_units.enemyConfigs.TryGetValue(type, out config) || config.levels.Count == 0)
+            {
+                return null;
+            }
+            return config.levels[Mathf.Clamp(level, 0, config.levels.Count - 1)];
+        }
+
+        /// <summary>
+        /// The foe's stats at the level, the last one for a level past it, as for enemies.
+        /// </summary>
+        public FoeLevels GetFoeConfigurationLevel(EnemyType type, int level)
+        {
+            FoeConfig config = GetFoesConfig(type);
+            if (config == null || config.levels.Count == 0)
+            {
+                return null;
+            }
+            return config.levels[Mathf.Clamp(level, 0, config.levels.Count - 1)];
+        }
+
+        /// <summary>
+        /// The kind of ally of that name (as the data writes it, case and all), or None.
+        /// </summary>
+        public AllyType GetAssistantTypeByName(string name)
+        {
+            AllyType type;
+            return Enum.TryParse(name, out type) && Enum.IsDefined(typeof(AllyType), name) ? type : AllyType.None;
+        }
+
+        /// <summary>
+        /// The kind of enemy of that name (as the data writes it, case and all), or None.
+        /// </summary>
+        public EnemyType GetEnemyTypeByName(string name)
+        {
+            EnemyType type;
+            return Enum.TryParse(name, out type) && Enum.IsDefined(typeof(EnemyType), name) ? type : EnemyType.None;
         }
 
         public FoeConfig GetFoesConfig(EnemyType type)

@@ -31,7 +31,7 @@ namespace Mivezo.Domain.Shops
 		/// Assigns fields directly, so no just-unlocked flag, save or notification happens during
 		/// construction.
 		/// </summary>
-		public ArmorItem(ArmorType type, int level, bool isLocked, bool isBought) 
+		public ArmorItem(ArmorType type, int level = 0, bool isLocked = false, bool isBought = true) 
 		{
 			_type = type;
 			_level = level;
@@ -84,12 +84,24 @@ namespace Mivezo.Domain.Shops
 
 		}
 
-		public AssistantItem(AllyType type, int level, bool isLocked, bool isBought) 
+		/// <summary>
+		/// With ratifyNextLevel the level is brought within the levels the assistant's
+		/// configuration gives it, as for a slug.
+		/// </summary>
+		public AssistantItem(AllyType type, int level, bool isLocked = false, bool isBought = true, bool ratifyNextLevel = false) 
 		{
 			_type = type;
 			_level = level;
 			_isLocked = isLocked;
 			_isBought = isBought;
+			if (ratifyNextLevel)
+			{
+				HumanoidConfig config = CytaVan.Core.MonoSingleton<GameConfiguration>.Instance.UnitConfigurationManager.GetAlliesConfig(type);
+				if (config != null && config.levels.Count > 0)
+				{
+					_level = Mathf.Clamp(level, 0, config.levels.Count - 1);
+				}
+			}
 		}
 
 		public AllyType Type { get { return _type; } set { _type = value; } }

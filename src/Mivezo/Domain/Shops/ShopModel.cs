@@ -8,6 +8,7 @@ using CytaVan.UI;
 using Mivezo.App;
 using Mivezo.Domain.Game.HealthRestoration;
 using Mivezo.UI.Popup;
+using Newtonsoft.Json;
 using UnityEngine;
 
 namespace Mivezo.Domain.Shops
@@ -27,6 +28,13 @@ namespace Mivezo.Domain.Shops
         private List<ConsumableItem> _consumables = new List<ConsumableItem>();
         private List<FoeItem> _foes = new List<FoeItem>();
         private int _availableMultiplier = 1;
+
+        /// <summary>
+        /// The ids of the special packs bought; the packs themselves are read from the configuration.
+        /// </summary>
+        [JsonProperty("SpecialPacks")]
+        private List<string> _boughtSpecialPacks = new List<string>();
+        private readonly Dictionary<string, SpecialPacksConfig> _specialPacks = new Dictionary<string, SpecialPacksConfig>();
 
         public List<SlugItem> AttackSlugs
         {
@@ -154,8 +162,47 @@ namespace Mivezo.Domain.Shops
             }
         }
 
+        /// <summary>
+        /// The special pack of that id as the player has it (bought or not), or null for one the
+        /// configuration does not have. The same pack is given each time, and its bought state is
+        /// kept when it changes.
+        /// </summary>
+        public SpecialPacksConfig GetSpecialPack(string id)
+        {
+            SpecialPacksConfig pack;
+            if (id == null || !_specialPacks.TryGetValue(id, out pack))
+            {
+                SpecialPacksConfig config = Configuration.SpecialPacksConfiguration.GetSpecialPackById(id);
+                if (config == null)
+                {
+                    return null;
+                }
+                pack = new SpecialPacksConfig
+                {
+                    Id = config.Id,
+                    ShowId = config.ShowId,
+                    Name = config.Name,
+                    Price = config.Price,
+                    Items = config.Items,
+                    IsBought = _boughtSpecialPacks.Contains(config.Id)
+                };
+                pack.AddObserver(this);
+                _specialPacks[config.Id] = pack;
+            }
+            return pack;
+        }
+
         public void OnObjectChanged(object observable)
         {
+            SpecialPacksConfig pack = observable as SpecialPacksConfig;
+            if (pack != null)
+            {
+                _boughtSpecialPacks.Remove(pack.Id);
+                if (pack.IsBought)
+                {
+                    _boughtSpecialPacks.Add(pack.Id);
+                }
+            }
             CommitAndNotify();
         }
 
@@ -303,6 +350,136 @@ namespace Mivezo.Domain.Shops
                 return false;
             }
             item.Level++;
+            return true;
+        }
+
+        /// <summary>
+        /// Buys a special pack at its price in gems; what it holds is given by the caller. A pack
+        /// already bought is not sold again.
+        /// </summary>
+        public bool OnBuySpecialPack(SpecialPacksConfig pack)
+        {
+            SpecialPacksConfig own = pack != null ? GetSpecialPack(pack.Id) : null;
+            if (own == null || own.IsBought)
+            {
+                return false;
+            }
+            Wallet wallet = AppController.Instance.Model.Wallet;
+            if (!CanPay(wallet.Gems, own.Price, NOT_ENOUGH_GEMS_KEY, true))
+            {
+                return false;
+            }
+            wallet.Gems -= own.Price;
+            own.IsBought = true;
+            return true;
+        }
+
+        /// <summary>
+        /// Gives an item for nothing (from a special pack): it is unlocked and owned.
+        /// </summary>
+        public bool OnTakeSlugFree(SlugItem item)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            item.IsLocked = false;
+            item.IsBought = true;
+            return true;
+        }
+
+        public bool OnTakeBlasterFree(BlasterItem item)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            item.IsLocked = false;
+            item.IsBought = true;
+            return true;
+        }
+
+        public bool OnTakeArmorFree(ArmorItem item)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            item.IsLocked = false;
+            item.IsBought = true;
+            return true;
+        }
+
+        public bool OnTakeAssistantFree(AssistantItem item)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            item.IsLocked = false;
+            item.IsBought = true;
+            return true;
+        }
+
+        public bool OnTakeConsumableFree(ConsumableItem item, int count)
+        {
+            if (item == null || count <= 0)
+            {
+                return false;
+            }
+            item.Count += count;
+            return true;
+        }
+
+        /// <summary>
+        /// Raises an item to the level for nothing, up to the last level configured; an item
+        /// already at or above it keeps its level.
+        /// </summary>
+        public bool OnUpgradeSlugFree(SlugItem item, int level)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            SlugConfig config = Configuration.SlugConfigManager.GetSlugConfiguration(item.Type);
+            int target = config != null ? Mathf.Min(level, config.levels.Count - 1) : level;
+            if (target <= item.Level)
+            {
+                return false;
+            }
+            item.Level = target;
+            return true;
+        }
+
+        public bool OnUpgradeArmorFree(ArmorItem item, int level)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            ArmorConfig config = Configuration.ArmorConfigManager.GetArmorConfiguration(item.Type);
+            int target = config != null ? Mathf.Min(level, config.levels.Count - 1) : level;
+            if (target <= item.Level)
+            {
+                return false;
+            }
+            item.Level = target;
+            return true;
+        }
+
+        public bool OnUpgradeAssistantFree(AssistantItem item, int level)
+        {
+            if (item == null)
+            {
+                return false;
+            }
+            HumanoidConfig config = Configuration.UnitConfigurationManager.GetAlliesConfig(item.Type);
+            int target = config != null ? Mathf.Min(level, config.levels.Count - 1) : level;
+            if (target <= item.Level)
+            {
+                return false;
+            }
+            item.Level = target;
             return true;
         }
 

@@ -1,6 +1,8 @@
+using CytaVan.Core;
 using CytaVan.Domain;
 using Mivezo.Configuration;
 using Newtonsoft.Json;
+using UnityEngine;
 
 namespace Mivezo.Domain.Shops
 {
@@ -24,14 +26,25 @@ namespace Mivezo.Domain.Shops
         }
 
         /// <summary>
-        /// Fields are set directly, so construction never commits or notifies.
+        /// Fields are set directly, so construction never commits or notifies. With ratifyNextLevel
+        /// the level the item is to have is checked against the levels its configuration gives the
+        /// slug: a level it lacks becomes the nearest one it has, so an offered item always shows a
+        /// real level.
         /// </summary>
-        public SlugItem(SlugType type, int level = 0, bool isLocked = false, bool isBought = true)
+        public SlugItem(SlugType type, int level = 0, bool isLocked = false, bool isBought = true, bool ratifyNextLevel = false)
         {
             _type = type;
             _level = level;
             _isLocked = isLocked;
             _isBought = isBought;
+            if (ratifyNextLevel)
+            {
+                SlugConfig config = MonoSingleton<GameConfiguration>.Instance.SlugConfigManager.GetSlugConfiguration(type);
+                if (config != null && config.levels.Count > 0)
+                {
+                    _level = Mathf.Clamp(level, 0, config.levels.Count - 1);
+                }
+            }
         }
 
         public SlugType Type

@@ -1,5 +1,6 @@
 using CytaVan.Core;
 using Mivezo.Configuration;
+using UnityEngine;
 
 namespace Mivezo.UI.Utils
 {
@@ -15,6 +16,46 @@ namespace Mivezo.UI.Utils
         {
             SlugConfig config = MonoSingleton<GameConfiguration>.Instance.SlugConfigManager.GetSlugConfiguration(type);
             return config != null ? config.uiIcon : string.Empty;
+        }
+
+        /// <summary>
+        /// The assistant's icon, or an empty name for an ally with no configuration.
+        /// </summary>
+        public static string GetAssistantSpriteName(AllyType type)
+        {
+            HumanoidConfig config = MonoSingleton<GameConfiguration>.Instance.UnitConfigurationManager.GetAlliesConfig(type);
+            return config != null ? config.uiIcon : string.Empty;
+        }
+
+        /// <summary>
+        /// The consumable's icon, or an empty name for one with no configuration.
+        /// </summary>
+        public static string GetConsumableSpriteName(ConsumableType type)
+        {
+            ConsumableProperties config = MonoSingleton<GameConfiguration>.Instance.ConsumableConfigurationManager.GetConsumableProperties(type);
+            return config != null ? config.baseData.uiIcon : string.Empty;
+        }
+
+        /// <summary>
+        /// The arena foe's icon, or an empty name for a foe with no configuration.
+        /// </summary>
+        public static string GetFoeSpriteName(EnemyType type)
+        {
+            FoeConfig config = MonoSingleton<GameConfiguration>.Instance.UnitConfigurationManager.GetFoesConfig(type);
+            return config != null ? config.uiIcon : string.Empty;
+        }
+
+        /// <summary>
+        /// The icon of the platform's game service: Game Center on Apple's devices, Google Play
+        /// Games elsewhere.
+        /// </summary>
+        public static string GetGameCenterIcon()
+        {
+            if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.tvOS)
+            {
+                return "icon_game_center";
+            }
+            return "icon_google_play_games";
         }
     }
 }

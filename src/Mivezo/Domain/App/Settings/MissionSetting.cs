@@ -31,6 +31,13 @@ namespace Mivezo.Domain.App.Settings
         private Type _missionType;
         private ShopModel _shop;
 
+        private SlugItem _offeredAttackSlug;
+        private SlugItem _offeredDefenceSlug;
+        private SlugItem _offeredSpecialSlug;
+        private BlasterItem _offeredBlaster;
+        private ArmorItem _offeredArmor;
+        private AssistantItem _offeredAssistant;
+
         /// <summary>
         /// The scene controller class of the mission, or null when there is none.
         /// </summary>
@@ -47,8 +54,83 @@ namespace Mivezo.Domain.App.Settings
             }
             set
             {
+                // The items offered hold only for the mission they were taken for.
+                if ((value != null ? value.Name : string.Empty) != _mission)
+                {
+                    ClearOffered();
+                }
                 _missionType = value;
                 _mission = value != null ? value.Name : string.Empty;
+                CommitAndNotify();
+            }
+        }
+
+        /// <summary>
+        /// The items offered for the mission (for watching an ad), or null where none is; they are
+        /// not saved.
+        /// </summary>
+        [JsonIgnore]
+        public SlugItem OfferedAttackSlug
+        {
+            get { return _offeredAttackSlug; }
+            set
+            {
+                _offeredAttackSlug = value;
+                CommitAndNotify();
+            }
+        }
+
+        [JsonIgnore]
+        public SlugItem OfferedDefenceSlug
+        {
+            get { return _offeredDefenceSlug; }
+            set
+            {
+                _offeredDefenceSlug = value;
+                CommitAndNotify();
+            }
+        }
+
+        [JsonIgnore]
+        public SlugItem OfferedSpecialSlug
+        {
+            get { return _offeredSpecialSlug; }
+            set
+            {
+                _offeredSpecialSlug = value;
+                CommitAndNotify();
+            }
+        }
+
+        [JsonIgnore]
+        public BlasterItem OfferedBlaster
+        {
+            get { return _offeredBlaster; }
+            set
+            {
+                _offeredBlaster = value;
+                CommitAndNotify();
+            }
+        }
+
+        [JsonIgnore]
+        public ArmorItem OfferedArmor
+        {
+            get { return _offeredArmor; }
+            set
+            {
+                _offeredArmor = value;
+                CommitAndNotify();
+            }
+        }
+
+        [JsonIgnore]
+        public AssistantItem OfferedAssistant
+        {
+            get { return _offeredAssistant; }
+            set
+            {
+                _offeredAssistant = value;
                 CommitAndNotify();
             }
         }
@@ -161,6 +243,16 @@ namespace Mivezo.Domain.App.Settings
         internal void Bind(ShopModel shop)
         {
             _shop = shop;
+        }
+
+        private void ClearOffered()
+        {
+            _offeredAttackSlug = null;
+            _offeredDefenceSlug = null;
+            _offeredSpecialSlug = null;
+            _offeredBlaster = null;
+            _offeredArmor = null;
+            _offeredAssistant = null;
         }
 
         private SlugItem FindSlug(SlugType type)

@@ -21,6 +21,9 @@ namespace Mivezo.Domain.Game.UI
         /// </summary>
         private static readonly Dictionary<int, int> _newObjectiveStatuses = new Dictionary<int, int>();
 
+        private static int _current;
+        private static int _last;
+
         private string _sceneName = string.Empty;
         private string _name = string.Empty;
         private LevelType _type;
@@ -31,6 +34,21 @@ namespace Mivezo.Domain.Game.UI
         /// The result of each objective of the level, by objective index.
         /// </summary>
         public List<int> _scores = new List<int>();
+
+        /// <summary>
+        /// The order of the campaign level being played, and of the last one set out on.
+        /// </summary>
+        public static int Current
+        {
+            get { return _current; }
+            set { _current = value; }
+        }
+
+        public static int Last
+        {
+            get { return _last; }
+            set { _last = value; }
+        }
 
         [JsonProperty("Scene")]
         public string SceneName
