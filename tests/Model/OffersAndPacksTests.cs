@@ -2,14 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using CytaVan.Core;
+using CytaVan.Scene;
 using Mivezo.App;
 using Mivezo.Configuration;
 using Mivezo.Domain.App.Settings;
 using Mivezo.Domain.Shops;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Model
 {
+    // A survival map, which names its own title.
+    [SurvivalDescription("Survival_Single_9_title", "Survival_Single_9_main_obj_text", "map_preview_09")]
+    public class SurvivalTestMap : SceneController
+    {
+    }
+
     [Collection("Engine")]
     public class OffersAndPacksTests
     {
@@ -44,6 +52,22 @@ namespace Tests.Model
             Assert.Equal("2.5", levels.GetLevelWhenBossWillUnlocked("BossPronto"));
             Assert.Equal(string.Empty, levels.GetLevelWhenBossWillUnlocked("Glasses"));
             Assert.Equal("level_quietlawn_2_1_title", levels.GetLevelDesc("QuietLawn_2_1"));
+        }
+
+        [Theory]
+        [InlineData(typeof(QuietLawn_2_1), "level_quietlawn_2_1_title")]
+        [InlineData(typeof(SurvivalTestMap), "Survival_Single_9_title")]
+        public void TheMapNameLabelShowsTheLevelsTitle_OrTheSurvivalMapsOwn(Type scene, string key)
+        {
+            ModelHost.Start(ModelHost.ResourcesFolder, ModelHost.NewDataFolder());
+            new GameObject("Scene").AddComponent(scene);
+            GameObject label = new GameObject("MapName");
+            label.AddComponent<TextMesh>();
+            label.AddComponent<LocalizationMapName>();
+
+            EngineHost.RunFrames(1, 1f / 30f);
+
+            Assert.Equal(key, label.GetComponent<TextMesh>().text);
         }
 
         [Fact]
