@@ -18,6 +18,13 @@ namespace DG.Tweening
 
     public static class TweenCallbackExtensions
     {
+        // Called once the tween starts, after its delay.
+        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t._onStart = action;
+            return t;
+        }
+
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
         {
             t._onUpdate = action;

@@ -16,6 +16,11 @@ namespace DG.Tweening
             return target.DOScale(new Vector3(endValue, endValue, endValue), duration);
         }
 
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return new ValueTweener<Vector3>(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, Vector3.LerpUnclamped);
+        }
+
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return new ValueTweener<float>(target, () => target.localPosition.x, v => target.localPosition = new Vector3(v, target.localPosition.y, target.localPosition.z), endValue, duration, Mathf.LerpUnclamped);

@@ -2,6 +2,7 @@
 // its delay, reads its start value, moves towards its end value over its duration (eased, looped), and is
 // killed when it completes or when its target is destroyed.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening.Core;
 using UnityEngine;
@@ -50,6 +51,8 @@ namespace DG.Tweening
         internal bool _playing = true;
         internal bool _started;
         internal bool _killed;
+        internal bool _completed;
+        internal TweenCallback _onStart;
         internal TweenCallback _onUpdate;
         internal TweenCallback _onComplete;
 
@@ -76,8 +79,7 @@ namespace DG.Tweening
             }
             if (!_started)
             {
-                _started = true;
-                Startup();
+                Begin();
             }
             _position += deltaTime;
             while (_position >= _duration)
@@ -110,14 +112,25 @@ namespace DG.Tweening
             }
             if (!_started)
             {
-                _started = true;
-                Startup();
+                Begin();
             }
             Apply(Evaluate(1f, Math.Max(_loops, 1) - 1));
             _killed = true;
+            _completed = true;
             if (_onComplete != null)
             {
                 _onComplete();
+            }
+        }
+
+        // The start, once the delay is over: the start value is read and the start callback called.
+        private void Begin()
+        {
+            _started = true;
+            Startup();
+            if (_onStart != null)
+            {
+                _onStart();
             }
         }
 
@@ -275,6 +288,22 @@ namespace DG.Tweening
                 t.Complete();
             }
             t._killed = true;
+        }
+
+        // Whether the tween reached its end (a tween killed before its end has not).
+        public static bool IsComplete(this Tween t)
+        {
+            return t._completed;
+        }
+
+        // Waits in a coroutine, a frame at least, until the tween has run that many loops in all, or has ended.
+        public static IEnumerator WaitForElapsedLoops(this Tween t, int elapsedLoops)
+        {
+            do
+            {
+                yield return null;
+            }
+            while (!t._killed && t._completedLoops < elapsedLoops);
         }
 
         // Sends the target back to its start value and pauses the tween.

@@ -1,5 +1,6 @@
 // Stand-in for 2D Toolkit (tk2d): sprites and sliced sprites. Nothing is drawn; a sprite keeps its colour
-// and the name of the sprite of its collection it shows.
+// and the name (and index) of the sprite of its collection it shows.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dBaseSprite : MonoBehaviour
@@ -16,10 +17,39 @@ public class tk2dBaseSprite : MonoBehaviour
         set { _color = value; }
     }
 
-    // The collection is not loaded, so any name is taken.
+    // The collection is not loaded: it is taken to hold every name a sprite has been given, each at the
+    // index it was first given at, so a name and its index stay one sprite.
+    private static readonly List<string> _collection = new List<string>();
+
+    // Any name is taken.
     public void SetSprite(string spriteName)
     {
         _spriteName = spriteName;
+    }
+
+    public int spriteId
+    {
+        get { return IdOf(_spriteName); }
+    }
+
+    public void SetSprite(int newSpriteId)
+    {
+        if (newSpriteId >= 0 && newSpriteId < _collection.Count)
+        {
+            _spriteName = _collection[newSpriteId];
+        }
+    }
+
+    private static int IdOf(string spriteName)
+    {
+        string name = spriteName ?? string.Empty;
+        int id = _collection.IndexOf(name);
+        if (id < 0)
+        {
+            _collection.Add(name);
+            id = _collection.Count - 1;
+        }
+        return id;
     }
 
     public string GetSpriteName()

@@ -23,8 +23,22 @@ public class tk2dButton : MonoBehaviour
     public GameObject targetObject;
     public string messageName = "";
 
+    public delegate void ButtonHandler(tk2dButton source);
+
+    // A press released over the button: first its release, then the press.
+    public event ButtonHandler ButtonUpEvent;
+    public event ButtonHandler ButtonPressedEvent;
+
     public void SimulateClick()
     {
+        if (ButtonUpEvent != null)
+        {
+            ButtonUpEvent(this);
+        }
+        if (ButtonPressedEvent != null)
+        {
+            ButtonPressedEvent(this);
+        }
         if (targetObject != null && !string.IsNullOrEmpty(messageName))
         {
             targetObject.SendMessage(messageName, SendMessageOptions.DontRequireReceiver);
@@ -51,20 +65,36 @@ public class tk2dUIToggleButton : MonoBehaviour
     public tk2dUIItem uiItem;
     public GameObject onStateGO;
 
+    private bool _isOn;
+
+    public bool IsOn
+    {
+        get { return _isOn; }
+        set
+        {
+            _isOn = value;
+            if (onStateGO != null)
+            {
+                onStateGO.SetActive(value);
+            }
+        }
+    }
+
     private void Awake()
     {
         if (uiItem != null)
         {
             uiItem.OnClick += Toggle;
         }
+        if (onStateGO != null)
+        {
+            _isOn = onStateGO.activeSelf;
+        }
     }
 
     private void Toggle()
     {
-        if (onStateGO != null)
-        {
-            onStateGO.SetActive(!onStateGO.activeSelf);
-        }
+        IsOn = !IsOn;
     }
 }
 

@@ -1,7 +1,6 @@
 using CytaVan.Core;
 using UnityEngine;
 using Mivezo.App;
-using Mivezo.Localization;
 using Mivezo.Configuration;
 using Mivezo.Utils;
 using Mivezo.Domain.Game.UI;

@@ -12,7 +12,6 @@ using CytaVan.Domain.IAP;
 using CytaVan.Plugins;
 using CytaVan.Domain.Plugins.Video;
 using Mivezo.UI.Utils;
-using Mivezo.Localization;
 using CytaVan.Domain.Inventory;
 using CytaVan.Core;
 using Mivezo.Domain.Game.UI;

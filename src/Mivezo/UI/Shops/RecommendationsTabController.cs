@@ -4,10 +4,11 @@ using Mivezo.Configuration;
 using Mivezo.Domain.Shops;
 using Mivezo.Graphic.Facades;
 using UnityEngine;
-using Core = CytaVan.Core;
 
 namespace Mivezo.UI.Shops
 {
+    using Core = CytaVan.Core;
+
     public class RecommendationsTabController : ShopTabController
     {
         [SerializeField]

@@ -6,7 +6,6 @@ using CytaVan.Core.Managers.Google;
 using Mivezo.App;
 using Mivezo.UI.Popup;
 using Mivezo.UI.Common;
-using Mivezo.Localization;
 using CytaVan.Core.Input;
 using Mivezo.Configuration;
 using Mivezo.Domain.Configuration;
