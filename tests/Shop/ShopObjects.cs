@@ -1,5 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using CytaVan.UI;
 using Mivezo.App;
+using Mivezo.Graphic.Facades;
+using Mivezo.Scene.Game;
+using Mivezo.UI;
 using Mivezo.UI.Popup;
 using Mivezo.UI.Shops;
 using Mivezo.UI.Shops.PaymentStates;
@@ -148,6 +154,138 @@ internal static class ShopObjects
                     shown += currency + (price != null ? " " + price.text : string.Empty) + ";";
                 }
             }
+        }
+        return shown;
+    }
+
+    // The app started as the splash scene starts it, its scenes filled as the host fills them, and
+    // the shop scene given its store as the scene holds it.
+    public static AppModel StartAppWithScenes()
+    {
+        EngineHost.Start(Program.FindResources(), Path.Combine(Path.GetTempPath(), "shop-test-" + Path.GetRandomFileName()), name =>
+        {
+            Program.FillScene(name);
+            if (name == "ShopScene")
+            {
+                Store();
+            }
+        });
+        AppController.Instance.Load();
+        AppController.Instance.Model.MissionSetting.Mission = typeof(QuietLawn_2_1);
+        return AppController.Instance.Model;
+    }
+
+    // The shop's store as the shop scene holds it: its view and controllers, the tab buttons, and
+    // the preview, slugs and blasters tabs, each with its list and, for slugs and blasters, the
+    // panel (facade) whose dashboard details the selected item. The tabs start hidden.
+    public static EquipStoreView Store()
+    {
+        GameObject store = new GameObject("EquipStore");
+        store.SetActive(false);
+        EquipStoreView view = store.AddComponent<EquipStoreView>();
+        ShopInappTabController shop = store.AddComponent<ShopInappTabController>();
+        EquipStoreController controller = store.AddComponent<EquipStoreController>();
+        Scene.Set(shop, "_assistantTabButton", Child(store, "btnAssistants").AddComponent<TabIconView>());
+        Scene.Set(shop, "_foeTabButton", Child(store, "btnFoes").AddComponent<TabIconView>());
+
+        List<ShopTabController> tabs = new List<ShopTabController>();
+        tabs.Add(Tab<EliPreviewTabController>(store));
+        SlugsTabController slugs = Tab<SlugsTabController>(store);
+        Scene.Set(slugs, "_facade", Facade<SlugItemFacade>(slugs.gameObject));
+        tabs.Add(slugs);
+        BlastersTabController blasters = Tab<BlastersTabController>(store);
+        Scene.Set(blasters, "_facade", Facade<BlasterItemFacade>(blasters.gameObject));
+        tabs.Add(blasters);
+        Scene.Set(shop, "_tabs", tabs);
+        Scene.Set(controller, "_tabs", new List<ShopTabController>(tabs));
+
+        store.SetActive(true);
+        return view;
+    }
+
+    private static T Tab<T>(GameObject store) where T : ShopTabController
+    {
+        GameObject go = Child(store, typeof(T).Name);
+        go.SetActive(false);
+        ShopTabView view = go.AddComponent<ShopTabView>();
+        GameObject list = Child(go, "Scroll");
+        list.AddComponent<ScrollController>();
+        Scene.Set(view, "_shopItemsScroll", list.AddComponent<ShopItemsScrollController>());
+        return go.AddComponent<T>();
+    }
+
+    // A panel with its item's dashboard: labels, the payment button, the equip and unequip
+    // buttons (sending their clicks to the dashboard) and the ready and locked marks.
+    private static T Facade<T>(GameObject tab) where T : ItemFacade
+    {
+        GameObject go = Child(tab, typeof(T).Name);
+        GameObject dashboard = Child(go, "Dashboard");
+        ShopItemDashboardView view = dashboard.AddComponent<ShopItemDashboardView>();
+        Scene.Set(view, "_title", Label(dashboard, "lblTitle"));
+        Scene.Set(view, "_description", Label(dashboard, "lblDescription"));
+        Scene.Set(view, "_level", Label(dashboard, "lblLevel"));
+        Scene.Set(view, "_paymentButton", PaymentButton(dashboard));
+        foreach (string part in new[] { "Equip", "Unequip" })
+        {
+            tk2dButton button = Child(dashboard, "btn" + part).AddComponent<tk2dButton>();
+            button.targetObject = dashboard;
+            button.messageName = "OnBtn" + part + "Click";
+            Scene.Set(view, "_" + part.ToLower() + "Button", button.gameObject);
+        }
+        Scene.Set(view, "_readyStatus", Child(dashboard, "Ready"));
+        GameObject locked = Child(dashboard, "Locked");
+        Label(locked, "lblLocked");
+        Scene.Set(view, "_lockedStatus", locked);
+        ItemDashboardController controller = dashboard.AddComponent<ItemDashboardController>();
+        T facade = go.AddComponent<T>();
+        Scene.Set(facade, "_dashboard", controller);
+        return facade;
+    }
+
+    public static T OpenTab<T>(EquipStoreView store) where T : ShopTabController
+    {
+        return store.GetComponentInChildren<T>(true);
+    }
+
+    public static ShopItemsScrollController List(ShopTabController tab)
+    {
+        return tab.View.ShopItemsScrollScontroller;
+    }
+
+    public static ShopItemDashboardView Dashboard(ShopTabController tab)
+    {
+        return tab.GetComponentInChildren<ShopItemDashboardView>(true);
+    }
+
+    // What a tab's list shows, in order, the selected item marked with a star.
+    public static string Shown(ShopTabController tab)
+    {
+        List<string> shown = new List<string>();
+        foreach (ShopItemController item in List(tab).Items)
+        {
+            object model = item.Model;
+            object type = model.GetType().GetProperty("Type").GetValue(model);
+            shown.Add(type + (item.IsSelected ? "*" : string.Empty));
+        }
+        return string.Join(",", shown);
+    }
+
+    // The dashboard's buttons shown now: the equip and unequip buttons, the payment button's state
+    // and, but for a locked upgrade, its prices.
+    public static string Buttons(ShopItemDashboardView dashboard)
+    {
+        string shown = string.Empty;
+        foreach (string part in new[] { "_equipButton", "_unequipButton" })
+        {
+            if (Scene.Get<GameObject>(dashboard, part).activeSelf)
+            {
+                shown += part.Substring(1) + ";";
+            }
+        }
+        PaymentButtonController payment = Scene.Get<PaymentButtonController>(dashboard, "_paymentButton");
+        if (payment.gameObject.activeSelf)
+        {
+            shown += payment.State + (payment.State == PaymentButtonState.UpgradeLocked ? string.Empty : ":" + ShownPrices(payment.View));
         }
         return shown;
     }
