@@ -75,6 +75,14 @@ internal static class ShopObjects
         }
     }
 
+    // A price panel, as a list item holds one: its root, title and four price buttons.
+    public static BuyPaymentState PriceState(GameObject parent)
+    {
+        BuyPaymentState state = Child(parent, "PriceState").AddComponent<BuyPaymentState>();
+        FillState(state);
+        return state;
+    }
+
     // A payment button: controller and view on one object, the three states as its children.
     public static PaymentButtonController PaymentButton(GameObject parent)
     {
@@ -141,18 +149,25 @@ internal static class ShopObjects
         string shown = string.Empty;
         foreach (AbstractPaymentState state in new AbstractPaymentState[] { view.BuyState, view.RecoverState, view.UpgradeState })
         {
-            if (!Root(state).activeSelf)
+            shown += ShownPrices(state);
+        }
+        return shown;
+    }
+
+    public static string ShownPrices(AbstractPaymentState state)
+    {
+        string shown = string.Empty;
+        if (!Root(state).activeSelf)
+        {
+            return shown;
+        }
+        foreach (string currency in new[] { "Coins", "Money", "Gems", "Ads" })
+        {
+            GameObject button = Scene.Get<GameObject>(state, "_" + currency.ToLower() + "Button");
+            if (button.activeSelf)
             {
-                continue;
-            }
-            foreach (string currency in new[] { "Coins", "Money", "Gems", "Ads" })
-            {
-                GameObject button = Scene.Get<GameObject>(state, "_" + currency.ToLower() + "Button");
-                if (button.activeSelf)
-                {
-                    TextMesh price = button.GetComponentInChildren<TextMesh>();
-                    shown += currency + (price != null ? " " + price.text : string.Empty) + ";";
-                }
+                TextMesh price = button.GetComponentInChildren<TextMesh>();
+                shown += currency + (price != null ? " " + price.text : string.Empty) + ";";
             }
         }
         return shown;
@@ -176,8 +191,8 @@ internal static class ShopObjects
     }
 
     // The shop's store as the shop scene holds it: its view and controllers, the tab buttons, and
-    // the preview, slugs and blasters tabs, each with its list and, for slugs and blasters, the
-    // panel (facade) whose dashboard details the selected item. The tabs start hidden.
+    // the preview, slugs, blasters and recommendations tabs, each with its list and, but for the
+    // preview, the panels (facades) whose dashboard details the selected item. The tabs start hidden.
     public static EquipStoreView Store()
     {
         GameObject store = new GameObject("EquipStore");
@@ -196,6 +211,12 @@ internal static class ShopObjects
         BlastersTabController blasters = Tab<BlastersTabController>(store);
         Scene.Set(blasters, "_facade", Facade<BlasterItemFacade>(blasters.gameObject));
         tabs.Add(blasters);
+        RecommendationsTabController recommendations = Tab<RecommendationsTabController>(store);
+        Scene.Set(recommendations, "_armorFacade", Facade<ArmorItemFacade>(recommendations.gameObject));
+        Scene.Set(recommendations, "_blasterFacade", Facade<BlasterItemFacade>(recommendations.gameObject));
+        Scene.Set(recommendations, "_slugFacade", Facade<SlugItemFacade>(recommendations.gameObject));
+        Scene.Set(recommendations, "_allyFacade", Facade<AssistantItemFacade>(recommendations.gameObject));
+        tabs.Add(recommendations);
         Scene.Set(shop, "_tabs", tabs);
         Scene.Set(controller, "_tabs", new List<ShopTabController>(tabs));
 
