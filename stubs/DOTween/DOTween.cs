@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): the generic tween of a value through a getter and a setter, and the
-// update callback, called each frame the tween moves, and the completion callback.
+// start callback (once the delay is over), the update callback, called each frame the tween moves, and the
+// completion callback.
 using UnityEngine;
 using DG.Tweening.Core;
 

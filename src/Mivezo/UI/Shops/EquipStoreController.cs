@@ -70,21 +70,15 @@ namespace Mivezo.UI.Shops
                 return;
             }
 
-            bool categoryChanged = false;
             SlugsTabController slugs = tab as SlugsTabController;
             if (slugs != null)
             {
                 ShopModel shop = MonoSingleton<AppController>.Instance.Model.ShopModel;
-                SlugsTabController.Category category = SlugsTabController.CategoryOf(shop, (SlugType)itemValue);
-                categoryChanged = slugs.CurrentCategory != category;
-                slugs.CurrentCategory = category;
+                OpenSlugs(slugs, SlugsTabController.CategoryOf(shop, (SlugType)itemValue));
             }
-
-            bool wasOpen = tab.gameObject.activeSelf;
-            View.ShowTab(tabType);
-            if (wasOpen && categoryChanged)
+            else
             {
-                tab.UpdateCategory();
+                View.ShowTab(tabType);
             }
 
             ShopItemsTabController itemsTab = tab as ShopItemsTabController;
@@ -121,16 +115,32 @@ namespace Mivezo.UI.Shops
             }
 
             SlugsTabController slugs = GetTab(typeof(SlugsTabController)) as SlugsTabController;
-            if (slugs == null)
+            if (slugs != null)
             {
+                OpenSlugs(slugs, category);
+            }
+        }
+
+        /// <summary>
+        /// The slugs tab on that category: one opening lists it from the top, one already open
+        /// lists it anew.
+        /// </summary>
+        private void OpenSlugs(SlugsTabController slugs, SlugsTabController.Category category)
+        {
+            if (slugs.CurrentCategory == category)
+            {
+                View.ShowTab(typeof(SlugsTabController));
                 return;
             }
 
-            bool changed = slugs.CurrentCategory != category;
-            bool wasOpen = slugs.gameObject.activeSelf;
+            bool open = slugs.gameObject.activeSelf;
             slugs.CurrentCategory = category;
+            if (!open)
+            {
+                slugs.View.LastScrollValue = Vector2.zero;
+            }
             View.ShowTab(typeof(SlugsTabController));
-            if (wasOpen && changed)
+            if (open)
             {
                 slugs.UpdateCategory();
             }
