@@ -2,6 +2,7 @@
 namespace BI_EventData { }
 namespace CytaVan.Core.Audio { }
 namespace CytaVan.Core.AudioControl { }
+namespace CytaVan.Core.Configuration { }
 namespace CytaVan.Core.Extensions { }
 namespace CytaVan.Core.Lang { }
 namespace CytaVan.Core.Model { }
@@ -22,6 +23,7 @@ namespace CytaVan.Social { }
 namespace CytaVan.UI.Popup { }
 namespace CytaVan.UI.Window { }
 namespace CytaVan.UI.Windows { }
+namespace CytaVan.Utils.Configuration { }
 namespace Mivezo.App.Modifier { }
 namespace Mivezo.App.Saving { }
 namespace Mivezo.Biege { }
@@ -40,6 +42,7 @@ namespace Mivezo.Domain.Game.Scoring { }
 namespace Mivezo.Domain.Game.Settings { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
 namespace Mivezo.Domain.Purchases { }
+namespace Mivezo.Domain.Shared { }
 namespace Mivezo.Domain.UI.Wallet { }
 namespace Mivezo.Domain.Utilites.Manager { }
 namespace Mivezo.Event { }

@@ -7,19 +7,20 @@ public class tk2dBaseSprite : MonoBehaviour
     [SerializeField]
     private Color _color = Color.white;
 
-    [SerializeField]
-    private string _spriteName = string.Empty;
-
     public Color color
     {
         get { return _color; }
         set { _color = value; }
     }
 
-    // The collection is not loaded, so any name is taken.
-    public void SetSprite(string spriteName)
+    [SerializeField]
+    private string _spriteName = string.Empty;
+
+    // Shows the sprite of that name from the sprite's collection; nothing is drawn, the name is kept.
+    public bool SetSprite(string spriteName)
     {
-        _spriteName = spriteName;
+        _spriteName = spriteName ?? string.Empty;
+        return true;
     }
 
     public string GetSpriteName()
