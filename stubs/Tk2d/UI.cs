@@ -10,6 +10,19 @@ public class tk2dButton : MonoBehaviour
     public GameObject targetObject;
     public string messageName = "";
 
+    private Vector3 _defaultScale = Vector3.one;
+
+    private void Awake()
+    {
+        _defaultScale = transform.localScale;
+    }
+
+    // Back to the scale the button had before any press animation.
+    public void ResetScale()
+    {
+        transform.localScale = _defaultScale;
+    }
+
     public void SimulateClick()
     {
         if (targetObject != null && !string.IsNullOrEmpty(messageName))
