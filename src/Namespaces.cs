@@ -27,3 +27,8 @@ namespace Mivezo.Game.Units.Bosses { }
 namespace Mivezo.Game.Level { }
 namespace Mivezo.Domain.Utilites.Manager { }
 namespace Mivezo.Game.Data { }
+namespace CytaVan.Core.Audio { }
+namespace CytaVan.Core.Model { }
+namespace CytaVan.Core.Tween { }
+namespace CytaVan.Core.Tween.Bezier.Modifier { }
+namespace Mivezo.App.Modifier { }
