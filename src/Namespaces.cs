@@ -32,3 +32,4 @@ namespace CytaVan.Core.Model { }
 namespace CytaVan.Core.Tween { }
 namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace Mivezo.App.Modifier { }
+namespace Mivezo.Domain.App.Battle { }

@@ -1,4 +1,5 @@
-// Stand-in for 2D Toolkit (tk2d): sprites and sliced sprites. Nothing is drawn; a sprite keeps its colour.
+// Stand-in for 2D Toolkit (tk2d): sprites and sliced sprites. Nothing is drawn; a sprite keeps its colour
+// and the name of the sprite of its collection it shows.
 using UnityEngine;
 
 public class tk2dBaseSprite : MonoBehaviour
@@ -6,14 +7,14 @@ public class tk2dBaseSprite : MonoBehaviour
     [SerializeField]
     private Color _color = Color.white;
 
+    [SerializeField]
+    private string _spriteName = string.Empty;
+
     public Color color
     {
         get { return _color; }
         set { _color = value; }
     }
-
-    [SerializeField]
-    private string _spriteName = string.Empty;
 
     // Shows the sprite of that name from the sprite's collection; nothing is drawn, the name is kept.
     public bool SetSprite(string spriteName)
