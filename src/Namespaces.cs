@@ -12,7 +12,6 @@ namespace Mivezo.Loading.Gesture { }
 namespace Mivezo.Main { }
 namespace Mivezo.Scene.Missions { }
 namespace Mivezo.UI.Hud { }
-namespace Mivezo.UI.MapMenu { }
 namespace Mivezo.UI.Popups { }
 namespace UI.TimerEvent { }
 namespace CytaVan.Core.Extensions { }
@@ -21,7 +20,6 @@ namespace Mivezo.Game.Effects { }
 namespace Mivezo.Game.Units.Player { }
 namespace Mivezo.Game.Units.Slugs.AI { }
 namespace Mivezo.Notifications { }
-namespace Mivezo.Scene.Game { }
 namespace Mivezo.Domain.Game.Settings { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
 namespace Mivezo.Game.Objects.Bullets { }
