@@ -34,3 +34,4 @@ namespace CytaVan.Core.Tween { }
 namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace Mivezo.App.Modifier { }
 namespace Mivezo.Domain.App.Battle { }
+namespace Mivezo.Objects.Connections { }

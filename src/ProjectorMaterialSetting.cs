@@ -27,6 +27,10 @@ public class ProjectorMaterialSetting : MonoBehaviour {
 	
 	public float texturePower = 1f;
 	public Texture _projTexture; //Проекторная текстура
+	/// <summary>
+	/// The texture that ReplaseProjTexture puts on a target's projector materials in place of _projTexture.
+	/// </summary>
+	public Texture _replaceProjTexture;
 
 	public float scaleX, scaleY; //Настройки
 	public float offsetX, offsetY;
@@ -106,5 +110,33 @@ public class ProjectorMaterialSetting : MonoBehaviour {
 
 		// Clearing the array drops the references to all materials collected.
 		_material = null;
+	}
+
+	/// <summary>
+	/// Puts the replacement texture on the projector materials of the target's renderers.
+	/// </summary>
+	public void ReplaseProjTexture(Transform target)
+	{
+		SetTargetProjTexture(target, _replaceProjTexture);
+	}
+
+	/// <summary>
+	/// Gives the target's projector materials the default texture back.
+	/// </summary>
+	public void ReplaseProjTextureDefault(Transform target)
+	{
+		SetTargetProjTexture(target, _projTexture);
+	}
+
+	void SetTargetProjTexture(Transform target, Texture texture)
+	{
+		foreach (var targetRenderer in target.GetComponentsInChildren<Renderer>(true))
+		{
+			var mat = targetRenderer.material;
+			if (mat != null && mat.shader != null && mat.shader.name == "Mobile/Diffuse_projector")
+			{
+				mat.SetTexture("_ProjTexture", texture);
+			}
+		}
 	}
 }

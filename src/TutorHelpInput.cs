@@ -13,6 +13,7 @@ public class TutorHelpInput : MonoBehaviour {
     private Vector3 OldOffset;
 
     private bool hide = false;
+    private bool hideScale = false;
     public TouchHelp touchHelp;
     public AppleTV_PultHelp appleTV_pultHelp;
     // Use this for initialization
@@ -94,6 +95,28 @@ public class TutorHelpInput : MonoBehaviour {
         }
     }
 
+    /// <summary>
+    /// Shrinks every hint to nothing, wherever it stands, until ShowScaleLayer gives back its scale.
+    /// </summary>
+    public void HideScaleLayer()
+    {
+        if (!hideScale)
+        {
+            touchHelp.HideScale();
+            appleTV_pultHelp.HideScale();
+            hideScale = true;
+        }
+    }
+    public void ShowScaleLayer()
+    {
+        if (hideScale)
+        {
+            touchHelp.ShowScale();
+            appleTV_pultHelp.ShowScale();
+            hideScale = false;
+        }
+    }
+
     public void DisableHelp()
     {
         // The "null" marker stops the input switch in Update from bringing the hint back.
@@ -141,6 +164,8 @@ public class TutorHelpInput : MonoBehaviour {
             public int DefaultLayer;
             [HideInInspector]
             public Transform[] Children;
+            [HideInInspector]
+            public Vector3 DefaultScale;
         }
         public helpCell[] Helps;
 
@@ -154,6 +179,7 @@ public class TutorHelpInput : MonoBehaviour {
                     // children added later are not moved by the layer changes.
                     Helps[i].Children = Helps[i].Object.GetComponentsInChildren<Transform>();
                     Helps[i].DefaultLayer = Helps[i].Object.layer;
+                    Helps[i].DefaultScale = Helps[i].Object.transform.localScale;
                 }
             }
         }
@@ -234,6 +260,26 @@ public class TutorHelpInput : MonoBehaviour {
                 }
             }
         }
+        public void HideScale()
+        {
+            for (int i = 0; i < Helps.Length; i++)
+            {
+                if (Helps[i].Object != null)
+                {
+                    Helps[i].Object.transform.localScale = Vector3.zero;
+                }
+            }
+        }
+        public void ShowScale()
+        {
+            for (int i = 0; i < Helps.Length; i++)
+            {
+                if (Helps[i].Object != null)
+                {
+                    Helps[i].Object.transform.localScale = Helps[i].DefaultScale;
+                }
+            }
+        }
         public void ShowLayer()
         {
             for (int i = 0; i < Helps.Length; i++)
@@ -265,6 +311,8 @@ public class TutorHelpInput : MonoBehaviour {
             public int DefaultLayer;
             [HideInInspector]
             public Transform[] Children;
+            [HideInInspector]
+            public Vector3 DefaultScale;
         }
         public helpCell[] Helps;
 
@@ -276,6 +324,7 @@ public class TutorHelpInput : MonoBehaviour {
                 {
                     Helps[i].Children = Helps[i].Object.GetComponentsInChildren<Transform>();
                     Helps[i].DefaultLayer = Helps[i].Object.layer;
+                    Helps[i].DefaultScale = Helps[i].Object.transform.localScale;
                 }
             }
         }
@@ -342,6 +391,26 @@ public class TutorHelpInput : MonoBehaviour {
                 if (Helps[i].Object != null)
                 {
                     Helps[i].Object.layer = LayerMask.NameToLayer("UI_CUT_Text");
+                }
+            }
+        }
+        public void HideScale()
+        {
+            for (int i = 0; i < Helps.Length; i++)
+            {
+                if (Helps[i].Object != null)
+                {
+                    Helps[i].Object.transform.localScale = Vector3.zero;
+                }
+            }
+        }
+        public void ShowScale()
+        {
+            for (int i = 0; i < Helps.Length; i++)
+            {
+                if (Helps[i].Object != null)
+                {
+                    Helps[i].Object.transform.localScale = Helps[i].DefaultScale;
                 }
             }
         }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the immediate-mode GUI. Nothing is drawn and nothing is clicked.
+// Stand-in for the Unity engine: the immediate-mode GUI. Nothing is drawn and nothing is clicked; the colour
+// and depth keep what is set.
 namespace UnityEngine
 {
     public class GUIStyle
@@ -13,6 +14,14 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin { get; set; } = new GUISkin();
+
+        public static Color color { get; set; } = Color.white;
+
+        public static int depth { get; set; }
+
+        public static void DrawTexture(Rect position, Texture image)
+        {
+        }
     }
 
     public static class GUILayout
