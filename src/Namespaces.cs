@@ -35,3 +35,15 @@ namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace Mivezo.App.Modifier { }
 namespace Mivezo.Domain.App.Battle { }
 namespace Mivezo.Objects.Connections { }
+namespace Mivezo.Events { }
+namespace Mivezo.Scene.Tutorial { }
+namespace Mivezo.Data { }
+namespace Mivezo.Data.Meta { }
+namespace Mivezo.Biege { }
+namespace Mivezo.Network { }
+namespace Mivezo.Game.UI { }
+namespace Mivezo.UI.YogaTutorial { }
+namespace Mivezo.UI.Controls { }
+namespace Mivezo.Managers { }
+namespace Mivezo.UI.Personal { }
+namespace Mivezo.Sound { }
