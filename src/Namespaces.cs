@@ -1,8 +1,14 @@
 // Namespaces of the game that the built files name in a using, and that hold no built class yet.
+namespace CytaVan.Core.Audio { }
+namespace CytaVan.Core.Extensions { }
+namespace CytaVan.Core.Model { }
+namespace CytaVan.Core.Tween { }
+namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace CytaVan.Core.Utils { }
 namespace CytaVan.Game { }
 namespace CytaVan.Loaders { }
 namespace CytaVan.Social { }
+namespace Mivezo.App.Modifier { }
 namespace Mivezo.Core.DataAccess { }
 namespace Mivezo.Core.Save { }
 namespace Mivezo.Domain.Account { }
@@ -14,7 +20,7 @@ namespace Mivezo.Scene.Missions { }
 namespace Mivezo.UI.Hud { }
 namespace Mivezo.UI.Popups { }
 namespace UI.TimerEvent { }
-namespace CytaVan.Core.Extensions { }
+namespace Mivezo.Domain.App.Battle { }
 namespace Mivezo.Game.AI { }
 namespace Mivezo.Game.Effects { }
 namespace Mivezo.Game.Units.Player { }
@@ -28,12 +34,6 @@ namespace Mivezo.Game.Units.Bosses { }
 namespace Mivezo.Game.Level { }
 namespace Mivezo.Domain.Utilites.Manager { }
 namespace Mivezo.Game.Data { }
-namespace CytaVan.Core.Audio { }
-namespace CytaVan.Core.Model { }
-namespace CytaVan.Core.Tween { }
-namespace CytaVan.Core.Tween.Bezier.Modifier { }
-namespace Mivezo.App.Modifier { }
-namespace Mivezo.Domain.App.Battle { }
 namespace Mivezo.Objects.Connections { }
 namespace Mivezo.Events { }
 namespace Mivezo.Scene.Tutorial { }
