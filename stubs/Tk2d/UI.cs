@@ -9,7 +9,6 @@ public class tk2dButton : MonoBehaviour
     // The object that the click's message goes to, and the message.
     public GameObject targetObject;
     public string messageName = "";
-    private Vector3 _defaultScale = Vector3.one;
 
     private Vector3 _defaultScale = Vector3.one;
 
@@ -30,17 +29,6 @@ public class tk2dButton : MonoBehaviour
         {
             targetObject.SendMessage(messageName, SendMessageOptions.DontRequireReceiver);
         }
-    }
-
-    private void Awake()
-    {
-        _defaultScale = transform.localScale;
-    }
-
-    // Back to the scale the button had before any press animation.
-    public void ResetScale()
-    {
-        transform.localScale = _defaultScale;
     }
 }
 
