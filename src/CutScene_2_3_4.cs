@@ -3,7 +3,6 @@ using CytaVan.Core.Dependency;
 using CytaVan.Core.Input;
 using CytaVan.Social.Analytics;
 using CytaVan.UI.Camera;
-using CytaVan.UI.Screen;
 using DG.Tweening;
 using Framework;
 using Mivezo.Analytics.Schema;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using CytaVan.Core;
 using CytaVan.Core.Input;
-using CytaVan.Core.Scene;
 using Pathfinding;
 using CytaVan.UI.Camera;
 
