@@ -5,10 +5,13 @@ namespace CytaVan.Core.Model { }
 namespace CytaVan.Core.Tween { }
 namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace CytaVan.Core.Utils { }
+namespace CytaVan.Data { }
 namespace CytaVan.Game { }
 namespace CytaVan.Loaders { }
 namespace CytaVan.Social { }
+namespace CytaVan.UI.Window { }
 namespace Mivezo.App.Modifier { }
+namespace Mivezo.Biege { }
 namespace Mivezo.Core.DataAccess { }
 namespace Mivezo.Core.Save { }
 namespace Mivezo.Domain.Account { }
@@ -39,13 +42,11 @@ namespace Mivezo.Events { }
 namespace Mivezo.Scene.Tutorial { }
 namespace Mivezo.Data { }
 namespace Mivezo.Data.Meta { }
-namespace Mivezo.Biege { }
-namespace Mivezo.Network { }
+namespace Mivezo.Domain.Descriptors { }
 namespace Mivezo.Game.UI { }
-namespace Mivezo.UI.YogaTutorial { }
-namespace Mivezo.UI.Controls { }
+namespace Mivezo.Level { }
 namespace Mivezo.Managers { }
-namespace Mivezo.UI.Personal { }
+namespace Mivezo.Network { }
 namespace Mivezo.Sound { }
 namespace CytaVan.Core.Dependency { }
 namespace CytaVan.Core.Geometry { }
@@ -63,8 +64,6 @@ namespace Mivezo.Game.Common { }
 namespace Mivezo.Game.Controllers { }
 namespace Mivezo.Game.Graph { }
 namespace Mivezo.Game.Platform.Reporter { }
-namespace Mivezo.Game.Scene.Shop.UI { }
-namespace Mivezo.Game.Scene.WaveMode { }
 namespace Mivezo.Game.UI.HUD { }
 namespace Mivezo.Game.Units.Behaviours.Components.Damage { }
 namespace Mivezo.Game.Units.Enemy.Bosses.Shadow { }
@@ -77,3 +76,7 @@ namespace Mivezo.UI.Hints.Messages.Placements { }
 namespace Mivezo.UI.Popup.Methods { }
 namespace Mivezo.UI.Screens.Info { }
 namespace Mivezo.Ui.Screens.Info { }
+namespace Mivezo.UI.Controls { }
+namespace Mivezo.UI.Personal { }
+namespace Mivezo.UI.YogaTutorial { }
+namespace Mivezo.Weapons { }
