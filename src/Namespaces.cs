@@ -89,3 +89,17 @@ namespace Mivezo.UI.Controls { }
 namespace Mivezo.UI.Personal { }
 namespace Mivezo.UI.YogaTutorial { }
 namespace Mivezo.Weapons { }
+namespace Mivezo.UI.Widgets { }
+namespace CytaVan.Domain.Multiplayer { }
+namespace CytaVan.Domain.Multiplayer.Packages { }
+namespace Mivezo.Domain.Game.Scoring { }
+namespace Mivezo.PlayerDuels { }
+namespace Mivezo.Domain.Game.Missions { }
+namespace Mivezo.Domain.UI.Wallet { }
+namespace CytaVan.Core.ReplayKit { }
+namespace CytaVan.Core.Social { }
+namespace CytaVan.Core.MultipeerConnectivity { }
+namespace Mivezo.Social { }
+namespace Mivezo.Social.SubContollers { }
+namespace CytaVan.Core.AudioControl { }
+namespace Mivezo.Common { }
