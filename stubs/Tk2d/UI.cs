@@ -6,18 +6,7 @@ using UnityEngine;
 
 public class tk2dButton : MonoBehaviour
 {
-    // The object that the click's message goes to, and the message.
-    public GameObject targetObject;
-    public string messageName = "";
     private Vector3 _defaultScale = Vector3.one;
-
-    public void SimulateClick()
-    {
-        if (targetObject != null && !string.IsNullOrEmpty(messageName))
-        {
-            targetObject.SendMessage(messageName, SendMessageOptions.DontRequireReceiver);
-        }
-    }
 
     private void Awake()
     {
@@ -28,6 +17,18 @@ public class tk2dButton : MonoBehaviour
     public void ResetScale()
     {
         transform.localScale = _defaultScale;
+    }
+
+    // The object that the click's message goes to, and the message.
+    public GameObject targetObject;
+    public string messageName = "";
+
+    public void SimulateClick()
+    {
+        if (targetObject != null && !string.IsNullOrEmpty(messageName))
+        {
+            targetObject.SendMessage(messageName, SendMessageOptions.DontRequireReceiver);
+        }
     }
 }
 
@@ -70,6 +71,9 @@ public class tk2dUIToggleButton : MonoBehaviour
 public class tk2dUIProgressBar : MonoBehaviour
 {
     private float _value;
+
+    // The sliced sprite drawn as the filled part.
+    public tk2dSlicedSprite slicedSpriteBar;
 
     // The filled part, from 0 to 1.
     public float Value

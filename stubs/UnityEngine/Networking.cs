@@ -104,6 +104,12 @@ namespace UnityEngine
             }
         }
 
+        // The answer read as UTF-8 text.
+        public string text
+        {
+            get { return System.Text.Encoding.UTF8.GetString(bytes); }
+        }
+
         // The answer read as an image.
         public Texture2D texture
         {

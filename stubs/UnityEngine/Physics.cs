@@ -14,16 +14,16 @@ namespace UnityEngine
         // A disabled collider takes no touches; nothing else reads it here.
         public bool enabled { get; set; } = true;
 
-        // How far the shape reaches from its object's position.
-        internal virtual float Reach
-        {
-            get { return 0f; }
-        }
-
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
             return false;
+        }
+
+        // How far the shape reaches from its object's position.
+        internal virtual float Reach
+        {
+            get { return 0f; }
         }
     }
 
@@ -129,11 +129,6 @@ namespace UnityEngine
             return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return new RaycastHit[0];
-        }
-
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers)
@@ -154,6 +149,11 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            return new RaycastHit[0];
         }
 
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

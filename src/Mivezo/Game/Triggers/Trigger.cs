@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using CytaVan.Core;
 using UnityEngine;
@@ -5,8 +6,9 @@ using UnityEngine;
 namespace Mivezo.Game.Triggers
 {
     /// <summary>
-    /// An area of a level that acts (OnTrigger) when objects of its layers are in it: once each time
-    /// one enters, after its delay, or each frame while any is inside.
+    /// An area of a level that acts (OnTrigger) when objects of its layers set it off: once each
+    /// time one enters or leaves, after its delay, or each frame while any is inside. A trigger set
+    /// to act once acts on the first of these only.
     /// </summary>
     public abstract class Trigger : BaseMonoBehaviour
     {
@@ -16,8 +18,11 @@ namespace Mivezo.Game.Triggers
         private TriggerMode _mode = TriggerMode.OnEnter;
         [SerializeField]
         private float _delay;
+        [SerializeField]
+        private bool _once;
 
         private readonly List<Collider> _inside = new List<Collider>();
+        private bool _isTriggered;
 
         public TriggerMode Mode
         {
@@ -25,6 +30,9 @@ namespace Mivezo.Game.Triggers
             set { _mode = value; }
         }
 
+        /// <summary>
+        /// Seconds between an enter or exit and the action.
+        /// </summary>
         public float Delay
         {
             get { return _delay; }
@@ -44,6 +52,10 @@ namespace Mivezo.Game.Triggers
         /// </summary>
         protected bool ActivateByTriggers(Collider collider)
         {
+            if (collider == null)
+            {
+                return false;
+            }
             foreach (string layerName in _layers)
             {
                 if (collider.gameObject.layer == LayerMask.NameToLayer(layerName))
@@ -63,34 +75,58 @@ namespace Mivezo.Game.Triggers
             _inside.Add(collider);
             if (_mode == TriggerMode.OnEnter)
             {
-                if (_delay > 0f)
-                {
-                    Invoke("OnTrigger", _delay);
-                }
-                else
-                {
-                    OnTrigger();
-                }
+                Activate();
             }
         }
 
         protected virtual void OnTriggerExit(Collider collider)
         {
-            _inside.Remove(collider);
+            if (!_inside.Remove(collider))
+            {
+                return;
+            }
+            if (_mode == TriggerMode.OnExit)
+            {
+                Activate();
+            }
         }
 
         protected override void OnUpdate()
         {
             base.OnUpdate();
             _inside.RemoveAll(c => c == null || !c.gameObject.activeInHierarchy);
-            if (_mode == TriggerMode.OnStay && _inside.Count > 0)
+            if (_mode == TriggerMode.OnStay && _inside.Count > 0 && !(_once && _isTriggered))
             {
+                _isTriggered = true;
                 OnTrigger();
             }
         }
 
         protected virtual void OnTrigger()
         {
+        }
+
+        private void Activate()
+        {
+            if (_once && _isTriggered)
+            {
+                return;
+            }
+            _isTriggered = true;
+            if (_delay > 0f)
+            {
+                StartCoroutine(TriggerAfterDelay());
+            }
+            else
+            {
+                OnTrigger();
+            }
+        }
+
+        private IEnumerator TriggerAfterDelay()
+        {
+            yield return new WaitForSeconds(_delay);
+            OnTrigger();
         }
     }
 }
