@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using System.Linq;
+using GooglePlayGames;
+using Mivezo.App;
+using Mivezo.Domain;
+using Mivezo.Domain.Game.Mission;
+using Mivezo.Domain.Game.UI;
+using Mivezo.Game.Mission;
+using Mivezo.Game.Units;
+using Mivezo.Game.Wave;
+using Mivezo.Scene.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Missions
+{
+    [Collection("Engine")]
+    public class MissionJobTests
+    {
+        private readonly List<UnitController> _enemies = new List<UnitController>();
+
+        private WaveController Waves(params GameObject[] units)
+        {
+            WaveController waves = MissionWorld.Inactive<WaveController>("Waves");
+            Scene.Set(waves, "_waves", new[] { new WaveSettings { units = units } });
+            waves.OnUnitBornEvent += _enemies.Add;
+            waves.gameObject.SetActive(true);
+            return waves;
+        }
+
+        private static T Objective<T>(ObjectiveType type, bool isActive) where T : ObjectiveTarget
+        {
+            T objective = MissionWorld.Inactive<T>(type + "Objective");
+            Scene.Set(objective, "_type", type);
+            Scene.Set(objective, "_isActive", isActive);
+            return objective;
+        }
+
+        [Fact]
+        public void ALevel_IsWonWhenItsWavesAreBeaten_AndItsRewardsGoToTheWalletAndTheLevels()
+        {
+            ObjectiveTarget target = null;
+            MissionLevel level = MissionLevel.Load<QuietLawn_2_3>(l =>
+            {
+                GameObject enemy = TestEnemy.Prefab("Bandit");
+                WaveObjectiveTarget main = Objective<WaveObjectiveTarget>(ObjectiveType.Main, true);
+                Scene.Set(main, "_waveControllers", new Spawner[] { Waves(enemy, enemy) });
+                main.gameObject.SetActive(true);
+                target = Objective<ObjectiveTarget>(ObjectiveType.BonusFirst, true);
+                Scene.Set(target, "_isAutoComplete", true);
+                target.gameObject.SetActive(true);
+            });
+            AppModel model = AppController.Instance.Model;
+            level.Frames(15);
+            Assert.Contains("ACHIEVEMENT_ID_QUIET_LAWN_2_3", PlayGamesHost.Achievements.Keys);
+            Assert.Equal(2, _enemies.Count);
+
+            target.gameObject.SendMessage("OnTriggerEnter", MissionWorld.Collider("Player", "PlayerLayer"));
+            ((TestEnemy)_enemies[0]).Kill();
+            level.Frames(5);
+            Assert.Equal(GameState.Play, level.Game.Model.State);
+
+            ((TestEnemy)_enemies[1]).Kill();
+            level.Frames(5);
+            Assert.Equal(GameState.Won, level.Game.Model.State);
+            // The main objective's 200 gold and 1 gem, and the first bonus's 50 gold.
+            Assert.Equal(500 + 250, model.Wallet.Gold);
+            Assert.Equal(5 + 1, model.Wallet.Gems);
+            Assert.True(level.Complete.gameObject.activeSelf);
+            Assert.Equal("+250", level.CompleteGold.text);
+            LevelItem played = model.GetLevelItem(typeof(QuietLawn_2_3));
+            Assert.Equal(LevelStatus.Completed, played.Status);
+            Assert.Equal((int)LevelObjectiveStatus.Success, played.GetObjectiveStatus(0));
+            Assert.Equal((int)LevelObjectiveStatus.Success, played.GetObjectiveStatus(1));
+            Assert.Equal(LevelStatus.Unlocked, model.GetLevelItem(typeof(QuietLawn_2_4)).Status);
+            Assert.Equal(1, PlayerPrefs.GetInt("QuietLawn_2_3"));
+            Assert.Equal(2, MissionStatistics().KilledEnemyCount);
+
+            // What was won is kept: a new launch reads it back.
+            EngineHost.Quit();
+            Assert.Equal(750, AppModel.Load().Wallet.Gold);
+        }
+
+        private static MissionStatistics MissionStatistics()
+        {
+            return CytaVan.Core.MonoSingleton<MissionStatisticsController>.Instance.Model;
+        }
+    }
+}
