@@ -85,5 +85,79 @@ namespace Tests.Missions
         {
             return CytaVan.Core.MonoSingleton<MissionStatisticsController>.Instance.Model;
         }
+    
+        [Fact]
+        public void WhenThePlayerDies_TheMissionFails_AndTheFailedPanelOffersARespawnForAnAd()
+        {
+            using (LocalWebServer internet = new LocalWebServer(System.Text.Encoding.UTF8.GetBytes("ok")))
+            {
+                MissionLevel level = MissionLevel.Load<QuietLawn_2_4>(null, () =>
+                {
+                    EngineHost.SetWebServer("127.0.0.1", internet.Port);
+                    CytaVan.Utils.CheckInternetService.Instance.ToString();
+                    CytaVan.Core.Ads.AdsManager.Instance.ToString();
+                });
+                level.Frames(5);
+                int gold = AppController.Instance.Model.Wallet.Gold;
+
+                level.Game.Model.Eli.Health = 0f;
+                level.Frames(2);
+                Assert.Equal(GameState.Failed, level.Game.Model.State);
+                Assert.Equal(0f, Time.timeScale);
+                Assert.True(level.Failed.gameObject.activeSelf);
+                Assert.False(level.Hud.activeSelf);
+                Assert.Equal(gold, AppController.Instance.Model.Wallet.Gold);
+                Assert.Equal(LevelStatus.Locked, AppController.Instance.Model.GetLevelItem(typeof(QuietLawn_2_4)).Status);
+                tk2dButton respawn = level.Failed.GetComponentInChildren<tk2dButton>();
+                Assert.True(respawn.GetComponent<BoxCollider>().enabled);
+                Assert.Equal("3", level.Failed.transform.Find("RespawnButton/Counter").GetComponent<TextMesh>().text);
+
+                respawn.SimulateClick();
+                level.Frames(3);
+                Assert.Equal(GameState.Play, level.Game.Model.State);
+                Assert.Equal(level.Game.Model.Eli.MaxHealth, level.Game.Model.Eli.Health);
+                Assert.False(level.Failed.gameObject.activeSelf);
+                Assert.True(level.Hud.activeSelf);
+                Assert.Equal(1f, Time.timeScale);
+
+                level.Game.Model.Eli.Health = 0f;
+                level.Frames(2);
+                Assert.True(level.Failed.gameObject.activeSelf);
+                Assert.Equal("2", level.Failed.transform.Find("RespawnButton/Counter").GetComponent<TextMesh>().text);
+            }
+        }
+    
+        [Fact]
+        public void AMission_PausesAndResumes_AndQuitsFromThePauseBackToTheMap()
+        {
+            MissionLevel level = MissionLevel.Load<ScorchedSparks_1_2>(null);
+            level.Frames(10);
+            float played = MissionStatistics().Time;
+
+            level.Click("OnBtnPauseClick");
+            Assert.True(level.InGame.IsPaused);
+            Assert.True(level.CampaignPause.activeSelf);
+            Assert.False(level.Hud.activeSelf);
+            level.Frames(10);
+            Assert.Equal(played, MissionStatistics().Time);
+
+            level.Click("OnBtnResumeClick");
+            level.Frames(10);
+            Assert.False(level.CampaignPause.activeSelf);
+            Assert.True(level.Hud.activeSelf);
+            Assert.True(MissionStatistics().Time > played);
+
+            // The back key pauses as well.
+            EngineHost.PressKey(KeyCode.Escape);
+            level.Frames(1);
+            EngineHost.ReleaseKey(KeyCode.Escape);
+            level.Frames(1);
+            Assert.True(level.CampaignPause.activeSelf);
+
+            level.Click("OnBtnMapClick");
+            level.Frames(3);
+            Assert.Equal(new[] { "1_2_ScorchedSparks", "BaseLoadingScene", "MapScene" }, level.LoadedScenes);
+            Assert.Equal(1f, Time.timeScale);
+        }
     }
 }

@@ -29,25 +29,31 @@ namespace Tests.Missions
         public PanelMissionFailedView Failed;
         public GameObject SurvivalResult;
 
+        public readonly System.Collections.Generic.List<string> LoadedScenes = new System.Collections.Generic.List<string>();
+
         public static string DataFolder { get; private set; }
 
         /// <summary>
         /// Starts the app on a fresh data folder (its model loaded, the mission chosen) and loads the
         /// level's scene through the scene loader; fill adds the level's own objects to the scene.
         /// </summary>
-        public static MissionLevel Load<T>(Action<MissionLevel> fill) where T : MivezoSceneController
+        public static MissionLevel Load<T>(Action<MissionLevel> fill, Action atStart = null) where T : MivezoSceneController
         {
             DataFolder = Path.Combine(Path.GetTempPath(), "missions-level-" + Guid.NewGuid().ToString("N"));
-            return Load<T>(DataFolder, fill);
+            return Load<T>(DataFolder, fill, atStart);
         }
 
-        public static MissionLevel Load<T>(string dataFolder, Action<MissionLevel> fill) where T : MivezoSceneController
+        /// <summary>
+        /// atStart runs on the fresh engine, before the app starts.
+        /// </summary>
+        public static MissionLevel Load<T>(string dataFolder, Action<MissionLevel> fill, Action atStart = null) where T : MivezoSceneController
         {
             MissionLevel level = new MissionLevel();
             string sceneName = SceneLoader.GetSceneName(typeof(T));
             EngineHost.Start(Program.FindResources(), dataFolder, name =>
             {
                 Program.FillScene(name);
+                level.LoadedScenes.Add(name);
                 if (name == sceneName)
                 {
                     level.Fill();
@@ -60,6 +66,10 @@ namespace Tests.Missions
             // The app as it runs on a device: its model loaded and its player signed in to the
             // game service before a mission is chosen.
             EngineHost.SetPlatform(RuntimePlatform.Android);
+            if (atStart != null)
+            {
+                atStart();
+            }
             AppController.Instance.Load();
             CytaVan.Core.DonDestroyMonoSingleton<GameServiceContext>.Instance.ToString();
             EngineHost.RunFrames(2, 0.1f);

@@ -86,12 +86,17 @@ namespace Mivezo.UI.Game
 
         protected override void _OnDisable()
         {
+            // The static back event first: when the scene is torn down the view may be gone already.
+            MivezoSceneController.OnBackEvent -= OnBack;
+            if (View == null)
+            {
+                return;
+            }
             View.OnPauseEvent -= Pause;
             View.OnResumeEvent -= Resume;
             View.OnRestartEvent -= OnRestart;
             View.OnMapEvent -= OnMap;
             View.OnMainMenuEvent -= OnMainMenu;
-            MivezoSceneController.OnBackEvent -= OnBack;
         }
 
         /// <summary>
