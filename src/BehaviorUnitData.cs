@@ -16,7 +16,12 @@ public class BehaviorUnitData
     public UnitAttack Attack = new UnitAttack();
     public UnitEffects Effects = new UnitEffects();
     public MovementSettings MovementSettings = new MovementSettings();
-    public UnitMovement Movement = new UnitMovement();
+    public UnitMovement Movement;
+
+    public BehaviorUnitData()
+    {
+        Movement = new UnitMovement(MovementSettings);
+    }
 
     public ViewAreaTrigger ViewAreaTrigger
     {

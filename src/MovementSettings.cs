@@ -1,6 +1,7 @@
 /// <summary>
 /// How a unit may move: whether it may, its patrol path, its own walk and patrol speeds, when it has
-/// reached a point (squared distance), and its chances to step back or run.
+/// reached a point (squared distance), its chance (0 to 1) to step back after a bite and its chance (in
+/// percent) to run while its enemy loads a slug.
 /// </summary>
 [System.Serializable]
 public class MovementSettings
@@ -15,7 +16,7 @@ public class MovementSettings
     public float CustomPatrolSpeed;
     public float TargetReachedDistance = 0.26f;
     public bool StepBackAfterAttack;
-    public int StepBackChance;
+    public float StepBackChance;
     public int ReloadRunChance;
     public bool AdvancedMovement;
 }

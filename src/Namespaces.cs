@@ -21,6 +21,7 @@ namespace Mivezo.Domain.Descriptors { }
 namespace Mivezo.Domain.Game.Settings { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
 namespace Mivezo.Domain.Purchases { }
+namespace Mivezo.Domain.Units { }
 namespace Mivezo.Domain.Utilites.Manager { }
 namespace Mivezo.Events { }
 namespace Mivezo.Game.AI { }
@@ -32,6 +33,7 @@ namespace Mivezo.Game.Objects.Bullets { }
 namespace Mivezo.Game.Objects.Units.Slug { }
 namespace Mivezo.Game.UI { }
 namespace Mivezo.Game.Units.Bosses { }
+namespace Mivezo.Game.Units.Enemies { }
 namespace Mivezo.Game.Units.Player { }
 namespace Mivezo.Game.Units.Slugs.AI { }
 namespace Mivezo.Level { }

@@ -38,6 +38,22 @@ namespace BehaviorDesigner.Runtime
         }
     }
 
+    public class SharedBool : SharedVariable<bool>
+    {
+    }
+
+    public class SharedFloat : SharedVariable<float>
+    {
+    }
+
+    public class SharedTransform : SharedVariable<Transform>
+    {
+    }
+
+    public class SharedObject : SharedVariable<UnityEngine.Object>
+    {
+    }
+
     public abstract class Behavior : MonoBehaviour
     {
         private readonly List<Task> _tasks = new List<Task>();
@@ -102,6 +118,11 @@ namespace BehaviorDesigner.Runtime
                 if (variable != null && field.FieldType.IsInstanceOfType(variable))
                 {
                     field.SetValue(task, variable);
+                }
+                else if (!field.FieldType.IsAbstract)
+                {
+                    // A field the designer left unbound holds a variable of its own, at its default value.
+                    field.SetValue(task, Activator.CreateInstance(field.FieldType));
                 }
             }
         }

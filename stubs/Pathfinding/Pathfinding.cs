@@ -1,6 +1,7 @@
 // Stand-in for the A* Pathfinding Project (Pathfinding): the path service, nodes, seekers and the path-following AI.
 // There is no graph: every point is walkable, the nearest node to a point is that point, and a path from one
-// point to another is the straight line between them, handed to the requester's callback.
+// point to another is the straight line between them, and a random or flee path is a straight line of its length
+// in its direction; each is handed to the requester's callback.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -49,8 +50,13 @@ namespace Pathfinding
         }
     }
 
+    // What a nearest-node query may return; every point is a walkable node here, so no constraint narrows it.
     public class NNConstraint
     {
+        public bool constrainWalkability = true;
+        public bool walkable = true;
+        public bool constrainDistance = true;
+
         public static NNConstraint Default
         {
             get { return new NNConstraint(); }
@@ -88,6 +94,82 @@ namespace Pathfinding
         }
     }
 
+    // A path that wanders off from its start for about searchLength (in the library's cost units, a thousand a
+    // world unit) plus up to spread more, in a random direction on the ground; aimStrength (0 to 1) bends that
+    // direction towards aim.
+    public class RandomPath : Path
+    {
+        public Vector3 startPoint;
+        public Vector3 endPoint;
+        public int searchLength;
+        public int spread = 5000;
+        public float aimStrength;
+        public Vector3 aim;
+
+        public static RandomPath Construct(Vector3 start, int length, OnPathDelegate callback = null)
+        {
+            RandomPath path = new RandomPath();
+            path.Setup(start, length, callback);
+            return path;
+        }
+
+        protected void Setup(Vector3 start, int length, OnPathDelegate callback)
+        {
+            startPoint = start;
+            searchLength = length;
+            this.callback = callback;
+        }
+
+        protected virtual Vector3 AimDirection()
+        {
+            Vector3 toAim = aim - startPoint;
+            toAim.y = 0f;
+            return toAim.normalized;
+        }
+
+        internal void Calculate()
+        {
+            float angle = UnityEngine.Random.Range(0f, 360f) * Mathf.Deg2Rad;
+            Vector3 direction = new Vector3(Mathf.Sin(angle), 0f, Mathf.Cos(angle));
+            Vector3 aimDirection = AimDirection();
+            if (aimDirection != Vector3.zero)
+            {
+                direction = Vector3.Lerp(direction, aimDirection, Mathf.Clamp01(aimStrength));
+                if (direction == Vector3.zero)
+                {
+                    direction = aimDirection;
+                }
+                direction.Normalize();
+            }
+            float length = (searchLength + UnityEngine.Random.Range(0, Mathf.Max(spread, 0) + 1)) / (float)Int3.Precision;
+            endPoint = startPoint + direction * length;
+            vectorPath.Clear();
+            vectorPath.Add(startPoint);
+            vectorPath.Add(endPoint);
+        }
+    }
+
+    // A random path that is drawn away from the point to avoid.
+    public class FleePath : RandomPath
+    {
+        public Vector3 avoid;
+
+        public static FleePath Construct(Vector3 start, Vector3 avoid, int searchLength, OnPathDelegate callback = null)
+        {
+            FleePath path = new FleePath();
+            path.Setup(start, searchLength, callback);
+            path.avoid = avoid;
+            return path;
+        }
+
+        protected override Vector3 AimDirection()
+        {
+            Vector3 away = startPoint - avoid;
+            away.y = 0f;
+            return away.normalized;
+        }
+    }
+
     public class AstarPath : MonoBehaviour
     {
         private static AstarPath _active;
@@ -117,9 +199,14 @@ namespace Pathfinding
         public static void StartPath(Path path, bool pushToFront = false)
         {
             ABPath abPath = path as ABPath;
+            RandomPath randomPath = path as RandomPath;
             if (abPath != null)
             {
                 abPath.Calculate();
+            }
+            else if (randomPath != null)
+            {
+                randomPath.Calculate();
             }
             else
             {

@@ -49,6 +49,33 @@ namespace Mivezo.Configuration
             return _units.bossConfigs.TryGetValue(type, out config) ? config : null;
         }
 
+        /// <summary>
+        /// The enemy's stats at the level, or null for an unknown enemy or a level it does not have.
+        /// </summary>
+        public HumanoidLevels GetEnemiesConfigurationLevel(EnemyType type, int level)
+        {
+            HumanoidConfig config;
+            if (!_units.enemyConfigs.TryGetValue(type, out config) || level < 0 || level >= config.levels.Count)
+            {
+                return null;
+            }
+            return config.levels[level];
+        }
+
+        /// <summary>
+        /// The boss's stats and slugs at the level, or null for an unknown boss or a level it does not
+        /// have.
+        /// </summary>
+        public FoeLevels GetFoeConfigurationLevel(EnemyType type, int level)
+        {
+            FoeConfig config = GetFoesConfig(type);
+            if (config == null || level < 0 || level >= config.levels.Count)
+            {
+                return null;
+            }
+            return config.levels[level];
+        }
+
         public AnimalLevels GetAnimalsConfigurationLevel(AnimalType type, int level)
         {
             AnimalConfig config;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Mivezo.Configuration;
 using UnityEngine;
 
 namespace Mivezo.Game
@@ -9,11 +10,32 @@ namespace Mivezo.Game
     /// </summary>
     public static class GameFactory
     {
+        private const string SLUGS_PATH = "Prefabs/Game/Slugs/";
+
         private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 
         public static void Clear()
         {
             _prefabs.Clear();
+        }
+
+        /// <summary>
+        /// The prefab of a fired slug of the type.
+        /// </summary>
+        public static GameObject GetSlugPrefab(SlugType type)
+        {
+            return GetPrefab(SLUGS_PATH + type);
+        }
+
+        private static GameObject GetPrefab(string path)
+        {
+            GameObject prefab;
+            if (!_prefabs.TryGetValue(path, out prefab) || prefab == null)
+            {
+                prefab = Resources.Load(path) as GameObject;
+                _prefabs[path] = prefab;
+            }
+            return prefab;
         }
     }
 }

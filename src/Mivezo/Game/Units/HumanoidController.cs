@@ -32,6 +32,11 @@ namespace Mivezo.Game.Units
         private SoundContainer _walkSound;
         [SerializeField]
         private SoundContainer _slugShotSound;
+        /// <summary>
+        /// A special slug comes only after more Floppers than this since the last one.
+        /// </summary>
+        [SerializeField]
+        private int _intensitySpecialSlug;
 
         private bool _canAttack = true;
         private bool _rotateToTarget;
@@ -65,6 +70,11 @@ namespace Mivezo.Game.Units
         public List<SlugType> AvailableSlugs
         {
             get { return _availableSlugs; }
+        }
+
+        public int IntensitySpecialSlug
+        {
+            get { return _intensitySpecialSlug; }
         }
 
         public bool CanAttack
@@ -141,6 +151,7 @@ namespace Mivezo.Game.Units
         /// </summary>
         public void ReloadSlug(Slug slug)
         {
+            slug.NextFire = Time.time + slug.CallDown;
             StartCoroutine(ReloadSlugRoutine(slug));
         }
 

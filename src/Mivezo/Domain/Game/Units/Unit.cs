@@ -15,6 +15,7 @@ namespace Mivezo.Domain.Game.Units
         private float _maxHealth;
         private float _walkSpeed;
         private float _runSpeed;
+        private float _backwardSpeed;
         private float _currentSpeed;
         private float _socialRadius;
         private float _viewRadius;
@@ -84,6 +85,15 @@ namespace Mivezo.Domain.Game.Units
         {
             get { return _runSpeed; }
             set { _runSpeed = value; }
+        }
+
+        /// <summary>
+        /// How fast the unit backs away: its walk speed unless it is given a speed of its own.
+        /// </summary>
+        public float BackwardSpeed
+        {
+            get { return _backwardSpeed > 0f ? _backwardSpeed : _walkSpeed; }
+            set { _backwardSpeed = value; }
         }
 
         /// <summary>

@@ -1,22 +1,44 @@
 using CytaVan.Core;
 using Mivezo.Configuration;
 using Mivezo.Domain.Game.Units;
+using Mivezo.Domain.Game.Units.Slugs;
+using Mivezo.Game.Controller;
 using Mivezo.Game.Mission;
+using Mivezo.Game.Units.Slugs;
 using UnityEngine;
 
 namespace Mivezo.Game.Units.Enemy
 {
     /// <summary>
-    /// An enemy humanoid: its kind, its model built from the values its prefab gives (health, blaster
-    /// and armour at their levels), and its death, which comes once, on the hit that takes its last
-    /// health, and is counted as a kill.
+    /// An enemy humanoid: its kind, its model built from the enemies' configuration of its kind at its
+    /// level (or, for a kind with none, from the values its prefab gives: health, blaster and armour
+    /// at their levels), the ways it walks (its patrol path, and a move path it walks once first), how
+    /// it fights (from cover, or from war points around its target) and shoots, and its death, which
+    /// comes once, on the hit that takes its last health, and is counted as a kill.
     /// </summary>
     public abstract class EnemyController : HumanoidController
     {
+        // Seconds a fired Flopper flies before it is gone.
+        private const float FLOPPER_LIFE_TIME = 5f;
+
         [SerializeField]
         private bool _useAdaptiveConfig;
+        [SerializeField]
+        private PatrolPath _patrolPath;
+        [SerializeField]
+        private MovePath _movePath;
+        [SerializeField]
+        private float _moveToWarPointChance = 0.5f;
+        [SerializeField]
+        private float _waitInWarPointTime = 2f;
+        /// <summary>
+        /// Seconds the enemy stays behind cover between two shots; with none it never hides.
+        /// </summary>
+        [SerializeField]
+        protected float _hideTime;
 
         private Humanoid _model;
+        private int _movePathIndex;
 
         public virtual EnemyType mEnemyType
         {
@@ -33,24 +55,136 @@ namespace Mivezo.Game.Units.Enemy
             get { return _useAdaptiveConfig; }
         }
 
+        public PatrolPath PatrolPath
+        {
+            get { return _patrolPath; }
+        }
+
+        public MovePath MovePath
+        {
+            get { return _movePath; }
+        }
+
+        /// <summary>
+        /// The point of the move path the enemy has come to; at the point count the path is done.
+        /// </summary>
+        public int MovePathIndex
+        {
+            get { return _movePathIndex; }
+            set { _movePathIndex = value; }
+        }
+
+        /// <summary>
+        /// The chance (0 to 1) that a fighting enemy runs to a war point around its target.
+        /// </summary>
+        public float MoveToWarPointChance
+        {
+            get { return _moveToWarPointChance; }
+        }
+
+        public float WaitInWarPointTime
+        {
+            get { return _waitInWarPointTime; }
+        }
+
         protected override void OnCreate()
         {
             base.OnCreate();
             _model = CreateModel();
         }
 
+        protected override void OnStart()
+        {
+            base.OnStart();
+            if (_model != null && _model.ViewRadius > 0f)
+            {
+                ViewArea.SetRadius(_model.ViewRadius);
+            }
+        }
+
         protected virtual Humanoid CreateModel()
         {
-            Humanoid model = new Humanoid(null);
-            model.MaxHealth = MaxHealth;
-            model.AddHealth(model.MaxHealth, false);
             GameConfiguration configuration = MonoSingleton<GameConfiguration>.Instance;
+            HumanoidLevels config = UseDefaultConfig ? configuration.UnitConfigurationManager.GetEnemiesConfigurationLevel(mEnemyType, Level) : null;
+            Humanoid model = new Humanoid(config);
+            if (config == null)
+            {
+                model.MaxHealth = MaxHealth;
+                model.AddHealth(model.MaxHealth, false);
+            }
+            else
+            {
+                SetMaxHealth(model.MaxHealth);
+            }
+            model.Level = Level;
             model.SetArmor(configuration.ArmorConfigManager.GetArmorParams(ArmorType, ArmorLevel));
             if (BlasterType != BlasterType.None)
             {
                 model.SetBlaster(configuration.BlasterConfigManager.GetBlasterParams(BlasterType, BlasterLevel), BlasterType);
             }
+            model.AddSlug(new Slug(SlugType.Flopper, Level));
+            foreach (SlugType type in AvailableSlugs)
+            {
+                model.AddSlug(new Slug(type, Level));
+            }
             return model;
+        }
+
+        /// <summary>
+        /// Whether there is cover near enough to hide from the attack target behind.
+        /// </summary>
+        public bool CanHide()
+        {
+            if (_hideTime <= 0f || AttackTarget == null)
+            {
+                return false;
+            }
+            return MonoSingleton<CoverSystem>.Instance.GetOptimalNode(Transform, AttackTarget, CoverSystem.COVER_RADIUS) != null;
+        }
+
+        public void SetViewRadius(float radius)
+        {
+            if (_model != null)
+            {
+                _model.ViewRadius = radius;
+            }
+            ViewArea.SetRadius(radius);
+        }
+
+        /// <summary>
+        /// Shoots a Flopper at one of the attack target's hit points when the blaster is ready and
+        /// the slug loaded; true when it fired.
+        /// </summary>
+        public bool Fire()
+        {
+            Slug slug = _model != null ? _model.GetSlug(SlugType.Flopper) : null;
+            if (AttackTarget == null || ShotPoint == null || slug == null || !slug.Available || NextFire > Time.time)
+            {
+                return false;
+            }
+            HitMarker marker = AttackTarget.GetComponent<HitMarker>();
+            Transform target = marker != null ? marker.GetRandomMarker() : AttackTarget;
+            Vector3 velocity = (target.position - ShotPoint.position).normalized;
+            GameObject slugObject = Instantiate(GameFactory.GetSlugPrefab(slug.Type), ShotPoint.position, velocity != Vector3.zero ? Quaternion.LookRotation(velocity) : ShotPoint.rotation) as GameObject;
+            slugObject.layer = LayerMask.NameToLayer("EnemySlugLayer");
+            SlugController slugController = slugObject.GetComponent<SlugController>();
+            slugController.SetVelocity(velocity);
+            slugController.SetSlug(slug);
+            slugController.SetStrategy(new EnemySlugStrategy(slugController, new int[]
+            {
+                LayerMask.NameToLayer("AllyLayer"),
+                LayerMask.NameToLayer("NeutralLayer"),
+                LayerMask.NameToLayer("PassiveLayer")
+            }));
+            slugController.Parent = this;
+            slugController.Target = target;
+            slugController.SelfDestruction(FLOPPER_LIFE_TIME);
+            Animator.SetTrigger("OnFire");
+            PlaySlugShotSound(slug.Type);
+            slug.Available = false;
+            ReloadSlug(slug);
+            UpdateNextFire();
+            return true;
         }
 
         public override void OnDamage(float damage, Attacker attacker = null)

@@ -13,6 +13,7 @@ namespace Mivezo.Domain.Game.Units.Slugs
         private readonly int _level;
         private bool _available = true;
         private bool _isBought = true;
+        private float _nextFire;
         private SlugLevels _config;
 
         public Slug(SlugType type, int level)
@@ -35,6 +36,15 @@ namespace Mivezo.Domain.Game.Units.Slugs
         {
             get { return _available; }
             set { _available = value; }
+        }
+
+        /// <summary>
+        /// The time from which the slug may be fired again.
+        /// </summary>
+        public float NextFire
+        {
+            get { return _nextFire; }
+            set { _nextFire = value; }
         }
 
         public bool IsBought

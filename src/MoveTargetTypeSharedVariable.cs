@@ -1,0 +1,15 @@
+using BehaviorDesigner.Runtime;
+
+/// <summary>
+/// The behaviour tree's variable that tells what kind of point the unit was last sent to.
+/// </summary>
+[System.Serializable]
+public class MoveTargetTypeSharedVariable : SharedVariable<SelectPointToMove.SelectMoveTargetType>
+{
+    public static implicit operator MoveTargetTypeSharedVariable(SelectPointToMove.SelectMoveTargetType value)
+    {
+        MoveTargetTypeSharedVariable variable = new MoveTargetTypeSharedVariable();
+        variable.Value = value;
+        return variable;
+    }
+}
