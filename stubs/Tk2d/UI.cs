@@ -23,8 +23,27 @@ public class tk2dButton : MonoBehaviour
         transform.localScale = _defaultScale;
     }
 
+    public delegate void ButtonHandler(tk2dButton source);
+
+    // A press released over the button: first its release, then the press.
+    public event ButtonHandler ButtonUpEvent;
+    public event ButtonHandler ButtonPressedEvent;
+
+    // A disabled button takes no touches, so a click on it does nothing.
     public void SimulateClick()
     {
+        if (!enabled)
+        {
+            return;
+        }
+        if (ButtonUpEvent != null)
+        {
+            ButtonUpEvent(this);
+        }
+        if (ButtonPressedEvent != null)
+        {
+            ButtonPressedEvent(this);
+        }
         if (targetObject != null && !string.IsNullOrEmpty(messageName))
         {
             targetObject.SendMessage(messageName, SendMessageOptions.DontRequireReceiver);
