@@ -35,3 +35,16 @@ public class tk2dSprite : tk2dBaseSprite
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
 }
+
+// A sprite made at run time from a texture; nothing is drawn, ForceBuild takes the texture set.
+public class tk2dSpriteFromTexture : MonoBehaviour
+{
+    public Texture texture;
+
+    private Texture _builtTexture;
+
+    public void ForceBuild()
+    {
+        _builtTexture = texture;
+    }
+}

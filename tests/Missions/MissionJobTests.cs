@@ -9,6 +9,7 @@ using Mivezo.Game.Mission;
 using Mivezo.Game.Units;
 using Mivezo.Game.Wave;
 using Mivezo.Scene.Game;
+using Mivezo.UI.Game;
 using UnityEngine;
 using Xunit;
 
@@ -158,6 +159,80 @@ namespace Tests.Missions
             level.Frames(3);
             Assert.Equal(new[] { "1_2_ScorchedSparks", "BaseLoadingScene", "MapScene" }, level.LoadedScenes);
             Assert.Equal(1f, Time.timeScale);
+        }
+    
+        [Fact]
+        public void Survival_WavesComeOneAfterAnother_TheStatisticsCountThem_AndTheEndShowsThem()
+        {
+            TextMesh score = null;
+            TextMesh time = null;
+            TextMesh killed = null;
+            GameObject results = null;
+            MissionLevel level = MissionLevel.Load<EastSurvival_1>(l =>
+            {
+                SurvivalWaveController waves = MissionWorld.Inactive<SurvivalWaveController>("SurvivalWaves");
+                Scene.Set(waves, "_survivalWaves", new[]
+                {
+                    new WaveSettings { units = new[] { TestEnemy.Prefab("Scout") } },
+                    new WaveSettings { units = new[] { TestEnemy.Prefab("Brute") } }
+                });
+                waves.OnUnitBornEvent += _enemies.Add;
+                waves.gameObject.SetActive(true);
+
+                // The survival screen: its controller is there from the start, its view shows at the end.
+                GameObject screen = new GameObject("SurvivalScreen");
+                screen.SetActive(false);
+                results = MissionLevel.Child(screen, "Results", false);
+                SurvivalView view = results.AddComponent<SurvivalView>();
+                Scene.Set(view, "_shareVideoBtns", MissionLevel.Child(results, "ShareVideo", false));
+                Scene.Set(view, "_sharePhotoBtn", MissionLevel.Child(results, "SharePhoto", false));
+                SurvivalSingleResult single = results.AddComponent<SurvivalSingleResult>();
+                score = Label(results, "Score");
+                time = Label(results, "Time");
+                killed = Label(results, "Killed");
+                Scene.Set(single, "_score", score);
+                Scene.Set(single, "_time", time);
+                Scene.Set(single, "_killedEnemies", killed);
+                Scene.Set(single, "_previousBestScore", Label(results, "Best"));
+                screen.AddComponent<SurvivalController>();
+                screen.SetActive(true);
+                Scene.Set(l.InGame, "_survivalResult", results);
+            });
+            level.Frames(2);
+            int[] sizes = new int[3];
+            int before = 0;
+            for (int wave = 0; wave < sizes.Length; wave++)
+            {
+                sizes[wave] = _enemies.Count - before;
+                before = _enemies.Count;
+                foreach (TestEnemy enemy in _enemies.OfType<TestEnemy>().Where(e => !e.Model.IsDead()))
+                {
+                    enemy.Kill();
+                }
+                level.Frames(10);
+            }
+            Assert.Equal(new[] { 1, 1, 2 }, sizes);
+            Assert.Equal(3, MissionStatistics().WaveCount);
+            Assert.Equal(4, MissionStatistics().KilledEnemyCount);
+
+            level.Game.Model.Eli.Health = 0f;
+            level.Frames(3);
+            Assert.Equal(GameState.Survival, level.Game.Model.State);
+            float played = MissionStatistics().Time;
+            level.Frames(10, 0.5f);
+            Assert.Equal(played, MissionStatistics().Time);
+            Assert.True(results.activeSelf);
+            Assert.Equal("4", killed.text);
+            int expected = (int)played + 1 + 3 * (4 - 1);
+            Assert.Equal(expected.ToString(), score.text);
+            Assert.Equal(System.TimeSpan.FromSeconds(played).ToString(@"hh\:mm\:ss"), time.text);
+            Assert.Equal(expected, PlayGamesHost.Scores.Single(s => s.leaderboardID == "LEADERBOARD_ID_SURVIVAL_3").value);
+        }
+
+        private static TextMesh Label(GameObject parent, string name)
+        {
+            GameObject holder = MissionLevel.Child(parent, name, true);
+            return MissionLevel.Child(holder, "Text", true).AddComponent<TextMesh>();
         }
     }
 }
