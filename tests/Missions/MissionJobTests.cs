@@ -234,5 +234,37 @@ namespace Tests.Missions
             GameObject holder = MissionLevel.Child(parent, name, true);
             return MissionLevel.Child(holder, "Text", true).AddComponent<TextMesh>();
         }
+    
+        [Fact]
+        public void TheTutorial_OnceFinished_IsNotStartedAgainAtLaunch()
+        {
+            ObjectiveTarget exit = null;
+            MissionLevel level = MissionLevel.Load<ShaneTutor_0_1>(l =>
+            {
+                exit = Objective<ObjectiveTarget>(ObjectiveType.Main, true);
+                Scene.Set(exit, "_isAutoComplete", true);
+                exit.gameObject.SetActive(true);
+            });
+            level.Frames(12);
+            Assert.Equal(1, PlayerPrefs.GetInt("LoadBundlesEnable"));
+            Assert.Contains("ACHIEVEMENT_ID_TUTORIAL", PlayGamesHost.Achievements.Keys);
+            Assert.False(CytaVan.Utils.PlayerPrefsSystem.HasKey("ShaneTutor_0_1"));
+
+            exit.gameObject.SendMessage("OnTriggerEnter", MissionWorld.Collider("Player", "PlayerLayer"));
+            level.Frames(3);
+            Assert.Equal(GameState.Won, level.Game.Model.State);
+            EngineHost.Quit();
+
+            List<string> loaded = new List<string>();
+            EngineHost.Start(Program.FindResources(), MissionLevel.DataFolder, name =>
+            {
+                loaded.Add(name);
+                Program.FillScene(name);
+            });
+            EngineHost.LoadScene(Program.FirstScene);
+            EngineHost.RunFrames(60, 1f / 30f);
+            Assert.Equal("MainScene", loaded.Last());
+            Assert.DoesNotContain("0_1_ShaneTutor", loaded);
+        }
     }
 }
