@@ -29,13 +29,17 @@ public class tk2dButton : MonoBehaviour
     public event ButtonHandler ButtonUpEvent;
     public event ButtonHandler ButtonPressedEvent;
 
-    // A disabled button takes no touches, so a click on it does nothing.
+    // A finger's tap from the host or a test: a disabled button takes no touches.
+    public void Touch()
+    {
+        if (enabled)
+        {
+            SimulateClick();
+        }
+    }
+
     public void SimulateClick()
     {
-        if (!enabled)
-        {
-            return;
-        }
         if (ButtonUpEvent != null)
         {
             ButtonUpEvent(this);

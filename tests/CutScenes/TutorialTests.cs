@@ -158,20 +158,20 @@ namespace Tests.CutScenes
             Assert.False(tutor.BtnStart.enabled);
 
             // Other presses than the one asked for do nothing.
-            tutor.BtnStart.SimulateClick();
-            plays.First(b => !b.enabled).SimulateClick();
+            tutor.BtnStart.Touch();
+            plays.First(b => !b.enabled).Touch();
             CutSceneWorld.Frames(1);
             Assert.Equal(0, PlayerPrefs.GetInt("Tutor_CutSurvivalComplete"));
             Assert.False(tutor.BtnStart.enabled);
 
-            chosen.SimulateClick();
+            chosen.Touch();
             CutSceneWorld.Frames(1);
             Assert.True(tutor.BtnStart.enabled);
             Assert.True(tutor.hand2dFlip.activeSelf);
             Assert.False(tutor.hand2d.activeSelf);
             Assert.True((tutor.hand2dFlip.transform.position - tutor.BtnStart.transform.position).magnitude < 2f);
 
-            tutor.BtnStart.SimulateClick();
+            tutor.BtnStart.Touch();
             CutSceneWorld.Frames(1);
             Assert.False(tutor.hand2d.activeSelf);
             Assert.False(tutor.hand2dFlip.activeSelf);
