@@ -1,5 +1,4 @@
 using System.Collections;
-using Mivezo.Game.Scene.Shop.UI;
 using Mivezo.Game.Units.Mechanisms.Spline;
 using Garviro.ThirdParty.MiniJSON;
 using UnityEngine;
@@ -8,7 +7,6 @@ using CytaVan.Core;
 using Mivezo.Scene;
 using Mivezo.Game.Units.Ally;
 using CytaVan.Core.Geometry;
-using Mivezo.Game.Scene.WaveMode;
 
 using Mivezo.Game.Units.Enemy;
 using Mivezo.UI;
