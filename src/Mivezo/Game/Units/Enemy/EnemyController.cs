@@ -18,8 +18,9 @@ namespace Mivezo.Game.Units.Enemy
     /// </summary>
     public abstract class EnemyController : HumanoidController
     {
-        // Seconds a fired Flopper flies before it is gone.
+        // Seconds a fired slug flies before it is gone.
         private const float FLOPPER_LIFE_TIME = 5f;
+        private const float SPECIAL_SLUG_LIFE_TIME = 15f;
 
         [SerializeField]
         private bool _useAdaptiveConfig;
@@ -82,9 +83,13 @@ namespace Mivezo.Game.Units.Enemy
             get { return _moveToWarPointChance; }
         }
 
+        /// <summary>
+        /// Seconds the enemy fights from a war point before it chooses again.
+        /// </summary>
         public float WaitInWarPointTime
         {
             get { return _waitInWarPointTime; }
+            set { _waitInWarPointTime = value; }
         }
 
         protected override void OnCreate()
@@ -102,10 +107,23 @@ namespace Mivezo.Game.Units.Enemy
             }
         }
 
+        /// <summary>
+        /// The enemies' configuration of its kind at its level, or null when it has none or the
+        /// scene gives its values.
+        /// </summary>
+        protected virtual HumanoidLevels GetConfig()
+        {
+            if (!UseDefaultConfig)
+            {
+                return null;
+            }
+            return MonoSingleton<GameConfiguration>.Instance.UnitConfigurationManager.GetEnemiesConfigurationLevel(mEnemyType, Level);
+        }
+
         protected virtual Humanoid CreateModel()
         {
             GameConfiguration configuration = MonoSingleton<GameConfiguration>.Instance;
-            HumanoidLevels config = UseDefaultConfig ? configuration.UnitConfigurationManager.GetEnemiesConfigurationLevel(mEnemyType, Level) : null;
+            HumanoidLevels config = GetConfig();
             Humanoid model = new Humanoid(config);
             if (config == null)
             {
@@ -142,6 +160,22 @@ namespace Mivezo.Game.Units.Enemy
             return MonoSingleton<CoverSystem>.Instance.GetOptimalNode(Transform, AttackTarget, CoverSystem.COVER_RADIUS) != null;
         }
 
+        /// <summary>
+        /// Sends the enemy to the point at the speed: an enemy on the new AI gets it as a move order
+        /// for its behaviour tree; one on the state machine goes there, then takes up its way again.
+        /// </summary>
+        public void MoveTo(Transform point, float speed)
+        {
+            if (NewVersionAI && MyBehavior != null)
+            {
+                MyBehavior.Me.Movement.MovePoint.position = point.position;
+                MyBehavior.Me.Movement.Speed = speed;
+                MyBehavior.Me.Movement.IsMoveOrderRecieved = true;
+                return;
+            }
+            StateMachine.ChangeState<MoveState>(point.position, speed);
+        }
+
         public void SetViewRadius(float radius)
         {
             if (_model != null)
@@ -152,12 +186,20 @@ namespace Mivezo.Game.Units.Enemy
         }
 
         /// <summary>
-        /// Shoots a Flopper at one of the attack target's hit points when the blaster is ready and
-        /// the slug loaded; true when it fired.
+        /// The slug of the next shot: the Flopper.
+        /// </summary>
+        protected virtual Slug ChooseSlug()
+        {
+            return _model != null ? _model.GetSlug(SlugType.Flopper) : null;
+        }
+
+        /// <summary>
+        /// Shoots the slug it chooses at one of the attack target's hit points when the blaster is
+        /// ready and the slug loaded; true when it fired.
         /// </summary>
         public bool Fire()
         {
-            Slug slug = _model != null ? _model.GetSlug(SlugType.Flopper) : null;
+            Slug slug = ChooseSlug();
             if (AttackTarget == null || ShotPoint == null || slug == null || !slug.Available || NextFire > Time.time)
             {
                 return false;
@@ -178,7 +220,7 @@ namespace Mivezo.Game.Units.Enemy
             }));
             slugController.Parent = this;
             slugController.Target = target;
-            slugController.SelfDestruction(FLOPPER_LIFE_TIME);
+            slugController.SelfDestruction(slug.Type == SlugType.Flopper ? FLOPPER_LIFE_TIME : SPECIAL_SLUG_LIFE_TIME);
             Animator.SetTrigger("OnFire");
             PlaySlugShotSound(slug.Type);
             slug.Available = false;
