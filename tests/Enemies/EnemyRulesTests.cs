@@ -142,6 +142,32 @@ public class EnemyRulesTests
     }
 
     [Fact]
+    public void TreeChase_RunsToAPointBesideTheTargetAt35PercentOfTheBlastersRange_AndStopsWhenTheUnitDies()
+    {
+        EnemyScene.Start();
+        Hero eli = EnemyScene.Hero(new Vector3(0f, 0f, 20f));
+        Trooper trooper = EnemyScene.Trooper(Vector3.zero, new BehaviourTreeTest.ChaseState());
+        BehaviorTree tree = trooper.GetComponent<BehaviorTree>();
+        SharedBool isAlive = new SharedBool { Value = true };
+        tree.SetVariable("attackTarget", new SharedTransform { Value = eli.transform });
+        tree.SetVariable("attackTargetController", (UnitControllerVar)eli);
+        tree.SetVariable("unitController", (UnitControllerVar)trooper);
+        tree.SetVariable("isAlive", isAlive);
+        tree.SetVariable("isTargetFinded", new SharedBool { Value = true });
+
+        Scene.Frames(2);
+        Assert.Equal("~movePoint", trooper.PathFinder.target.name);
+        Assert.Same(eli.transform, trooper.PathFinder.target.parent);
+        Assert.Equal(trooper.Model.RunSpeed, trooper.PathFinder.speed);
+        Scene.Frames(50);
+        Assert.InRange(EnemyScene.Ground(trooper.transform.position, eli.transform.position), 0.35f * 15f - 0.4f, 0.35f * 15f + 0.3f);
+
+        isAlive.Value = false;
+        Scene.Frames(1);
+        Assert.False(trooper.PathFinder.canMove);
+    }
+
+    [Fact]
     public void RangeAttack_FiresAFlopperFirst_AndASpecialSlugOnlyAfterMoreFloppersThanItsIntensity()
     {
         EnemyScene.Start();
