@@ -21,10 +21,11 @@ public class tk2dBaseSprite : MonoBehaviour
     // index it was first given at, so a name and its index stay one sprite.
     private static readonly List<string> _collection = new List<string>();
 
-    // Any name is taken.
-    public void SetSprite(string spriteName)
+    // Shows the sprite of that name from the sprite's collection; nothing is drawn, the name is kept.
+    public bool SetSprite(string spriteName)
     {
-        _spriteName = spriteName;
+        _spriteName = spriteName ?? string.Empty;
+        return true;
     }
 
     public int spriteId
@@ -64,4 +65,17 @@ public class tk2dSprite : tk2dBaseSprite
 
 public class tk2dSlicedSprite : tk2dBaseSprite
 {
+}
+
+// A sprite made at run time from a texture; nothing is drawn, ForceBuild takes the texture set.
+public class tk2dSpriteFromTexture : MonoBehaviour
+{
+    public Texture texture;
+
+    private Texture _builtTexture;
+
+    public void ForceBuild()
+    {
+        _builtTexture = texture;
+    }
 }

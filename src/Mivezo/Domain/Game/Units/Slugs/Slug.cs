@@ -38,19 +38,19 @@ namespace Mivezo.Domain.Game.Units.Slugs
             set { _available = value; }
         }
 
-        public bool IsBought
-        {
-            get { return _isBought; }
-            set { _isBought = value; }
-        }
-
         /// <summary>
-        /// The time from which the slug may be fired again; 0 while it has not been fired.
+        /// The time from which the slug may be fired again.
         /// </summary>
         public float NextFire
         {
             get { return _nextFire; }
             set { _nextFire = value; }
+        }
+
+        public bool IsBought
+        {
+            get { return _isBought; }
+            set { _isBought = value; }
         }
 
         public bool IsGhoul
