@@ -473,22 +473,38 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if ((object)go != null)
             {
-                foreach (Transform child in go.transform._children.ToArray())
+                // As the engine does, the whole hierarchy is first disabled (parents first), while all
+                // of it is still there, and then destroyed.
+                List<GameObject> hierarchy = new List<GameObject>();
+                CollectHierarchy(go, hierarchy);
+                foreach (GameObject g in hierarchy)
                 {
-                    DestroyNow(child._gameObject);
+                    if (g.activeInHierarchy)
+                    {
+                        foreach (Component c in g._components.ToArray())
+                        {
+                            MonoBehaviour b = c as MonoBehaviour;
+                            if (b != null && b._awoken && b._enabled && !b._destroyed)
+                            {
+                                Send(b, "OnDisable");
+                            }
+                        }
+                    }
                 }
-                bool active = go.activeInHierarchy;
-                foreach (Component c in go._components.ToArray())
+                foreach (GameObject g in hierarchy)
                 {
-                    DestroyComponent(c, active);
+                    foreach (Component c in g._components.ToArray())
+                    {
+                        DestroyComponent(c, false);
+                    }
+                    g._destroyed = true;
+                    g.transform._destroyed = true;
+                    _objects.Remove(g);
                 }
                 if ((object)go.transform._parent != null)
                 {
                     go.transform._parent._children.Remove(go.transform);
                 }
-                go._destroyed = true;
-                go.transform._destroyed = true;
-                _objects.Remove(go);
                 return;
             }
             Component component = obj as Component;
@@ -499,6 +515,19 @@ namespace UnityEngine
                 return;
             }
             obj._destroyed = true;
+        }
+
+        private static void CollectHierarchy(GameObject go, List<GameObject> hierarchy)
+        {
+            if (go._destroyed)
+            {
+                return;
+            }
+            hierarchy.Add(go);
+            foreach (Transform child in go.transform._children.ToArray())
+            {
+                CollectHierarchy(child._gameObject, hierarchy);
+            }
         }
 
         private static void DestroyComponent(Component c, bool active)
