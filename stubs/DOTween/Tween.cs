@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
+using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -16,7 +17,9 @@ namespace DG.Tweening
         InOutSine,
         InQuad,
         OutQuad,
-        InOutQuad
+        InOutQuad,
+        InBack,
+        OutBack
     }
 
     public enum LoopType
@@ -43,10 +46,12 @@ namespace DG.Tweening
         internal LoopType _loopType = LoopType.Restart;
         internal Ease _ease = Ease.OutQuad;
         internal bool _unscaledTime;
+        internal bool _relative;
         internal bool _playing = true;
         internal bool _started;
         internal bool _killed;
         internal TweenCallback _onUpdate;
+        internal TweenCallback _onComplete;
 
         // Reads the start value; called when the delay is over.
         internal abstract void Startup();
@@ -110,6 +115,10 @@ namespace DG.Tweening
             }
             Apply(Evaluate(1f, Math.Max(_loops, 1) - 1));
             _killed = true;
+            if (_onComplete != null)
+            {
+                _onComplete();
+            }
         }
 
         internal void RewindToStart(bool includeDelay)
@@ -151,6 +160,11 @@ namespace DG.Tweening
                     return t * t;
                 case Ease.InOutQuad:
                     return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
+                // The back eases overshoot by DOTween's default amount, 1.70158.
+                case Ease.InBack:
+                    return t * t * (2.70158f * t - 1.70158f);
+                case Ease.OutBack:
+                    return 1f + (t - 1f) * (t - 1f) * (2.70158f * (t - 1f) + 1.70158f);
                 default:
                     return 1f - (1f - t) * (1f - t);
             }
@@ -169,6 +183,7 @@ namespace DG.Tweening
         private readonly Func<T, T, float, T> _lerp;
         private readonly T _end;
         private T _start;
+        private T _to;
 
         internal ValueTweener(object target, Func<T> getter, Action<T> setter, T end, float duration, Func<T, T, float, T> lerp)
         {
@@ -184,16 +199,38 @@ namespace DG.Tweening
         internal override void Startup()
         {
             _start = _getter();
+            _to = _relative ? Add(_start, _end) : _end;
         }
 
         internal override void Apply(float t)
         {
-            _setter(_lerp(_start, _end, t));
+            _setter(_lerp(_start, _to, t));
+        }
+
+        // A relative tween's end is its start moved by the end value.
+        private static T Add(T a, T b)
+        {
+            if (a is float)
+            {
+                return (T)(object)((float)(object)a + (float)(object)b);
+            }
+            if (a is Vector3)
+            {
+                return (T)(object)((Vector3)(object)a + (Vector3)(object)b);
+            }
+            return b;
         }
     }
 
     public static class TweenSettingsExtensions
     {
+        // The end value is taken as a change from the start value.
+        public static T SetRelative<T>(this T t) where T : Tween
+        {
+            t._relative = true;
+            return t;
+        }
+
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             t._delay = delay;
