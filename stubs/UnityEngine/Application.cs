@@ -55,6 +55,12 @@ namespace UnityEngine
             }
         }
 
+        // The name of the active scene (the engine's older name for it).
+        public static string loadedLevelName
+        {
+            get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+        }
+
         public static string temporaryCachePath
         {
             get { return Path.Combine(persistentDataPath, "cache"); }

@@ -3,6 +3,8 @@ using Mivezo.Configuration;
 using Mivezo.Domain.Game.Mission;
 using Mivezo.Domain.Game.UI;
 using Mivezo.Scene.Game;
+using Mivezo.UI.Game;
+using UnityEngine;
 using Xunit;
 
 namespace Tests.Missions
@@ -78,6 +80,34 @@ namespace Tests.Missions
             // The last story level leads to none: the survival and daily levels are not next.
             Play(model, model.GetLevelItem(typeof(Train_6_3)), true, 1, ObjectiveType.Main);
             Assert.Equal(LevelStatus.Locked, model.Levels.Find(l => l.SceneName == "DailyMission_01_Assault_01").Status);
+        }
+    
+        [Fact]
+        public void TheRewardsShown_AreTheLevelsThreeObjectivesSummed_FirstTimeOrReplay()
+        {
+            RewardsView rewards = null;
+            TextMesh coins = null;
+            TextMesh gems = null;
+            MissionLevel.Load<QuietLawn_2_3>(l =>
+            {
+                rewards = MissionWorld.Inactive<RewardsView>("Rewards");
+                coins = MissionLevel.Child(rewards.gameObject, "Coins", true).AddComponent<TextMesh>();
+                gems = MissionLevel.Child(rewards.gameObject, "Gems", true).AddComponent<TextMesh>();
+                Scene.Set(rewards, "_coins", coins);
+                Scene.Set(rewards, "_gems", gems);
+                rewards.gameObject.SetActive(true);
+            });
+            Assert.Equal("300", coins.text);
+            Assert.Equal("2", gems.text);
+
+            AppModel model = AppController.Instance.Model;
+            LevelItem.ClearNewObjectiveStatuses();
+            LevelItem.SetNewObjectiveStatus((int)ObjectiveType.Main, (int)LevelItemObjectiveState.Complete);
+            model.GetLevelItem(typeof(QuietLawn_2_3)).ApplyNewObjectiveStatuses();
+            rewards.gameObject.SetActive(false);
+            rewards.gameObject.SetActive(true);
+            Assert.Equal("70", coins.text);
+            Assert.Equal("0", gems.text);
         }
     }
 }

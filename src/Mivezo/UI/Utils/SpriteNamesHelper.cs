@@ -16,5 +16,18 @@ namespace Mivezo.UI.Utils
             SlugConfig config = MonoSingleton<GameConfiguration>.Instance.SlugConfigManager.GetSlugConfiguration(type);
             return config != null ? config.uiIcon : string.Empty;
         }
+
+        /// <summary>
+        /// The icon of the platform's game service: Game Center on Apple's devices, Google Play
+        /// Games elsewhere.
+        /// </summary>
+        public static string GetGameCenterIcon()
+        {
+            if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer || UnityEngine.Application.platform == UnityEngine.RuntimePlatform.tvOS)
+            {
+                return "icon_game_center";
+            }
+            return "icon_google_play_games";
+        }
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CytaVan.Core.Time;
 
 namespace Mivezo.UI.Game.Camera
 {
