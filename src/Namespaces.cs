@@ -18,6 +18,7 @@ namespace CytaVan.Domain.Multiplayer.Packages { }
 namespace CytaVan.Game { }
 namespace CytaVan.IO { }
 namespace CytaVan.Loaders { }
+namespace CytaVan.Managers { }
 namespace CytaVan.Social { }
 namespace CytaVan.UI.Popup { }
 namespace CytaVan.UI.Window { }

@@ -1,10 +1,17 @@
 // Stand-in for DOTween (DG.Tweening): the shortcuts that tween an engine object's value.
+using DG.Tweening.Core;
 using UnityEngine;
 
 namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        // Kills the target's tweens (complete: sent to their end first); how many there were.
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return TweenManager.Kill(target, complete);
+        }
+
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return new ValueTweener<Vector3>(target, () => target.localScale, v => target.localScale = v, endValue, duration, Vector3.LerpUnclamped);

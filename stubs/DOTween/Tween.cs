@@ -298,6 +298,25 @@ namespace DG.Tweening.Core
             UnityEngine.Engine.LibraryReset += _tweens.Clear;
         }
 
+        // Kills the live tweens of the target (complete: sent to their end first); how many there were.
+        internal static int Kill(object target, bool complete)
+        {
+            int killed = 0;
+            foreach (Tween tween in _tweens.ToArray())
+            {
+                if (!tween._killed && ReferenceEquals(tween._target, target))
+                {
+                    if (complete)
+                    {
+                        tween.Complete();
+                    }
+                    tween._killed = true;
+                    killed++;
+                }
+            }
+            return killed;
+        }
+
         internal static void Add(Tween tween)
         {
             _tweens.Add(tween);

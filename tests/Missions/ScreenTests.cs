@@ -1,0 +1,83 @@
+using Mivezo.UI.Game;
+using UnityEngine;
+using Xunit;
+
+namespace Tests.Missions
+{
+    [Collection("Engine")]
+    public class ScreenTests
+    {
+        [Fact]
+        public void TheDamageOverlay_FlashesToHalfAndFadesOut_EvenWhileTheGameIsPaused()
+        {
+            MissionWorld.Start();
+            GameObject screen = MissionWorld.Object("Damage");
+            screen.SetActive(false);
+            DamageView view = screen.AddComponent<DamageView>();
+            tk2dSlicedSprite[] sprites = new tk2dSlicedSprite[4];
+            string[] fields = { "_upSprite", "_lowerSprite", "_leftSprite", "_rightSprite" };
+            for (int i = 0; i < sprites.Length; i++)
+            {
+                sprites[i] = MissionLevel.Child(screen, fields[i], true).AddComponent<tk2dSlicedSprite>();
+                Scene.Set(view, fields[i], sprites[i]);
+            }
+            DamageController damage = screen.AddComponent<DamageController>();
+            screen.SetActive(true);
+            Assert.Equal(0f, sprites[0].color.a);
+
+            Time.timeScale = 0f;
+            damage.Damage();
+            MissionWorld.Frames(3);
+            Assert.Equal(0.5f, sprites[2].color.a, 3);
+
+            // A second hit while fading out starts the flash again from where it is.
+            MissionWorld.Frames(1);
+            float fading = sprites[2].color.a;
+            Assert.True(fading < 0.5f && fading > 0f);
+            damage.Damage();
+            MissionWorld.Frames(1);
+            Assert.True(sprites[2].color.a > fading);
+
+            MissionWorld.Frames(10);
+            Assert.Equal(0f, sprites[3].color.a, 3);
+            Time.timeScale = 1f;
+        }
+
+        [Fact]
+        public void TheCutSceneBars_SlideInAndOut_AndEnterPressesTheSkipButton()
+        {
+            MissionWorld.Start();
+            GameObject screen = MissionWorld.Object("CutScene");
+            screen.SetActive(false);
+            CutSceneView view = screen.AddComponent<CutSceneView>();
+            GameObject top = MissionLevel.Child(screen, "Top", true);
+            GameObject bottom = MissionLevel.Child(screen, "Bottom", true);
+            top.transform.localPosition = new Vector3(0, 1.4f, 0);
+            bottom.transform.localPosition = new Vector3(0, -1.4f, 0);
+            tk2dButton skip = MissionLevel.Child(screen, "Skip", true).AddComponent<tk2dButton>();
+            MessageReceiver cutScene = MissionWorld.Object("CutSceneScript").AddComponent<MessageReceiver>();
+            skip.targetObject = cutScene.gameObject;
+            skip.messageName = "OpenDoor";
+            Scene.Set(view, "_topScreen", top);
+            Scene.Set(view, "_bottomScreen", bottom);
+            Scene.Set(view, "_skipButton", skip);
+            Scene.Set(view, "_dialogueText", MissionLevel.Child(screen, "Text", true).AddComponent<TextMesh>());
+            screen.SetActive(true);
+            MissionWorld.Frames(1);
+
+            view.ShowScreens(true);
+            MissionWorld.Frames(6);
+            Assert.Equal(-0.65f, top.transform.localPosition.y, 3);
+            Assert.Equal(0.65f, bottom.transform.localPosition.y, 3);
+            view.ShowScreens(false);
+            MissionWorld.Frames(6);
+            Assert.Equal(1.4f, top.transform.localPosition.y, 3);
+
+            EngineHost.PressKey(KeyCode.Return);
+            MissionWorld.Frames(1);
+            EngineHost.ReleaseKey(KeyCode.Return);
+            MissionWorld.Frames(1);
+            Assert.Equal(1, cutScene.Received);
+        }
+    }
+}
