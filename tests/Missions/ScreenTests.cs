@@ -79,5 +79,28 @@ namespace Tests.Missions
             MissionWorld.Frames(1);
             Assert.Equal(1, cutScene.Received);
         }
+    
+        [Fact]
+        public void TheCameraFade_GoesToOpaque_HoldsAndClears_OrStopsAtOnce()
+        {
+            MissionWorld.Start();
+            CytaVan.UI.Camera.CameraFade fade = MissionWorld.Object("CutSceneCamera").AddComponent<CytaVan.UI.Camera.CameraFade>();
+            fade.StartFade(new Color(0f, 0f, 0f, 0f), 1f, 0.5f, 2f);
+            MissionWorld.Frames(5);
+            Assert.Equal(0.5f, fade.Color.a, 3);
+            MissionWorld.Frames(10);
+            Assert.Equal(1f, fade.Color.a, 3);
+            MissionWorld.Frames(10);
+            Assert.Equal(0.5f, fade.Color.a, 3);
+            MissionWorld.Frames(11);
+            Assert.Equal(0f, fade.Color.a);
+            Assert.False(fade.IsFading);
+
+            fade.StartFade(Color.black, 1f, 1f, 0f);
+            MissionWorld.Frames(3);
+            fade.StopFade();
+            MissionWorld.Frames(1);
+            Assert.Equal(0f, fade.Color.a);
+        }
     }
 }

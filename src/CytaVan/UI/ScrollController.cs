@@ -17,7 +17,7 @@ namespace CytaVan.UI
     public class ScrollController : MonoBehaviour
     {
         [SerializeField]
-        private Camera _camera;
+        private UnityEngine.Camera _camera;
         //need collider for raycast
         private Collider _scrollArea;
 

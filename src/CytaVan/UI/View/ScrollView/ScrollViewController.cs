@@ -47,7 +47,7 @@ namespace CytaVan.UI.View.ScrollView
 		/// 메인 카메라 설정
 		/// </summary>
 		[SerializeField]
-		private Camera _camera;
+		private UnityEngine.Camera _camera;
 		/// <summary>
 		/// 아이템 프리팹
 		/// </summary>
@@ -118,14 +118,14 @@ namespace CytaVan.UI.View.ScrollView
 
 			if (_camera == null)
 			{
-				_camera = Camera.main;
+				_camera = UnityEngine.Camera.main;
 			}
 
 			// With no camera tagged as main, the first active camera is used; if there is none,
 			// touches are ignored.
-			if (_camera == null && Camera.allCamerasCount > 0)
+			if (_camera == null && UnityEngine.Camera.allCamerasCount > 0)
 			{
-				_camera = Camera.allCameras[0];
+				_camera = UnityEngine.Camera.allCameras[0];
 			}
 			/// 콜리더 정렬 
 			_scrollableArea = gameObject.AddComponent<BoxCollider>();
