@@ -1,10 +1,17 @@
 // Stand-in for DOTween (DG.Tweening): the shortcuts that tween an engine object's value.
+using DG.Tweening.Core;
 using UnityEngine;
 
 namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        // Kills the target's tweens (complete: sent to their end first); how many there were.
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return TweenManager.Kill(target, complete);
+        }
+
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return new ValueTweener<Vector3>(target, () => target.localScale, v => target.localScale = v, endValue, duration, Vector3.LerpUnclamped);
@@ -21,9 +28,10 @@ namespace DG.Tweening
             return new ValueTweener<float>(target, () => target.localPosition.x, v => target.localPosition = new Vector3(v, target.localPosition.y, target.localPosition.z), endValue, duration, Mathf.LerpUnclamped);
         }
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
+        // With snapping the value moves in whole units.
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return new ValueTweener<float>(target, () => target.localPosition.y, v => target.localPosition = new Vector3(target.localPosition.x, v, target.localPosition.z), endValue, duration, Mathf.LerpUnclamped);
+            return new ValueTweener<float>(target, () => target.localPosition.y, v => target.localPosition = new Vector3(target.localPosition.x, snapping ? Mathf.Round(v) : v, target.localPosition.z), endValue, duration, Mathf.LerpUnclamped);
         }
 
         public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration)

@@ -17,7 +17,9 @@ namespace DG.Tweening
         InOutSine,
         InQuad,
         OutQuad,
-        InOutQuad
+        InOutQuad,
+        InBack,
+        OutBack
     }
 
     public enum LoopType
@@ -48,6 +50,8 @@ namespace DG.Tweening
         internal bool _playing = true;
         internal bool _started;
         internal bool _killed;
+        internal TweenCallback _onUpdate;
+        internal TweenCallback _onComplete;
 
         // Reads the start value; called when the delay is over.
         internal abstract void Startup();
@@ -91,6 +95,10 @@ namespace DG.Tweening
                 }
             }
             Apply(Evaluate(_duration > 0f ? _position / _duration : 1f, _completedLoops));
+            if (_onUpdate != null)
+            {
+                _onUpdate();
+            }
         }
 
         // Goes to the end of the last loop and ends the tween; a tween that loops for ever has no end.
@@ -107,6 +115,10 @@ namespace DG.Tweening
             }
             Apply(Evaluate(1f, Math.Max(_loops, 1) - 1));
             _killed = true;
+            if (_onComplete != null)
+            {
+                _onComplete();
+            }
         }
 
         internal void RewindToStart(bool includeDelay)
@@ -148,6 +160,11 @@ namespace DG.Tweening
                     return t * t;
                 case Ease.InOutQuad:
                     return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
+                // The back eases overshoot by DOTween's default amount, 1.70158.
+                case Ease.InBack:
+                    return t * t * (2.70158f * t - 1.70158f);
+                case Ease.OutBack:
+                    return 1f + (t - 1f) * (t - 1f) * (2.70158f * (t - 1f) + 1.70158f);
                 default:
                     return 1f - (1f - t) * (1f - t);
             }
@@ -279,6 +296,25 @@ namespace DG.Tweening.Core
         {
             UnityEngine.Engine.LibraryUpdate += Update;
             UnityEngine.Engine.LibraryReset += _tweens.Clear;
+        }
+
+        // Kills the live tweens of the target (complete: sent to their end first); how many there were.
+        internal static int Kill(object target, bool complete)
+        {
+            int killed = 0;
+            foreach (Tween tween in _tweens.ToArray())
+            {
+                if (!tween._killed && ReferenceEquals(tween._target, target))
+                {
+                    if (complete)
+                    {
+                        tween.Complete();
+                    }
+                    tween._killed = true;
+                    killed++;
+                }
+            }
+            return killed;
         }
 
         internal static void Add(Tween tween)

@@ -14,6 +14,12 @@ namespace UnityEngine
         // A disabled collider takes no touches; nothing else reads it here.
         public bool enabled { get; set; } = true;
 
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            return false;
+        }
+
         // How far the shape reaches from its object's position.
         internal virtual float Reach
         {
@@ -23,6 +29,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
+        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
         internal override float Reach
@@ -142,6 +149,11 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
+        }
+
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        {
+            return new RaycastHit[0];
         }
 
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)

@@ -1,4 +1,6 @@
 using System.IO;
+using Mivezo.App;
+using Mivezo.UI.Popup;
 using Mivezo.UI.Shops;
 using Mivezo.UI.Shops.PaymentStates;
 using UnityEngine;
@@ -7,10 +9,35 @@ using UnityEngine;
 // four price buttons and their price labels, the fields set as the scene sets them.
 internal static class ShopObjects
 {
-    public static void StartEngine()
+    public static string StartEngine()
     {
         string data = Path.Combine(Path.GetTempPath(), "shop-test-" + Path.GetRandomFileName());
         EngineHost.Start(Program.FindResources(), data, null);
+        return data;
+    }
+
+    // The app as the splash scene starts it: a fresh engine, then the model loaded.
+    public static AppModel StartApp()
+    {
+        StartEngine();
+        AppController.Instance.Load();
+        return AppController.Instance.Model;
+    }
+
+    // The confirm popup of the scene, with its message label.
+    public static PopupConfirmView ConfirmPopup()
+    {
+        GameObject go = new GameObject("PopupConfirm");
+        go.SetActive(false);
+        PopupConfirmView popup = go.AddComponent<PopupConfirmView>();
+        Scene.Set(popup, "_lblMessage", Label(go, "lblMessage"));
+        go.SetActive(true);
+        return popup;
+    }
+
+    public static string Message(PopupConfirmView popup)
+    {
+        return Scene.Get<TextMesh>(popup, "_lblMessage").text;
     }
 
     public static GameObject Child(GameObject parent, string name)
@@ -72,6 +99,29 @@ internal static class ShopObjects
         PaymentButtonController controller = go.AddComponent<PaymentButtonController>();
         go.SetActive(true);
         return controller;
+    }
+
+    // A row of the backpack's recommended list, with its payment button.
+    public static RecommendedItemView RecommendedRow()
+    {
+        GameObject go = new GameObject("RecommendedItem");
+        go.SetActive(false);
+        RecommendedItemView view = go.AddComponent<RecommendedItemView>();
+        Scene.Set(view, "_title", Label(go, "lblTitle"));
+        Scene.Set(view, "_level", Label(go, "lblLevel"));
+        Scene.Set(view, "_itemPreview", Child(go, "preview").AddComponent<tk2dSprite>());
+        foreach (string part in new[] { "_buyView", "_acquiredView", "_equipButton", "_equippedMark", "_requiredBadge" })
+        {
+            Scene.Set(view, part, Child(go, part.Substring(1)));
+        }
+        Scene.Set(view, "_paymentButton", PaymentButton(go));
+        go.SetActive(true);
+        return view;
+    }
+
+    public static GameObject Part(RecommendedItemView view, string field)
+    {
+        return Scene.Get<GameObject>(view, field);
     }
 
     public static GameObject Root(AbstractPaymentState state)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CytaVan.Scene;
+using Mivezo.Scene.Daily;
 using UnityEngine.SceneManagement;
 
 namespace Mivezo.Scene
@@ -19,6 +20,7 @@ namespace Mivezo.Scene
         private static Type _loadingScene;
 
         public static event Action OnSceneChangedEvent;
+        public static event Action OnSceneReload;
 
         public static string GetSceneName(Type sceneType)
         {
@@ -76,6 +78,22 @@ namespace Mivezo.Scene
         }
 
         /// <summary>
+        /// Goes back to the last scene of that type left behind, forgetting the scenes left after
+        /// it; with none such, loads it as a new scene.
+        /// </summary>
+        public static void LoadFromPrev<T>(bool withLoadingScene = true) where T : SceneController
+        {
+            int index = _history.LastIndexOf(typeof(T));
+            if (index < 0)
+            {
+                LoadScene(typeof(T), withLoadingScene);
+                return;
+            }
+            _history.RemoveRange(index, _history.Count - index);
+            Go(typeof(T), withLoadingScene);
+        }
+
+        /// <summary>
         /// Called by the loading scene: loads the scene that the last load asked for.
         /// </summary>
         public static void LoadNextScene(bool withLoadingScene)
@@ -83,6 +101,39 @@ namespace Mivezo.Scene
             if (_nextScene != null)
             {
                 Go(_nextScene, withLoadingScene);
+            }
+        }
+
+        /// <summary>
+        /// Loads the current scene again; the listeners of OnSceneReload are told first.
+        /// </summary>
+        public static void ReloadScene(bool withLoadingScene = true)
+        {
+            if (_currentScene == null)
+            {
+                return;
+            }
+            if (OnSceneReload != null)
+            {
+                OnSceneReload();
+            }
+            Go(_currentScene, withLoadingScene);
+        }
+
+        /// <summary>
+        /// Adds to the loaded scene, a daily map, the scene of the day's daily mission. The added
+        /// scene is not kept in the history: leaving the map leaves it too.
+        /// </summary>
+        public static void LoadAdditiveScene(bool async)
+        {
+            string sceneName = GetSceneName(DailySceneManager.GetDaily().Logic);
+            if (async)
+            {
+                SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+            }
+            else
+            {
+                SceneManager.LoadScene(sceneName, LoadSceneMode.Additive);
             }
         }
 
