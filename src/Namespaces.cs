@@ -21,6 +21,7 @@ namespace CytaVan.Domain.Multiplayer.Packages { }
 namespace CytaVan.Game { }
 namespace CytaVan.IO { }
 namespace CytaVan.Loaders { }
+namespace CytaVan.Managers { }
 namespace CytaVan.Social { }
 namespace CytaVan.Social.Analytics { }
 namespace CytaVan.UI.Popup { }

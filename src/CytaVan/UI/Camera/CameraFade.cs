@@ -28,6 +28,19 @@ namespace CytaVan.UI.Camera
         private float _holdTime;
         private float _fadeOutTime;
 
+        /// <summary>
+        /// The overlay's colour now; transparent when there is none.
+        /// </summary>
+        public Color Color
+        {
+            get { return _overlayColor; }
+        }
+
+        public bool IsFading
+        {
+            get { return _stage != FadeStage.None; }
+        }
+
         private void Awake()
         {
             _overlayTexture = new Texture2D(1, 1);

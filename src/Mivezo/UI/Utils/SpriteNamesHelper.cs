@@ -51,7 +51,7 @@ namespace Mivezo.UI.Utils
         /// </summary>
         public static string GetGameCenterIcon()
         {
-            if (Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.tvOS)
+            if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer || UnityEngine.Application.platform == UnityEngine.RuntimePlatform.tvOS)
             {
                 return "icon_game_center";
             }
