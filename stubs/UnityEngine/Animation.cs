@@ -1,9 +1,10 @@
 // Stand-in for the Unity engine: the legacy Animation component and AnimationClip. Clips are not
-// sampled: Play only records that the current clip is playing.
+// sampled: Play only records that the current clip, or the named one, is playing, and Stop that none is.
 namespace UnityEngine
 {
     public sealed class AnimationClip : Object
     {
+        public float length { get; set; }
     }
 
     public sealed class Animation : Behaviour
@@ -16,6 +17,17 @@ namespace UnityEngine
         {
             isPlaying = (object)clip != null;
             return isPlaying;
+        }
+
+        public bool Play(string animation)
+        {
+            isPlaying = !string.IsNullOrEmpty(animation);
+            return isPlaying;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
         }
     }
 }

@@ -22,6 +22,10 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image)
         {
         }
+
+        public static void Label(Rect position, string text)
+        {
+        }
     }
 
     public static class GUILayout

@@ -2,7 +2,7 @@ namespace Mivezo.Game.Environment
 {
     using Domain.Game.UI;
     using System.Collections;
-    using UI.Game;
+    using Mivezo.UI.Game;
     using UnityEngine;
     using Configuration;
     using Units;

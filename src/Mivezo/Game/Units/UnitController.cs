@@ -210,6 +210,27 @@ namespace Mivezo.Game.Units
             get { return _isFallDown; }
         }
 
+        public void SetAttackTarget(Transform target)
+        {
+            AttackTarget = target;
+        }
+
+        /// <summary>
+        /// The unit walks with its path finder to its move target at the speed given (0: it stays).
+        /// </summary>
+        public void OnMove(float speed)
+        {
+            if (PathFinder == null)
+            {
+                return;
+            }
+            Model.CurrentSpeed = speed;
+            PathFinder.target = MoveTarget;
+            PathFinder.speed = speed;
+            PathFinder.canMove = true;
+            PathFinder.SearchPath();
+        }
+
         public void SetLevel(int level)
         {
             _level = level;

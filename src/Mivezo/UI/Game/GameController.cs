@@ -14,8 +14,8 @@ namespace Mivezo.UI.Game
 {
     /// <summary>
     /// The mission being played: it builds the mission's model, the player's humanoid (Eli) with the
-    /// blaster, armour and slugs of the mission setting, and keeps the mission's state: played,
-    /// showing a cut scene, won or failed.
+    /// blaster, armour and slugs of the mission setting and the blaster's own Flopper, and keeps the
+    /// mission's state: played, showing a cut scene, won or failed.
     /// </summary>
     public class GameController : MonoBehaviour
     {
@@ -81,6 +81,8 @@ namespace Mivezo.UI.Game
             Humanoid eli = new Humanoid(config);
             GameConfiguration configuration = MonoSingleton<GameConfiguration>.Instance;
             eli.SetBlaster(configuration.BlasterConfigManager.GetBlasterParams(BlasterType.Default, 0), BlasterType.Default);
+            // The blaster's own slug, always carried.
+            eli.AddSlug(new Slug(SlugType.Flopper, 0));
 
             AppModel appModel = MonoSingleton<AppController>.Instance.Model;
             if (appModel == null || appModel.MissionSetting == null)
