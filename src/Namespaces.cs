@@ -107,6 +107,7 @@ namespace Mivezo.Objects.Connections { }
 namespace Mivezo.PlayerDuels { }
 namespace Mivezo.Scene.Data.Mivezo.Locations { }
 namespace Mivezo.Scene.Decorations { }
+namespace Mivezo.Scene.Game.KordAtTheCorral { }
 namespace Mivezo.Scene.Game.MissionExecutor { }
 namespace Mivezo.Scene.Layers { }
 namespace Mivezo.Scene.Missions { }

@@ -11,6 +11,8 @@ namespace Mivezo.Game
     public static class GameFactory
     {
         private const string SLUGS_PATH = "Prefabs/Game/Slugs/";
+        private const string BLASTERS_PATH = "Prefabs/Game/Blasters/";
+        private const string ENEMY_BLASTERS_PATH = "Prefabs/Game/Blasters/Enemy/";
 
         private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 
@@ -25,6 +27,22 @@ namespace Mivezo.Game
         public static GameObject GetSlugPrefab(SlugType type)
         {
             return GetPrefab(SLUGS_PATH + type);
+        }
+
+        /// <summary>
+        /// The model of a blaster of the type, as the player and the bosses hold it.
+        /// </summary>
+        public static GameObject GetBlasterPrefab(BlasterType type)
+        {
+            return GetPrefab(BLASTERS_PATH + type);
+        }
+
+        /// <summary>
+        /// The model of a blaster of the type, as the enemies hold it.
+        /// </summary>
+        public static GameObject GetEnemyBlasterPrefab(BlasterType type)
+        {
+            return GetPrefab(ENEMY_BLASTERS_PATH + type);
         }
 
         private static GameObject GetPrefab(string path)

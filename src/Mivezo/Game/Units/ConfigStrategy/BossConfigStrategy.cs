@@ -10,7 +10,6 @@ using Mivezo.Domain.Game.UI;
 using Mivezo.App;
 using Mivezo.Scene.Game.KordAtTheCorral;
 using Mivezo.UI.Game;
-using Mivezo.Localization;
 using Mivezo.Scene.Game;
 
 namespace Mivezo.Game.Units.ConfigStrategy
