@@ -299,7 +299,7 @@ namespace Mivezo.Game.Units.Player
 		}
 
 		#region Events
-		protected virtual void OnPlayerAreaEnter(Transform item)
+		protected override void OnPlayerAreaEnter(Transform item)
 		{
 			if (!UseAutoattack)
 			{
@@ -317,7 +317,7 @@ namespace Mivezo.Game.Units.Player
             }
 		}
 
-		protected virtual void OnPlayerAreaExit(Transform item)
+		protected override void OnPlayerAreaExit(Transform item)
 		{
 			if (!UseAutoattack)
 			{
