@@ -16,6 +16,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             SceneManagement.SceneManager.Reset();
+            Resources.Reset();
             Resources._folder = resourcesFolder;
             Application._persistentDataPath = dataPath;
             Application._quitRequested = false;

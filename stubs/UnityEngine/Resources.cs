@@ -52,6 +52,16 @@ namespace UnityEngine
         private static readonly string[] TextExtensions = { ".json", ".txt", ".bytes", ".xml", ".csv" };
         private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 
+        // A fresh world has none of the last world's prefabs; those still held elsewhere count as destroyed.
+        internal static void Reset()
+        {
+            foreach (GameObject prefab in _prefabs.Values)
+            {
+                prefab._destroyed = true;
+            }
+            _prefabs.Clear();
+        }
+
         private static string FindText(string path)
         {
             if (_folder == null)
