@@ -5,6 +5,8 @@ using Mivezo.App;
 using Mivezo.Configuration;
 using Mivezo.Domain.Game.Units;
 using Mivezo.Domain.Game.Units.Slugs;
+using Mivezo.Domain.Shops;
+using Mivezo.Game;
 using Mivezo.Game.Mission;
 using Mivezo.Game.Units;
 using Mivezo.Game.Units.Ally;
@@ -145,4 +147,55 @@ public class PlayerTests
         Scene.Frames(11);
         Assert.True(infurnus.Available);
     }
+
+    [Fact]
+    public void EliBlaster_HoldsThreeShots_ThenReloadsForItsReloadTime_AndLoadsNothingWhileHeMayNotAttack()
+    {
+        Scene.Start();
+        EliController eli = Eli(Vector3.zero);
+        SlugPrefab(SlugType.Flopper);
+        Raider enemy = CombatScene.Enemy("Raider", new Vector3(0f, 0f, 8f));
+        List<float> shots = new List<float>();
+        MonoSingleton<MissionStatisticsController>.Instance.OnEliFireEvent += type => shots.Add(Time.time);
+        Scene.Frames(1);
+        eli.SetCanAttack(false);
+        CombatScene.Touch(eli.ViewArea, enemy);
+        Scene.Frames(10);
+        Assert.False(eli.IsReloadSlug);
+        Assert.Null(eli.NextSlug);
+        Assert.Empty(shots);
+
+        eli.SetCanAttack(true);
+        Scene.Frames(80);
+
+        // Shots follow one another at the blaster's pace; the fourth waits out the 2 s reload.
+        Assert.InRange(shots.Count, 4, 5);
+        Assert.InRange(shots[1] - shots[0], 0.5f, 1.2f);
+        Assert.InRange(shots[2] - shots[1], 0.5f, 1.2f);
+        Assert.InRange(shots[3] - shots[2], 2f, 2.8f);
+    }
+
+    [Fact]
+    public void EliBlaster_WearsByOneOnEachHitNotFromAnEnemySlug_AndOnceSpentIsSetToBeRestored()
+    {
+        Scene.Start();
+        EliController eli = Eli(Vector3.zero);
+        BlasterItem blaster = AppController.Instance.Model.ShopModel.Blasters.Find(b => b.Type == BlasterType.Default);
+        Scene.Frames(1);
+        Attacker enemySlug = new Attacker(typeof(Raider), null, typeof(SlugController), SlugType.EnemySlug, DamageType.Direct);
+        Attacker thresher = new Attacker(typeof(Raider), null, typeof(SlugController), SlugType.Thresher, DamageType.Direct);
+
+        eli.OnDamage(5f, enemySlug);
+        Assert.Equal(100f, blaster.Energy);
+        eli.OnDamage(5f, thresher);
+        Assert.Equal(99f, blaster.Energy);
+
+        blaster.Energy = 1f;
+        eli.OnDamage(5f, thresher);
+        Assert.Equal(0f, blaster.Energy);
+        DateTime restored = MonoSingleton<GameConfiguration>.Instance.RestoreHealthConfigurationManager.GetHealthConfiguration(BlasterType.Default).TimeWhenObjectIsRestored;
+        Assert.InRange((restored - DateTime.UtcNow).TotalMinutes, 19.0, 20.0);
+        Assert.Equal(85f, eli.Model.Health);
+    }
 }
+
