@@ -1,5 +1,4 @@
 using System.Collections;
-using Mivezo.Game.Scene.Shop.UI;
 using Mivezo.Game.Units.Enemy.Bosses.Shadow;
 using Mivezo.Game.Units.Mechanisms.Spline;
 using Garviro.ThirdParty.MiniJSON;
@@ -10,7 +9,6 @@ using Mivezo.Scene;
 using Mivezo.Game.Units.Ally;
 using Mivezo.UI;
 using CytaVan.Core.Geometry;
-using Mivezo.Game.Scene.WaveMode;
 using Mivezo.Game.Units.Enemy;
 using CytaVan.Core.Input;
 using CytaVan.UI.Camera;

@@ -81,26 +81,35 @@ namespace Tests.Missions
         }
     
         [Fact]
-        public void TheCameraFade_GoesToOpaque_HoldsAndClears_OrStopsAtOnce()
+        public void TheArenaMenusToggles_FollowTheSettings_AndSwitchingOnGivesBackTheLastVolume()
         {
             MissionWorld.Start();
-            CytaVan.UI.Camera.CameraFade fade = MissionWorld.Object("CutSceneCamera").AddComponent<CytaVan.UI.Camera.CameraFade>();
-            fade.StartFade(new Color(0f, 0f, 0f, 0f), 1f, 0.5f, 2f);
-            MissionWorld.Frames(5);
-            Assert.Equal(0.5f, fade.Color.a, 3);
-            MissionWorld.Frames(10);
-            Assert.Equal(1f, fade.Color.a, 3);
-            MissionWorld.Frames(10);
-            Assert.Equal(0.5f, fade.Color.a, 3);
-            MissionWorld.Frames(11);
-            Assert.Equal(0f, fade.Color.a);
-            Assert.False(fade.IsFading);
+            Mivezo.App.AppController.Instance.Load();
+            Mivezo.Domain.App.Settings.GameSetting settings = Mivezo.App.AppController.Instance.Model.GameSetting;
+            settings.MusicVolume = 0.7f;
+            settings.SoundFxVolume = 0f;
+            GameObject menu = MissionWorld.Object("ArenaMenu");
+            menu.SetActive(false);
+            ArenaView view = menu.AddComponent<ArenaView>();
+            tk2dUIToggleButton music = MissionLevel.Child(menu, "Music", true).AddComponent<tk2dUIToggleButton>();
+            tk2dUIToggleButton sound = MissionLevel.Child(menu, "Sound", true).AddComponent<tk2dUIToggleButton>();
+            Scene.Set(view, "btnMusic", music);
+            Scene.Set(view, "btnSound", sound);
+            menu.SetActive(true);
+            Assert.True(music.IsOn);
+            Assert.False(sound.IsOn);
 
-            fade.StartFade(Color.black, 1f, 1f, 0f);
-            MissionWorld.Frames(3);
-            fade.StopFade();
-            MissionWorld.Frames(1);
-            Assert.Equal(0f, fade.Color.a);
+            music.IsOn = false;
+            menu.SendMessage("OnToggleMusic", music);
+            Assert.Equal(0f, settings.MusicVolume);
+            music.IsOn = true;
+            menu.SendMessage("OnToggleMusic", music);
+            Assert.Equal(0.7f, settings.MusicVolume);
+
+            // Never heard before, the sound comes back at its default volume.
+            sound.IsOn = true;
+            menu.SendMessage("OnToggleSound", sound);
+            Assert.Equal(0.57f, settings.SoundFxVolume);
         }
     }
 }

@@ -64,7 +64,8 @@ public class StartTests
         Launch(data);
         PopupConfirmView popup = new GameObject("PopupConfirm").AddComponent<PopupConfirmView>();
         int backEvents = 0;
-        MivezoSceneController.OnBackEvent += () => backEvents++;
+        System.Action count = () => backEvents++;
+        MivezoSceneController.OnBackEvent += count;
 
         PressBack();
         Assert.Equal(1, backEvents);
@@ -75,6 +76,7 @@ public class StartTests
         Assert.Equal(1, backEvents);
         Assert.False(popup.gameObject.activeSelf);
         Assert.False(PopupManager.Instance.IsShowing);
+        MivezoSceneController.OnBackEvent -= count;
     }
 
     private static void PressBack()
