@@ -4,6 +4,7 @@ namespace CytaVan.Core.Audio { }
 namespace CytaVan.Core.AudioControl { }
 namespace CytaVan.Core.Extensions { }
 namespace CytaVan.Core.Lang { }
+namespace CytaVan.Core.Managers.Google { }
 namespace CytaVan.Core.Model { }
 namespace CytaVan.Core.MultipeerConnectivity { }
 namespace CytaVan.Core.ReplayKit { }
@@ -12,9 +13,15 @@ namespace CytaVan.Core.Tween { }
 namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace CytaVan.Core.Utils { }
 namespace CytaVan.Data { }
+namespace CytaVan.Domain.Ads { }
+namespace CytaVan.Domain.IAP { }
 namespace CytaVan.Domain.Langs { }
 namespace CytaVan.Domain.Multiplayer { }
 namespace CytaVan.Domain.Multiplayer.Packages { }
+namespace CytaVan.Domain.Plugins.Video { }
+namespace CytaVan.Domain.Specs { }
+namespace CytaVan.Domain.Tracking { }
+namespace CytaVan.Domain.Utils { }
 namespace CytaVan.Game { }
 namespace CytaVan.IO { }
 namespace CytaVan.Loaders { }
@@ -25,6 +32,7 @@ namespace CytaVan.UI.Window { }
 namespace CytaVan.UI.Windows { }
 namespace Mivezo.App.Modifier { }
 namespace Mivezo.App.Saving { }
+namespace Mivezo.App.Spec { }
 namespace Mivezo.Biege { }
 namespace Mivezo.Common { }
 namespace Mivezo.Configuration.Daily { }
@@ -36,10 +44,13 @@ namespace Mivezo.Domain.Account { }
 namespace Mivezo.Domain.App.Battle { }
 namespace Mivezo.Domain.App.GameService { }
 namespace Mivezo.Domain.Descriptors { }
+namespace Mivezo.Domain.Game.Base { }
 namespace Mivezo.Domain.Game.Missions { }
 namespace Mivezo.Domain.Game.Scoring { }
 namespace Mivezo.Domain.Game.Settings { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
+namespace Mivezo.Domain.Inventory { }
+namespace Mivezo.Domain.ProfileMenu { }
 namespace Mivezo.Domain.Purchases { }
 namespace Mivezo.Domain.UI.Wallet { }
 namespace Mivezo.Domain.Utilites.Manager { }

@@ -51,6 +51,22 @@ public class tk2dUIToggleButton : MonoBehaviour
     public tk2dUIItem uiItem;
     public GameObject onStateGO;
 
+    private bool _isOn;
+
+    // On or off; the on-state object shows it when the toggle has one.
+    public bool IsOn
+    {
+        get { return onStateGO != null ? onStateGO.activeSelf : _isOn; }
+        set
+        {
+            _isOn = value;
+            if (onStateGO != null)
+            {
+                onStateGO.SetActive(value);
+            }
+        }
+    }
+
     private void Awake()
     {
         if (uiItem != null)

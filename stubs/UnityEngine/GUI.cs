@@ -13,6 +13,12 @@ namespace UnityEngine
     public static class GUI
     {
         public static GUISkin skin { get; set; } = new GUISkin();
+
+        // Nothing is clicked, so a button never reports a click.
+        public static bool Button(Rect position, string text)
+        {
+            return false;
+        }
     }
 
     public static class GUILayout

@@ -102,5 +102,37 @@ namespace Tests.Missions
             MissionWorld.Frames(1);
             Assert.Equal(0f, fade.Color.a);
         }
+    
+        [Fact]
+        public void TheArenaMenusToggles_FollowTheSettings_AndSwitchingOnGivesBackTheLastVolume()
+        {
+            MissionWorld.Start();
+            Mivezo.App.AppController.Instance.Load();
+            Mivezo.Domain.App.Settings.GameSetting settings = Mivezo.App.AppController.Instance.Model.GameSetting;
+            settings.MusicVolume = 0.7f;
+            settings.SoundFxVolume = 0f;
+            GameObject menu = MissionWorld.Object("ArenaMenu");
+            menu.SetActive(false);
+            ArenaView view = menu.AddComponent<ArenaView>();
+            tk2dUIToggleButton music = MissionLevel.Child(menu, "Music", true).AddComponent<tk2dUIToggleButton>();
+            tk2dUIToggleButton sound = MissionLevel.Child(menu, "Sound", true).AddComponent<tk2dUIToggleButton>();
+            Scene.Set(view, "btnMusic", music);
+            Scene.Set(view, "btnSound", sound);
+            menu.SetActive(true);
+            Assert.True(music.IsOn);
+            Assert.False(sound.IsOn);
+
+            music.IsOn = false;
+            menu.SendMessage("OnToggleMusic", music);
+            Assert.Equal(0f, settings.MusicVolume);
+            music.IsOn = true;
+            menu.SendMessage("OnToggleMusic", music);
+            Assert.Equal(0.7f, settings.MusicVolume);
+
+            // Never heard before, the sound comes back at its default volume.
+            sound.IsOn = true;
+            menu.SendMessage("OnToggleSound", sound);
+            Assert.Equal(0.57f, settings.SoundFxVolume);
+        }
     }
 }
