@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Mivezo.Configuration;
 using UnityEngine;
 
 namespace Mivezo.Game
@@ -11,9 +12,30 @@ namespace Mivezo.Game
     {
         private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 
+        private const string SLUGS_PATH = "Prefabs/Game/Slugs/";
+
         public static void Clear()
         {
             _prefabs.Clear();
+        }
+
+        /// <summary>
+        /// The prefab of the slug of that kind.
+        /// </summary>
+        public static GameObject GetSlugPrefab(SlugType type)
+        {
+            return GetPrefab(SLUGS_PATH + type);
+        }
+
+        private static GameObject GetPrefab(string path)
+        {
+            GameObject prefab;
+            if (!_prefabs.TryGetValue(path, out prefab) || prefab == null)
+            {
+                prefab = Resources.Load(path) as GameObject;
+                _prefabs[path] = prefab;
+            }
+            return prefab;
         }
     }
 }
