@@ -60,6 +60,28 @@ namespace Tests.Missions
         }
 
         [Fact]
+        public void LoadoutObjectives_AreDoneOrFailedAtTheStart_ByWhatThePlayerTook()
+        {
+            MissionLevel.Load<ScorchedSparks_1_2>(l =>
+            {
+                AppModel model = AppController.Instance.Model;
+                model.MissionSetting.Assistant = model.ShopModel.GetAssistant(AllyType.Pronto);
+                ObjectiveTarget pronto = Objective("Mivezo.Game.Mission.TakeAssistantOnMission", ObjectiveType.BonusFirst, true);
+                Scene.Set(pronto, "_assistantTyep", AllyType.Pronto);
+                ObjectiveTarget infurnus = Objective("Mivezo.Game.Mission.TakeSlugOnMission", ObjectiveType.BonusSecond, true);
+                Scene.Set(infurnus, "_slugType", SlugType.Infurnus);
+                ObjectiveTarget trixie = Objective("Mivezo.Game.Mission.TakeAssistantOnMission", ObjectiveType.Auxiliary, true);
+                Scene.Set(trixie, "_assistantTyep", AllyType.Trixie);
+                pronto.gameObject.SetActive(true);
+                infurnus.gameObject.SetActive(true);
+                trixie.gameObject.SetActive(true);
+            }).Frames(1);
+            Assert.Equal((int)LevelItemObjectiveState.Complete, Status(ObjectiveType.BonusFirst));
+            Assert.Equal((int)LevelItemObjectiveState.Complete, Status(ObjectiveType.BonusSecond));
+            Assert.Equal((int)LevelItemObjectiveState.Failed, Status(ObjectiveType.Auxiliary));
+        }
+
+        [Fact]
         public void AnObjective_ComesWhenItsPreviousOnesAreDone_AndOnceDoneShowsWhatItLinks()
         {
             ObjectiveTarget first = null;
