@@ -6,6 +6,10 @@ using UnityEngine;
 
 public class tk2dButton : MonoBehaviour
 {
+    // The object that the click's message goes to, and the message.
+    public GameObject targetObject;
+    public string messageName = "";
+
     private Vector3 _defaultScale = Vector3.one;
 
     private void Awake()
@@ -19,12 +23,31 @@ public class tk2dButton : MonoBehaviour
         transform.localScale = _defaultScale;
     }
 
-    // The object that the click's message goes to, and the message.
-    public GameObject targetObject;
-    public string messageName = "";
+    public delegate void ButtonHandler(tk2dButton source);
+
+    // A press released over the button: first its release, then the press.
+    public event ButtonHandler ButtonUpEvent;
+    public event ButtonHandler ButtonPressedEvent;
+
+    // A finger's tap from the host or a test: a disabled button takes no touches.
+    public void Touch()
+    {
+        if (enabled)
+        {
+            SimulateClick();
+        }
+    }
 
     public void SimulateClick()
     {
+        if (ButtonUpEvent != null)
+        {
+            ButtonUpEvent(this);
+        }
+        if (ButtonPressedEvent != null)
+        {
+            ButtonPressedEvent(this);
+        }
         if (targetObject != null && !string.IsNullOrEmpty(messageName))
         {
             targetObject.SendMessage(messageName, SendMessageOptions.DontRequireReceiver);

@@ -10,9 +10,9 @@ namespace Mivezo.Game
     /// </summary>
     public static class GameFactory
     {
-        private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
-
         private const string SLUGS_PATH = "Prefabs/Game/Slugs/";
+
+        private static readonly Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 
         public static void Clear()
         {
@@ -20,7 +20,7 @@ namespace Mivezo.Game
         }
 
         /// <summary>
-        /// The prefab of the slug of that kind.
+        /// The prefab of a fired slug of the type.
         /// </summary>
         public static GameObject GetSlugPrefab(SlugType type)
         {

@@ -13,6 +13,7 @@ namespace Mivezo.Domain.Game.Units.Slugs
         private readonly int _level;
         private bool _available = true;
         private bool _isBought = true;
+        private float _nextFire;
         private SlugLevels _config;
 
         public Slug(SlugType type, int level)
@@ -37,6 +38,15 @@ namespace Mivezo.Domain.Game.Units.Slugs
             set { _available = value; }
         }
 
+        /// <summary>
+        /// The time from which the slug may be fired again.
+        /// </summary>
+        public float NextFire
+        {
+            get { return _nextFire; }
+            set { _nextFire = value; }
+        }
+
         public bool IsBought
         {
             get { return _isBought; }
@@ -45,7 +55,7 @@ namespace Mivezo.Domain.Game.Units.Slugs
 
         public bool IsGhoul
         {
-            get { return _type == SlugType.ThresherGhoul || _type == SlugType.CrystalidGhoul; }
+            get { return _type == SlugType.ThresherGhoul || _type == SlugType.CrystalidGhoul || _type == SlugType.InfurnusGhoul; }
         }
 
         /// <summary>
@@ -63,6 +73,9 @@ namespace Mivezo.Domain.Game.Units.Slugs
                     case SlugType.Crystalid:
                     case SlugType.CrystalidGhoul:
                         return SlugType.CrystalidGhoul;
+                    case SlugType.Infurnus:
+                    case SlugType.InfurnusGhoul:
+                        return SlugType.InfurnusGhoul;
                     default:
                         return SlugType.None;
                 }
@@ -82,6 +95,8 @@ namespace Mivezo.Domain.Game.Units.Slugs
                         return SlugType.Thresher;
                     case SlugType.CrystalidGhoul:
                         return SlugType.Crystalid;
+                    case SlugType.InfurnusGhoul:
+                        return SlugType.Infurnus;
                     default:
                         return _type;
                 }
