@@ -22,6 +22,12 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image)
         {
         }
+
+        // Nothing is clicked, so a button never reports a click.
+        public static bool Button(Rect position, string text)
+        {
+            return false;
+        }
     }
 
     public static class GUILayout
