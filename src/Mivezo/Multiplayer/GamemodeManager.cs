@@ -5,7 +5,7 @@ namespace Mivezo.Multiplayer
         private static Gamemode _currentGamemode;
 
         /// <summary>
-        /// The game mode of the map being played, or null.
+        /// The game mode of the map being played, or null; one destroyed with its map reads as none.
         /// </summary>
         public static Gamemode CurrentGamemode
         {
