@@ -7,6 +7,7 @@ namespace CytaVan.Core.Dependency { }
 namespace CytaVan.Core.Extensions { }
 namespace CytaVan.Core.Geometry { }
 namespace CytaVan.Core.Lang { }
+namespace CytaVan.Core.Managers.Google { }
 namespace CytaVan.Core.Model { }
 namespace CytaVan.Core.MultipeerConnectivity { }
 namespace CytaVan.Core.ReplayKit { }
@@ -15,10 +16,16 @@ namespace CytaVan.Core.Tween { }
 namespace CytaVan.Core.Tween.Bezier.Modifier { }
 namespace CytaVan.Core.Utils { }
 namespace CytaVan.Data { }
+namespace CytaVan.Domain.Ads { }
 namespace CytaVan.Domain.Game.BlasterState { }
+namespace CytaVan.Domain.IAP { }
 namespace CytaVan.Domain.Langs { }
 namespace CytaVan.Domain.Multiplayer { }
 namespace CytaVan.Domain.Multiplayer.Packages { }
+namespace CytaVan.Domain.Plugins.Video { }
+namespace CytaVan.Domain.Specs { }
+namespace CytaVan.Domain.Tracking { }
+namespace CytaVan.Domain.Utils { }
 namespace CytaVan.Game { }
 namespace CytaVan.IO { }
 namespace CytaVan.Loaders { }
@@ -35,6 +42,7 @@ namespace Garviro.ThirdParty.MiniJSON { }
 namespace Mivezo.Analytics.Schema { }
 namespace Mivezo.App.Modifier { }
 namespace Mivezo.App.Saving { }
+namespace Mivezo.App.Spec { }
 namespace Mivezo.Biege { }
 namespace Mivezo.Common { }
 namespace Mivezo.Configuration.Daily { }
@@ -51,6 +59,7 @@ namespace Mivezo.Domain.ArenaModes { }
 namespace Mivezo.Domain.Descriptors { }
 namespace Mivezo.Domain.Game.Achievements { }
 namespace Mivezo.Domain.Game.Animals { }
+namespace Mivezo.Domain.Game.Base { }
 namespace Mivezo.Domain.Game.Factory { }
 namespace Mivezo.Domain.Game.Missions { }
 namespace Mivezo.Domain.Game.Scoring { }
@@ -59,7 +68,9 @@ namespace Mivezo.Domain.Game.Shop.BlasterShop { }
 namespace Mivezo.Domain.Game.Units.Boss { }
 namespace Mivezo.Domain.Game.Units.Distrubates { }
 namespace Mivezo.Domain.Game.Units.Player { }
+namespace Mivezo.Domain.Inventory { }
 namespace Mivezo.Domain.Locations { }
+namespace Mivezo.Domain.ProfileMenu { }
 namespace Mivezo.Domain.Purchases { }
 namespace Mivezo.Domain.Shared { }
 namespace Mivezo.Domain.UI.Wallet { }

@@ -26,6 +26,12 @@ namespace UnityEngine
         public static void Label(Rect position, string text)
         {
         }
+
+        // Nothing is clicked, so a button never reports a click.
+        public static bool Button(Rect position, string text)
+        {
+            return false;
+        }
     }
 
     public static class GUILayout
