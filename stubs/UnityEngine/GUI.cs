@@ -22,6 +22,16 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image)
         {
         }
+
+        public static void Label(Rect position, string text)
+        {
+        }
+
+        // Nothing is clicked, so a button never reports a click.
+        public static bool Button(Rect position, string text)
+        {
+            return false;
+        }
     }
 
     public static class GUILayout
