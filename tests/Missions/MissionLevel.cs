@@ -48,18 +48,50 @@ namespace Tests.Missions
         /// </summary>
         public static MissionLevel Load<T>(string dataFolder, Action<MissionLevel> fill, Action atStart = null) where T : MivezoSceneController
         {
+            return Load<T>(dataFolder, fill, atStart, null);
+        }
+
+        /// <summary>
+        /// A level whose scene controller holds fields of its own: the scene sets them (setup) before
+        /// the controller wakes, as the engine loads a scene.
+        /// </summary>
+        public static MissionLevel LoadScripted<T>(Action<MissionLevel, T> setup) where T : MivezoSceneController
+        {
+            DataFolder = Path.Combine(Path.GetTempPath(), "missions-level-" + Guid.NewGuid().ToString("N"));
+            return Load<T>(DataFolder, null, null, (level, name) =>
+            {
+                GameObject camera = new GameObject("Main Camera");
+                camera.tag = "MainCamera";
+                camera.AddComponent<Camera>();
+                GameObject holder = new GameObject(typeof(T).Name);
+                holder.SetActive(false);
+                T controller = holder.AddComponent<T>();
+                setup(level, controller);
+                holder.SetActive(true);
+            });
+        }
+
+        private static MissionLevel Load<T>(string dataFolder, Action<MissionLevel> fill, Action atStart, Action<MissionLevel, string> scene) where T : MivezoSceneController
+        {
             MissionLevel level = new MissionLevel();
             string sceneName = SceneLoader.GetSceneName(typeof(T));
             EngineHost.Start(Program.FindResources(), dataFolder, name =>
             {
-                Program.FillScene(name);
                 level.LoadedScenes.Add(name);
+                if (name != sceneName || scene == null)
+                {
+                    Program.FillScene(name);
+                }
                 if (name == sceneName)
                 {
                     level.Fill();
                     if (fill != null)
                     {
                         fill(level);
+                    }
+                    if (scene != null)
+                    {
+                        scene(level, name);
                     }
                 }
             });
