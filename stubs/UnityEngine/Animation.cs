@@ -1,9 +1,10 @@
 // Stand-in for the Unity engine: the legacy Animation component and AnimationClip. Clips are not
-// sampled: Play only records which clip is playing.
+// sampled: Play only records that the current clip, or the named one, is playing, and Stop that none is.
 namespace UnityEngine
 {
     public sealed class AnimationClip : Object
     {
+        public float length { get; set; }
     }
 
     public sealed class Animation : Behaviour
@@ -20,16 +21,21 @@ namespace UnityEngine
             return isPlaying;
         }
 
-        // Plays the clip of that name among the component's clips; with none of that name, nothing plays.
+        // A clip of that name among the component's clips becomes its current clip.
         public bool Play(string animation)
         {
             AnimationClip named;
-            if (animation == null || !_clips.TryGetValue(animation, out named))
+            if (animation != null && _clips.TryGetValue(animation, out named))
             {
-                return false;
+                clip = named;
             }
-            clip = named;
-            return Play();
+            isPlaying = !string.IsNullOrEmpty(animation);
+            return isPlaying;
+        }
+
+        public void Stop()
+        {
+            isPlaying = false;
         }
 
         public void AddClip(AnimationClip clip, string newName)

@@ -28,6 +28,10 @@ namespace UnityEngine
         {
             return false;
         }
+
+        public static void Label(Rect position, string text)
+        {
+        }
     }
 
     public static class GUILayout
