@@ -103,6 +103,7 @@ namespace Mivezo.Game.Units.Enemies { }
 namespace Mivezo.Game.Units.Enemy.Bosses.Shadow { }
 namespace Mivezo.Game.Units.Slugs.AI { }
 namespace Mivezo.Game.Weapon { }
+namespace Mivezo.Game.Weapons { }
 namespace Mivezo.Level { }
 namespace Mivezo.Levels { }
 namespace Mivezo.Loading.Gesture { }

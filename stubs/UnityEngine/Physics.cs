@@ -32,6 +32,25 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
 
+        // The world box around the box's eight corners, placed, turned and scaled with its object.
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 half = size * 0.5f;
+                Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+                Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+                for (int i = 0; i < 8; i++)
+                {
+                    Vector3 corner = center + new Vector3((i & 1) == 0 ? -half.x : half.x, (i & 2) == 0 ? -half.y : half.y, (i & 4) == 0 ? -half.z : half.z);
+                    Vector3 world = transform.TransformPoint(corner);
+                    min = Vector3.Min(min, world);
+                    max = Vector3.Max(max, world);
+                }
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+
         internal override float Reach
         {
             get { return size.magnitude / 2f * transform.lossyScale.x; }

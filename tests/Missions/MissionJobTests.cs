@@ -266,5 +266,29 @@ namespace Tests.Missions
             Assert.Equal("MainScene", loaded.Last());
             Assert.DoesNotContain("0_1_ShaneTutor", loaded);
         }
+    
+        [Fact]
+        public void Level22_FromItsStart_ThePlayerCannotAttack()
+        {
+            Mivezo.Game.Units.Ally.EliController eli = null;
+            MissionLevel level = MissionLevel.LoadScripted<QuietLawn_2_2>((l, scene) =>
+            {
+                eli = CombatScene.Unit<Mivezo.Game.Units.Ally.EliController>("Eli", Vector3.zero, "AllyLayer", e =>
+                {
+                    e.gameObject.tag = "Player";
+                    e.gameObject.AddComponent<Mivezo.Game.Units.UnitPathFinder>();
+                    MissionLevel.Child(e.gameObject, "ViewArea", true).AddComponent<Mivezo.Game.Units.AreaTrigger.ViewAreaTrigger>();
+                    Scene.Set(e, "_shotPoint", MissionLevel.Child(e.gameObject, "ShotPoint", true).transform);
+                });
+            });
+            level.Frames(2);
+            Assert.False(eli.CanAttack);
+            Assert.Contains("ACHIEVEMENT_ID_QUIET_LAWN_2_2", PlayGamesHost.Achievements.Keys);
+
+            // Whatever turns attacking on again, the level takes it back.
+            eli.CanAttack = true;
+            level.Frames(1);
+            Assert.False(eli.CanAttack);
+        }
     }
 }
