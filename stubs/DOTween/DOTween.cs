@@ -1,5 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): the generic tween of a value through a getter and a setter, and the
-// update callback, called each frame the tween moves, and the completion callback.
+// start callback (once the delay is over), the update callback, called each frame the tween moves, and the
+// completion callback.
 using UnityEngine;
 using DG.Tweening.Core;
 
@@ -18,6 +19,13 @@ namespace DG.Tweening
 
     public static class TweenCallbackExtensions
     {
+        // Called once the tween starts, after its delay.
+        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t._onStart = action;
+            return t;
+        }
+
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
         {
             t._onUpdate = action;

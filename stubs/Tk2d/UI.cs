@@ -76,10 +76,9 @@ public class tk2dUIToggleButton : MonoBehaviour
 
     private bool _isOn;
 
-    // On or off; the on-state object shows it when the toggle has one.
     public bool IsOn
     {
-        get { return onStateGO != null ? onStateGO.activeSelf : _isOn; }
+        get { return _isOn; }
         set
         {
             _isOn = value;
@@ -96,14 +95,15 @@ public class tk2dUIToggleButton : MonoBehaviour
         {
             uiItem.OnClick += Toggle;
         }
+        if (onStateGO != null)
+        {
+            _isOn = onStateGO.activeSelf;
+        }
     }
 
     private void Toggle()
     {
-        if (onStateGO != null)
-        {
-            onStateGO.SetActive(!onStateGO.activeSelf);
-        }
+        IsOn = !IsOn;
     }
 }
 
