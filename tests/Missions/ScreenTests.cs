@@ -111,5 +111,39 @@ namespace Tests.Missions
             menu.SendMessage("OnToggleSound", sound);
             Assert.Equal(0.57f, settings.SoundFxVolume);
         }
+    
+        [Fact]
+        public void TheArenaScreen_TakesTheFirstOpenFoe_AndItsMapButtonGoesBackToTheMapOnceConfirmed()
+        {
+            GameObject next = null;
+            GameObject noNext = null;
+            GameObject menu = null;
+            MissionLevel level = MissionLevel.Load<Mivezo.Scene.Game.ScorchedSparks_1_2>(l =>
+            {
+                new GameObject("PopupConfirm").AddComponent<Mivezo.UI.Popup.PopupConfirmView>();
+                menu = MissionWorld.Object("Arena");
+                menu.SetActive(false);
+                menu.AddComponent<ArenaView>();
+                ArenaController arena = menu.AddComponent<ArenaController>();
+                next = MissionLevel.Child(menu, "NextOn", true);
+                noNext = MissionLevel.Child(menu, "NextOff", true);
+                Scene.Set(arena, "_bntNextOn", next);
+                Scene.Set(arena, "_bntNextOff", noNext);
+                Scene.Set(arena, "_scrollableArea", MissionLevel.Child(menu, "Rivals", true).AddComponent<tk2dUIScrollableArea>());
+                menu.SetActive(true);
+            });
+            level.Frames(1);
+            Assert.Equal("BossPronto", Mivezo.App.AppController.Instance.Model.DuelSetting.Foe.Type);
+            Assert.True(next.activeSelf);
+            Assert.False(noNext.activeSelf);
+
+            menu.SendMessage("OnBtnMapClick");
+            level.Frames(2);
+            Assert.DoesNotContain("MapScene", level.LoadedScenes);
+            Mivezo.UI.Popup.PopupConfirmView popup = Object.FindObjectOfType<Mivezo.UI.Popup.PopupConfirmView>();
+            popup.SendMessage("OnBtnAcceptClick");
+            level.Frames(3);
+            Assert.Equal("MapScene", level.LoadedScenes[level.LoadedScenes.Count - 1]);
+        }
     }
 }
