@@ -9,6 +9,8 @@ namespace UnityEngine
 
     public sealed class Animation : Behaviour
     {
+        private readonly System.Collections.Generic.Dictionary<string, AnimationClip> _clips = new System.Collections.Generic.Dictionary<string, AnimationClip>();
+
         public AnimationClip clip { get; set; }
 
         public bool isPlaying { get; private set; }
@@ -19,8 +21,14 @@ namespace UnityEngine
             return isPlaying;
         }
 
+        // A clip of that name among the component's clips becomes its current clip.
         public bool Play(string animation)
         {
+            AnimationClip named;
+            if (animation != null && _clips.TryGetValue(animation, out named))
+            {
+                clip = named;
+            }
             isPlaying = !string.IsNullOrEmpty(animation);
             return isPlaying;
         }
@@ -28,6 +36,11 @@ namespace UnityEngine
         public void Stop()
         {
             isPlaying = false;
+        }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            _clips[newName] = clip;
         }
     }
 }
