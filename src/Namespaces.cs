@@ -67,6 +67,8 @@ namespace Mivezo.Domain.Account { }
 namespace Mivezo.Domain.Analytics.Parameter { }
 namespace Mivezo.Domain.App.Battle { }
 namespace Mivezo.Domain.App.GameService { }
+namespace Mivezo.Domain.App.Provider { }
+namespace Mivezo.Domain.App.Provider.Sets { }
 namespace Mivezo.Domain.ArenaModes { }
 namespace Mivezo.Domain.Common { }
 namespace Mivezo.Domain.Configuration { }
@@ -135,6 +137,7 @@ namespace Mivezo.Levels { }
 namespace Mivezo.Loading.Gesture { }
 namespace Mivezo.Main { }
 namespace Mivezo.Managers { }
+namespace Mivezo.Multiplayer.Data { }
 namespace Mivezo.Network { }
 namespace Mivezo.Network.Core { }
 namespace Mivezo.Network.Sync { }
@@ -157,6 +160,7 @@ namespace Mivezo.UI.ActionPad { }
 namespace Mivezo.UI.Challenge { }
 namespace Mivezo.UI.Common { }
 namespace Mivezo.UI.Controls { }
+namespace Mivezo.UI.Equipment { }
 namespace Mivezo.UI.Events { }
 namespace Mivezo.UI.Extension { }
 namespace Mivezo.UI.Hints.Messages.Placements { }

@@ -66,6 +66,12 @@ namespace UnityEngine
             _triggers.Remove(name);
         }
 
+        // Nothing is animated here, so no layer is ever between two states.
+        public bool IsInTransition(int layerIndex)
+        {
+            return false;
+        }
+
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo();

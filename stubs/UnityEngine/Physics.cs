@@ -25,6 +25,12 @@ namespace UnityEngine
         {
             get { return 0f; }
         }
+
+        // The world box around the shape: here, around the sphere that its reach makes.
+        public virtual Bounds bounds
+        {
+            get { return new Bounds(transform.position, Vector3.one * (2f * Reach)); }
+        }
     }
 
     public class BoxCollider : Collider
@@ -33,7 +39,7 @@ namespace UnityEngine
         public Vector3 size { get; set; } = Vector3.one;
 
         // The world box around the box's eight corners, placed, turned and scaled with its object.
-        public Bounds bounds
+        public override Bounds bounds
         {
             get
             {
