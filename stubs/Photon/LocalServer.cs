@@ -165,12 +165,13 @@ internal static class LocalServer
         string version = AppVersion;
         _pending.Enqueue(() =>
         {
-            if (name != null && FindRoom(name) != null)
+            if (!string.IsNullOrEmpty(name) && FindRoom(name) != null)
             {
                 Fail("OnPhotonCreateRoomFailed", GameIdAlreadyExists, "A game with the specified id already exist.");
                 return;
             }
-            Room room = OpenRoom(name ?? Guid.NewGuid().ToString(), options, version, Player);
+            // A room without a name is given one by the server.
+            Room room = OpenRoom(string.IsNullOrEmpty(name) ? Guid.NewGuid().ToString() : name, options, version, Player);
             CurrentRoom = room;
             Callback("OnCreatedRoom", null);
             Callback("OnJoinedRoom", null);

@@ -4,7 +4,11 @@ using System.Reflection;
 using CytaVan.UI;
 using Mivezo.App;
 using Mivezo.Configuration;
+using Mivezo;
+using Mivezo.Multiplayer;
+using Mivezo.Multiplayer.Lobby;
 using Mivezo.UI.Multiplayer;
+using Mivezo.UI.Multiplayer.Game;
 using Mivezo.UI.Popup;
 using UnityEngine;
 
@@ -79,6 +83,75 @@ namespace Tests.Multiplayer
             Set(view, "_btnNotReady", ChildObject(view, "BtnNotReady"));
             view.gameObject.SetActive(true);
             return view;
+        }
+
+        /// <summary>
+        /// Fills a player card's fields with its name, rank and icon, and the panel of his three slugs.
+        /// </summary>
+        public static T PlayerCard<T>(T card) where T : PlayerInfoView
+        {
+            Set(card, "_playerName", Child<TextMesh>(card, "Name"));
+            Set(card, "_playerRank", Child<TextMesh>(card, "Rank"));
+            Set(card, "_playerIcon", Child<tk2dSprite>(card, "Icon"));
+            PlayerSlugsViewController slugs = Child<PlayerSlugsViewController>(card, "Slugs");
+            Set(slugs, "_attackSlug", SlugIcon(slugs, "Attack"));
+            Set(slugs, "_defenceSlug", SlugIcon(slugs, "Defence"));
+            Set(slugs, "_specialSlug", SlugIcon(slugs, "Special"));
+            Set(card, "_slugs", slugs);
+            return card;
+        }
+
+        private static SlugIconViewController SlugIcon(Component parent, string name)
+        {
+            SlugIconViewController icon = Child<SlugIconViewController>(parent, name);
+            Set(icon, "_slugIcon", Child<tk2dSprite>(icon, "Icon"));
+            Set(icon, "_badge", Child<TextMesh>(icon, "Badge"));
+            return icon;
+        }
+
+        /// <summary>
+        /// The challenge popup with the foe's card, hidden until a foe comes.
+        /// </summary>
+        public static PopupChallengeView ChallengePopup()
+        {
+            PopupChallengeView challenge = Inactive<PopupChallengeView>("PopupChallenge");
+            challenge.gameObject.AddComponent<PopupChallengeController>();
+            Set(challenge, "_playerInfo", PlayerCard(Child<PlayerInfoView>(challenge, "Foe")));
+            Set(challenge, "_acceptView", ChildObject(challenge, "Accept"));
+            Set(challenge, "_rejectView", ChildObject(challenge, "Reject"));
+            challenge.gameObject.SetActive(true);
+            return challenge;
+        }
+
+        /// <summary>
+        /// The lobby's network object: connector, matchmaking, lobby client and the network manager, which
+        /// connects on its first frame.
+        /// </summary>
+        public static NetworkManager Network()
+        {
+            GameObject network = new GameObject("Network");
+            network.SetActive(false);
+            NetworkConnector connector = network.AddComponent<NetworkConnector>();
+            network.AddComponent<Matchmaking>();
+            LobbyManager lobby = network.AddComponent<LobbyManager>();
+            NetworkManager manager = network.AddComponent<NetworkManager>();
+            Set(manager, "_connector", connector);
+            Set(manager, "lobbyManager", lobby);
+            network.SetActive(true);
+            return manager;
+        }
+
+        /// <summary>
+        /// The player signed in to the game service, as at the game's start.
+        /// </summary>
+        public static void SignIn()
+        {
+            GameServiceContext signIn = GameServiceContext.Instance;
+            Frames(3);
+            if (!signIn.IsPlayerAuthenticated())
+            {
+                throw new InvalidOperationException("The game service did not sign the player in.");
+            }
         }
 
         public static PopupConfirmView ConfirmPopup()
