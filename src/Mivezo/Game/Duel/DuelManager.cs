@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using CytaVan.Core;
 using CytaVan.Core.State;
 using Mivezo.Game.Units;
+using Mivezo.Game.Units.Player;
 using Mivezo.Game.Units.Slugs;
 using Mivezo.UI.Game.Camera;
 using UnityEngine;
@@ -80,6 +81,22 @@ namespace Mivezo.Game.Duel
                 _enemySlugs.RemoveAll(slug => slug == null);
                 return _enemySlugs.AsReadOnly();
             }
+        }
+
+        /// <summary>
+        /// In a network duel, the local player faces the other player, who takes the boss's place.
+        /// </summary>
+        private void Start()
+        {
+            PlayerManager.OnDuel(OnDuel);
+        }
+
+        private void OnDuel(PlayerController player, PlayerController foe)
+        {
+            _playerController = player;
+            _bossTransform = foe.Transform;
+            player.AttackTarget = foe.Transform;
+            foe.AttackTarget = player.Transform;
         }
 
         public void AddAllySlug(SlugController slug)

@@ -19,6 +19,8 @@ namespace Mivezo.Multiplayer.Network {
 
 		private void Start () {
 			_root = GetComponent<NetworkPlayerRoot>();
+			_root.Player.OnDamageEvent += OnDamage;
+			_root.Player.OnSlugShotEvent += OnSlugShot;
 		}
 
 		private void OnDamage(float damage) {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CytaVan.Domain;
 using Mivezo.Configuration;
+using Newtonsoft.Json;
 
 namespace Mivezo.Domain.Game.Units
 {
@@ -62,6 +63,8 @@ namespace Mivezo.Domain.Game.Units
             }
         }
 
+        // Read before the health, which is kept within it, when a unit comes as JSON (a network player's model).
+        [JsonProperty(Order = -2)]
         public float MaxHealth
         {
             get { return _maxHealth; }
