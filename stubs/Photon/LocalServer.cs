@@ -407,13 +407,6 @@ internal static class LocalServer
         }
         _instantiated.Remove(go);
         UnityEngine.Object.Destroy(go);
-        if (view != null)
-        {
-            foreach (PhotonRemotePlayer other in Others)
-            {
-                other._destroyed.Add(view.viewID);
-            }
-        }
     }
 
     internal static void SendRpc(PhotonView view, string method, PhotonTargets target, object[] args)

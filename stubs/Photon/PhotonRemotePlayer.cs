@@ -37,7 +37,6 @@ public class PhotonRemotePlayer
 
     internal readonly List<Rpc> _rpcs = new List<Rpc>();
     internal readonly List<Instantiation> _instantiations = new List<Instantiation>();
-    internal readonly List<int> _destroyed = new List<int>();
     internal readonly Dictionary<int, object[]> _streams = new Dictionary<int, object[]>();
     private Room _room;
 
@@ -59,11 +58,6 @@ public class PhotonRemotePlayer
     public IList<Instantiation> ReceivedInstantiations
     {
         get { return _instantiations; }
-    }
-
-    public IList<int> ReceivedDestroys
-    {
-        get { return _destroyed; }
     }
 
     // The last state the local view wrote for this player, or null.

@@ -21,14 +21,6 @@ namespace Photon
         {
         }
 
-        public virtual void OnJoinedLobby()
-        {
-        }
-
-        public virtual void OnCreatedRoom()
-        {
-        }
-
         public virtual void OnJoinedRoom()
         {
         }
@@ -37,19 +29,11 @@ namespace Photon
         {
         }
 
-        public virtual void OnPhotonCreateRoomFailed(object[] codeAndMsg)
-        {
-        }
-
         public virtual void OnPhotonJoinRoomFailed(object[] codeAndMsg)
         {
         }
 
         public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg)
-        {
-        }
-
-        public virtual void OnDisconnectedFromPhoton()
         {
         }
 
@@ -116,11 +100,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get; private set; }
-
-    public bool isReading
-    {
-        get { return !isWriting; }
-    }
 
     public int Count
     {
@@ -189,12 +168,7 @@ public class PhotonView : Photon.MonoBehaviour
 
     public object[] instantiationData { get; internal set; }
 
-    // A view placed in the scene belongs to the room's master client.
-    public bool isSceneView
-    {
-        get { return _owner == null; }
-    }
-
+    // A view placed in the scene (no owner) belongs to the room's master client.
     public PhotonPlayer owner
     {
         get { return _owner ?? PhotonNetwork.masterClient; }
