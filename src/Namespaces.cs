@@ -70,6 +70,7 @@ namespace Mivezo.Domain.App.GameService { }
 namespace Mivezo.Domain.ArenaModes { }
 namespace Mivezo.Domain.Common { }
 namespace Mivezo.Domain.Configuration { }
+namespace Mivezo.Domain.Configuration.Controller { }
 namespace Mivezo.Domain.Descriptors { }
 namespace Mivezo.Domain.Game.Achievements { }
 namespace Mivezo.Domain.Game.Animals { }
@@ -77,6 +78,7 @@ namespace Mivezo.Domain.Game.Base { }
 namespace Mivezo.Domain.Game.Challenge { }
 namespace Mivezo.Domain.Game.Factory { }
 namespace Mivezo.Domain.Game.Missions { }
+namespace Mivezo.Domain.Game.Rewards { }
 namespace Mivezo.Domain.Game.Scoring { }
 namespace Mivezo.Domain.Game.Settings { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
@@ -92,6 +94,7 @@ namespace Mivezo.Domain.Popup { }
 namespace Mivezo.Domain.ProfileMenu { }
 namespace Mivezo.Domain.Purchases { }
 namespace Mivezo.Domain.Quests { }
+namespace Mivezo.Domain.Resources { }
 namespace Mivezo.Domain.Shared { }
 namespace Mivezo.Domain.Shops.Loot { }
 namespace Mivezo.Domain.Trail { }
@@ -106,6 +109,7 @@ namespace Mivezo.EventsCollector { }
 namespace Mivezo.EventsCollector.Payload { }
 namespace Mivezo.Game.AI { }
 namespace Mivezo.Game.Avatars { }
+namespace Mivezo.Game.Boss { }
 namespace Mivezo.Game.Character { }
 namespace Mivezo.Game.Common { }
 namespace Mivezo.Game.Controllers { }
@@ -126,9 +130,11 @@ namespace Mivezo.Game.Units.Behaviours.Components.Damage { }
 namespace Mivezo.Game.Units.Bosses { }
 namespace Mivezo.Game.Units.Enemies { }
 namespace Mivezo.Game.Units.Enemy.Bosses.Shadow { }
+namespace Mivezo.Game.Units.Enemy.Buff { }
 namespace Mivezo.Game.Units.Slugs.AI { }
 namespace Mivezo.Game.Weapon { }
 namespace Mivezo.Game.Weapons { }
+namespace Mivezo.Helpers { }
 namespace Mivezo.Level { }
 namespace Mivezo.Level.Data { }
 namespace Mivezo.Levels { }

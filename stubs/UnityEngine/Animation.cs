@@ -7,9 +7,30 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
+    public sealed class AnimationState
+    {
+        public float speed { get; set; } = 1f;
+    }
+
     public sealed class Animation : Behaviour
     {
         private readonly System.Collections.Generic.Dictionary<string, AnimationClip> _clips = new System.Collections.Generic.Dictionary<string, AnimationClip>();
+        private readonly System.Collections.Generic.Dictionary<string, AnimationState> _states = new System.Collections.Generic.Dictionary<string, AnimationState>();
+
+        // The scene's clips are not loaded, so a clip's state is made when it is first named; it keeps its speed.
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState state;
+                if (!_states.TryGetValue(name, out state))
+                {
+                    state = new AnimationState();
+                    _states[name] = state;
+                }
+                return state;
+            }
+        }
 
         public AnimationClip clip { get; set; }
 

@@ -14,6 +14,13 @@ namespace UnityEngine
         }
     }
 
+    public enum AnimatorUpdateMode
+    {
+        Normal,
+        AnimatePhysics,
+        UnscaledTime
+    }
+
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
@@ -22,6 +29,8 @@ namespace UnityEngine
         private readonly HashSet<string> _triggers = new HashSet<string>();
 
         public float speed { get; set; } = 1f;
+
+        public AnimatorUpdateMode updateMode { get; set; }
 
         public void SetFloat(string name, float value)
         {
@@ -74,6 +83,11 @@ namespace UnityEngine
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
         {
             return new AnimatorStateInfo();
+        }
+
+        // Nothing is played, so there is nothing to stop.
+        public void Stop()
+        {
         }
     }
 }

@@ -55,6 +55,17 @@ namespace CytaVan.Core
             }
         }
 
+        /// <summary>
+        /// Shows the text of the key on the text mesh, followed by the postfix.
+        /// </summary>
+        public void LocalizeTextMesh(TextMesh textMesh, string key, string postfix)
+        {
+            if (textMesh != null)
+            {
+                textMesh.text = GetValueByKey(key) + postfix;
+            }
+        }
+
         public static string GetValue(string key)
         {
             return Instance.GetValueByKey(key);

@@ -1,4 +1,5 @@
 using CytaVan.Scene;
+using UnityEngine;
 
 namespace Mivezo.Scene.Game
 {
@@ -8,5 +9,29 @@ namespace Mivezo.Scene.Game
     [SceneName("4_1_Deadweed")]
     public class Deadweed_4_1 : MivezoSceneController
     {
+        // The ghosts that the level's triggers switch on and off as the player walks through.
+        [SerializeField]
+        private GameObject[] _mobs;
+
+        public void EnableMobs()
+        {
+            SetMobsActive(true);
+        }
+
+        public void DisableMobs()
+        {
+            SetMobsActive(false);
+        }
+
+        private void SetMobsActive(bool active)
+        {
+            if (_mobs == null)
+                return;
+            foreach (var mob in _mobs)
+            {
+                if (mob != null)
+                    mob.SetActive(active);
+            }
+        }
     }
 }

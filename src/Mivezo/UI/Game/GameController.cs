@@ -72,6 +72,14 @@ namespace Mivezo.UI.Game
             Model.State = isWon ? GameState.Won : GameState.Failed;
         }
 
+        /// <summary>
+        /// A tutorial mission the player chose to skip counts as passed: it ends won.
+        /// </summary>
+        public void SkipMission()
+        {
+            OnFinishGame(true);
+        }
+
         private Humanoid CreateEli()
         {
             HumanoidLevels config = new HumanoidLevels();

@@ -615,7 +615,7 @@ namespace Mivezo.UI.Shops
             }
             else
             {
-                SceneLoader.LoadScene(model.Mission, true, false, false, false);
+                SceneLoader.LoadScene(model.Mission, true);
             }
         }
 

@@ -166,14 +166,19 @@ namespace Mivezo.Game.Units.Enemy
         /// </summary>
         public void MoveTo(Transform point, float speed)
         {
+            MoveTo(point.position, speed);
+        }
+
+        public void MoveTo(Vector3 point, float speed)
+        {
             if (NewVersionAI && MyBehavior != null)
             {
-                MyBehavior.Me.Movement.MovePoint.position = point.position;
+                MyBehavior.Me.Movement.MovePoint.position = point;
                 MyBehavior.Me.Movement.Speed = speed;
                 MyBehavior.Me.Movement.IsMoveOrderRecieved = true;
                 return;
             }
-            StateMachine.ChangeState<MoveState>(point.position, speed);
+            StateMachine.ChangeState<MoveState>(point, speed);
         }
 
         public void SetViewRadius(float radius)
