@@ -57,6 +57,10 @@ public class tk2dButton : MonoBehaviour
 
 public class tk2dUIItem : MonoBehaviour
 {
+    // A click also sends this message to the target object, when both are set.
+    public GameObject sendMessageTarget;
+    public string SendMessageOnClickMethodName = string.Empty;
+
     public event Action OnClick;
 
     public void SimulateClick()
@@ -64,6 +68,10 @@ public class tk2dUIItem : MonoBehaviour
         if (OnClick != null)
         {
             OnClick();
+        }
+        if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
+        {
+            sendMessageTarget.SendMessage(SendMessageOnClickMethodName, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
@@ -128,6 +136,10 @@ public class tk2dUIScrollableArea : MonoBehaviour
 
     // The object the scrolled items are children of.
     public GameObject contentContainer;
+
+    // Whether the wheel and a swipe scroll it; nothing scrolls it here but its Value.
+    public bool allowScrollWheel = true;
+    public bool allowSwipeScrolling = true;
 
     // The length of the scrolled content along the scroll axis.
     public float ContentLength { get; set; }

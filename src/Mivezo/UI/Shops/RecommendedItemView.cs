@@ -46,6 +46,17 @@ namespace Mivezo.UI.Shops
         [SerializeField]
         private PaymentButtonController _paymentButton = null;
 
+        // The card's buttons and pressable items in the scene's order; a tutorial points at them by index.
+        [SerializeField]
+        private tk2dButton[] _buttons = null;
+
+        [SerializeField]
+        private tk2dUIItem[] _uiItems = null;
+
+        // The back of the card, with the item's information.
+        [SerializeField]
+        private GameObject _informationView = null;
+
         private ItemType _itemType = ItemType.None;
         private SlugType _slugType;
         private BlasterType _blasterType;
@@ -127,6 +138,21 @@ namespace Mivezo.UI.Shops
             get { return _paymentButton; }
         }
 
+        public bool IsInformation
+        {
+            get { return _informationView != null && _informationView.activeSelf; }
+        }
+
+        public tk2dButton CurButton(int index)
+        {
+            return _buttons[index];
+        }
+
+        public tk2dUIItem CurUIItem(int index)
+        {
+            return _uiItems[index];
+        }
+
         private static ShopModel Shop
         {
             get { return MonoSingleton<AppController>.Instance.Model.ShopModel; }
@@ -189,7 +215,25 @@ namespace Mivezo.UI.Shops
             Show(Config.ConsumableConfigurationManager.GetConsumableProperties(type).baseData, false, viewType);
         }
 
-        private void Show(BaseConfig config, bool isBought, AnnounceItemViewType viewType)
+        /// <summary>
+        /// Shows the slug at the level given, in the state given, whatever the shop holds: a
+        /// tutorial's card.
+        /// </summary>
+        public void ShowFakeGUISlug(SlugType type, AnnounceItemViewType viewType, int level)
+        {
+            _itemType = ItemType.Slug;
+            _slugType = type;
+            ShowTitle(Config.SlugConfigManager.GetSlugConfiguration(type));
+            _currentViewType = viewType;
+            _buyView.SetActive(viewType == AnnounceItemViewType.Buy || viewType == AnnounceItemViewType.Price);
+            _acquiredView.SetActive(viewType != AnnounceItemViewType.Buy && viewType != AnnounceItemViewType.Price);
+            if (_level != null)
+            {
+                _level.text = string.Format("{0}/{1}", level, _upgradeLevel);
+            }
+        }
+
+        private void ShowTitle(BaseConfig config)
         {
             if (config != null)
             {
@@ -199,6 +243,11 @@ namespace Mivezo.UI.Shops
                     _itemPreview.SetSprite(config.uiIcon);
                 }
             }
+        }
+
+        private void Show(BaseConfig config, bool isBought, AnnounceItemViewType viewType)
+        {
+            ShowTitle(config);
 
             // An owned item is shown as acquired, whatever was asked.
             if (viewType == AnnounceItemViewType.Buy && isBought)
@@ -485,6 +534,15 @@ namespace Mivezo.UI.Shops
             if (OnRedrawAllEvent != null)
             {
                 OnRedrawAllEvent();
+            }
+        }
+
+        // The info item turns the card over, to its information and back.
+        private void OnBtnInformationClick()
+        {
+            if (_informationView != null)
+            {
+                _informationView.SetActive(!_informationView.activeSelf);
             }
         }
 
