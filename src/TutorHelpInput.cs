@@ -53,7 +53,7 @@ public class TutorHelpInput : MonoBehaviour {
         }
     }
 
-    public void ShowHelp(string helpkey, UnityEngine.Transform point,Vector3 offset)
+    public void ShowHelp(string helpkey, UnityEngine.Transform point = null, Vector3 offset = default(Vector3))
     {
         // The last key, point and offset are remembered only when a hint with that key exists.
         if (curInput == TypeInput.touch && touchHelp.Show(helpkey,point,offset))

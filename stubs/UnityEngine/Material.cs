@@ -24,6 +24,8 @@ namespace UnityEngine
 
         public Shader shader { get; set; }
 
+        public Color color { get; set; } = Color.white;
+
         public Vector2 mainTextureOffset { get; set; }
 
         public void SetFloat(string name, float value)

@@ -45,6 +45,8 @@ namespace UnityEngine
 
         public int maxParticles { get; set; } = 1000;
 
+        public bool loop { get; set; } = true;
+
         public bool isPlaying
         {
             get { return _isPlaying; }

@@ -164,15 +164,16 @@ namespace Mivezo.Domain.Game.Units
             return _health <= 0f;
         }
 
-        public void AddHealth(float value, bool notify = true)
+        // epl: whether the change is committed and told to the listeners.
+        public void AddHealth(float damage, bool epl = true)
         {
-            float health = Math.Max(0f, Math.Min(_health + value, _maxHealth));
+            float health = Math.Max(0f, Math.Min(_health + damage, _maxHealth));
             if (health == _health)
             {
                 return;
             }
             _health = health;
-            if (notify)
+            if (epl)
             {
                 CommitAndNotify();
             }

@@ -169,6 +169,14 @@ namespace Mivezo.Game.Units.Enemy
             MoveTo(point.position, speed);
         }
 
+        /// <summary>
+        /// Sends the enemy to the point at its own run speed.
+        /// </summary>
+        public void MoveTo(Vector3 point)
+        {
+            MoveTo(point, Model.RunSpeed);
+        }
+
         public void MoveTo(Vector3 point, float speed)
         {
             if (NewVersionAI && MyBehavior != null)
