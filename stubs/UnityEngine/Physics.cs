@@ -61,6 +61,8 @@ namespace UnityEngine
     {
         public float radius { get; set; } = 0.5f;
 
+        public Vector3 center { get; set; }
+
         internal override float Reach
         {
             get { return radius * transform.lossyScale.x; }

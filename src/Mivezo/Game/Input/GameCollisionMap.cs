@@ -10,6 +10,9 @@ namespace Mivezo.Game.Input
     {
         private const string TERRAIN_LAYER = "Terrain";
 
+        // Set while the first tutorial plays.
+        public bool isTutorial;
+
         /// <summary>
         /// Whether the tap at that screen point falls on the terrain, seen from the main camera;
         /// the world point it falls on is given back.

@@ -14,6 +14,10 @@ namespace Mivezo.Game.Units.Ally.Assistant
         [SerializeField]
         private float _followDistance = 3f;
 
+        // The area around the assistant that its scene switches off while a cut scene walks it.
+        [SerializeField]
+        private AreaTrigger.AreaTrigger _allyArea;
+
         private UnitController _leader;
         private AssistantStateObserver _observer;
 
@@ -33,6 +37,11 @@ namespace Mivezo.Game.Units.Ally.Assistant
         public float FollowDistance
         {
             get { return _followDistance; }
+        }
+
+        public AreaTrigger.AreaTrigger AllyArea
+        {
+            get { return _allyArea; }
         }
 
         public AssistantStateObserver Observer
