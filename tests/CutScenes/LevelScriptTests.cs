@@ -103,5 +103,42 @@ namespace Tests.CutScenes
             Assert.True(bridge.activeSelf);
             Assert.False(rocks.activeSelf);
         }
+
+        // Level 4-1's ghosts, and its two triggers on the path: one lets them out, one puts them away.
+        private static Deadweed_4_1_Trigger GhostTrigger(Mivezo.Scene.Game.Deadweed_4_1 level, Deadweed_4_1_Trigger.Action action)
+        {
+            Deadweed_4_1_Trigger trigger = CutSceneWorld.Inactive<Deadweed_4_1_Trigger>("GhostTrigger_" + action);
+            CutSceneWorld.Set(trigger, "deadweed_4_1", level);
+            trigger.actionGhosts = action;
+            trigger.gameObject.SetActive(true);
+            return trigger;
+        }
+
+        [Fact]
+        public void Deadweed_4_1_ThePlayerWalkingThroughItsTriggers_LetsTheGhostsOutAndPutsThemAway_OthersDoNothing()
+        {
+            CutSceneWorld.Start();
+            GameObject[] ghosts = { new GameObject("Ghost0"), new GameObject("Ghost1") };
+            foreach (GameObject ghost in ghosts)
+            {
+                ghost.SetActive(false);
+            }
+            Mivezo.Scene.Game.Deadweed_4_1 level = CutSceneWorld.Inactive<Mivezo.Scene.Game.Deadweed_4_1>("Deadweed_4_1");
+            CutSceneWorld.Set(level, "_mobs", ghosts);
+            Deadweed_4_1_Trigger enable = GhostTrigger(level, Deadweed_4_1_Trigger.Action.enable);
+            Deadweed_4_1_Trigger disable = GhostTrigger(level, Deadweed_4_1_Trigger.Action.disable);
+            CutSceneWorld.Frames(1);
+
+            enable.gameObject.SendMessage("OnTriggerEnter", CutSceneWorld.Collider("Enemy"));
+            Assert.False(ghosts[0].activeSelf);
+
+            enable.gameObject.SendMessage("OnTriggerEnter", CutSceneWorld.Collider("Player"));
+            Assert.True(ghosts[0].activeSelf);
+            Assert.True(ghosts[1].activeSelf);
+
+            disable.gameObject.SendMessage("OnTriggerEnter", CutSceneWorld.Collider("Player"));
+            Assert.False(ghosts[0].activeSelf);
+            Assert.False(ghosts[1].activeSelf);
+        }
     }
 }
