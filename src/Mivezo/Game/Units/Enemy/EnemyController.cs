@@ -166,14 +166,27 @@ namespace Mivezo.Game.Units.Enemy
         /// </summary>
         public void MoveTo(Transform point, float speed)
         {
+            MoveTo(point.position, speed);
+        }
+
+        /// <summary>
+        /// Sends the enemy to the point at its own run speed.
+        /// </summary>
+        public void MoveTo(Vector3 point)
+        {
+            MoveTo(point, Model.RunSpeed);
+        }
+
+        public void MoveTo(Vector3 point, float speed)
+        {
             if (NewVersionAI && MyBehavior != null)
             {
-                MyBehavior.Me.Movement.MovePoint.position = point.position;
+                MyBehavior.Me.Movement.MovePoint.position = point;
                 MyBehavior.Me.Movement.Speed = speed;
                 MyBehavior.Me.Movement.IsMoveOrderRecieved = true;
                 return;
             }
-            StateMachine.ChangeState<MoveState>(point.position, speed);
+            StateMachine.ChangeState<MoveState>(point, speed);
         }
 
         public void SetViewRadius(float radius)
