@@ -25,6 +25,14 @@ namespace Mivezo.Game.Units
             get { return _angle; }
         }
 
+        /// <summary>
+        /// Turns the unit to another target from now on.
+        /// </summary>
+        public void ReplaseTarget(Transform target)
+        {
+            _target = target;
+        }
+
         protected override void OnStart(object[] args)
         {
             _body = (Transform)args[0];

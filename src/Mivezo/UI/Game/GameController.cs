@@ -1,5 +1,6 @@
 using System;
 using CytaVan.Core;
+using CytaVan.Scene;
 using Mivezo.App;
 using Mivezo.Configuration;
 using Mivezo.Domain;
@@ -55,6 +56,16 @@ namespace Mivezo.UI.Game
         public bool IsPlayCutScene
         {
             get { return _isPlayCutScene; }
+        }
+
+        /// <summary>
+        /// True unless the scene being played is marked multiplayer by its [SceneName].
+        /// </summary>
+        public bool IsNotMultiplayer()
+        {
+            SceneController scene = FindObjectOfType<SceneController>();
+            SceneNameAttribute sceneName = scene != null ? (SceneNameAttribute)Attribute.GetCustomAttribute(scene.GetType(), typeof(SceneNameAttribute)) : null;
+            return sceneName == null || !sceneName.IsMultiplayer;
         }
 
         public void PlayCutScene(bool isPlaying)

@@ -19,7 +19,7 @@ namespace Mivezo.UI.Popup
         private bool _closeOnAccept;
         private bool _closeOnDecline;
 
-        public event Action OnDeclineEvent;
+        public event Action<Action> OnDeclineEvent;
 
         protected override void OnCreate()
         {
@@ -69,7 +69,7 @@ namespace Mivezo.UI.Popup
             }
             if (OnDeclineEvent != null)
             {
-                OnDeclineEvent();
+                OnDeclineEvent(_onDecline);
             }
         }
     }
