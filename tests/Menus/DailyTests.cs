@@ -76,4 +76,25 @@ public class DailyTests
         // Each daily plays on its own map.
         Assert.Equal(daily.Logic.Name.Substring(0, "DailyMission_0x".Length), daily.Geometry.Name);
     }
+
+    [Fact]
+    public void TheSlideAwayEndsThePopupOnce_OnUnscaledTime_AndAPopupShownAgainStays()
+    {
+        AppModel model = MenusHost.Start();
+        model.GetLevelItem(typeof(DailyMission_02_Defence)).Status = LevelStatus.Unlocked;
+        PopupNewDailyMissionController popup = Map();
+        MenusHost.Frames(11);
+
+        // Paused: the slide away still runs, and it ends the popup only after its delay and time.
+        Time.timeScale = 0f;
+        popup.HidePopUp();
+        MenusHost.Frames(9);
+        Assert.True(popup.gameObject.activeSelf);
+        MenusHost.Frames(2);
+        Assert.False(popup.gameObject.activeSelf);
+
+        popup.ShowPopUp();
+        MenusHost.Frames(20);
+        Assert.True(popup.gameObject.activeSelf);
+    }
 }
