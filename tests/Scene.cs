@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -10,7 +9,7 @@ using Xunit;
 // Sets up what a scene would: a fresh engine, objects, components and the fields the scene sets.
 internal static class Scene
 {
-    public static readonly string ResourcesFolder = FindResources();
+    public static readonly string ResourcesFolder = Program.FindResources();
 
     public static void Start()
     {
@@ -63,19 +62,6 @@ internal static class Scene
             }
         }
         throw new ArgumentException("No field " + name + " on " + target.GetType().Name);
-    }
-
-    private static string FindResources()
-    {
-        for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            string candidate = Path.Combine(dir.FullName, "src", "Resources");
-            if (Directory.Exists(candidate))
-            {
-                return candidate;
-            }
-        }
-        throw new DirectoryNotFoundException("src/Resources");
     }
 }
 
