@@ -54,6 +54,7 @@ namespace Mivezo.App.Modifier { }
 namespace Mivezo.App.Saving { }
 namespace Mivezo.App.Settings { }
 namespace Mivezo.App.Spec { }
+namespace Mivezo.AssetBundleController { }
 namespace Mivezo.Biege { }
 namespace Mivezo.Common { }
 namespace Mivezo.Configuration.Daily { }
@@ -65,6 +66,7 @@ namespace Mivezo.Data.Container { }
 namespace Mivezo.Data.Meta { }
 namespace Mivezo.Domain.Account { }
 namespace Mivezo.Domain.Analytics.Parameter { }
+namespace Mivezo.Domain.App.Academy { }
 namespace Mivezo.Domain.App.Battle { }
 namespace Mivezo.Domain.App.GameService { }
 namespace Mivezo.Domain.App.Provider { }
@@ -74,6 +76,7 @@ namespace Mivezo.Domain.Common { }
 namespace Mivezo.Domain.Configuration { }
 namespace Mivezo.Domain.Configuration.Controller { }
 namespace Mivezo.Domain.Descriptors { }
+namespace Mivezo.Domain.Game.Account { }
 namespace Mivezo.Domain.Game.Achievements { }
 namespace Mivezo.Domain.Game.Animals { }
 namespace Mivezo.Domain.Game.Base { }
@@ -83,7 +86,9 @@ namespace Mivezo.Domain.Game.Missions { }
 namespace Mivezo.Domain.Game.Rewards { }
 namespace Mivezo.Domain.Game.Scoring { }
 namespace Mivezo.Domain.Game.Settings { }
+namespace Mivezo.Domain.Game.Shop.ArmorShop { }
 namespace Mivezo.Domain.Game.Shop.BlasterShop { }
+namespace Mivezo.Domain.Game.Shop.ConsumableShop { }
 namespace Mivezo.Domain.Game.SpecialCard { }
 namespace Mivezo.Domain.Game.UI.Level { }
 namespace Mivezo.Domain.Game.Units.Boss { }
@@ -122,6 +127,9 @@ namespace Mivezo.Game.Items { }
 namespace Mivezo.Game.Level { }
 namespace Mivezo.Game.Multiplayer { }
 namespace Mivezo.Game.Objects.Bullets { }
+namespace Mivezo.Game.Objects.Hud { }
+namespace Mivezo.Game.Objects.Hud.Radar { }
+namespace Mivezo.Game.Objects.Units.LivingSlug { }
 namespace Mivezo.Game.Objects.Units.Slug { }
 namespace Mivezo.Game.Platform.Reporter { }
 namespace Mivezo.Game.Player { }
@@ -169,6 +177,7 @@ namespace Mivezo.UI.Controls { }
 namespace Mivezo.UI.Equipment { }
 namespace Mivezo.UI.Events { }
 namespace Mivezo.UI.Extension { }
+namespace Mivezo.UI.GameTutorial { }
 namespace Mivezo.UI.Hints.Messages.Placements { }
 namespace Mivezo.UI.Hud { }
 namespace Mivezo.UI.InGamePopup { }

@@ -1,10 +1,20 @@
 namespace Mivezo.UI.Multiplayer
 {
+    using CytaVan.Domain.Observer;
     using CytaVan.UI;
     using Mivezo.Configuration;
+    using Mivezo.Domain.App.Settings;
+    using Mivezo.Domain.Game.Account;
+    using Mivezo.Domain.Game.Shop.ArmorShop;
+    using Mivezo.Domain.Game.Shop.ConsumableShop;
+    using Mivezo.Domain.Game.UI;
+    using Mivezo.UI.MapMenu;
     using Mivezo.UI.Shops;
+    using Mivezo.Game.Objects.Units.LivingSlug;
     using UnityEngine;
     using Photon;
+    using Mivezo.Game.Data;
+    using Mivezo.Game.Objects.Units.Slug;
     using CytaVan.Core;
 
     public class LobbyBackpackView : UIView

@@ -1,8 +1,18 @@
 using UnityEngine;
 using CytaVan.UI;
 using Mivezo.Configuration;
+using Mivezo.Utils;
+using Mivezo.UI.Utils;
+using Mivezo.Domain.App.Settings;
+using Mivezo.Domain.Shops;
 using CytaVan.Core;
+using Mivezo.UI.MapMenu;
+using Mivezo.AssetBundleController;
+using Mivezo.App;
+using Mivezo.Domain.App; 
+using CytaVan.Core.Lang;
 using Mivezo.UI.Game;
+using Mivezo.Game.Player;
 
 
 namespace Mivezo.UI.Multiplayer {

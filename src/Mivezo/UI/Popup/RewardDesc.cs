@@ -1,6 +1,7 @@
 using UnityEngine;
 using CytaVan.UI;
 using Mivezo.Configuration;
+using CytaVan.Core.Lang;
 
 namespace Mivezo.UI.Popup {
 	/// <summary>

@@ -4,6 +4,8 @@ using System.Linq;
 using UnityEngine;
 using CytaVan;
 using CytaVan.UI;
+using Mivezo.App;
+using Mivezo.UI.GameTutorial;
 
 namespace Mivezo.UI.Shops
 {

@@ -3,6 +3,12 @@ using UnityEngine;
 namespace Mivezo.UI.Wallet
 {
     using CytaVan.Utils;
+    using Mivezo.App;
+    using Mivezo.Domain.App.Academy;
+    using Mivezo.Domain.App.Settings;
+    using Mivezo.Domain.Game.Settings;
+    using Mivezo.Game.Level;
+    using Mivezo.Game.Objects.Hud.Radar;
     using Mivezo.Scene;
 
     public class BackTVOSChange : MonoBehaviour

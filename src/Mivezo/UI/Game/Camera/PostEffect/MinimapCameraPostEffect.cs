@@ -1,5 +1,6 @@
 using UnityEngine;
 using CytaVan.Core;
+using CytaVan.Core.Extensions;
 
 namespace Mivezo.UI.Game.Camera.PostEffect
 {
