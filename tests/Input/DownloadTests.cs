@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using System.Threading.Tasks;
 using CytaVan.Utils;
 using UnityEngine;
@@ -27,56 +24,6 @@ public class DownloadTests : IDisposable
         Directory.Delete(_folder, true);
     }
 
-    private static int FreePort()
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
-    // Serves the bytes, from the start of a "bytes=N-" range when one is asked for.
-    private static HttpListener Serve(byte[] content, string prefix, List<string> ranges)
-    {
-        HttpListener listener = new HttpListener();
-        listener.Prefixes.Add(prefix);
-        listener.Start();
-        Task.Run(() =>
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (HttpListenerException)
-                {
-                    return;
-                }
-                string range = context.Request.Headers["Range"];
-                int from = range == null ? 0 : int.Parse(range.Substring(6).TrimEnd('-'));
-                lock (ranges)
-                {
-                    ranges.Add(range);
-                }
-                context.Response.StatusCode = range == null ? 200 : 206;
-                context.Response.ContentLength64 = content.Length - from;
-                try
-                {
-                    context.Response.OutputStream.Write(content, from, content.Length - from);
-                    context.Response.Close();
-                }
-                catch (Exception)
-                {
-                    // The size probe closes without reading the body.
-                }
-            }
-        });
-        return listener;
-    }
-
     private void Download(string url)
     {
         NetworkService.DownloadFileWithContinue(url, _folder, "level.bundle",
@@ -92,13 +39,12 @@ public class DownloadTests : IDisposable
         new System.Random(7).NextBytes(content);
         Directory.CreateDirectory(_folder);
         File.WriteAllBytes(Path.Combine(_folder, "level.bundle"), content[..6000]);
-        string prefix = "http://127.0.0.1:" + FreePort() + "/";
-        List<string> ranges = new List<string>();
-        using (HttpListener server = Serve(content, prefix, ranges))
+        List<string> ranges;
+        using (LocalWebServer server = new LocalWebServer(content))
         {
-            Download(prefix + "level.bundle");
+            Download("http://127.0.0.1:" + server.Port + "/level.bundle");
             Assert.True(_done.Task.Wait(TimeSpan.FromSeconds(20)));
-            server.Stop();
+            ranges = server.Ranges;
         }
 
         Assert.Equal(_folder + "/level.bundle", _done.Task.Result);
@@ -111,7 +57,7 @@ public class DownloadTests : IDisposable
     [Fact]
     public void DownloadWithNothingAnsweringReportsItsError()
     {
-        Download("http://127.0.0.1:" + FreePort() + "/level.bundle");
+        Download("http://127.0.0.1:" + Online.ClosedPort() + "/level.bundle");
 
         AggregateException failed = Assert.Throws<AggregateException>(() => _done.Task.Wait(TimeSpan.FromSeconds(20)));
         Assert.StartsWith("System.Net.WebException", failed.InnerException.Message);

@@ -12,23 +12,9 @@ namespace Tests.Model
     /// </summary>
     internal static class ModelHost
     {
-        private static string _resources;
-
         public static string ResourcesFolder
         {
-            get
-            {
-                if (_resources == null)
-                {
-                    DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-                    while (!Directory.Exists(Path.Combine(dir.FullName, "src", "Resources")))
-                    {
-                        dir = dir.Parent;
-                    }
-                    _resources = Path.Combine(dir.FullName, "src", "Resources");
-                }
-                return _resources;
-            }
+            get { return Program.FindResources(); }
         }
 
         public static string NewDataFolder()
@@ -53,19 +39,10 @@ namespace Tests.Model
         }
 
         /// <summary>
-        /// A fresh engine; the singletons of a previous launch are ended first, as a new process
-        /// would not have them.
+        /// A fresh engine, as a new process: the objects of a previous launch are gone.
         /// </summary>
         public static void Start(string resourcesFolder, string dataFolder)
         {
-            if (AppController.IsAlive)
-            {
-                UnityEngine.Object.DestroyImmediate(AppController.Instance.gameObject);
-            }
-            if (GameConfiguration.IsAlive)
-            {
-                UnityEngine.Object.DestroyImmediate(GameConfiguration.Instance.gameObject);
-            }
             EngineHost.Start(resourcesFolder, dataFolder, null);
         }
     }

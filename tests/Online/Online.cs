@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -10,7 +11,7 @@ internal static class Online
 {
     public static void Start()
     {
-        EngineHost.Start(FindResources(), Path.Combine(Path.GetTempPath(), "online-" + Path.GetRandomFileName()), null);
+        EngineHost.Start(Program.FindResources(), Path.Combine(Path.GetTempPath(), "online-" + Path.GetRandomFileName()), null);
         EngineHost.SetPlatform(RuntimePlatform.Android);
     }
 
@@ -27,19 +28,6 @@ internal static class Online
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
         return port;
-    }
-
-    private static string FindResources()
-    {
-        for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            string candidate = Path.Combine(dir.FullName, "src", "Resources");
-            if (Directory.Exists(candidate))
-            {
-                return candidate;
-            }
-        }
-        throw new DirectoryNotFoundException("src/Resources");
     }
 }
 
@@ -61,6 +49,9 @@ internal sealed class LocalWebServer : IDisposable
     public int Port { get; private set; }
 
     public int Requests { get; private set; }
+
+    // The Range header of each request, null where none was asked.
+    public readonly List<string> Ranges = new List<string>();
 
     public void Dispose()
     {
@@ -85,6 +76,10 @@ internal sealed class LocalWebServer : IDisposable
             {
                 int from = 0;
                 string range = context.Request.Headers["Range"];
+                lock (Ranges)
+                {
+                    Ranges.Add(range);
+                }
                 if (range != null && range.StartsWith("bytes="))
                 {
                     from = int.Parse(range.Substring(6).TrimEnd('-'));
