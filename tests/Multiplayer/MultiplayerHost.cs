@@ -169,25 +169,12 @@ namespace Tests.Multiplayer
 
         public static void Set(object target, string field, object value)
         {
-            Field(target, field).SetValue(target, value);
+            Scene.Set(target, field, value);
         }
 
         public static T Get<T>(object target, string field)
         {
-            return (T)Field(target, field).GetValue(target);
-        }
-
-        private static FieldInfo Field(object target, string name)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null)
-                {
-                    return f;
-                }
-            }
-            throw new ArgumentException("No field " + name + " on " + target.GetType().Name);
+            return Scene.Get<T>(target, field);
         }
     }
 }
