@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using CytaVan.UI;
 using Mivezo.App;
 using Mivezo.Configuration;
