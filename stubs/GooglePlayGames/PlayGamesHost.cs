@@ -56,11 +56,6 @@ namespace GooglePlayGames
             _local = new Player { id = id, userName = name, Email = email };
         }
 
-        public static void AddPlayer(string id, string name)
-        {
-            _others.Add(new Player { id = id, userName = name });
-        }
-
         // Achievement id to the greatest progress reported (100 is unlocked).
         public static IReadOnlyDictionary<string, double> Achievements
         {

@@ -76,11 +76,6 @@ namespace PlayFab
             _stores[catalogVersion + "/" + storeId] = new List<StoreItem>(items);
         }
 
-        public static void SetReceiptsValid(bool valid)
-        {
-            _receiptsValid = valid;
-        }
-
         // Every sign-in from now on fails with this error (null: sign-in works again).
         public static void FailSignIn(PlayFabErrorCode? error)
         {

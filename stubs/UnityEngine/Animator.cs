@@ -43,17 +43,6 @@ namespace UnityEngine
             return _floats.TryGetValue(name, out value) ? value : 0f;
         }
 
-        public void SetInteger(string name, int value)
-        {
-            _ints[name] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            return _ints.TryGetValue(name, out value) ? value : 0;
-        }
-
         public void SetBool(string name, bool value)
         {
             _bools[name] = value;
@@ -68,11 +57,6 @@ namespace UnityEngine
         public void SetTrigger(string name)
         {
             _triggers.Add(name);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            _triggers.Remove(name);
         }
 
         // Nothing is animated here, so no layer is ever between two states.

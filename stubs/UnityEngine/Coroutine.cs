@@ -42,10 +42,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -123,8 +119,6 @@ namespace UnityEngine
         {
             get { return _isDone ? 1f : 0.9f; }
         }
-
-        public bool allowSceneActivation { get; set; } = true;
 
         public int priority { get; set; }
 

@@ -113,9 +113,5 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
         {
         }
-
-        public static void Break()
-        {
-        }
     }
 }

@@ -28,12 +28,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.Filler = sceneFiller;
         }
 
-        public static void SetScreenSize(int width, int height)
-        {
-            Screen._width = width;
-            Screen._height = height;
-        }
-
         // The platform that Application.platform answers (LinuxPlayer by default).
         public static void SetPlatform(RuntimePlatform platform)
         {

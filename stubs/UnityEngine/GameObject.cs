@@ -50,8 +50,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public bool activeSelf
         {
             get { return _activeSelf; }
@@ -283,14 +281,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessageUpwards(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = _transform; (object)t != null; t = t._parent)
-            {
-                t._gameObject.SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
@@ -334,11 +324,6 @@ namespace UnityEngine
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.GameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            return new GameObject(type.ToString());
         }
     }
 

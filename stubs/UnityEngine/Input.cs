@@ -15,11 +15,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -33,8 +30,6 @@ namespace UnityEngine
         private static int _pressFrame = -1;
 
         public static Vector3 mousePosition { get; internal set; }
-
-        public static bool multiTouchEnabled { get; set; } = true;
 
         public static bool anyKey
         {
@@ -88,11 +83,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void SetAxis(string name, float value)
-        {
-            _axes[name] = value;
-        }
-
         internal static void Reset()
         {
             _held.Clear();
@@ -119,21 +109,6 @@ namespace UnityEngine
             return _up.Contains(key);
         }
 
-        public static bool GetButton(string buttonName)
-        {
-            return GetAxisRaw(buttonName) != 0f;
-        }
-
-        public static bool GetButtonDown(string buttonName)
-        {
-            return false;
-        }
-
-        public static bool GetButtonUp(string buttonName)
-        {
-            return false;
-        }
-
         public static bool GetMouseButton(int button)
         {
             return _held.Contains(KeyCode.Mouse0 + button);
@@ -142,16 +117,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button)
         {
             return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return GetKeyUp(KeyCode.Mouse0 + button);
-        }
-
-        public static float GetAxis(string axisName)
-        {
-            return GetAxisRaw(axisName);
         }
 
         public static float GetAxisRaw(string axisName)

@@ -34,18 +34,11 @@ namespace UnityEngine
             }
         }
 
-        public HideFlags hideFlags { get; set; }
-
         internal Object ShallowCopy()
         {
             Object copy = (Object)MemberwiseClone();
             copy._id = _nextId++;
             return copy;
-        }
-
-        public int GetInstanceID()
-        {
-            return _id;
         }
 
         public override string ToString()

@@ -190,17 +190,6 @@ namespace UnityEngine
             Array.Copy(found, result, found.Length);
             return (Object[])result;
         }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
-        }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
     }
 
     public class ResourceRequest : AsyncOperation

@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-
         public static float fixedUnscaledDeltaTime
         {
             get { return fixedDeltaTime; }

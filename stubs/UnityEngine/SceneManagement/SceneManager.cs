@@ -125,23 +125,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            Scene scene = GetSceneByName(sceneName);
-            foreach (GameObject go in scene.GetRootGameObjects())
-            {
-                Engine.DestroyNow(go);
-            }
-            _names.Remove(scene.handle);
-            if (sceneUnloaded != null)
-            {
-                sceneUnloaded(scene);
-            }
-            AsyncOperation op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
-
         // The engine loads a scene at the end of the frame in which it was asked for.
         private static void Request(string sceneName, LoadSceneMode mode, AsyncOperation op)
         {
