@@ -1,9 +1,8 @@
 // Stand-in for the Google Play Games plugin: the host's part. The local player who signs in (this machine's
-// user by default) and the other players the service knows are what the host or a test gives; the
-// achievements and scores the game reports are kept in memory and can be read back.
+// user by default) is what the host or a test gives; the achievements and scores the game reports are kept
+// in memory and can be read back.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -39,7 +38,6 @@ namespace GooglePlayGames
         }
 
         internal static Player _local;
-        private static readonly List<Player> _others = new List<Player>();
         internal static readonly Dictionary<string, double> _achievements = new Dictionary<string, double>();
         internal static readonly List<Score> _scores = new List<Score>();
         internal static bool _signedIn;
@@ -69,7 +67,7 @@ namespace GooglePlayGames
 
         internal static IEnumerable<Player> Players()
         {
-            return new[] { _local }.Concat(_others);
+            return new[] { _local };
         }
 
         internal static string TokenOf(Player player)
@@ -81,7 +79,6 @@ namespace GooglePlayGames
         {
             string user = Environment.UserName;
             SetLocalPlayer("local-" + user, user, user + "@localhost");
-            _others.Clear();
             _achievements.Clear();
             _scores.Clear();
             _signedIn = false;

@@ -1,16 +1,14 @@
-// Stand-in for the Unity engine: the Animator. Nothing is animated: it keeps the parameters set on it, and a
-// trigger stays set until it is reset; its states are the ones a test or the host names as playing.
+// Stand-in for the Unity engine: the Animator. Nothing is animated: it keeps the float and bool parameters set on
+// it, and no state is ever playing.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string _name;
-
         public bool IsName(string name)
         {
-            return _name == name;
+            return false;
         }
     }
 
@@ -24,9 +22,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, int> _ints = new Dictionary<string, int>();
         private readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-        private readonly HashSet<string> _triggers = new HashSet<string>();
 
         public float speed { get; set; } = 1f;
 
@@ -54,9 +50,9 @@ namespace UnityEngine
             return _bools.TryGetValue(name, out value) && value;
         }
 
+        // Nothing is animated, so a trigger sets nothing off.
         public void SetTrigger(string name)
         {
-            _triggers.Add(name);
         }
 
         // Nothing is animated here, so no layer is ever between two states.

@@ -1,15 +1,6 @@
 // Stand-in for the Unity engine: Camera and Screen. Nothing is rendered; the camera keeps what is set.
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         public static Camera main
@@ -65,6 +56,7 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public float depth { get; set; }
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             Vector3 v = WorldToViewportPoint(position);
@@ -89,11 +81,6 @@ namespace UnityEngine
             float halfHeight = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * position.z;
             float halfWidth = halfHeight * aspect;
             return transform.TransformPoint(new Vector3((position.x - 0.5f) * 2f * halfWidth, (position.y - 0.5f) * 2f * halfHeight, position.z));
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
         }
 
         public Ray ScreenPointToRay(Vector3 position)
@@ -122,17 +109,14 @@ namespace UnityEngine
 
     public static class Screen
     {
-        internal static int _width = 1280;
-        internal static int _height = 720;
-
         public static int width
         {
-            get { return _width; }
+            get { return 1280; }
         }
 
         public static int height
         {
-            get { return _height; }
+            get { return 720; }
         }
 
         public static float dpi

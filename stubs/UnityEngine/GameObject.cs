@@ -332,14 +332,4 @@ namespace UnityEngine
         RequireReceiver,
         DontRequireReceiver
     }
-
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
-    }
 }

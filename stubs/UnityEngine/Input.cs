@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input. Keys, axes and touches are what the host or a test presses through
+// Stand-in for the Unity engine: Input. Keys and touches are what the host or a test presses through
 // EngineHost; nothing is pressed by itself.
 using System.Collections.Generic;
 
@@ -25,7 +25,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
-        private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         internal static readonly List<Touch> _touches = new List<Touch>();
         private static int _pressFrame = -1;
 
@@ -88,7 +87,6 @@ namespace UnityEngine
             _held.Clear();
             _down.Clear();
             _up.Clear();
-            _axes.Clear();
             _touches.Clear();
         }
 
@@ -117,12 +115,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button)
         {
             return GetKeyDown(KeyCode.Mouse0 + button);
-        }
-
-        public static float GetAxisRaw(string axisName)
-        {
-            float v;
-            return _axes.TryGetValue(axisName, out v) ? v : 0f;
         }
     }
 }

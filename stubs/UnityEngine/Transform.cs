@@ -152,15 +152,6 @@ namespace UnityEngine
             return _children[index];
         }
 
-        public void SetSiblingIndex(int index)
-        {
-            if ((object)_parent != null)
-            {
-                _parent._children.Remove(this);
-                _parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
-            }
-        }
-
         public Transform Find(string n)
         {
             Transform current = this;

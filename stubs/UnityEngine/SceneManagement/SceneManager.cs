@@ -21,35 +21,9 @@ namespace UnityEngine.SceneManagement
             _handle = handle;
         }
 
-        public int handle
-        {
-            get { return _handle; }
-        }
-
         public string name
         {
             get { return _handle == -1 ? "DontDestroyOnLoad" : SceneManager.NameOf(_handle); }
-        }
-
-        public int buildIndex
-        {
-            get { return -1; }
-        }
-
-        public bool isLoaded
-        {
-            get { return SceneManager.NameOf(_handle) != null; }
-        }
-
-        public bool IsValid()
-        {
-            return isLoaded;
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            int h = _handle;
-            return Engine.GameObjects().Where(g => (object)g.transform.parent == null && g.scene.handle == h).ToArray();
         }
 
         public static bool operator ==(Scene a, Scene b) { return a._handle == b._handle; }
@@ -65,8 +39,6 @@ namespace UnityEngine.SceneManagement
         private static readonly System.Collections.Generic.Dictionary<int, string> _names = new System.Collections.Generic.Dictionary<int, string>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static Action<string> Filler;
 
@@ -81,26 +53,9 @@ namespace UnityEngine.SceneManagement
             return _names.TryGetValue(handle, out name) ? name : null;
         }
 
-        public static int sceneCount
-        {
-            get { return _names.Count; }
-        }
-
         public static Scene GetActiveScene()
         {
             return new Scene(_activeHandle);
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            foreach (System.Collections.Generic.KeyValuePair<int, string> pair in _names)
-            {
-                if (pair.Value == name)
-                {
-                    return new Scene(pair.Key);
-                }
-            }
-            return new Scene(0);
         }
 
         public static void LoadScene(string sceneName)
@@ -140,21 +95,13 @@ namespace UnityEngine.SceneManagement
 
         internal static void Load(string sceneName, LoadSceneMode mode, AsyncOperation op)
         {
-            Scene previous = GetActiveScene();
             if (mode == LoadSceneMode.Single)
             {
                 foreach (GameObject go in Engine.GameObjects().Where(g => (object)g.transform.parent == null && !g._keepOnLoad).ToArray())
                 {
                     Engine.DestroyNow(go);
                 }
-                foreach (int handle in _names.Keys.ToArray())
-                {
-                    _names.Remove(handle);
-                    if (sceneUnloaded != null)
-                    {
-                        sceneUnloaded(new Scene(handle));
-                    }
-                }
+                _names.Clear();
             }
             int newHandle = _nextHandle++;
             _names[newHandle] = sceneName;
@@ -180,10 +127,6 @@ namespace UnityEngine.SceneManagement
             {
                 sceneLoaded(new Scene(newHandle), mode);
             }
-            if (mode == LoadSceneMode.Single && activeSceneChanged != null)
-            {
-                activeSceneChanged(previous, GetActiveScene());
-            }
         }
 
         internal static void Reset()
@@ -192,8 +135,6 @@ namespace UnityEngine.SceneManagement
             _activeHandle = 1;
             _names[1] = "";
             sceneLoaded = null;
-            sceneUnloaded = null;
-            activeSceneChanged = null;
         }
     }
 }
