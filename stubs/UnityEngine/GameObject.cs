@@ -10,7 +10,6 @@ namespace UnityEngine
         internal readonly List<Component> _components = new List<Component>();
         internal bool _activeSelf = true;
         internal bool _keepOnLoad;
-        internal int _scene;
         internal bool _isAsset;
         private Transform _transform;
 
@@ -25,7 +24,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            _scene = SceneManagement.SceneManager._activeHandle;
             _transform = new Transform();
             _transform._gameObject = this;
             _components.Add(_transform);
@@ -70,11 +68,6 @@ namespace UnityEngine
                 }
                 return !_destroyed;
             }
-        }
-
-        public SceneManagement.Scene scene
-        {
-            get { return new SceneManagement.Scene(_keepOnLoad ? -1 : _scene); }
         }
 
         public void SetActive(bool value)

@@ -134,54 +134,6 @@ namespace UnityEngine
             return placeholder;
         }
 
-        public static Object[] LoadAll(string path)
-        {
-            return LoadAll(path, typeof(Object));
-        }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            return LoadAll(path, typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            List<Object> result = new List<Object>();
-            if (_folder != null && Directory.Exists(Path.Combine(_folder, path)))
-            {
-                foreach (string file in Directory.GetFiles(Path.Combine(_folder, path)).OrderBy(f => f, StringComparer.Ordinal))
-                {
-                    if (TextExtensions.Contains(Path.GetExtension(file)))
-                    {
-                        string rel = path.TrimEnd('/') + "/" + Path.GetFileNameWithoutExtension(file);
-                        Object o = Load(rel, systemTypeInstance == typeof(Object) ? typeof(TextAsset) : systemTypeInstance);
-                        if ((object)o != null)
-                        {
-                            result.Add(o);
-                        }
-                    }
-                }
-            }
-            return result.ToArray();
-        }
-
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return LoadAsync(path, typeof(Object));
-        }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            return LoadAsync(path, typeof(T));
-        }
-
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            ResourceRequest request = new ResourceRequest(Load(path, type));
-            request.Complete();
-            return request;
-        }
-
         // Every loaded object of the type, in the scene or not, as an array of that type.
         public static Object[] FindObjectsOfTypeAll(Type type)
         {
@@ -189,21 +141,6 @@ namespace UnityEngine
             Array result = Array.CreateInstance(type, found.Length);
             Array.Copy(found, result, found.Length);
             return (Object[])result;
-        }
-    }
-
-    public class ResourceRequest : AsyncOperation
-    {
-        private readonly Object _asset;
-
-        internal ResourceRequest(Object asset)
-        {
-            _asset = asset;
-        }
-
-        public Object asset
-        {
-            get { return _asset; }
         }
     }
 }

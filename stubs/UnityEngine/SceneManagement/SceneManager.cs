@@ -23,7 +23,7 @@ namespace UnityEngine.SceneManagement
 
         public string name
         {
-            get { return _handle == -1 ? "DontDestroyOnLoad" : SceneManager.NameOf(_handle); }
+            get { return SceneManager.NameOf(_handle); }
         }
 
         public static bool operator ==(Scene a, Scene b) { return a._handle == b._handle; }
