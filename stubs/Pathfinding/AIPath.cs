@@ -60,10 +60,6 @@ namespace Pathfinding
             targetReached = false;
         }
 
-        public virtual void OnTargetReached()
-        {
-        }
-
         protected virtual void Update()
         {
             if (canSearch && target != null && Time.time - _lastRepath >= repathRate)
@@ -101,7 +97,6 @@ namespace Pathfinding
             if (toEnd.magnitude <= endReachedDistance)
             {
                 targetReached = true;
-                OnTargetReached();
                 return Vector3.zero;
             }
             Vector3 dir = points[currentWaypointIndex] - currentPosition;

@@ -14,19 +14,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
-
         public static void Log(object message)
         {
             Application.Write(LogType.Log, Convert.ToString(message));
-        }
-
-        public static void Log(object message, Object context)
-        {
-            Log(message);
         }
 
         public static void LogFormat(string format, params object[] args)
@@ -39,11 +29,6 @@ namespace UnityEngine
             Application.Write(LogType.Warning, Convert.ToString(message));
         }
 
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
         public static void LogWarningFormat(string format, params object[] args)
         {
             LogWarning(string.Format(format, args));
@@ -54,11 +39,6 @@ namespace UnityEngine
             Application.Write(LogType.Error, Convert.ToString(message));
         }
 
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
         public static void LogErrorFormat(string format, params object[] args)
         {
             LogError(string.Format(format, args));
@@ -67,47 +47,6 @@ namespace UnityEngine
         public static void LogException(Exception exception)
         {
             Application.Write(LogType.Exception, exception.ToString());
-        }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void Assert(bool condition)
-        {
-            if (!condition)
-            {
-                Application.Write(LogType.Assert, "Assertion failed");
-            }
-        }
-
-        public static void Assert(bool condition, object message)
-        {
-            if (!condition)
-            {
-                Application.Write(LogType.Assert, Convert.ToString(message));
-            }
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color)
-        {
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-        {
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)

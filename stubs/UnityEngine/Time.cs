@@ -10,8 +10,6 @@ namespace UnityEngine
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get; private set; }
-        public static float fixedTime { get; private set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -34,18 +32,11 @@ namespace UnityEngine
             realtimeSinceStartup += dt;
             deltaTime = dt * _timeScale;
             time += deltaTime;
-            fixedTime = time;
-            timeSinceLevelLoad += deltaTime;
-        }
-
-        internal static void LevelLoaded()
-        {
-            timeSinceLevelLoad = 0f;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = fixedTime = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
             frameCount = 0;
             _timeScale = 1f;
         }

@@ -107,10 +107,6 @@ namespace UnityEngine.SceneManagement
             _names[newHandle] = sceneName;
             int saved = _activeHandle;
             _activeHandle = newHandle;
-            if (mode == LoadSceneMode.Single)
-            {
-                Time.LevelLoaded();
-            }
             if (Filler != null)
             {
                 Filler(sceneName);
