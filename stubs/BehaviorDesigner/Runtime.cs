@@ -62,11 +62,6 @@ namespace BehaviorDesigner.Runtime
         private bool _currentStarted;
         private bool _awoken;
 
-        public List<Task> Tasks
-        {
-            get { return _tasks; }
-        }
-
         public void AddTask(Task task)
         {
             _tasks.Add(task);

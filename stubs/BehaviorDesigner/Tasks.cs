@@ -57,10 +57,5 @@ namespace BehaviorDesigner.Runtime.Tasks
         {
             _category = category;
         }
-
-        public string Category
-        {
-            get { return _category; }
-        }
     }
 }

@@ -32,12 +32,6 @@ namespace Facebook.Unity
             get { return _recipients; }
         }
 
-        // The names of the pages the user likes.
-        public static IList<string> Likes
-        {
-            get { return _likes; }
-        }
-
         // The messages of the requests sent.
         public static IReadOnlyList<string> Requests
         {

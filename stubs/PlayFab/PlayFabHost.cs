@@ -56,16 +56,6 @@ namespace PlayFab
             get { return _player == null ? null : _player.DisplayName; }
         }
 
-        public static string LinkedFacebookToken
-        {
-            get { return _player == null ? null : _player.FacebookToken; }
-        }
-
-        public static int AccountCount
-        {
-            get { return _accounts.Count; }
-        }
-
         public static void SetCatalog(string catalogVersion, params CatalogItem[] items)
         {
             _catalogs[catalogVersion] = new List<CatalogItem>(items);

@@ -61,19 +61,9 @@ namespace UnityEngine
             get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
         }
 
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(persistentDataPath, "cache"); }
-        }
-
         public static string dataPath
         {
             get { return persistentDataPath; }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(persistentDataPath, "StreamingAssets"); }
         }
 
         public static RuntimePlatform platform
@@ -82,11 +72,6 @@ namespace UnityEngine
         }
 
         public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static bool isMobilePlatform
         {
             get { return false; }
         }
@@ -101,17 +86,7 @@ namespace UnityEngine
             get { return "1.0"; }
         }
 
-        public static string bundleIdentifier
-        {
-            get { return identifier; }
-        }
-
         public static string identifier
-        {
-            get { return "game"; }
-        }
-
-        public static string productName
         {
             get { return "game"; }
         }

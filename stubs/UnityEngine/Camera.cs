@@ -109,11 +109,6 @@ namespace UnityEngine
             get { return 720; }
         }
 
-        public static float dpi
-        {
-            get { return 160f; }
-        }
-
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 

@@ -90,8 +90,6 @@ namespace UnityEngine
             get { return _isDone ? 1f : 0.9f; }
         }
 
-        public int priority { get; set; }
-
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

@@ -678,11 +678,6 @@ namespace UnityEngine
             _invokes.RemoveAll(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _invokes.Any(i => ReferenceEquals(i.Owner, owner) && (method == null || i.Method == method));
-        }
-
         private static void RunInvokes()
         {
             foreach (InvokeCall call in _invokes.ToArray())

@@ -54,11 +54,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool QuitRequested
-        {
-            get { return Application._quitRequested; }
-        }
-
         // What the engine does when the application ends: OnApplicationQuit, then PlayerPrefs are saved.
         public static void Quit()
         {

@@ -208,16 +208,6 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentsInParent(type, false).FirstOrDefault();
-        }
-
         public T[] GetComponentsInParent<T>()
         {
             return GetComponentsInParent<T>(false);
@@ -271,15 +261,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
             {
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in _transform._children.ToArray())
-            {
-                child._gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
             }
         }
 

@@ -30,24 +30,9 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
 
-        public static bool anyKey
-        {
-            get { return _held.Count > 0; }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { Sync(); return _down.Count > 0; }
-        }
-
         public static int touchCount
         {
             get { return _touches.Count; }
-        }
-
-        public static Touch[] touches
-        {
-            get { return _touches.ToArray(); }
         }
 
         public static Touch GetTouch(int index)

@@ -141,11 +141,6 @@ namespace UnityEngine
     {
         private static System.Random _random = new System.Random();
 
-        public static int seed
-        {
-            set { _random = new System.Random(value); }
-        }
-
         public static float value
         {
             get { return (float)_random.NextDouble(); }
@@ -174,29 +169,6 @@ namespace UnityEngine
                 }
                 while (v.sqrMagnitude > 1f);
                 return v;
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do
-                {
-                    v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                }
-                while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                Vector3 v = insideUnitSphere;
-                return v == Vector3.zero ? Vector3.up : v.normalized;
             }
         }
 
