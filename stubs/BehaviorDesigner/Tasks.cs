@@ -17,11 +17,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public GameObject gameObject { get; internal set; }
 
-        public Transform transform
-        {
-            get { return gameObject != null ? gameObject.transform : null; }
-        }
-
         public virtual void OnAwake()
         {
         }

@@ -160,9 +160,4 @@ public static class PhotonNetwork
             LocalServer.Destroy(targetView.gameObject);
         }
     }
-
-    public static void Destroy(GameObject targetGo)
-    {
-        LocalServer.Destroy(targetGo);
-    }
 }

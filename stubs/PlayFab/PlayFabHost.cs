@@ -40,11 +40,6 @@ namespace PlayFab
             get { return _titleData; }
         }
 
-        public static IList<TitleNewsItem> News
-        {
-            get { return _news; }
-        }
-
         public static IReadOnlyList<object> Requests
         {
             get { return _requests; }

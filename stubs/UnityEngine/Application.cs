@@ -61,11 +61,6 @@ namespace UnityEngine
             get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
         }
 
-        public static string dataPath
-        {
-            get { return persistentDataPath; }
-        }
-
         public static RuntimePlatform platform
         {
             get { return _platform; }
@@ -74,11 +69,6 @@ namespace UnityEngine
         public static bool isEditor
         {
             get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
         }
 
         public static string version

@@ -85,11 +85,6 @@ namespace UnityEngine
             get { return _isDone; }
         }
 
-        public float progress
-        {
-            get { return _isDone ? 1f : 0.9f; }
-        }
-
         public event Action<AsyncOperation> completed;
 
         internal void Complete()

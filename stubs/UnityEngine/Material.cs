@@ -33,12 +33,6 @@ namespace UnityEngine
             _floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float value;
-            return _floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         public void SetTexture(string name, Texture value)
         {
             _textures[name] = value;

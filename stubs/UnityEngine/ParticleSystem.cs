@@ -47,11 +47,6 @@ namespace UnityEngine
 
         public bool loop { get; set; } = true;
 
-        public bool isPlaying
-        {
-            get { return _isPlaying; }
-        }
-
         public ColorOverLifetimeModule colorOverLifetime
         {
             get { return _colorOverLifetime; }

@@ -108,7 +108,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
-        public Vector3 velocity { get; set; }
     }
 
     public enum QueryTriggerInteraction
