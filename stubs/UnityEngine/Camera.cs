@@ -19,11 +19,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current
-        {
-            get { return main; }
-        }
-
         public static Camera[] allCameras
         {
             get { return Object.FindObjectsOfType<Camera>(); }

@@ -184,11 +184,6 @@ namespace UnityEngine
             }
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
         public T[] GetComponentsInParent<T>(bool includeInactive)
         {
             return GetComponentsInParent(typeof(T), includeInactive).Cast<T>().ToArray();
