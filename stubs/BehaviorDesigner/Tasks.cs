@@ -17,11 +17,6 @@ namespace BehaviorDesigner.Runtime.Tasks
     {
         public GameObject gameObject { get; internal set; }
 
-        public Transform transform
-        {
-            get { return gameObject != null ? gameObject.transform : null; }
-        }
-
         public virtual void OnAwake()
         {
         }
@@ -56,11 +51,6 @@ namespace BehaviorDesigner.Runtime.Tasks
         public TaskCategoryAttribute(string category)
         {
             _category = category;
-        }
-
-        public string Category
-        {
-            get { return _category; }
         }
     }
 }

@@ -40,11 +40,6 @@ namespace PlayFab
             get { return _titleData; }
         }
 
-        public static IList<TitleNewsItem> News
-        {
-            get { return _news; }
-        }
-
         public static IReadOnlyList<object> Requests
         {
             get { return _requests; }
@@ -56,16 +51,6 @@ namespace PlayFab
             get { return _player == null ? null : _player.DisplayName; }
         }
 
-        public static string LinkedFacebookToken
-        {
-            get { return _player == null ? null : _player.FacebookToken; }
-        }
-
-        public static int AccountCount
-        {
-            get { return _accounts.Count; }
-        }
-
         public static void SetCatalog(string catalogVersion, params CatalogItem[] items)
         {
             _catalogs[catalogVersion] = new List<CatalogItem>(items);
@@ -74,11 +59,6 @@ namespace PlayFab
         public static void SetStore(string catalogVersion, string storeId, params StoreItem[] items)
         {
             _stores[catalogVersion + "/" + storeId] = new List<StoreItem>(items);
-        }
-
-        public static void SetReceiptsValid(bool valid)
-        {
-            _receiptsValid = valid;
         }
 
         // Every sign-in from now on fails with this error (null: sign-in works again).

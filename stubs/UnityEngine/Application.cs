@@ -61,21 +61,6 @@ namespace UnityEngine
             get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
         }
 
-        public static string temporaryCachePath
-        {
-            get { return Path.Combine(persistentDataPath, "cache"); }
-        }
-
-        public static string dataPath
-        {
-            get { return persistentDataPath; }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(persistentDataPath, "StreamingAssets"); }
-        }
-
         public static RuntimePlatform platform
         {
             get { return _platform; }
@@ -86,32 +71,12 @@ namespace UnityEngine
             get { return false; }
         }
 
-        public static bool isMobilePlatform
-        {
-            get { return false; }
-        }
-
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
         public static string version
         {
             get { return "1.0"; }
         }
 
-        public static string bundleIdentifier
-        {
-            get { return identifier; }
-        }
-
         public static string identifier
-        {
-            get { return "game"; }
-        }
-
-        public static string productName
         {
             get { return "game"; }
         }
@@ -125,10 +90,6 @@ namespace UnityEngine
         {
             get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
-
-        public static int targetFrameRate { get; set; } = -1;
-
-        public static bool runInBackground { get; set; }
 
         public static void Quit()
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
         internal readonly List<Component> _components = new List<Component>();
         internal bool _activeSelf = true;
         internal bool _keepOnLoad;
-        internal int _scene;
         internal bool _isAsset;
         private Transform _transform;
 
@@ -25,7 +24,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            _scene = SceneManagement.SceneManager._activeHandle;
             _transform = new Transform();
             _transform._gameObject = this;
             _components.Add(_transform);
@@ -50,8 +48,6 @@ namespace UnityEngine
 
         public int layer { get; set; }
 
-        public bool isStatic { get; set; }
-
         public bool activeSelf
         {
             get { return _activeSelf; }
@@ -74,11 +70,6 @@ namespace UnityEngine
             }
         }
 
-        public SceneManagement.Scene scene
-        {
-            get { return new SceneManagement.Scene(_keepOnLoad ? -1 : _scene); }
-        }
-
         public void SetActive(bool value)
         {
             if (_activeSelf == value)
@@ -94,11 +85,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public T AddComponent<T>() where T : Component
         {
             return (T)AddComponent(typeof(T));
@@ -112,12 +98,9 @@ namespace UnityEngine
             _components.Add(c);
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                if (GetComponent(req.m_Type0) == null)
                 {
-                    if (needed != null && GetComponent(needed) == null)
-                    {
-                        AddComponent(needed);
-                    }
+                    AddComponent(req.m_Type0);
                 }
             }
             Engine.ComponentAdded(c);
@@ -141,11 +124,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return _components.FirstOrDefault(c => !c._destroyed && c.GetType().Name == type);
-        }
-
         public T[] GetComponents<T>()
         {
             return GetComponents(typeof(T)).Cast<T>().ToArray();
@@ -154,12 +132,6 @@ namespace UnityEngine
         public Component[] GetComponents(Type type)
         {
             return _components.Where(c => !c._destroyed && type.IsInstanceOfType(c)).ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
         }
 
         public T GetComponentInChildren<T>()
@@ -192,11 +164,6 @@ namespace UnityEngine
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         }
 
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return GetComponentsInChildren(type, false);
-        }
-
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> result = new List<Component>();
@@ -215,21 +182,6 @@ namespace UnityEngine
             {
                 Collect(child._gameObject, type, includeInactive, result);
             }
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return GetComponentsInParent(type, false).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
         }
 
         public T[] GetComponentsInParent<T>(bool includeInactive)
@@ -283,23 +235,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessageUpwards(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = _transform; (object)t != null; t = t._parent)
-            {
-                t._gameObject.SendMessage(methodName, null, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in _transform._children.ToArray())
-            {
-                child._gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
         public static GameObject Find(string name)
         {
             if (name.Contains("/"))
@@ -335,26 +270,11 @@ namespace UnityEngine
         {
             return Engine.GameObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
         }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            return new GameObject(type.ToString());
-        }
     }
 
     public enum SendMessageOptions
     {
         RequireReceiver,
         DontRequireReceiver
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
     }
 }
