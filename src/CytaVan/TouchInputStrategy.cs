@@ -181,7 +181,6 @@ namespace CytaVan
 
         protected void Use_OnSwipeClick(Vector2 direction)
         {
-            Manager.RaiseSwipeClick(direction);
         }
 
         protected void Use_OnBegineAttack()
@@ -201,52 +200,42 @@ namespace CytaVan
 
         protected void Use_OnAccelMoveLeft()
         {
-            Manager.RaiseAccelMove(false);
         }
 
         protected void Use_OnAccelMoveRight()
         {
-            Manager.RaiseAccelMove(true);
         }
 
         protected void Use_OnAccelerometerX(float x)
         {
-            Manager.RaiseAccelerometerX(x);
         }
 
         protected void OnUseSlug()
         {
-            Manager.RaiseUseSlug();
         }
 
         protected void OnUseNextSlug()
         {
-            Manager.RaiseSwitchSlug(true);
         }
 
         protected void OnUsePreviousSlug()
         {
-            Manager.RaiseSwitchSlug(false);
         }
 
         protected void OnUsePowerUp()
         {
-            Manager.RaiseUsePowerUp();
         }
 
         protected void OnUseNextPowerUp()
         {
-            Manager.RaiseSwitchPowerUp(true);
         }
 
         protected void OnUsePreviousPowerUp()
         {
-            Manager.RaiseSwitchPowerUp(false);
         }
 
         protected void OnOpenMinimap()
         {
-            Manager.RaiseOpenMinimap();
         }
 
         protected void OnSkipTutor()

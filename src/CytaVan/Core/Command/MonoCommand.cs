@@ -9,13 +9,7 @@ namespace CytaVan.Core.Command
     /// </summary>
     public abstract class MonoCommand : MonoBehaviour
     {
-        private bool _isRunning;
         private bool _isFinished;
-
-        public bool IsRunning
-        {
-            get { return _isRunning; }
-        }
 
         public bool IsFinished
         {
@@ -73,7 +67,6 @@ namespace CytaVan.Core.Command
 
         private void Begin(object[] args)
         {
-            _isRunning = true;
             _isFinished = false;
             enabled = true;
             OnStart(args);
@@ -89,7 +82,6 @@ namespace CytaVan.Core.Command
                 return;
             }
             _isFinished = true;
-            _isRunning = false;
             enabled = false;
             OnFinish();
             Complete(success);

@@ -32,7 +32,6 @@ namespace CytaVan.Core.Input
         public event Action<Vector3> OnDoubleTap;
         public event Action<Vector3> OnSwipeStart;
         public event Action<Vector3> OnSwipeEnd;
-        public event Action<Vector2> OnSwipeClickEvent;
         public event Action<float> OnZoom;
         public event Action<Vector2> OnJoysticOnMove_movement;
         public event Action OnJoysticOnMoveEnd_movement;
@@ -44,16 +43,6 @@ namespace CytaVan.Core.Input
         public event Action OnBeginAttack;
         public event Action OnNextTarget;
         public event Action OnPrevTarget;
-        public event Action OnAccelMoveLeftEvent;
-        public event Action OnAccelMoveRightEvent;
-        public event Action<float> OnAccelerometerXEvent;
-        public event Action OnUseSlugEvent;
-        public event Action OnNextSlugEvent;
-        public event Action OnPrevSlugEvent;
-        public event Action OnUsePowerUpEvent;
-        public event Action OnNextPowerUpEvent;
-        public event Action OnPrevPowerUpEvent;
-        public event Action OnOpenMinimapEvent;
         public event Action SkipTutorEvent;
         public event Action OnShowHelpForControllerEvent;
         public event Action BackBtnEvent;
@@ -240,14 +229,6 @@ namespace CytaVan.Core.Input
             }
         }
 
-        internal void RaiseSwipeClick(Vector2 direction)
-        {
-            if (IsEventEnabled(InputEvent.Swipe) && OnSwipeClickEvent != null)
-            {
-                OnSwipeClickEvent(direction);
-            }
-        }
-
         internal void RaiseZoom(float zoom)
         {
             if (IsEventEnabled(InputEvent.Zoom) && OnZoom != null)
@@ -317,65 +298,6 @@ namespace CytaVan.Core.Input
             if (IsEventEnabled(InputEvent.Target) && OnPrevTarget != null)
             {
                 OnPrevTarget();
-            }
-        }
-
-        internal void RaiseAccelMove(bool right)
-        {
-            Action handler = right ? OnAccelMoveRightEvent : OnAccelMoveLeftEvent;
-            if (IsEventEnabled(InputEvent.OnMove) && handler != null)
-            {
-                handler();
-            }
-        }
-
-        internal void RaiseAccelerometerX(float x)
-        {
-            if (IsEventEnabled(InputEvent.OnMove) && OnAccelerometerXEvent != null)
-            {
-                OnAccelerometerXEvent(x);
-            }
-        }
-
-        internal void RaiseUseSlug()
-        {
-            if (IsEventEnabled(InputEvent.UseItem) && OnUseSlugEvent != null)
-            {
-                OnUseSlugEvent();
-            }
-        }
-
-        internal void RaiseSwitchSlug(bool next)
-        {
-            Action handler = next ? OnNextSlugEvent : OnPrevSlugEvent;
-            if (IsEventEnabled(InputEvent.UseItem) && handler != null)
-            {
-                handler();
-            }
-        }
-
-        internal void RaiseUsePowerUp()
-        {
-            if (IsEventEnabled(InputEvent.UseItem) && OnUsePowerUpEvent != null)
-            {
-                OnUsePowerUpEvent();
-            }
-        }
-
-        internal void RaiseSwitchPowerUp(bool next)
-        {
-            Action handler = next ? OnNextPowerUpEvent : OnPrevPowerUpEvent;
-            if (IsEventEnabled(InputEvent.UseItem) && handler != null)
-            {
-                handler();
-            }
-        }
-
-        internal void RaiseOpenMinimap()
-        {
-            if (IsEventEnabled(InputEvent.UseItem) && OnOpenMinimapEvent != null)
-            {
-                OnOpenMinimapEvent();
             }
         }
 

@@ -36,11 +36,6 @@ namespace CytaVan.UI.Camera
             get { return _overlayColor; }
         }
 
-        public bool IsFading
-        {
-            get { return _stage != FadeStage.None; }
-        }
-
         private void Awake()
         {
             _overlayTexture = new Texture2D(1, 1);

@@ -27,11 +27,6 @@ namespace Mivezo.Domain.Game.Mission
             _gems = gems;
         }
 
-        public bool IsWon
-        {
-            get { return _isWon; }
-        }
-
         /// <summary>
         /// Whether the level had been won before, so that its replay rewards were given.
         /// </summary>

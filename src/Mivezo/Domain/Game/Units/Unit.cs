@@ -24,7 +24,6 @@ namespace Mivezo.Domain.Game.Units
         private int _level;
         private bool _antiNegativeAbilities;
         private bool _invulnerability;
-        private float _startTime;
         private readonly Dictionary<Type, float> _speedCoeficients = new Dictionary<Type, float>();
 
         public Unit(float maxHealth)
@@ -157,11 +156,6 @@ namespace Mivezo.Domain.Game.Units
             set { _invulnerability = value; }
         }
 
-        public float StartTime
-        {
-            get { return _startTime; }
-        }
-
         public bool IsDead()
         {
             return _health <= 0f;
@@ -210,7 +204,6 @@ namespace Mivezo.Domain.Game.Units
         /// </summary>
         public virtual void Clear(float time)
         {
-            _startTime = time;
             _speedCoeficients.Clear();
         }
     }
