@@ -10,14 +10,8 @@ namespace CytaVan.Domain
         public GameServiceScore(IScore score)
         {
             Value = score.value;
-            PlayerId = score.userID;
-            LeaderboardId = score.leaderboardID;
         }
 
         public long Value { get; private set; }
-
-        public string PlayerId { get; private set; }
-
-        public string LeaderboardId { get; private set; }
     }
 }

@@ -8,13 +8,8 @@ namespace CytaVan.Scene
     [AttributeUsage(AttributeTargets.Class)]
     public class BundleSceneAttribute : Attribute
     {
-        private readonly string _bundle;
-        private readonly bool _isRequired;
-
         public BundleSceneAttribute(string bundle, bool isRequired)
         {
-            _bundle = bundle;
-            _isRequired = isRequired;
         }
     }
 }
