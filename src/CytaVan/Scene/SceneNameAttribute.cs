@@ -9,15 +9,11 @@ namespace CytaVan.Scene
     public class SceneNameAttribute : Attribute
     {
         private readonly string _name;
-        private readonly string _bundle;
-        private readonly bool _isAdditive;
         private readonly bool _isMultiplayer;
 
         public SceneNameAttribute(string name, string bundle = "", bool isAdditive = false, bool isMultiplayer = false)
         {
             _name = name;
-            _bundle = bundle;
-            _isAdditive = isAdditive;
             _isMultiplayer = isMultiplayer;
         }
 

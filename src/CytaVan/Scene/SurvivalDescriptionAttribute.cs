@@ -3,20 +3,17 @@ using System;
 namespace CytaVan.Scene
 {
     /// <summary>
-    /// Describes a survival map: the localization keys of its title and objective, and the sprite of
-    /// its preview.
+    /// Describes a survival map: the localization key of its title and the sprite of its preview.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class)]
     public class SurvivalDescriptionAttribute : Attribute
     {
         private readonly string _titleKey;
-        private readonly string _objectiveKey;
         private readonly string _previewKey;
 
         public SurvivalDescriptionAttribute(string titleKey, string objectiveKey, string previewKey)
         {
             _titleKey = titleKey;
-            _objectiveKey = objectiveKey;
             _previewKey = previewKey;
         }
 
