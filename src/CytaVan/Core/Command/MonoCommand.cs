@@ -11,11 +11,6 @@ namespace CytaVan.Core.Command
     {
         private bool _isFinished;
 
-        public bool IsFinished
-        {
-            get { return _isFinished; }
-        }
-
         /// <summary>
         /// Runs a command of type T on the target object; a [SingletonCommand] already running there is
         /// started over with the new arguments.

@@ -7,16 +7,8 @@ namespace CytaVan.Core.Sound
     /// </summary>
     public class SoundItem : MonoBehaviour
     {
-        private string _soundName;
-
-        public string SoundName
+        public void Play(float length)
         {
-            get { return _soundName; }
-        }
-
-        public void Play(string soundName, float length)
-        {
-            _soundName = soundName;
             Destroy(gameObject, length);
         }
     }

@@ -24,7 +24,7 @@ namespace CytaVan.Core.Sound
             }
             SoundItem item = new GameObject(soundName).AddComponent<SoundItem>();
             item.transform.position = container.transform.position;
-            item.Play(soundName, container.Length);
+            item.Play(container.Length);
             return item;
         }
     }

@@ -23,11 +23,6 @@ namespace CytaVan.Core.State
             }
         }
 
-        public bool IsFinished
-        {
-            get { return _isFinished; }
-        }
-
         internal void Begin(StateMachine stateMachine, object[] args)
         {
             _stateMachine = stateMachine;

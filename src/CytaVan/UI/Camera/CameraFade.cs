@@ -28,14 +28,6 @@ namespace CytaVan.UI.Camera
         private float _holdTime;
         private float _fadeOutTime;
 
-        /// <summary>
-        /// The overlay's colour now; transparent when there is none.
-        /// </summary>
-        public Color Color
-        {
-            get { return _overlayColor; }
-        }
-
         private void Awake()
         {
             _overlayTexture = new Texture2D(1, 1);

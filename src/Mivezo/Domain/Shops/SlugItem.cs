@@ -13,7 +13,6 @@ namespace Mivezo.Domain.Shops
     public class SlugItem : DomainObject
     {
         private SlugType _type;
-        private bool _isBackpack;
         private int _level;
         private bool _isLocked;
         private bool _isJustUnlocked;
@@ -51,12 +50,6 @@ namespace Mivezo.Domain.Shops
         {
             get { return _type; }
             set { _type = value; }
-        }
-
-        public bool IsBackpack
-        {
-            get { return _isBackpack; }
-            set { _isBackpack = value; }
         }
 
         public int Level

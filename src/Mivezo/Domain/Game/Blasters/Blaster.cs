@@ -15,7 +15,6 @@ namespace Mivezo.Domain.Game.Blasters
         private readonly float _damage;
         private readonly float _fireRate;
         private readonly float _slugReloadTime;
-        private readonly float _energy;
 
         public Blaster(BlasterType type, BlasterLevels config)
         {
@@ -25,7 +24,6 @@ namespace Mivezo.Domain.Game.Blasters
                 _damage = config.Damage;
                 _fireRate = config.FireInterval;
                 _slugReloadTime = config.SlugReloadTime;
-                _energy = config.Energy;
             }
         }
 
@@ -50,11 +48,6 @@ namespace Mivezo.Domain.Game.Blasters
         public float SlugReloadTime
         {
             get { return _slugReloadTime; }
-        }
-
-        public float Energy
-        {
-            get { return _energy; }
         }
 
         public int MagazineCapacity

@@ -8,20 +8,13 @@ namespace Mivezo.Domain.Game.Mission
     /// </summary>
     public class Objective : DomainObject
     {
-        private readonly ObjectiveType _type;
         private bool _isActive;
         private bool _isComplete;
         private bool _isVisible;
 
         public Objective(ObjectiveType type, bool isActive)
         {
-            _type = type;
             _isActive = isActive;
-        }
-
-        public ObjectiveType Type
-        {
-            get { return _type; }
         }
 
         public bool IsActive

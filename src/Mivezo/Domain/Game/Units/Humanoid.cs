@@ -14,16 +14,11 @@ namespace Mivezo.Domain.Game.Units
         private readonly Dictionary<SlugType, Slug> _slugs = new Dictionary<SlugType, Slug>();
         private Blaster _blaster = new Blaster(BlasterType.None, null);
         private ArmorLevels _armor;
-        private float _meleeDamage;
         private bool _reloadInMotion;
         private float _attackSpeedCoeficient = 1f;
 
         public Humanoid(HumanoidLevels config) : base(config)
         {
-            if (config != null)
-            {
-                _meleeDamage = config.MeleeDamage;
-            }
         }
 
         public IDictionary<SlugType, Slug> Slugs
@@ -34,16 +29,6 @@ namespace Mivezo.Domain.Game.Units
         public Blaster Blaster
         {
             get { return _blaster; }
-        }
-
-        public ArmorLevels Armor
-        {
-            get { return _armor; }
-        }
-
-        public float MeleeDamage
-        {
-            get { return _meleeDamage; }
         }
 
         /// <summary>

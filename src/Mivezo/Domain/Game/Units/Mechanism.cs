@@ -3,22 +3,15 @@ using CytaVan.Domain;
 namespace Mivezo.Domain.Game.Units
 {
     /// <summary>
-    /// A moving machine of a level, such as a wagon: its full health and its speed.
+    /// A moving machine of a level, such as a wagon: its speed.
     /// </summary>
     public class Mechanism : DomainObject
     {
-        private float _maxHealth;
         private float _speed;
 
         public Mechanism(float maxHealth, float speed)
         {
-            _maxHealth = maxHealth;
             _speed = speed;
-        }
-
-        public float MaxHealth
-        {
-            get { return _maxHealth; }
         }
 
         public float Speed

@@ -20,7 +20,6 @@ namespace Mivezo.Domain.Game.Units
         private float _currentSpeed;
         private float _socialRadius;
         private float _viewRadius;
-        private float _viewAngle;
         private int _level;
         private bool _antiNegativeAbilities;
         private bool _invulnerability;
@@ -40,7 +39,6 @@ namespace Mivezo.Domain.Game.Units
                 _runSpeed = config.RunSpeed;
                 _socialRadius = config.SocialRadius;
                 _viewRadius = config.ViewRadius;
-                _viewAngle = config.ViewAngle;
             }
             _currentSpeed = _walkSpeed;
         }
@@ -125,11 +123,6 @@ namespace Mivezo.Domain.Game.Units
         {
             get { return _viewRadius; }
             set { _viewRadius = value; }
-        }
-
-        public float ViewAngle
-        {
-            get { return _viewAngle; }
         }
 
         public int Level

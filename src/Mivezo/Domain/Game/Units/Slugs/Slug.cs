@@ -12,7 +12,6 @@ namespace Mivezo.Domain.Game.Units.Slugs
         private readonly SlugType _type;
         private readonly int _level;
         private bool _available = true;
-        private bool _isBought = true;
         private float _nextFire;
         private SlugLevels _config;
 
@@ -45,12 +44,6 @@ namespace Mivezo.Domain.Game.Units.Slugs
         {
             get { return _nextFire; }
             set { _nextFire = value; }
-        }
-
-        public bool IsBought
-        {
-            get { return _isBought; }
-            set { _isBought = value; }
         }
 
         public bool IsGhoul
