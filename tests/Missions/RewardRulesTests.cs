@@ -40,7 +40,6 @@ namespace Tests.Missions
 
             // First time: main 200 gold and 1 gem, second bonus 50 gold and 1 gem, doubled.
             MissionResult first = Play(model, level, true, 2, ObjectiveType.Main, ObjectiveType.BonusSecond);
-            Assert.False(first.IsReplay);
             Assert.Equal(500, first.Gold);
             Assert.Equal(4, first.Gems);
             Assert.Equal(500 + 500, model.Wallet.Gold);
@@ -48,7 +47,6 @@ namespace Tests.Missions
 
             // Replay: main 50 gold, first bonus 10 gold, and no gems.
             MissionResult replay = Play(model, level, true, 1, ObjectiveType.Main, ObjectiveType.BonusFirst);
-            Assert.True(replay.IsReplay);
             Assert.Equal(60, replay.Gold);
             Assert.Equal(0, replay.Gems);
             Assert.Equal((int)LevelObjectiveStatus.Success, level.GetObjectiveStatus(1));

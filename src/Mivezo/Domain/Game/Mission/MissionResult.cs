@@ -15,24 +15,14 @@ namespace Mivezo.Domain.Game.Mission
         private static readonly ObjectiveType[] RewardedObjectives = { ObjectiveType.Main, ObjectiveType.BonusFirst, ObjectiveType.BonusSecond };
 
         private readonly bool _isWon;
-        private readonly bool _isReplay;
         private readonly int _gold;
         private readonly int _gems;
 
-        private MissionResult(bool isWon, bool isReplay, int gold, int gems)
+        private MissionResult(bool isWon, int gold, int gems)
         {
             _isWon = isWon;
-            _isReplay = isReplay;
             _gold = gold;
             _gems = gems;
-        }
-
-        /// <summary>
-        /// Whether the level had been won before, so that its replay rewards were given.
-        /// </summary>
-        public bool IsReplay
-        {
-            get { return _isReplay; }
         }
 
         public int Gold
@@ -54,7 +44,7 @@ namespace Mivezo.Domain.Game.Mission
             bool isReplay = level.GetObjectiveStatus((int)ObjectiveType.Main) == (int)LevelObjectiveStatus.Success;
             if (!isWon)
             {
-                return new MissionResult(false, isReplay, 0, 0);
+                return new MissionResult(false, 0, 0);
             }
             float gold = 0f;
             float gems = 0f;
@@ -66,7 +56,7 @@ namespace Mivezo.Domain.Game.Mission
                     gems += GetGemsReward(properties, objective, isReplay);
                 }
             }
-            return new MissionResult(true, isReplay, (int)gold * multiplier, (int)gems * multiplier);
+            return new MissionResult(true, (int)gold * multiplier, (int)gems * multiplier);
         }
 
         public static float GetGoldReward(LevelProperties properties, ObjectiveType objective, bool isReplay)
