@@ -37,7 +37,6 @@ namespace Mivezo.Domain.Game.Units
         public bool ReloadInMotion
         {
             get { return _reloadInMotion; }
-            set { _reloadInMotion = value; }
         }
 
         public float AttackSpeedCoeficient
