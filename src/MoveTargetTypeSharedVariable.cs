@@ -6,10 +6,4 @@ using BehaviorDesigner.Runtime;
 [System.Serializable]
 public class MoveTargetTypeSharedVariable : SharedVariable<SelectPointToMove.SelectMoveTargetType>
 {
-    public static implicit operator MoveTargetTypeSharedVariable(SelectPointToMove.SelectMoveTargetType value)
-    {
-        MoveTargetTypeSharedVariable variable = new MoveTargetTypeSharedVariable();
-        variable.Value = value;
-        return variable;
-    }
 }
