@@ -20,11 +20,9 @@ namespace Mivezo.Domain.Game.Units
         private float _currentSpeed;
         private float _socialRadius;
         private float _viewRadius;
-        private float _viewAngle;
         private int _level;
         private bool _antiNegativeAbilities;
         private bool _invulnerability;
-        private float _startTime;
         private readonly Dictionary<Type, float> _speedCoeficients = new Dictionary<Type, float>();
 
         public Unit(float maxHealth)
@@ -41,7 +39,6 @@ namespace Mivezo.Domain.Game.Units
                 _runSpeed = config.RunSpeed;
                 _socialRadius = config.SocialRadius;
                 _viewRadius = config.ViewRadius;
-                _viewAngle = config.ViewAngle;
             }
             _currentSpeed = _walkSpeed;
         }
@@ -128,11 +125,6 @@ namespace Mivezo.Domain.Game.Units
             set { _viewRadius = value; }
         }
 
-        public float ViewAngle
-        {
-            get { return _viewAngle; }
-        }
-
         public int Level
         {
             get { return _level; }
@@ -155,11 +147,6 @@ namespace Mivezo.Domain.Game.Units
         {
             get { return _invulnerability; }
             set { _invulnerability = value; }
-        }
-
-        public float StartTime
-        {
-            get { return _startTime; }
         }
 
         public bool IsDead()
@@ -210,7 +197,6 @@ namespace Mivezo.Domain.Game.Units
         /// </summary>
         public virtual void Clear(float time)
         {
-            _startTime = time;
             _speedCoeficients.Clear();
         }
     }
