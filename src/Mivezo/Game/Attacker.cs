@@ -5,12 +5,12 @@ using UnityEngine;
 namespace Mivezo.Game
 {
     /// <summary>
-    /// Who dealt a hit and with what: the attacking unit's type and transform, the weapon's type, the
-    /// slug fired (None for no slug) and how the hit landed.
+    /// Who dealt a hit and with what: the attacking unit's transform, the weapon's type, the slug fired
+    /// (None for no slug) and how the hit landed. The unit's type its callers give is not kept, as
+    /// nothing reads it.
     /// </summary>
     public class Attacker
     {
-        public Type unitType;
         public Transform transform;
         public Type weaponType;
         public SlugType slugType;
@@ -18,7 +18,6 @@ namespace Mivezo.Game
 
         public Attacker(Type unitType, Transform transform, Type weaponType, SlugType slugType, DamageType damageType)
         {
-            this.unitType = unitType;
             this.transform = transform;
             this.weaponType = weaponType;
             this.slugType = slugType;

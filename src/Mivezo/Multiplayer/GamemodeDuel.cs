@@ -36,11 +36,6 @@ namespace Mivezo.Multiplayer
         private DuelResult _result;
         private GameController _gameController;
 
-        public float Duration
-        {
-            get { return _duration; }
-        }
-
         /// <summary>
         /// The duel's seconds left: all of them until the start, none after the end.
         /// </summary>

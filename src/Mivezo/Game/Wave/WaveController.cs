@@ -27,22 +27,6 @@ namespace Mivezo.Game.Wave
             get { return _currentWaveIndex >= WaveCount && !_waveAlive; }
         }
 
-        /// <summary>
-        /// The index of the next wave to come.
-        /// </summary>
-        public int CurrentWaveIndex
-        {
-            get { return _currentWaveIndex; }
-        }
-
-        /// <summary>
-        /// How many waves have come so far.
-        /// </summary>
-        public int SpawnedWaves
-        {
-            get { return _spawnedWaves; }
-        }
-
         public virtual int WaveCount
         {
             get { return _waves.Length; }

@@ -17,14 +17,6 @@ namespace Mivezo.Game.Units.Slugs
         {
         }
 
-        /// <summary>
-        /// The units the damage reached.
-        /// </summary>
-        public List<UnitController> Damaged
-        {
-            get { return _damaged; }
-        }
-
         protected override void OnStart(object[] args)
         {
             Vector3 position = (Vector3)args[0];
