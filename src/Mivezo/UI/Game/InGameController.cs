@@ -16,8 +16,8 @@ namespace Mivezo.UI.Game
     /// <summary>
     /// The screens of a mission being played: the HUD, the pause panel of the level's kind
     /// (survival, tutorial or campaign), and the panel of its end (won, failed, or the survival
-    /// run's results). A pause stops the game's time until it is resumed; restart, map and main
-    /// menu leave the mission, after the confirm popup when one is registered.
+    /// run's results). A pause stops the game's time until it is resumed; the map leaves the
+    /// mission, after the confirm popup when one is registered.
     /// </summary>
     public class InGameController : UIController<InGameView>
     {
@@ -78,9 +78,7 @@ namespace Mivezo.UI.Game
         {
             View.OnPauseEvent += Pause;
             View.OnResumeEvent += Resume;
-            View.OnRestartEvent += OnRestart;
             View.OnMapEvent += OnMap;
-            View.OnMainMenuEvent += OnMainMenu;
             MivezoSceneController.OnBackEvent += OnBack;
         }
 
@@ -94,9 +92,7 @@ namespace Mivezo.UI.Game
             }
             View.OnPauseEvent -= Pause;
             View.OnResumeEvent -= Resume;
-            View.OnRestartEvent -= OnRestart;
             View.OnMapEvent -= OnMap;
-            View.OnMainMenuEvent -= OnMainMenu;
         }
 
         /// <summary>
@@ -185,22 +181,10 @@ namespace Mivezo.UI.Game
             Time.timeScale = 1f;
         }
 
-        private void OnRestart()
-        {
-            DonDestroyMonoSingleton<AnalyticsManager>.Instance.RestartLevel();
-            Confirm(() => SceneLoader.ReloadScene());
-        }
-
         private void OnMap()
         {
             ReportExit();
             Confirm(() => SceneLoader.LoadFromPrev<MapSceneController>(true));
-        }
-
-        private void OnMainMenu()
-        {
-            ReportExit();
-            Confirm(() => SceneLoader.LoadScene<MainSceneController>());
         }
 
         /// <summary>

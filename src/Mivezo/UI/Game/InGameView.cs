@@ -13,9 +13,7 @@ namespace Mivezo.UI.Game
     {
         public event Action OnPauseEvent;
         public event Action OnResumeEvent;
-        public event Action OnRestartEvent;
         public event Action OnMapEvent;
-        public event Action OnMainMenuEvent;
 
         [SerializeField]
         private GameObject _hud;
@@ -61,27 +59,11 @@ namespace Mivezo.UI.Game
             }
         }
 
-        private void OnBtnRestartClick()
-        {
-            if (OnRestartEvent != null)
-            {
-                OnRestartEvent();
-            }
-        }
-
         private void OnBtnMapClick()
         {
             if (OnMapEvent != null)
             {
                 OnMapEvent();
-            }
-        }
-
-        private void OnBtnMenuClick()
-        {
-            if (OnMainMenuEvent != null)
-            {
-                OnMainMenuEvent();
             }
         }
     }
