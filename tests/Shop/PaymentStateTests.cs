@@ -22,30 +22,30 @@ public class PaymentStateTests
         button.SetSate(PaymentButtonState.RecoverByAd);
         view.SetPrice(PaymentButtonCurrency.Ads, "0");
         Assert.Equal("Ads;", ShopObjects.ShownPrices(view));
-        Assert.True(Scene.Get<TextMesh>(view.RecoverState, "_freeTitle").gameObject.activeSelf);
-        Assert.False(Scene.Get<TextMesh>(view.RecoverState, "_title").gameObject.activeSelf);
+        Assert.True(Scene.Get<TextMesh>(view.CurrentState, "_freeTitle").gameObject.activeSelf);
+        Assert.False(Scene.Get<TextMesh>(view.CurrentState, "_title").gameObject.activeSelf);
 
         // A plain recover goes back to the priced title.
         button.SetSate(PaymentButtonState.Recover);
         view.SetPrice(PaymentButtonCurrency.Coins, "30");
         Assert.Equal("Coins 30;", ShopObjects.ShownPrices(view));
-        Assert.False(Scene.Get<TextMesh>(view.RecoverState, "_freeTitle").gameObject.activeSelf);
+        Assert.False(Scene.Get<TextMesh>(view.CurrentState, "_freeTitle").gameObject.activeSelf);
 
         button.SetSate(PaymentButtonState.Level2);
         view.SetPrice(PaymentButtonCurrency.Gems, "4");
         Assert.Equal("Gems 4;", ShopObjects.ShownPrices(view));
-        Assert.True(Scene.Get<GameObject>(view.UpgradeState, "_upgradeRoot").activeSelf);
-        Assert.False(Scene.Get<GameObject>(view.UpgradeState, "_maxUpgradeRoot").activeSelf);
+        Assert.True(Scene.Get<GameObject>(view.CurrentState, "_upgradeRoot").activeSelf);
+        Assert.False(Scene.Get<GameObject>(view.CurrentState, "_maxUpgradeRoot").activeSelf);
 
         // The last level shows the maxed marker and takes no more taps.
         button.SetSate(PaymentButtonState.Level5);
-        Assert.True(Scene.Get<GameObject>(view.UpgradeState, "_maxUpgradeRoot").activeSelf);
-        Assert.False(Scene.Get<GameObject>(view.UpgradeState, "_upgradeRoot").activeSelf);
-        Assert.False(view.UpgradeState.GetComponent<BoxCollider>().enabled);
+        Assert.True(Scene.Get<GameObject>(view.CurrentState, "_maxUpgradeRoot").activeSelf);
+        Assert.False(Scene.Get<GameObject>(view.CurrentState, "_upgradeRoot").activeSelf);
+        Assert.False(view.CurrentState.GetComponent<BoxCollider>().enabled);
 
         button.SetSate(PaymentButtonState.UpgradeLocked);
         view.SetLockedText("Unlock at 2.5");
-        GameObject locked = Scene.Get<GameObject>(view.UpgradeState, "_lockedRoot");
+        GameObject locked = Scene.Get<GameObject>(view.CurrentState, "_lockedRoot");
         Assert.True(locked.activeSelf);
         Assert.Equal("Unlock at 2.5", locked.GetComponentInChildren<TextMesh>().text);
 

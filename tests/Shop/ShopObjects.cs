@@ -147,7 +147,7 @@ internal static class ShopObjects
     public static string ShownPrices(PaymentButtonView view)
     {
         string shown = string.Empty;
-        foreach (AbstractPaymentState state in new AbstractPaymentState[] { view.BuyState, view.RecoverState, view.UpgradeState })
+        foreach (AbstractPaymentState state in view.GetComponentsInChildren<AbstractPaymentState>(true))
         {
             shown += ShownPrices(state);
         }

@@ -24,21 +24,6 @@ namespace Mivezo.UI.Shops
 
         public event Action OnClickEvent;
 
-        public BuyPaymentState BuyState
-        {
-            get { return _buyState; }
-        }
-
-        public RecoverPaymentState RecoverState
-        {
-            get { return _recoverState; }
-        }
-
-        public UpgradePaymentState UpgradeState
-        {
-            get { return _upgradeState; }
-        }
-
         /// <summary>
         /// The state shown now; null while hidden.
         /// </summary>
