@@ -198,6 +198,8 @@ namespace CytaVan
             Manager.RaisePrevTarget();
         }
 
+        // The tilt, item and minimap actions of the strategies have no listener anywhere in the game,
+        // so they do nothing.
         protected void Use_OnAccelMoveLeft()
         {
         }
