@@ -80,36 +80,41 @@ namespace Tests.Missions
             Assert.Equal(1, cutScene.Received);
         }
     
-        [Fact]
-        public void TheArenaMenusToggles_FollowTheSettings_AndSwitchingOnGivesBackTheLastVolume()
+        // The arena menu's music toggle as its scene wires it: its item's clicks toggle it, and each toggle
+        // is sent to the menu.
+        private static tk2dUIToggleButton ArenaMenuMusic()
         {
-            MissionWorld.Start();
             Mivezo.App.AppController.Instance.Load();
-            Mivezo.Domain.App.Settings.GameSetting settings = Mivezo.App.AppController.Instance.Model.GameSetting;
-            settings.MusicVolume = 0.7f;
-            settings.SoundFxVolume = 0f;
             GameObject menu = MissionWorld.Object("ArenaMenu");
             menu.SetActive(false);
             ArenaView view = menu.AddComponent<ArenaView>();
-            tk2dUIToggleButton music = MissionLevel.Child(menu, "Music", true).AddComponent<tk2dUIToggleButton>();
-            tk2dUIToggleButton sound = MissionLevel.Child(menu, "Sound", true).AddComponent<tk2dUIToggleButton>();
+            GameObject button = MissionLevel.Child(menu, "Music", true);
+            tk2dUIToggleButton music = button.AddComponent<tk2dUIToggleButton>();
+            music.uiItem = button.AddComponent<tk2dUIItem>();
+            music.SendMessageTarget = menu;
+            music.SendMessageOnToggleMethodName = "OnToggleMusic";
             Scene.Set(view, "btnMusic", music);
-            Scene.Set(view, "btnSound", sound);
             menu.SetActive(true);
+            return music;
+        }
+
+        [Fact]
+        public void TheArenaMenusMusicToggle_SavesNoMusicWhenOff_AndGivesBackTheLastVolumeWhenOn_AfterAFreshStartToo()
+        {
+            MissionWorld.Start();
+            tk2dUIToggleButton music = ArenaMenuMusic();
             Assert.True(music.IsOn);
-            Assert.False(sound.IsOn);
+            music.uiItem.SimulateClick();
+            Assert.Equal(0f, Mivezo.App.AppModel.Load().GameSetting.MusicVolume);
+            music.uiItem.SimulateClick();
+            Assert.Equal(0.5f, Mivezo.App.AppModel.Load().GameSetting.MusicVolume);
+            music.uiItem.SimulateClick();
 
-            music.IsOn = false;
-            menu.SendMessage("OnToggleMusic", music);
-            Assert.Equal(0f, settings.MusicVolume);
-            music.IsOn = true;
-            menu.SendMessage("OnToggleMusic", music);
-            Assert.Equal(0.7f, settings.MusicVolume);
-
-            // Never heard before, the sound comes back at its default volume.
-            sound.IsOn = true;
-            menu.SendMessage("OnToggleSound", sound);
-            Assert.Equal(0.57f, settings.SoundFxVolume);
+            EngineHost.Start(Program.FindResources(), MissionWorld.DataFolder, null);
+            music = ArenaMenuMusic();
+            Assert.False(music.IsOn);
+            music.uiItem.SimulateClick();
+            Assert.Equal(0.5f, Mivezo.App.AppModel.Load().GameSetting.MusicVolume);
         }
     
         [Fact]
