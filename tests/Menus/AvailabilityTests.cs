@@ -83,33 +83,34 @@ public class AvailabilityTests
     }
 
     [Fact]
-    public void TheDuelLobbyOpensOnlyWithATicket_ATicketIsSpentOnce_AndTheWaitGivesTen()
+    public void TheDuelLobbyOpensOnlyWithATicket_EachSpendsOneFromTheWallet_AndTheWaitGivesTen()
     {
-        AppModel model = MenusHost.Start();
+        MenusHost.Start();
         using (LocalWebServer server = new LocalWebServer(Encoding.UTF8.GetBytes("ok")))
         {
             EngineHost.SetWebServer("127.0.0.1", server.Port);
-            model.Wallet.Ticket = 1;
-            MultiplayerMenuView view = MultiplayerMenu();
-            MenusHost.Frames(2);
-            Assert.True(NextIsOn(view));
+            // The new player's three tickets: each Next spends one, saved, and the menu opened again shows the rest.
+            MultiplayerMenuView view;
+            for (int tickets = 3; tickets > 0; tickets--)
+            {
+                view = MultiplayerMenu();
+                MenusHost.Frames(2);
+                Assert.Equal(tickets.ToString(), view.infoCount[0].text);
+                Assert.True(NextIsOn(view));
+                view.gameObject.SendMessage("OnBtnNextClick");
+                Assert.True(view._lobby.activeSelf);
+                Assert.False(view.gameObject.activeSelf);
+                Assert.Equal(tickets - 1, AppModel.Load().Wallet.Ticket);
+                MenusHost.Go<MainSceneController>();
+            }
 
-            view.gameObject.SendMessage("OnBtnNextClick");
-            Assert.True(view._lobby.activeSelf);
-            Assert.False(view.gameObject.activeSelf);
-            Assert.Equal(0f, view.CurTicketCount);
-            Assert.False(NextIsOn(view));
-            Assert.Equal("0", view.infoCount[0].text);
-
-            // With no ticket left the wait starts; once its date has passed, ten tickets come.
-            model.Wallet.Ticket = 0;
-            MenusHost.Go<MainSceneController>();
+            // With no ticket left Next stays off and the wait starts; once its date has passed, ten tickets come.
             view = MultiplayerMenu();
             Assert.False(NextIsOn(view));
             Assert.True(view.TicketsNoEnough.activeSelf);
             PlayerPrefs.SetString("NextTicketsDate", DateTime.Now.AddMinutes(-1).ToString());
             MenusHost.Frames(11);
-            Assert.Equal(10, model.Wallet.Ticket);
+            Assert.Equal(10, AppModel.Load().Wallet.Ticket);
             Assert.Equal(10f, view.CurTicketCount);
             Assert.True(NextIsOn(view));
 

@@ -55,6 +55,7 @@ namespace Mivezo.UI.SurvivalMenu
 
         private void OnBtnNext()
         {
+            AppController.Instance.Model.Wallet.Ticket--;
             View._lobby.SetActive(true);
             this.gameObject.SetActive(false);
         }
