@@ -6,6 +6,7 @@ using CytaVan.Plugins;
 using Mivezo.App;
 using Mivezo.Domain.Shops;
 using Mivezo.InAppPurchases;
+using Mivezo.UI.Shops;
 using UnityEngine;
 using Xunit;
 
@@ -13,49 +14,55 @@ using Xunit;
 public class InAppPurchaseTests
 {
     private const string GoldPack = "com.cytavan.mivezo.gold_1";
+    private const string GemsPack = "com.cytavan.mivezo.gems_1";
 
-    // The app with its purchase context connected to the store, the store's prices and the game
-    // store's amounts for the gold pack, and the receipt checker listening.
+    // The app with its purchase context connected to
+    // the store, the store's prices and the game store's amounts for the first gold and gem packs,
+    // and the receipt checker listening.
     private static AppModel StartStore(List<string> log)
     {
         AppModel model = ShopObjects.StartApp();
         Application.logMessageReceived += (message, stack, type) => log.Add(message);
         BillingHost.SetPrice(GoldPack, 0.99f, "USD", "$0.99");
+        BillingHost.SetPrice(GemsPack, 1.99f, "USD", "$1.99");
+        BillingHost.SetPrice(InApps.MULTIPLIER_SUBSCRIPTION, 4.99f, "USD", "$4.99");
         DonDestroyMonoSingleton<AnalyticsManager>.Instance.ToString();
         MivezoPurchaseContext context = DonDestroyMonoSingleton<MivezoPurchaseContext>.Instance;
         context.UpdateGoldsFromPlayFab(new Dictionary<string, ItemDesc>
         {
-            { GoldPack, new ItemDesc { goldPrice = 1000, gemPrice = 0 } }
+            { GoldPack, new ItemDesc { goldPrice = 1000, gemPrice = 0 } },
+            { GemsPack, new ItemDesc { goldPrice = -1, gemPrice = 50 } }
         });
         EngineHost.RunFrames(3, 0.1f);
         return model;
     }
 
+    private static string Text(Component card, string label)
+    {
+        return Scene.Get<TextMesh>(card, label).text;
+    }
+
     [Fact]
-    public void BuyingWithMoneyUnpaidGrantsNothing_PaidGrantsTheRewardOnce()
+    public void AStoreRowShowsItsPacks_AndACardBuysItsPackOnlyWhenPaid_Once()
     {
         List<string> log = new List<string>();
         AppModel model = StartStore(log);
-        MivezoPurchaseContext context = DonDestroyMonoSingleton<MivezoPurchaseContext>.Instance;
-        int gold = model.Wallet.Gold;
-        int successes = 0;
-        Assert.Equal("$0.99", context.GetFormattedPrice(GoldPack));
+        InAppItemController gold = ShopObjects.InAppLine(InAppPurchase.InAppCategory.Coins, 4)[0];
+        InAppItemController gems = ShopObjects.InAppLine(InAppPurchase.InAppCategory.Gems, 3)[0];
+        int coins = model.Wallet.Gold;
+        Assert.Equal("$0.99 1000", Text(gold, "_price") + " " + Text(gold, "_amount"));
+        Assert.Equal("$1.99 50", Text(gems, "_price") + " " + Text(gems, "_amount"));
 
-        context.PurchaseProduct(GoldPack, () => successes++);
+        Scene.Get<tk2dButton>(gold, "_buyButton").SimulateClick();
         EngineHost.RunFrames(5, 0.1f);
-        Assert.Equal(gold, model.Wallet.Gold);
-        Assert.Equal(0, successes);
-        Assert.False(context.IsPurchasing());
+        Assert.Equal(coins, model.Wallet.Gold);
+        Assert.False(DonDestroyMonoSingleton<MivezoPurchaseContext>.Instance.IsPurchasing());
 
         BillingHost.PayPurchases(true);
         AppsFlyer.ReceiptsValid = true;
-        context.PurchaseProduct(GoldPack, () => successes++);
-        EngineHost.RunFrames(5, 0.1f);
-        Assert.Equal(gold + 1000, model.Wallet.Gold);
-        Assert.Equal(1, successes);
-
-        EngineHost.RunFrames(10, 0.1f);
-        Assert.Equal(gold + 1000, model.Wallet.Gold);
+        Scene.Get<tk2dButton>(gold, "_buyButton").SimulateClick();
+        EngineHost.RunFrames(15, 0.1f);
+        Assert.Equal(coins + 1000, model.Wallet.Gold);
         Assert.Empty(BillingHost.OwnedPurchases);
     }
 
@@ -93,20 +100,23 @@ public class InAppPurchaseTests
     }
 
     [Fact]
-    public void TheSubscriptionBoughtWithMoneyTurnsTheMultiplierOn()
+    public void TheMultiplierCardBuysItOnlyWhenPaid()
     {
         List<string> log = new List<string>();
         AppModel model = StartStore(log);
-        MivezoPurchaseContext context = DonDestroyMonoSingleton<MivezoPurchaseContext>.Instance;
-        SubscriptionManager.Instance.Init();
+        SubscriptionItemView card = ShopObjects.SubscriptionCard();
+        GameObject button = Scene.Get<GameObject>(card, "_button");
+        Assert.Equal("$4.99", Text(card, "_buttonAvailableText"));
+
+        button.GetComponent<tk2dButton>().SimulateClick();
+        EngineHost.RunFrames(5, 0.1f);
+        Assert.Equal(1, model.ShopModel.AvailableMultiplier);
+
         BillingHost.PayPurchases(true);
         AppsFlyer.ReceiptsValid = true;
-
-        context.PurchaseProduct(InApps.MULTIPLIER_SUBSCRIPTION);
+        button.GetComponent<tk2dButton>().SimulateClick();
         EngineHost.RunFrames(5, 0.1f);
-
         Assert.Equal(2, model.ShopModel.AvailableMultiplier);
-        Assert.Equal(SubscriptionItemState.ACTIVATE, SubscriptionManager.Instance.Subscriptions[InApps.MULTIPLIER_SUBSCRIPTION].State);
-        Assert.Single(BillingHost.OwnedPurchases);
+        Assert.False(Scene.Get<GameObject>(card, "_buttonBuy").activeSelf);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using CytaVan.InAppPurchases;
 using CytaVan.UI;
 using Mivezo.App;
 using Mivezo.Graphic.Facades;
@@ -15,17 +16,18 @@ using UnityEngine;
 // four price buttons and their price labels, the fields set as the scene sets them.
 internal static class ShopObjects
 {
-    public static string StartEngine()
+    public static string StartEngine(string data = null)
     {
-        string data = Path.Combine(Path.GetTempPath(), "shop-test-" + Path.GetRandomFileName());
+        data = data ?? Path.Combine(Path.GetTempPath(), "shop-test-" + Path.GetRandomFileName());
         EngineHost.Start(Program.FindResources(), data, null);
         return data;
     }
 
-    // The app as the splash scene starts it: a fresh engine, then the model loaded.
-    public static AppModel StartApp()
+    // The app as the splash scene starts it: a fresh engine (on a fresh data folder unless one is
+    // given), then the model loaded.
+    public static AppModel StartApp(string data = null)
     {
-        StartEngine();
+        StartEngine(data);
         AppController.Instance.Load();
         return AppController.Instance.Model;
     }
@@ -171,6 +173,61 @@ internal static class ShopObjects
             }
         }
         return shown;
+    }
+
+    // A row of the in-app store as the store holds it: the line and its card's prefab, with the
+    // title, price and amount labels, the best seller badge and the buy button.
+    public static InAppItemController[] InAppLine(InAppPurchase.InAppCategory category, int count)
+    {
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/UI/Shop/InApp" + category);
+        prefab.SetActive(true);
+        InAppItemController card = prefab.AddComponent<InAppItemController>();
+        foreach (string label in new[] { "_title", "_price", "_amount" })
+        {
+            Scene.Set(card, label, Label(prefab, label.Substring(1)));
+        }
+        Scene.Set(card, "_bestSellerBadge", Child(prefab, "bestSeller"));
+        Scene.Set(card, "_buyButton", Child(prefab, "btnBuy").AddComponent<tk2dButton>());
+
+        GameObject go = new GameObject("InAppLine");
+        go.SetActive(false);
+        InAppLineController line = go.AddComponent<InAppLineController>();
+        Scene.Set(line, "_itemPrefab", prefab);
+        Scene.Set(line, "_count", count);
+        Scene.Set(line, "_category", category);
+        go.SetActive(true);
+        return go.GetComponentsInChildren<InAppItemController>();
+    }
+
+    // A subscription card as the store holds it: its labels and marks, the buy part with the
+    // button (its click sent to the card) and the unavailable button, each with its price.
+    public static SubscriptionItemView SubscriptionCard()
+    {
+        GameObject go = new GameObject("SubscriptionItem");
+        go.SetActive(false);
+        SubscriptionItemView view = go.AddComponent<SubscriptionItemView>();
+        foreach (string label in new[] { "_lblType", "_lblBondType", "_lblDescription", "_timerText" })
+        {
+            Scene.Set(view, label, Label(go, label.Substring(1)));
+        }
+        foreach (string part in new[] { "_image", "_timer", "_acquired", "_saleBadge", "_bestSellerBadge" })
+        {
+            Scene.Set(view, part, Child(go, part.Substring(1)));
+        }
+        GameObject buy = Child(go, "buttonBuy");
+        Scene.Set(view, "_buttonBuy", buy);
+        foreach (string button in new[] { "_button", "_buttonUnavailable" })
+        {
+            GameObject part = Child(buy, button.Substring(1));
+            Scene.Set(view, button, part);
+            Scene.Set(view, button == "_button" ? "_buttonAvailableText" : "_buttonUnavailableText", Label(part, "lblPrice"));
+        }
+        tk2dButton click = Scene.Get<GameObject>(view, "_button").AddComponent<tk2dButton>();
+        click.targetObject = go;
+        click.messageName = "OnBuy";
+        go.AddComponent<SubscriptionItemController>();
+        go.SetActive(true);
+        return view;
     }
 
     // The app started as the splash scene starts it, its scenes filled as the host fills them, and

@@ -5,6 +5,7 @@ using DG.Tweening.Plugins.Options;
 using CytaVan.Core;
 using CytaVan.UI;
 using DG.Tweening;
+using CytaVan.InAppPurchases;
 namespace Mivezo.UI.Shops {
 	public class InAppLineController : UIController<UIView>
 	{
@@ -14,6 +15,8 @@ namespace Mivezo.UI.Shops {
 		GameObject _itemPrefab;
 		[SerializeField]
 		float _itemWidth;
+		[SerializeField]
+		InAppPurchase.InAppCategory _category;
 		
 		List<InAppItemController> _items;
 		
@@ -22,6 +25,8 @@ namespace Mivezo.UI.Shops {
 			// Without a prefab _items stays null, and GetItem then throws.
 			if (_itemPrefab == null) return;
 			_items = new List<InAppItemController>();
+			// The row's cards show the products of its category, in the order InApps lists them.
+			List<InAppPurchase> inapps = InApps.ALL_INAPPS.FindAll(obj => obj.Category == _category);
 			for(int i = 0; i < _count; i++)
 			{
 				var item = GameObject.Instantiate(_itemPrefab) as GameObject;
@@ -30,6 +35,7 @@ namespace Mivezo.UI.Shops {
 				// at -100, 0 and 100.
 				item.transform.localPosition = new Vector3(_itemWidth * (i - _count / 2f + 0.5f), 0, 0);
 				_items.Add(item.GetComponent<InAppItemController>());
+				GetItem(i).ApplyModel(inapps[i]);
 			}
 		}
 		

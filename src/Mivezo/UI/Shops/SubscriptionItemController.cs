@@ -31,6 +31,12 @@ namespace Mivezo.UI.Shops {
 			View.RefreshState();
 		}
 
+		protected override void OnCreate()
+		{
+			// The card sells the subscription that the manager holds.
+			ApplyModel(InApps.ALL_INAPPS.Find(obj => DonDestroyMonoSingleton<SubscriptionManager>.Instance.Subscriptions.ContainsKey(obj.ProductID)));
+		}
+
 		protected override void _OnEnable()
 		{
 			OnSuccess += OnSuccessEvent;

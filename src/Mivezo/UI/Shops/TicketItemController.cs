@@ -5,6 +5,7 @@ using CytaVan.Core;
 using CytaVan.UI;
 using DG.Tweening;
 using Mivezo.InAppPurchases;
+using CytaVan.InAppPurchases;
 using Mivezo.App;
 using Mivezo.Domain.Shops;
 
@@ -12,6 +13,13 @@ namespace Mivezo.UI.Shops {
 	public class TicketItemController : UIController<TicketItemView> 
 		{
 		TicketItem _model;
+
+		protected override void OnCreate()
+		{
+			// The card sells the ticket pack.
+			InAppPurchase inapp = InApps.ALL_INAPPS.Find(obj => obj.ProductID == InApps.MULTIPLAYER_TICKETS);
+			ApplyModel(new TicketItem(inapp.TitleLocalizationKey, string.Format("+{0}", InApps.TICKETS_IN_PACK), inapp.ProductID));
+		}
 
 		protected override void _OnEnable()
 		{
@@ -33,7 +41,6 @@ namespace Mivezo.UI.Shops {
 
 		void OnBuy()
 		{
-			// Buying before ApplyModel has run throws, because _model is still null.
 			DonDestroyMonoSingleton<MivezoPurchaseContext>.Instance.PurchaseProduct(_model.SKU);
 		}
 	}
