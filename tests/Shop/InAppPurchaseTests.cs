@@ -16,12 +16,12 @@ public class InAppPurchaseTests
     private const string GoldPack = "com.cytavan.mivezo.gold_1";
     private const string GemsPack = "com.cytavan.mivezo.gems_1";
 
-    // The app with its purchase context connected to
+    // The app (on a fresh data folder unless one is given) with its purchase context connected to
     // the store, the store's prices and the game store's amounts for the first gold and gem packs,
     // and the receipt checker listening.
-    private static AppModel StartStore(List<string> log)
+    private static AppModel StartStore(List<string> log, string data = null)
     {
-        AppModel model = ShopObjects.StartApp();
+        AppModel model = ShopObjects.StartApp(data);
         Application.logMessageReceived += (message, stack, type) => log.Add(message);
         BillingHost.SetPrice(GoldPack, 0.99f, "USD", "$0.99");
         BillingHost.SetPrice(GemsPack, 1.99f, "USD", "$1.99");
@@ -100,7 +100,7 @@ public class InAppPurchaseTests
     }
 
     [Fact]
-    public void TheMultiplierCardBuysItOnlyWhenPaid()
+    public void TheMultiplierCardBuysItOnlyWhenPaid_AndAtTheNextStartItIsStillOn()
     {
         List<string> log = new List<string>();
         AppModel model = StartStore(log);
@@ -118,5 +118,15 @@ public class InAppPurchaseTests
         EngineHost.RunFrames(5, 0.1f);
         Assert.Equal(2, model.ShopModel.AvailableMultiplier);
         Assert.False(Scene.Get<GameObject>(card, "_buttonBuy").activeSelf);
+
+        // The app closed and started again on its data.
+        string data = Application.persistentDataPath;
+        EngineHost.Quit();
+        model = StartStore(log, data);
+        card = ShopObjects.SubscriptionCard();
+        Assert.Equal(2, model.ShopModel.AvailableMultiplier);
+        Assert.Equal(SubscriptionItemState.ACTIVATE, SubscriptionManager.Instance.Subscriptions[InApps.MULTIPLIER_SUBSCRIPTION].State);
+        Assert.False(Scene.Get<GameObject>(card, "_buttonBuy").activeSelf);
+        Assert.True(Scene.Get<GameObject>(card, "_acquired").activeSelf);
     }
 }

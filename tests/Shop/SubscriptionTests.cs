@@ -10,8 +10,6 @@ using Xunit;
 [Collection("Engine")]
 public class SubscriptionTests
 {
-    private const string Multiplier = "com.cytavan.mivezo.2x_multiplier";
-
     private static int Now()
     {
         return (int)WWWUtils.ConvertToTimestamp(DateTime.Now);
@@ -26,20 +24,6 @@ public class SubscriptionTests
             Thread.Sleep(50);
             EngineHost.RunFrames(1, 0.05f);
         }
-    }
-
-    [Fact]
-    public void TheMultiplierBoughtDoublesRewards()
-    {
-        AppModel model = ShopObjects.StartApp();
-        SubscriptionManager manager = SubscriptionManager.Instance;
-        manager.Init();
-        Assert.Equal(SubscriptionItemState.AVAILABLE, manager.Subscriptions[Multiplier].State);
-
-        manager.OnSubscriptionPurchased(Multiplier, Now() + 90 * 86400);
-
-        Assert.Equal(2, model.ShopModel.AvailableMultiplier);
-        Assert.Equal(SubscriptionItemState.ACTIVATE, manager.Subscriptions[Multiplier].State);
     }
 
     [Fact]

@@ -12,10 +12,12 @@ namespace Mivezo.InAppPurchases {
   [AppSingleton]
   public class MivezoPurchaseContext : PurchaseContext<MivezoPurchaseContext> {
     /// <summary>
-    /// Subscribes in Start, so store data that arrives before Start is not applied.
+    /// Subscribes in Start, so store data that arrives before Start is not applied. The
+    /// subscriptions bought before are read back here, once, with the model loaded.
     /// </summary>
     private void Start( ) {
       DonDestroyMonoSingleton<PlayFabManager>.Instance.PlayFabStore.OnPlayFabStoreItemsGetSuccess += UpdateGoldsFromPlayFab;
+      DonDestroyMonoSingleton<SubscriptionManager>.Instance.Init( );
     }
 
     protected override List<InAppPurchase> GetInApps( ) {
