@@ -126,11 +126,10 @@ public class AvailabilityTests
     public void TicketsBoughtInTheDuelMenu_ShowOnlyOncePaid()
     {
         AppModel model = MenusHost.Start();
+        BillingHost.SetPrice("com.cytavan.mivezo.5mptickets", 0.99f, "USD", "$0.99");
         model.Wallet.Ticket = 0;
         PlayerPrefs.SetString("NextTicketsDate", DateTime.Now.AddMinutes(60).ToString());
         MenusHost.Go<MainSceneController>();
-        BillingHost.SetPrice("com.cytavan.mivezo.5mptickets", 0.99f, "USD", "$0.99");
-        CytaVan.Core.DonDestroyMonoSingleton<Mivezo.InAppPurchases.MivezoPurchaseContext>.Instance.ToString();
         MenusHost.Frames(3);
         MultiplayerMenuView view = MultiplayerMenu();
         Assert.Equal("$0.99", Scene.Get<TextMesh>(view, "_moneyText").text);

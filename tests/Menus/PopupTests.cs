@@ -62,9 +62,8 @@ public class PopupTests
     public void TheSubscriptionAnnouncementShowsItsPrice_AndBackTurnsItDown()
     {
         MenusHost.Start();
-        MenusHost.Go<MapSceneController>();
         BillingHost.SetPrice("com.cytavan.mivezo.2x_multiplier", 4.99f, "USD", "$4.99");
-        CytaVan.Core.DonDestroyMonoSingleton<Mivezo.InAppPurchases.MivezoPurchaseContext>.Instance.ToString();
+        MenusHost.Go<MapSceneController>();
         MenusHost.Frames(3);
         PopupSubscriptionAnnouncementView popup = Popup<PopupSubscriptionAnnouncementView>();
         TextMesh price = MenusHost.Child(popup.gameObject, "lblPrice").AddComponent<TextMesh>();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CytaVan.Core;
 using CytaVan.Core.PlayFab;
 using CytaVan.InAppPurchases;
-using CytaVan.Plugins;
 using Mivezo.App;
 using Mivezo.Domain.Shops;
 using Mivezo.InAppPurchases;
@@ -26,9 +25,7 @@ public class InAppPurchaseTests
         BillingHost.SetPrice(GoldPack, 0.99f, "USD", "$0.99");
         BillingHost.SetPrice(GemsPack, 1.99f, "USD", "$1.99");
         BillingHost.SetPrice(InApps.MULTIPLIER_SUBSCRIPTION, 4.99f, "USD", "$4.99");
-        DonDestroyMonoSingleton<AnalyticsManager>.Instance.ToString();
-        MivezoPurchaseContext context = DonDestroyMonoSingleton<MivezoPurchaseContext>.Instance;
-        context.UpdateGoldsFromPlayFab(new Dictionary<string, ItemDesc>
+        DonDestroyMonoSingleton<MivezoPurchaseContext>.Instance.UpdateGoldsFromPlayFab(new Dictionary<string, ItemDesc>
         {
             { GoldPack, new ItemDesc { goldPrice = 1000, gemPrice = 0 } },
             { GemsPack, new ItemDesc { goldPrice = -1, gemPrice = 50 } }

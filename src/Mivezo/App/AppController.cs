@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using CytaVan.Core;
 using CytaVan.Scene;
 using Mivezo.Domain.App.Settings;
@@ -27,6 +29,14 @@ namespace Mivezo.App
             // The announcement setting reads the shop model through this controller, so it comes
             // after the model is set.
             _model.StartObserving(AnnouncementSetting.Deserialize());
+            // The app's singletons, marked [AppSingleton], start with the app once its model is loaded.
+            foreach (Type type in typeof(AppController).Assembly.GetTypes())
+            {
+                if (!type.IsAbstract && type.IsDefined(typeof(AppSingletonAttribute), true))
+                {
+                    type.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy).GetValue(null, null);
+                }
+            }
         }
 
         /// <summary>
