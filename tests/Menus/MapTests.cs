@@ -1,7 +1,10 @@
+using System.Collections.Generic;
+using CytaVan.Core.Input.Window;
 using Mivezo.App;
 using Mivezo.Domain.Game.UI;
 using Mivezo.Scene;
 using Mivezo.Scene.Game;
+using Mivezo.UI.Game;
 using Mivezo.UI.MapMenu;
 using Mivezo.UI.Popup;
 using UnityEngine;
@@ -10,44 +13,84 @@ using Xunit;
 [Collection("Engine")]
 public class MapTests
 {
-    // A level of the map as the map scene holds it: its controller and view, its name and button.
-    private static LevelItemController Level(string levelName)
+    // A level of the map as the map scene holds it: its controller and view, its name, its button
+    // (sending its click to the level) and the remote's element on it.
+    internal static LevelItemController Level(string levelName, int order = 0)
     {
-        GameObject go = MenusHost.Object("Level " + levelName, typeof(LevelItemView), typeof(LevelItemController));
+        GameObject go = MenusHost.Object("Level " + levelName, typeof(LevelItemView), typeof(LevelItemController), typeof(InputWindowLevelElement));
+        LevelItemView view = go.GetComponent<LevelItemView>();
         Scene.Set(go.GetComponent<LevelItemController>(), "_levelName", levelName);
-        Scene.Set(go.GetComponent<LevelItemView>(), "_levelButton", MenusHost.Child(go, "btnLevel").AddComponent<tk2dButton>());
-        Scene.Set(go.GetComponent<LevelItemView>(), "_lockedState", MenusHost.Child(go, "Locked"));
+        tk2dButton button = MenusHost.Child(go, "btnLevel").AddComponent<tk2dButton>();
+        button.targetObject = go;
+        button.messageName = "OnBtnLevelClick";
+        Scene.Set(view, "_levelButton", button);
+        Scene.Set(view, "_lockedState", MenusHost.Child(go, "Locked"));
+        InputWindowLevelElement element = go.GetComponent<InputWindowLevelElement>();
+        Scene.Set(element, "_button", button);
+        Scene.Set(element, "_levelItemView", view);
+        Scene.Set(element, "_orderID", order);
+        Scene.Set(element, "_glows", new List<GameObject>());
         go.SetActive(true);
         return go.GetComponent<LevelItemController>();
     }
 
-    private static void Click(LevelItemController level)
+    internal static void Click(LevelItemController level)
     {
-        level.gameObject.SendMessage("OnBtnLevelClick", level.View.LevelButton);
+        level.View.LevelButton.SimulateClick();
         MenusHost.Frames(3);
     }
 
+    private static void Press(KeyCode key)
+    {
+        EngineHost.PressKey(key);
+        MenusHost.Frames(1);
+        EngineHost.ReleaseKey(key);
+        MenusHost.Frames(1);
+    }
+
     [Fact]
-    public void AnOpenLevelStartsWithItsMissionSet_ALockedOneDoesNot()
+    public void TheRemoteBrowsesTheLevelsAndTheirRewards_EnterGoesOnFromAnOpenLevelOnly()
     {
         AppModel model = MenusHost.Start();
-        model.GetLevelItemByLevelName("2.3").Status = LevelStatus.Unlocked;
+        model.GetLevelItemByLevelName("1.1").Status = LevelStatus.Completed;
+        model.GetLevelItemByLevelName("2.1").Status = LevelStatus.Unlocked;
+        new GameObject("InputWindowController").AddComponent<InputWindowController>();
         MenusHost.Go<MapSceneController>();
-        LevelItemController locked = Level("2.4");
-        LevelItemController open = Level("2.3");
+        GameObject rewards = MenusHost.Object("Rewards", typeof(RewardsView), typeof(RewardsController));
+        TextMesh coins = MenusHost.Child(rewards, "lblCoins").AddComponent<TextMesh>();
+        Scene.Set(rewards.GetComponent<RewardsView>(), "_coins", coins);
+        Scene.Set(rewards.GetComponent<RewardsView>(), "_gems", MenusHost.Child(rewards, "lblGems").AddComponent<TextMesh>());
+        rewards.SetActive(true);
+        LevelItemController first = Level("1.1", 0);
+        LevelItemController open = Level("2.1", 1);
+        LevelItemController locked = Level("3.1", 2);
+        InputWindowView map = MenusHost.Object("Map", typeof(InputWindowView)).GetComponent<InputWindowView>();
+        Scene.Set(map, "_elements", new List<InputWindowElement> { first.GetComponent<InputWindowLevelElement>(), open.GetComponent<InputWindowLevelElement>(), locked.GetComponent<InputWindowLevelElement>() });
+        map.gameObject.SetActive(true);
         MenusHost.Frames(1);
         Assert.True(locked.transform.Find("Locked").gameObject.activeSelf);
         Assert.False(open.transform.Find("Locked").gameObject.activeSelf);
 
-        Click(locked);
+        // The focus comes on the first level and its rewards are shown; the focus moves, the
+        // rewards follow and the camera comes over the level, and the player stays on the map.
+        Assert.Same(first, LevelItemController.SelectedLevel);
+        Assert.Equal("250", coins.text);
+        Press(KeyCode.DownArrow);
+        Assert.Same(open, LevelItemController.SelectedLevel);
+        Assert.Equal("300", coins.text);
+        Assert.Equal(open.transform.position.x, Camera.main.transform.position.x);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Assert.Same(locked, LevelItemController.SelectedLevel);
+        Assert.Equal("0", coins.text);
+        Press(KeyCode.UpArrow);
+        Assert.Same(open, LevelItemController.SelectedLevel);
         Assert.Equal("MapScene", MenusHost.ActiveScene);
-        Assert.NotEqual(typeof(QuietLawn_2_4), model.MissionSetting.Mission);
-        Assert.NotSame(locked, LevelItemController.SelectedLevel);
 
-        Click(open);
-        Assert.Equal(typeof(QuietLawn_2_3), model.MissionSetting.Mission);
+        Press(KeyCode.Return);
+        MenusHost.Frames(2);
+        Assert.Equal(typeof(QuietLawn_2_1), model.MissionSetting.Mission);
         Assert.Equal(new[] { "BaseLoadingScene", "BackpackScene" }, MenusHost.Loaded.GetRange(MenusHost.Loaded.Count - 2, 2).ToArray());
-        Assert.Same(open.Model, LevelItemController.SelectedLevel.Model);
     }
 
     [Fact]
@@ -74,6 +117,7 @@ public class MapTests
         MenusHost.Frames(1);
         Assert.False(go.activeSelf);
         Assert.True(level.View.enabled);
+        Click(level);
         Click(level);
         Assert.Equal("BackpackScene", MenusHost.LastLoaded);
     }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 using Mivezo.App;
 using Mivezo.Configuration;
+using Mivezo.Domain.Game.UI;
 using Mivezo.Domain.Shops;
 using Mivezo.Graphic.Facades;
 using Mivezo.Scene;
@@ -159,12 +160,9 @@ public class OfferTests
             EngineHost.SetWebServer("127.0.0.1", server.Port);
             CytaVan.Utils.CheckInternetService.Instance.ToString();
             CytaVan.Core.Ads.AdsManager.Instance.ToString();
+            model.GetLevelItemByLevelName("2.5").Status = LevelStatus.Unlocked;
             MenusHost.Go<MapSceneController>();
-            GameObject level = MenusHost.Object("Level 2.5", typeof(LevelItemView), typeof(LevelItemController));
-            Scene.Set(level.GetComponent<LevelItemController>(), "_levelName", "2.5");
-            level.SetActive(true);
-            LevelItemController.SelectLevelItem(level.GetComponent<LevelItemController>());
-            model.MissionSetting.Mission = typeof(QuietLawn_2_5);
+            LevelItemController level = MapTests.Level("2.5");
 
             GameObject go = MenusHost.Object("PopupOfferItemsForViewingAds", typeof(PopupOfferItemsForViewingAdsView), typeof(PopupOfferItemsForViewingAdsController));
             List<OfferedItemView> slots = new List<OfferedItemView>();
@@ -183,9 +181,13 @@ public class OfferTests
             go.SetActive(true);
             MenusHost.Frames(2);
 
-            // Level 2-5 offers Thresher and Arachnet at level 1, the light armor and Pronto; the
-            // slot left over shows nothing.
-            popup.Show();
+            // Going on from level 2-5 shows its offer: Thresher and Arachnet at level 1, the light
+            // armor and Pronto; the slot left over shows nothing.
+            MapTests.Click(level);
+            Assert.False(go.activeSelf);
+            MapTests.Click(level);
+            Assert.True(go.activeSelf);
+            Assert.Equal(typeof(QuietLawn_2_5), model.MissionSetting.Mission);
             string shown = string.Empty;
             foreach (OfferedItemView slot in slots)
             {

@@ -2,8 +2,10 @@ using System;
 using CytaVan.Core;
 using CytaVan.UI;
 using Mivezo.App;
+using Mivezo.Configuration;
 using Mivezo.Domain.Game.UI;
 using Mivezo.Scene;
+using Mivezo.UI.Popup;
 
 namespace Mivezo.UI.MapMenu
 {
@@ -62,17 +64,33 @@ namespace Mivezo.UI.MapMenu
         }
 
         /// <summary>
-        /// A locked level does not start. An open or completed one becomes the selected level and
-        /// the mission, and the player goes on to the backpack to take gear for it.
+        /// The first click on a level selects it: its rewards are shown and the camera comes over
+        /// it. A click on the level already selected, when it is open or completed, makes it the
+        /// mission and goes on: to the offer for watching an ad when the level has one, else to the
+        /// backpack to take gear for it. A locked level never goes on.
         /// </summary>
         private void OnLevelClick()
         {
-            if (_model == null || _model.Status == LevelStatus.Locked || _model.Scene == null)
+            if (_model == null || _model.Scene == null)
             {
                 return;
             }
-            SelectLevelItem(this);
+            if (_selectedLevel != this)
+            {
+                SelectLevelItem(this);
+                View.MoveCamera();
+                return;
+            }
+            if (_model.Status == LevelStatus.Locked)
+            {
+                return;
+            }
             MonoSingleton<AppController>.Instance.Model.MissionSetting.Mission = _model.Scene;
+            if (MonoSingleton<GameConfiguration>.Instance.OffersConfiguration.GetOffer(_model.Scene.Name) != null)
+            {
+                DonDestroyMonoSingleton<PopupManager>.Instance.GetRegisteredPopup<PopupOfferItemsForViewingAdsView>().Show();
+                return;
+            }
             SceneLoader.LoadScene<BackpackSceneController>();
         }
     }
