@@ -2,8 +2,11 @@ using System;
 using CytaVan.Core;
 using Mivezo.App;
 using Mivezo.Configuration;
+using Mivezo.Domain.Game.UI;
 using Mivezo.Domain.Game.HealthRestoration;
 using Mivezo.Domain.Shops;
+using Mivezo.Scene;
+using Mivezo.UI.MapMenu;
 using Mivezo.UI.Popup;
 using Mivezo.UI.Shops;
 using UnityEngine;
@@ -50,6 +53,32 @@ public class BackpackTests
         AppController.Instance.Load();
         Assert.Equal(SlugType.Thresher, AppController.Instance.Model.MissionSetting.AttackSlug.Type);
         Assert.Equal(AllyType.Pronto, AppController.Instance.Model.MissionSetting.Assistant.Type);
+    }
+
+    [Fact]
+    public void GoingOnFromLevel1_1_TheBackpackOpensOnTheLevelsRecommendations()
+    {
+        AppModel model = ShopObjects.StartAppWithScenes();
+        model.GetLevelItemByLevelName("1.1").Status = LevelStatus.Unlocked;
+        MenusHost.Go<MapSceneController>();
+        LevelItemController level = MapTests.Level("1.1");
+        MapTests.Click(level);
+        MapTests.Click(level);
+        MenusHost.Frames(3);
+
+        // Level 1-1 recommends Infurnus and health boosts; its gear can be changed and its special
+        // pack is not seen yet.
+        Assert.Equal("BackpackScene", MenusHost.ActiveScene);
+        BackpackController backpack = UnityEngine.Object.FindObjectOfType<BackpackController>();
+        string shown = string.Empty;
+        foreach (RecommendedItemView row in Scene.Get<GameObject>(backpack, "_contentRecommended").GetComponentsInChildren<RecommendedItemView>())
+        {
+            shown += Scene.Get<tk2dSprite>(row, "_itemPreview").GetSpriteName() + " " + Scene.Get<TextMesh>(row, "_level").text + ";";
+        }
+        Assert.Equal("icon_slug_infurnus 0/1;icon_consumable_healthincrease 1/5;", shown);
+        Assert.True(Scene.Get<GameObject>(backpack, "_arsenalButtonRoot").activeSelf);
+        Assert.True(Scene.Get<GameObject>(backpack, "_specialPacksButton").activeSelf);
+        Assert.True(Scene.Get<GameObject>(backpack, "_badgeForSpecialPacks").activeSelf);
     }
 
     [Fact]

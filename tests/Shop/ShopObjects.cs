@@ -184,10 +184,43 @@ internal static class ShopObjects
             {
                 Store();
             }
+            if (name == "BackpackScene")
+            {
+                Backpack();
+            }
         });
         AppController.Instance.Load();
         AppController.Instance.Model.MissionSetting.Mission = typeof(QuietLawn_2_1);
         return AppController.Instance.Model;
+    }
+
+    // The backpack as its scene holds it: its view and controller, the recommended and special
+    // packs tabs with their contents, the recommended row's prefab (kept out of play), the arena
+    // rivals' chooser, the arsenal and special packs buttons and the badges.
+    public static BackpackController Backpack()
+    {
+        GameObject go = new GameObject("Backpack");
+        go.SetActive(false);
+        go.AddComponent<BackpackView>();
+        BackpackController backpack = go.AddComponent<BackpackController>();
+        foreach (string tab in new[] { "Recommended", "SpecialPacks" })
+        {
+            tk2dUIScrollableArea scroll = Child(go, "scroll" + tab).AddComponent<tk2dUIScrollableArea>();
+            Scene.Set(backpack, "_scrollable" + tab, scroll);
+            Scene.Set(backpack, "_content" + tab, Child(scroll.gameObject, "content"));
+        }
+        GameObject prefabs = Child(go, "Prefabs");
+        prefabs.SetActive(false);
+        RecommendedItemView row = RecommendedRow();
+        row.transform.parent = prefabs.transform;
+        row.gameObject.AddComponent<RecommendedItemController>();
+        Scene.Set(backpack, "_recommendedItemPrefab", row.gameObject);
+        foreach (string part in new[] { "_arenaRivalsChoicePrefab", "_arsenalButtonRoot", "_specialPacksButton", "_badgeRecommended", "_badgeSpecialPacks", "_badgeForSpecialPacks", "_badgeForArsenal" })
+        {
+            Scene.Set(backpack, part, Child(go, part.Substring(1)));
+        }
+        go.SetActive(true);
+        return backpack;
     }
 
     // The shop's store as the shop scene holds it: its view and controllers, the tab buttons, and
