@@ -217,14 +217,12 @@ namespace Tests.Model
             setting.Mission = typeof(QuietLawn_2_1);
             setting.OfferedArmor = new ArmorItem(ArmorType.Light);
             setting.OfferedAttackSlug = new SlugItem(SlugType.Thresher, 1);
-
-            setting.Mission = typeof(QuietLawn_2_1);
-            Assert.NotNull(setting.OfferedArmor);
             Assert.Null(ModelHost.Relaunch(data).MissionSetting.OfferedArmor);
 
+            // A mission set anew, the same one too, starts without them.
             setting = AppController.Instance.Model.MissionSetting;
             setting.OfferedAttackSlug = new SlugItem(SlugType.Thresher, 1);
-            setting.Mission = typeof(QuietLawn_2_2);
+            setting.Mission = typeof(QuietLawn_2_1);
             Assert.Null(setting.OfferedAttackSlug);
         }
     }

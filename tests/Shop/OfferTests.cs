@@ -3,10 +3,12 @@ using System.Text;
 using Mivezo.App;
 using Mivezo.Configuration;
 using Mivezo.Domain.Game.UI;
+using Mivezo.Domain.Game.Units;
 using Mivezo.Domain.Shops;
 using Mivezo.Graphic.Facades;
 using Mivezo.Scene;
 using Mivezo.Scene.Game;
+using Mivezo.UI.Game;
 using Mivezo.UI.MapMenu;
 using Mivezo.UI.Popup;
 using Mivezo.UI.Shops;
@@ -151,10 +153,40 @@ public class OfferTests
         Assert.Equal(1000, model.Wallet.Gold);
     }
 
+    // The map's offer popup for an ad, with its five item slots.
+    private static GameObject OfferPopup(out List<OfferedItemView> slots)
+    {
+        GameObject go = MenusHost.Object("PopupOfferItemsForViewingAds", typeof(PopupOfferItemsForViewingAdsView), typeof(PopupOfferItemsForViewingAdsController));
+        slots = new List<OfferedItemView>();
+        for (int i = 0; i < 5; i++)
+        {
+            OfferedItemView slot = MenusHost.Child(go, "Item" + i).AddComponent<OfferedItemView>();
+            Scene.Set(slot, "_slug", MenusHost.Child(slot.gameObject, "slug").AddComponent<tk2dSprite>());
+            Scene.Set(slot, "_blaster", MenusHost.Child(slot.gameObject, "blaster").AddComponent<tk2dSprite>());
+            TextMesh force = MenusHost.Child(slot.gameObject, "lblForce").AddComponent<TextMesh>();
+            force.text = "-";
+            Scene.Set(slot, "_forceCount", force);
+            slots.Add(slot);
+        }
+        Scene.Set(go.GetComponent<PopupOfferItemsForViewingAdsView>(), "_items", slots);
+        go.SetActive(true);
+        MenusHost.Frames(2);
+        return go;
+    }
+
+    // The backpack's Start; the mission's scene holds its game controller, which builds Eli.
+    private static Humanoid PlayMission()
+    {
+        Object.FindObjectOfType<BackpackView>().gameObject.SendMessage("OnBtnStartClick");
+        MenusHost.Frames(4);
+        Assert.Equal("2_5_QuietLawn", MenusHost.ActiveScene);
+        return new GameObject("GameController").AddComponent<GameController>().Model.Eli;
+    }
+
     [Fact]
     public void TheOfferForAnAdShowsTheLevelsOfferedItems_AndTheAdGivesThemForTheMission()
     {
-        AppModel model = MenusHost.Start();
+        AppModel model = ShopObjects.StartAppWithScenes();
         using (LocalWebServer server = new LocalWebServer(Encoding.UTF8.GetBytes("ok")))
         {
             EngineHost.SetWebServer("127.0.0.1", server.Port);
@@ -164,22 +196,8 @@ public class OfferTests
             MenusHost.Go<MapSceneController>();
             LevelItemController level = MapTests.Level("2.5");
 
-            GameObject go = MenusHost.Object("PopupOfferItemsForViewingAds", typeof(PopupOfferItemsForViewingAdsView), typeof(PopupOfferItemsForViewingAdsController));
-            List<OfferedItemView> slots = new List<OfferedItemView>();
-            for (int i = 0; i < 5; i++)
-            {
-                OfferedItemView slot = MenusHost.Child(go, "Item" + i).AddComponent<OfferedItemView>();
-                Scene.Set(slot, "_slug", MenusHost.Child(slot.gameObject, "slug").AddComponent<tk2dSprite>());
-                Scene.Set(slot, "_blaster", MenusHost.Child(slot.gameObject, "blaster").AddComponent<tk2dSprite>());
-                TextMesh force = MenusHost.Child(slot.gameObject, "lblForce").AddComponent<TextMesh>();
-                force.text = "-";
-                Scene.Set(slot, "_forceCount", force);
-                slots.Add(slot);
-            }
-            PopupOfferItemsForViewingAdsView popup = go.GetComponent<PopupOfferItemsForViewingAdsView>();
-            Scene.Set(popup, "_items", slots);
-            go.SetActive(true);
-            MenusHost.Frames(2);
+            List<OfferedItemView> slots;
+            GameObject go = OfferPopup(out slots);
 
             // Going on from level 2-5 shows its offer: Thresher and Arachnet at level 1, the light
             // armor and Pronto; the slot left over shows nothing.
@@ -207,6 +225,24 @@ public class OfferTests
             Assert.Equal(ArmorType.Light, model.MissionSetting.OfferedArmor.Type);
             Assert.Equal(AllyType.Pronto, model.MissionSetting.OfferedAssistant.Type);
             Assert.Equal("BackpackScene", MenusHost.ActiveScene);
+
+            // The mission's Eli carries them in his own slugs' place.
+            Humanoid eli = PlayMission();
+            Assert.Equal(1, eli.GetSlug(SlugType.Thresher).Level);
+            Assert.NotNull(eli.GetSlug(SlugType.Arachnet));
+            Assert.Null(eli.GetSlug(SlugType.Infurnus));
+
+            // The next mission, on the same level with its offer turned down, takes his own.
+            MenusHost.Go<MapSceneController>();
+            level = MapTests.Level("2.5");
+            go = OfferPopup(out slots);
+            MapTests.Click(level);
+            MapTests.Click(level);
+            go.SendMessage("OnBtnDeclineClick");
+            MenusHost.Frames(3);
+            eli = PlayMission();
+            Assert.Null(eli.GetSlug(SlugType.Thresher));
+            Assert.NotNull(eli.GetSlug(SlugType.Infurnus));
         }
     }
 

@@ -15,8 +15,9 @@ namespace Mivezo.UI.Game
 {
     /// <summary>
     /// The mission being played: it builds the mission's model, the player's humanoid (Eli) with the
-    /// blaster, armour and slugs of the mission setting and the blaster's own Flopper, and keeps the
-    /// mission's state: played, showing a cut scene, won or failed.
+    /// blaster, armour and slugs of the mission setting (those taken for an ad in their slots' place)
+    /// and the blaster's own Flopper, and keeps the mission's state: played, showing a cut scene, won
+    /// or failed.
     /// </summary>
     public class GameController : MonoBehaviour
     {
@@ -108,18 +109,19 @@ namespace Mivezo.UI.Game
             {
                 return eli;
             }
+            // An item taken for watching an ad takes its slot's place for the mission.
             MissionSetting setting = appModel.MissionSetting;
-            BlasterItem blaster = setting.Blaster;
+            BlasterItem blaster = setting.OfferedBlaster ?? setting.Blaster;
             if (blaster != null && blaster.Type != BlasterType.None)
             {
                 eli.SetBlaster(configuration.BlasterConfigManager.GetBlasterParams(blaster.Type, blaster.Level), blaster.Type);
             }
-            ArmorItem armor = setting.Armor;
+            ArmorItem armor = setting.OfferedArmor ?? setting.Armor;
             if (armor != null && armor.Type != ArmorType.None)
             {
                 eli.SetArmor(configuration.ArmorConfigManager.GetArmorParams(armor.Type, armor.Level));
             }
-            foreach (SlugItem slug in new[] { setting.AttackSlug, setting.DefenceSlug, setting.SpecialSlug })
+            foreach (SlugItem slug in new[] { setting.OfferedAttackSlug ?? setting.AttackSlug, setting.OfferedDefenceSlug ?? setting.DefenceSlug, setting.OfferedSpecialSlug ?? setting.SpecialSlug })
             {
                 if (slug != null && slug.Type != SlugType.None)
                 {

@@ -54,11 +54,9 @@ namespace Mivezo.Domain.App.Settings
             }
             set
             {
-                // The items offered hold only for the mission they were taken for.
-                if ((value != null ? value.Name : string.Empty) != _mission)
-                {
-                    ClearOffered();
-                }
+                // The items offered hold only for the trip they were taken for: a mission set
+                // anew, the same level again too, starts without them.
+                ClearOffered();
                 _missionType = value;
                 _mission = value != null ? value.Name : string.Empty;
                 CommitAndNotify();
