@@ -63,6 +63,7 @@ public class MapTests
         rewards.SetActive(true);
         LevelItemController first = Level("1.1", 0);
         LevelItemController open = Level("2.1", 1);
+        open.transform.position = new Vector3(5f, 0f, 0f);
         LevelItemController locked = Level("3.1", 2);
         InputWindowView map = MenusHost.Object("Map", typeof(InputWindowView)).GetComponent<InputWindowView>();
         Scene.Set(map, "_elements", new List<InputWindowElement> { first.GetComponent<InputWindowLevelElement>(), open.GetComponent<InputWindowLevelElement>(), locked.GetComponent<InputWindowLevelElement>() });
@@ -78,7 +79,7 @@ public class MapTests
         Press(KeyCode.DownArrow);
         Assert.Same(open, LevelItemController.SelectedLevel);
         Assert.Equal("300", coins.text);
-        Assert.Equal(open.transform.position.x, Camera.main.transform.position.x);
+        Assert.Equal(5f, Camera.main.transform.position.x);
         Press(KeyCode.DownArrow);
         Press(KeyCode.Return);
         Assert.Same(locked, LevelItemController.SelectedLevel);
