@@ -191,7 +191,6 @@ public class OfferTests
         {
             EngineHost.SetWebServer("127.0.0.1", server.Port);
             CytaVan.Utils.CheckInternetService.Instance.ToString();
-            CytaVan.Core.Ads.AdsManager.Instance.ToString();
             model.GetLevelItemByLevelName("2.5").Status = LevelStatus.Unlocked;
             MenusHost.Go<MapSceneController>();
             LevelItemController level = MapTests.Level("2.5");
