@@ -41,7 +41,11 @@ public class BlasterTaskTests
     {
         Scene.Start();
         Reached shots = null;
-        Raider enemy = CombatScene.Unit<Raider>("Raider", Vector3.zero, "EnemyLayer", e => shots = Tree(e.gameObject, new BlasterReload()));
+        Raider enemy = CombatScene.Unit<Raider>("Raider", Vector3.zero, "EnemyLayer", e =>
+        {
+            CombatScene.Raider(e);
+            shots = Tree(e.gameObject, new BlasterReload());
+        });
 
         // The default blaster's 0.5 s between shots and 0.02 s more: a shot every seventh frame.
         Scene.Frames(21);

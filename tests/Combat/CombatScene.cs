@@ -7,6 +7,7 @@ using Mivezo.Game.Units.Ally.Assistant;
 using Mivezo.Game.Units.AreaTrigger;
 using Mivezo.Game.Units.Enemy;
 using Mivezo.Game.Units.Slugs;
+using Mivezo.UI.Game;
 using UnityEngine;
 
 // An enemy kind as the enemies' scripts declare one.
@@ -42,7 +43,22 @@ internal static class CombatScene
 
     public static Raider Enemy(string name, Vector3 position, float health = 100f)
     {
-        return Unit<Raider>(name, position, "EnemyLayer", e => Scene.Set(e, "_maxHealth", health));
+        return Unit<Raider>(name, position, "EnemyLayer", e => Raider(e, health));
+    }
+
+    // A Raider's prefab in a mission: its kind has no configuration, so it gives its own health, and
+    // its blaster sits on its shot point; the mission's game controller is in the scene.
+    public static void Raider(Raider raider, float health = 100f)
+    {
+        if (UnityEngine.Object.FindObjectOfType<GameController>() == null)
+        {
+            new GameObject("Game").AddComponent<GameController>();
+        }
+        Scene.Set(raider, "_useDefaultConfig", false);
+        Scene.Set(raider, "_maxHealth", health);
+        Transform shotPoint = new GameObject("ShotPoint").transform;
+        shotPoint.parent = raider.transform;
+        Scene.Set(raider, "_shotPoint", shotPoint);
     }
 
     // An ally of the given kind (its figures come from the allies' configuration), able to walk.

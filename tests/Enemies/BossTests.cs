@@ -1,8 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using Mivezo.App;
 using Mivezo.Configuration;
 using Mivezo.Domain.Game.Units;
 using Mivezo.Game.Units.Enemy;
 using Mivezo.Game.Units.Slugs;
+using Mivezo.Scene.Game;
+using Tests.Missions;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +18,9 @@ public class BossTests
     public void BossKord_TakesItsFiguresAndSlugsFromTheFoes_FightsWithASpecialSlugWhenOneIsReady_AndStaysWhenKilled()
     {
         EnemyScene.Start();
+        // A boss is met in a level: the app's model gives the level and the player's slugs.
+        AppController.Instance.Load();
+        AppController.Instance.Model.MissionSetting.Mission = typeof(QuietLawn_2_3);
         foreach (string slug in new[] { "Thresher", "Geoshard" })
         {
             GameObject prefab = Resources.Load<GameObject>("Prefabs/Game/Slugs/" + slug);
@@ -49,6 +57,37 @@ public class BossTests
         Assert.True(kord != null);
         Assert.IsType<DeathState>(kord.StateMachine.CurrentState);
         Assert.Empty(kord.GetComponents<Mivezo.Game.Units.DestroyUnitCommand>());
+    }
+
+    [Fact]
+    public void InALevel_BossKordTakesTheFoesFiguresAtThePlayersSlugLevel_AndAnEnemyItsPrefabsArmourAndBlaster()
+    {
+        // The player's save: his attack slug upgraded to level 2.
+        string data = Path.Combine(Path.GetTempPath(), "boss-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(data);
+        File.WriteAllText(Path.Combine(data, "AppModel.cfg"), "{ \"ShopModel\": { \"AttackSlugs\": [ { \"Type\": \"Infurnus\", \"Level\": 2, \"IsBought\": true } ] } }");
+        BossKordController kord = null;
+        LockController enemy = null;
+        MissionLevel.Load<QuietLawn_2_3>(data, l =>
+        {
+            kord = EnemyScene.Enemy<BossKordController>(Vector3.zero);
+            enemy = EnemyScene.Enemy<LockController>(new Vector3(5f, 0f, 0f), e =>
+            {
+                Scene.Set(e, "_armorType", ArmorType.Light);
+                Scene.Set(e, "_blasterLevel", 2);
+            });
+        });
+
+        Assert.Equal(190f, kord.MaxHealth);
+        Assert.Equal(190f, kord.Model.Health);
+        Assert.Equal(2, ((Humanoid)kord.Model).GetSlug(SlugType.Thresher).Level);
+        // The Lock's own figures are its kind's, its armour (light: 1.1 times as fast) and blaster (level
+        // 2: 9 a shot) its prefab's, and the blaster sits on its shot point.
+        Humanoid model = (Humanoid)enemy.Model;
+        Assert.Equal(40f, model.MaxHealth);
+        Assert.Equal(2.2f, model.CurrentSpeed, 3);
+        Assert.Equal(9f, model.Blaster.Damage);
+        Assert.Equal(1, enemy.ShotPoint.childCount);
     }
 
     [Fact]

@@ -15,7 +15,12 @@ namespace Tests.Missions
         {
             GameObject prefab = new GameObject(name);
             prefab.SetActive(false);
-            prefab.AddComponent<TestEnemy>();
+            TestEnemy enemy = prefab.AddComponent<TestEnemy>();
+            // Its kind has no configuration: the prefab gives its health.
+            Scene.Set(enemy, "_useDefaultConfig", false);
+            Transform shotPoint = new GameObject("ShotPoint").transform;
+            shotPoint.parent = prefab.transform;
+            Scene.Set(enemy, "_shotPoint", shotPoint);
             return prefab;
         }
 

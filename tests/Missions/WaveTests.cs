@@ -4,6 +4,7 @@ using CytaVan.Core;
 using Mivezo.Game.Mission;
 using Mivezo.Game.Units;
 using Mivezo.Game.Wave;
+using Mivezo.UI.Game;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,8 @@ namespace Tests.Missions
 
         private T Spawner<T>(params WaveSettings[] waves) where T : WaveController
         {
+            // The mission's game controller, whose level the enemies' configuration reads.
+            MissionWorld.Object("GameController").AddComponent<GameController>();
             T spawner = MissionWorld.Inactive<T>("Waves");
             Scene.Set(spawner, typeof(T) == typeof(SurvivalWaveController) ? "_survivalWaves" : "_waves", waves);
             spawner.OnUnitBornEvent += _born.Add;

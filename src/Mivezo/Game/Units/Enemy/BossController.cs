@@ -1,47 +1,25 @@
 using System.Collections.Generic;
-using CytaVan.Core;
 using CytaVan.Core.State;
 using Mivezo.Configuration;
 using Mivezo.Domain.Game.Units;
 using Mivezo.Domain.Game.Units.Slugs;
+using Mivezo.Game.Units.ConfigStrategy;
 using UnityEngine;
 
 namespace Mivezo.Game.Units.Enemy
 {
     /// <summary>
-    /// A boss: its figures, armour, blaster and the slugs it fires come from the foes' configuration
-    /// of its kind at its level (a kind with none there is configured as an enemy of its kind). It
+    /// A boss: its figures, armour, blaster and the slugs it fires come, through its configuration
+    /// strategy, from the foes' configuration of its kind at the player's highest slug level. It
     /// takes the nearest unit in sight as its target and chases it to fight, firing a special slug
     /// whenever one is ready and Floppers between; when its target leaves its view it goes where it
     /// was last seen and stands there. Killed, it dies where it stands and stays.
     /// </summary>
     public class BossController : EnemyController
     {
-        protected override HumanoidLevels GetConfig()
+        protected override IUnitConfigStrategy<Humanoid> GetConfigStrategy()
         {
-            if (UseDefaultConfig)
-            {
-                FoeLevels foe = MonoSingleton<GameConfiguration>.Instance.UnitConfigurationManager.GetFoeConfigurationLevel(mEnemyType, Level);
-                if (foe != null)
-                {
-                    return foe;
-                }
-            }
-            return base.GetConfig();
-        }
-
-        protected override Humanoid CreateModel()
-        {
-            Humanoid model = base.CreateModel();
-            FoeLevels foe = GetConfig() as FoeLevels;
-            if (foe != null)
-            {
-                GameConfiguration configuration = MonoSingleton<GameConfiguration>.Instance;
-                model.SetArmor(configuration.ArmorConfigManager.GetArmorParams(foe.ArmorType, foe.ArmorLevel));
-                model.SetBlaster(configuration.BlasterConfigManager.GetBlasterParams(foe.BlasterType, foe.BlasterLevel), foe.BlasterType);
-                AddSlugs(model, foe.usedSlugs);
-            }
-            return model;
+            return new BossConfigStrategy(this);
         }
 
         /// <summary>

@@ -4,15 +4,17 @@ using Mivezo.Domain.Game.Units;
 using Mivezo.Domain.Game.Units.Slugs;
 using Mivezo.Game.Controller;
 using Mivezo.Game.Mission;
+using Mivezo.Game.Units.ConfigStrategy;
 using Mivezo.Game.Units.Slugs;
 using UnityEngine;
 
 namespace Mivezo.Game.Units.Enemy
 {
     /// <summary>
-    /// An enemy humanoid: its kind, its model built from the enemies' configuration of its kind at its
-    /// level (or, for a kind with none, from the values its prefab gives: health, blaster and armour
-    /// at their levels), the ways it walks (its patrol path, and a move path it walks once first), how
+    /// An enemy humanoid: its kind, its model built by its configuration strategy (the enemies'
+    /// configuration of its kind at its level, or at the player's slug level when adaptive; health
+    /// from its prefab when it takes no default configuration; armour and blaster from its prefab
+    /// outside training), the ways it walks (its patrol path, and a move path it walks once first), how
     /// it fights (from cover, or from war points around its target) and shoots, and its death, which
     /// comes once, on the hit that takes its last health, and is counted as a kill.
     /// </summary>
@@ -95,7 +97,7 @@ namespace Mivezo.Game.Units.Enemy
         protected override void OnCreate()
         {
             base.OnCreate();
-            _model = CreateModel();
+            CreateModel();
         }
 
         protected override void OnStart()
@@ -108,44 +110,29 @@ namespace Mivezo.Game.Units.Enemy
         }
 
         /// <summary>
-        /// The enemies' configuration of its kind at its level, or null when it has none or the
-        /// scene gives its values.
+        /// The strategy that builds the model from the configuration and the prefab's values.
         /// </summary>
-        protected virtual HumanoidLevels GetConfig()
+        protected virtual IUnitConfigStrategy<Humanoid> GetConfigStrategy()
         {
-            if (!UseDefaultConfig)
-            {
-                return null;
-            }
-            return MonoSingleton<GameConfiguration>.Instance.UnitConfigurationManager.GetEnemiesConfigurationLevel(mEnemyType, Level);
+            return new EnemyConfigStrategy(this);
         }
 
-        protected virtual Humanoid CreateModel()
+        /// <summary>
+        /// Its strategy builds the model into the field, so that a boss's slugs, set while it is
+        /// built, land on it; the Flopper and the prefab's slugs it has none of yet come at its level.
+        /// </summary>
+        private void CreateModel()
         {
-            GameConfiguration configuration = MonoSingleton<GameConfiguration>.Instance;
-            HumanoidLevels config = GetConfig();
-            Humanoid model = new Humanoid(config);
-            if (config == null)
-            {
-                model.MaxHealth = MaxHealth;
-                model.AddHealth(model.MaxHealth, false);
-            }
-            else
-            {
-                SetMaxHealth(model.MaxHealth);
-            }
-            model.Level = Level;
-            model.SetArmor(configuration.ArmorConfigManager.GetArmorParams(ArmorType, ArmorLevel));
-            if (BlasterType != BlasterType.None)
-            {
-                model.SetBlaster(configuration.BlasterConfigManager.GetBlasterParams(BlasterType, BlasterLevel), BlasterType);
-            }
-            model.AddSlug(new Slug(SlugType.Flopper, Level));
+            GetConfigStrategy().LoadConfiguration(ref _model);
+            _model.Level = Level;
+            _model.AddSlug(new Slug(SlugType.Flopper, Level));
             foreach (SlugType type in AvailableSlugs)
             {
-                model.AddSlug(new Slug(type, Level));
+                if (_model.GetSlug(type) == null)
+                {
+                    _model.AddSlug(new Slug(type, Level));
+                }
             }
-            return model;
         }
 
         /// <summary>
