@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using System.Linq;
 using GooglePlayGames;
 using Mivezo.App;
+using Mivezo.Configuration;
 using Mivezo.Domain;
 using Mivezo.Domain.Game.Mission;
 using Mivezo.Domain.Game.UI;
+using Mivezo.Game;
 using Mivezo.Game.Mission;
 using Mivezo.Game.Units;
 using Mivezo.Game.Wave;
@@ -35,6 +37,18 @@ namespace Tests.Missions
             Scene.Set(objective, "_type", type);
             Scene.Set(objective, "_isActive", isActive);
             return objective;
+        }
+
+        // Eli as his prefab holds him: his path finder, his view of the enemies, his shot point.
+        private static Mivezo.Game.Units.Ally.EliController Eli()
+        {
+            return CombatScene.Unit<Mivezo.Game.Units.Ally.EliController>("Eli", Vector3.zero, "AllyLayer", e =>
+            {
+                e.gameObject.tag = "Player";
+                e.gameObject.AddComponent<Mivezo.Game.Units.UnitPathFinder>();
+                MissionLevel.Child(e.gameObject, "ViewArea", true).AddComponent<Mivezo.Game.Units.AreaTrigger.ViewAreaTrigger>();
+                Scene.Set(e, "_shotPoint", MissionLevel.Child(e.gameObject, "ShotPoint", true).transform);
+            });
         }
 
         [Fact]
@@ -268,19 +282,38 @@ namespace Tests.Missions
         }
     
         [Fact]
+        public void TheDefenceLevel_LostWhenThePlayerObjectIsGone_KillsEliAndFailsTheMission_WithHisBlasterObserved()
+        {
+            Mivezo.Game.Units.Ally.EliController eli = null;
+            GameObject playerObject = null;
+            MissionLevel level = MissionLevel.Load<DailyMission_01_Defence_01>(l =>
+            {
+                eli = Eli();
+                playerObject = MissionWorld.Object("PlayerObject");
+                DefenceOfTheObjects defence = MissionWorld.Inactive<DefenceOfTheObjects>("DefenceOfTheObjects");
+                defence.PlayerObject = playerObject.transform;
+                defence.PlayerRespawnPoint = MissionWorld.Object("PlayerRespawnPoint").transform;
+                defence.gameObject.SetActive(true);
+            });
+            level.Frames(2);
+            Mivezo.Domain.Shops.BlasterItem blaster = AppController.Instance.Model.ShopModel.Blasters[0];
+            // A hit from an enemy slug hurts Eli but costs his observed blaster no energy.
+            eli.OnDamage(5f, new Attacker(typeof(Mivezo.Game.Units.Enemy.LockController), null, typeof(Mivezo.Game.Units.Slugs.SlugController), SlugType.EnemySlug, DamageType.Direct));
+            Assert.Equal(95f, eli.Model.Health);
+            Assert.Equal(100f, blaster.Energy);
+
+            // The player object gone, the level script hits Eli with no attacker.
+            playerObject.SetActive(false);
+            level.Frames(2);
+            Assert.True(eli.Model.IsDead());
+            Assert.True(level.Failed.gameObject.activeSelf);
+        }
+
+        [Fact]
         public void Level22_FromItsStart_ThePlayerCannotAttack()
         {
             Mivezo.Game.Units.Ally.EliController eli = null;
-            MissionLevel level = MissionLevel.LoadScripted<QuietLawn_2_2>((l, scene) =>
-            {
-                eli = CombatScene.Unit<Mivezo.Game.Units.Ally.EliController>("Eli", Vector3.zero, "AllyLayer", e =>
-                {
-                    e.gameObject.tag = "Player";
-                    e.gameObject.AddComponent<Mivezo.Game.Units.UnitPathFinder>();
-                    MissionLevel.Child(e.gameObject, "ViewArea", true).AddComponent<Mivezo.Game.Units.AreaTrigger.ViewAreaTrigger>();
-                    Scene.Set(e, "_shotPoint", MissionLevel.Child(e.gameObject, "ShotPoint", true).transform);
-                });
-            });
+            MissionLevel level = MissionLevel.LoadScripted<QuietLawn_2_2>((l, scene) => eli = Eli());
             level.Frames(2);
             Assert.False(eli.CanAttack);
             Assert.Contains("ACHIEVEMENT_ID_QUIET_LAWN_2_2", PlayGamesHost.Achievements.Keys);

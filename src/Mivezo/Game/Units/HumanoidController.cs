@@ -162,11 +162,12 @@ namespace Mivezo.Game.Units
         }
 
         /// <summary>
-        /// A hit is recorded and told to the listeners; the health is the subclass's to lower.
+        /// A hit is recorded and told to the listeners, which read who dealt it, so a hit with no
+        /// attacker (a level script's) is told to none; the health is the subclass's to lower.
         /// </summary>
         public override void OnDamage(float damage, Attacker attacker = null)
         {
-            if (Model == null || Model.IsDead())
+            if (Model == null || Model.IsDead() || attacker == null)
             {
                 return;
             }
