@@ -7,11 +7,6 @@ using Xunit;
 
 namespace Tests.Multiplayer
 {
-    // Stands in for the player's fighter on the map: a network object of his that reports ready.
-    public class ReadyFighter : Photon.PunBehaviour
-    {
-    }
-
     [Collection("Engine")]
     public class DuelStartTests
     {
@@ -19,34 +14,25 @@ namespace Tests.Multiplayer
         private WaitScreenViewController _waitScreen;
         private TextMesh _timer;
 
+        // The duel map loads with its wait screen; the player's fighter comes with it and reports him ready.
         private void OpenMap()
         {
-            GameObject events = new GameObject("NetworkEvents");
-            events.SetActive(false);
-            events.AddComponent<PhotonView>().viewID = 1;
-            _dispatcher = events.AddComponent<NetworkEventsDispatcher>();
-            events.SetActive(true);
-
-            _waitScreen = MultiplayerHost.Inactive<WaitScreenViewController>("WaitScreen");
-            _timer = MultiplayerHost.Child<TextMesh>(_waitScreen, "Timer");
-            MultiplayerHost.Set(_waitScreen, "_timer", _timer);
-            MultiplayerHost.Set(_waitScreen, "_messageRoot", MultiplayerHost.ChildObject(_waitScreen, "Message"));
-            MultiplayerHost.Set(_waitScreen, "_timerRoot", MultiplayerHost.ChildObject(_waitScreen, "TimerRoot"));
-            _waitScreen.gameObject.SetActive(true);
+            DuelMap.Load();
+            _dispatcher = NetworkEventsDispatcher.Instance;
             MultiplayerHost.Frames(1);
         }
 
-        private static ReadyFighter LocalFighter()
+        private void Connect()
         {
-            GameObject go = new GameObject("Fighter");
-            go.AddComponent<PhotonView>();
-            ReadyFighter fighter = go.AddComponent<ReadyFighter>();
-            return fighter;
-        }
-
-        private static void Connect()
-        {
-            MultiplayerHost.Start();
+            MultiplayerHost.Start(DuelMap.Scene(() =>
+            {
+                _waitScreen = MultiplayerHost.Inactive<WaitScreenViewController>("WaitScreen");
+                _timer = MultiplayerHost.Child<TextMesh>(_waitScreen, "Timer");
+                MultiplayerHost.Set(_waitScreen, "_timer", _timer);
+                MultiplayerHost.Set(_waitScreen, "_messageRoot", MultiplayerHost.ChildObject(_waitScreen, "Message"));
+                MultiplayerHost.Set(_waitScreen, "_timerRoot", MultiplayerHost.ChildObject(_waitScreen, "TimerRoot"));
+                _waitScreen.gameObject.SetActive(true);
+            }));
             new GameObject("Network").AddComponent<NetworkConnector>().Connect();
             MultiplayerHost.Frames(1);
         }
@@ -61,7 +47,6 @@ namespace Tests.Multiplayer
             OpenMap();
             PhotonView events = _dispatcher.photonView;
 
-            _dispatcher.RaisePlayerReady(LocalFighter());
             Assert.False(_dispatcher.IsDuelStarted);
             foe.RPC(events, "RpcPlayerReady", foe.Player.ID);
 
@@ -87,7 +72,6 @@ namespace Tests.Multiplayer
             PhotonView events = _dispatcher.photonView;
 
             host.RPC(events, "RpcPlayerReady", host.Player.ID);
-            _dispatcher.RaisePlayerReady(LocalFighter());
             Assert.False(_dispatcher.IsDuelStarted);
             Assert.True(_waitScreen.gameObject.activeSelf);
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using Mivezo;
 using Mivezo.App;
@@ -6,15 +5,12 @@ using Mivezo.Configuration;
 using Mivezo.Domain.Game.Units;
 using Mivezo.Domain.Game.Units.Slugs;
 using Mivezo.Game.Duel;
-using Mivezo.Game.Units;
-using Mivezo.Game.Units.AreaTrigger;
 using Mivezo.Game.Units.NetPlayer;
 using Mivezo.Game.Units.Player.Strategy;
 using Mivezo.Game.Units.Slugs;
 using Mivezo.Game.Units.Slugs.Network;
 using Mivezo.Multiplayer;
 using Mivezo.Multiplayer.Events;
-using Mivezo.Multiplayer.Network;
 using Mivezo.Multiplayer.Player;
 using Mivezo.Scene.Multiplayer;
 using Mivezo.UI.Game;
@@ -31,40 +27,6 @@ namespace Tests.Multiplayer
         private PhotonRemotePlayer _foe;
         private NetworkPlayerRoot _player;
         private NetworkPlayerRoot _foePlayer;
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.parent = parent.transform;
-            child.transform.localPosition = Vector3.zero;
-            return child;
-        }
-
-        // The network player's prefab as the game's resources hold it: the root with its view, the player's
-        // model and events and movement sync, and the player, inactive until his root is instantiated.
-        private static void PlayerPrefab()
-        {
-            GameObject root = Resources.Load<GameObject>("Prefabs/Multiplayer/Player/Player");
-            root.SetActive(true);
-            PhotonView view = root.AddComponent<PhotonView>();
-            NetworkPlayerRoot networkRoot = root.AddComponent<NetworkPlayerRoot>();
-            root.AddComponent<NetworkPlayerEventsSync>();
-            NetworkDuelPlayerMovementSync movement = root.AddComponent<NetworkDuelPlayerMovementSync>();
-            view.ObservedComponents = new List<Component> { networkRoot, movement };
-
-            GameObject eli = Child(root, "Eli");
-            eli.SetActive(false);
-            eli.layer = LayerMask.NameToLayer("AllyLayer");
-            eli.AddComponent<CapsuleCollider>();
-            eli.AddComponent<HitMarker>();
-            NetPlayerController player = eli.AddComponent<NetPlayerController>();
-            MultiplayerHost.Set(Child(eli, "ViewArea").AddComponent<ViewAreaTrigger>(), "_targetLayers", new[] { "EnemyLayer" });
-            MultiplayerHost.Set(player, "_pickUpArea", Child(eli, "PickUpArea").AddComponent<PickUpAreaTrigger>());
-            MultiplayerHost.Set(player, "_attackPointLight", Child(eli, "AttackPointLight").transform);
-            MultiplayerHost.Set(player, "_shotPoint", Child(eli, "ShotPoint").transform);
-            MultiplayerHost.Set(networkRoot, "_player", player);
-            PhotonNetwork.PrefabCache[NetworkPlayerRoot.PrefabName] = root;
-        }
 
         // The Flopper, which the duel fires straight and only on this side, from the game's resources.
         private static void FlopperPrefab()
@@ -90,27 +52,22 @@ namespace Tests.Multiplayer
         // The duel map of the master: both players on it, each the other's target.
         private void OpenDuel()
         {
-            MultiplayerHost.Start().MissionSetting.Mission = typeof(ScorchedSparksMultiplayer);
+            MultiplayerHost.Start(DuelMap.Scene(() =>
+            {
+                DuelManager duel = MultiplayerHost.Inactive<DuelManager>("Duel");
+                MultiplayerHost.Set(duel, "_slugSmoothFollow", new GameObject("DuelCamera").AddComponent<SlugSmoothFollow>());
+                duel.gameObject.SetActive(true);
+            })).MissionSetting.Mission = typeof(ScorchedSparksMultiplayer);
             new GameObject("Network").AddComponent<NetworkConnector>().Connect();
             MultiplayerHost.Frames(1);
             PhotonNetwork.CreateRoom("duel", new RoomOptions { MaxPlayers = 2 }, null);
             MultiplayerHost.Frames(1);
             _foe = PhotonRemotePlayer.JoinRoom("Foe", null);
-
-            new GameObject("Game").AddComponent<GameController>();
-            DuelManager duel = MultiplayerHost.Inactive<DuelManager>("Duel");
-            MultiplayerHost.Set(duel, "_slugSmoothFollow", new GameObject("DuelCamera").AddComponent<SlugSmoothFollow>());
-            duel.gameObject.SetActive(true);
-            GameObject events = new GameObject("NetworkEvents");
-            events.SetActive(false);
-            events.AddComponent<PhotonView>().viewID = 1;
-            events.AddComponent<NetworkEventsDispatcher>();
-            events.SetActive(true);
-            PlayerPrefab();
             SlugPrefab(SlugType.Infurnus);
             FlopperPrefab();
+            DuelMap.Load();
 
-            _player = NetworkPlayerRoot.NetworkInstantiate(Vector3.zero, Quaternion.identity).GetComponent<NetworkPlayerRoot>();
+            _player = Object.FindObjectsOfType<NetworkPlayerRoot>().Single(root => root.IsLocalPlayer);
             Humanoid foeModel = new Humanoid(new HumanoidLevels { Health = 80f, RunSpeed = 4f });
             foeModel.AddSlug(new Slug(SlugType.Infurnus, 1));
             GameObject foe = _foe.Instantiate(NetworkPlayerRoot.PrefabName, new Vector3(0f, 0f, 10f), Quaternion.Euler(0f, 180f, 0f),

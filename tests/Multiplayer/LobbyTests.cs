@@ -1,11 +1,17 @@
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
+using Mivezo.Configuration;
+using Mivezo.Domain.Game.Units;
 using Mivezo.Multiplayer;
+using Mivezo.Multiplayer.Events;
 using Mivezo.Multiplayer.Lobby;
 using Mivezo.Multiplayer.Lobby.Match;
+using Mivezo.Multiplayer.Player;
 using Mivezo.Scene.Multiplayer;
 using Mivezo.UI;
+using Mivezo.UI.Game;
 using Mivezo.UI.Multiplayer;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -34,9 +40,9 @@ namespace Tests.Multiplayer
 
         // The lobby scene: the network object, the challenge popup, and the lobby screen with its foes panel,
         // whose match items come from their prefab.
-        private void OpenLobby()
+        private void OpenLobby(System.Action<string> fillScene = null)
         {
-            MultiplayerHost.Start().MissionSetting.Mission = typeof(ScorchedSparksMultiplayer);
+            MultiplayerHost.Start(fillScene).MissionSetting.Mission = typeof(ScorchedSparksMultiplayer);
             MultiplayerHost.SignIn();
             MultiplayerHost.ChallengePopup();
             NetworkManager network = MultiplayerHost.Network();
@@ -107,6 +113,34 @@ namespace Tests.Multiplayer
 
             Assert.Equal("ScorchedSparksMultiplayer", SceneManager.GetActiveScene().name);
             Assert.Equal("quick", PhotonNetwork.room.name);
+        }
+    
+        [Fact]
+        public void AQuickMatch_BringsThePlayersFighterToTheMap_AndTheDuelStartsWithTheFoeAsTheBoss()
+        {
+            GamemodeDuel duel = null;
+            OpenLobby(DuelMap.Scene(() => duel = new GameObject("Gamemode").AddComponent<GamemodeDuel>()));
+            DuelMap.PlayerPrefab();
+            MultiplayerHost.Frames(3);
+            PhotonRemotePlayer foe = FoeWaits("quick", "Pebble", true);
+
+            MultiplayerHost.Click(_lobby, "OnBtnQuickMatchClick");
+            MultiplayerHost.Frames(4);
+
+            // The foe, master of his room, gets the player's fighter and hears him ready; his own fighter comes,
+            // he reports ready and starts the duel.
+            Assert.Contains(foe.ReceivedInstantiations, i => i.PrefabName == NetworkPlayerRoot.PrefabName);
+            Assert.Contains(foe.ReceivedRpcs, r => r.Method == "RpcPlayerReady" && (int)r.Parameters[0] == PhotonNetwork.player.ID);
+            PhotonView events = NetworkEventsDispatcher.Instance.photonView;
+            GameObject foeFighter = foe.Instantiate(NetworkPlayerRoot.PrefabName, new Vector3(0f, 0f, 10f), Quaternion.Euler(0f, 180f, 0f),
+                new object[] { JsonConvert.SerializeObject(new Humanoid(new HumanoidLevels { Health = 80f })) });
+            foe.RPC(events, "RpcPlayerReady", foe.Player.ID);
+            foe.RPC(events, "RpcDuelStart", PhotonNetwork.time + 5.0);
+            MultiplayerHost.Frames(51);
+
+            Assert.True(duel.IsStarted);
+            Assert.True(duel.TimeLeft < 120f);
+            Assert.Same(foeFighter.GetComponent<NetworkPlayerRoot>().Model, Object.FindObjectOfType<GameController>().Model.Boss);
         }
     }
 }

@@ -19,7 +19,8 @@ namespace Tests.Multiplayer
     /// </summary>
     internal static class MultiplayerHost
     {
-        public static AppModel Start()
+        // fillScene fills each scene as it loads, as the scene's file would.
+        public static AppModel Start(Action<string> fillScene = null)
         {
             if (AppController.IsAlive)
             {
@@ -30,7 +31,7 @@ namespace Tests.Multiplayer
                 UnityEngine.Object.DestroyImmediate(GameConfiguration.Instance.gameObject);
             }
             string data = Path.Combine(Path.GetTempPath(), "multi-test-" + Guid.NewGuid().ToString("N"));
-            EngineHost.Start(Program.FindResources(), data, null);
+            EngineHost.Start(Program.FindResources(), data, fillScene);
             AppController.Instance.Load();
             return AppController.Instance.Model;
         }

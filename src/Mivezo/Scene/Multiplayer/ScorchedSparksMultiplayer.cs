@@ -2,6 +2,7 @@ using CytaVan.Game;
 using CytaVan.UI;
 using Mivezo.Game;
 using Mivezo.Game.Multiplayer;
+using Mivezo.Multiplayer.Player;
 using Mivezo.UI.Hud;
 using Mivezo.UI.Popup;
 using UnityEngine;
@@ -14,5 +15,15 @@ namespace Mivezo.Scene.Multiplayer
 	[CytaVan.Scene.SceneName("ScorchedSparksMultiplayer", "", false, true)]
     public class ScorchedSparksMultiplayer : MivezoSceneController
     {
+        protected override void OnLoaded()
+        {
+            base.OnLoaded();
+            // The player's fighter comes through the network, so the foe gets it too; on arriving it
+            // reports the player ready.
+            if (PhotonNetwork.inRoom)
+            {
+                NetworkPlayerRoot.NetworkInstantiate(Vector3.zero, Quaternion.identity);
+            }
+        }
     }
 }
