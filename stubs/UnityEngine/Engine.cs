@@ -776,11 +776,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendToAll(string message)
+        internal static void SendToAll(string message, params object[] args)
         {
             foreach (MonoBehaviour b in LiveBehaviours().ToArray())
             {
-                Send(b, message);
+                if (!b._destroyed)
+                {
+                    Send(b, message, args);
+                }
             }
         }
     }

@@ -13,7 +13,7 @@ namespace Tests.Multiplayer
         private DuelMap _map;
 
         // A result screen as the map's scene holds it: rank and name texts, buttons, the rewards panel.
-        private static GameObject ResultView(DuelResult result)
+        internal static GameObject ResultView(DuelResult result)
         {
             ResultMultiplayerView view = result == DuelResult.Won ? MultiplayerHost.Inactive<ResultMultiplayerWinView>("ResultWin")
                 : result == DuelResult.Lost ? (ResultMultiplayerView)MultiplayerHost.Inactive<ResultMultiplayerLoseView>("ResultLose")

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: scenes. Loading a scene destroys the objects of the scenes before it,
-// but those kept by DontDestroyOnLoad, asks the host to fill the new scene, then raises sceneLoaded.
+// but those kept by DontDestroyOnLoad, asks the host to fill the new scene, then raises sceneLoaded and
+// sends OnLevelWasLoaded.
 using System;
 using System.Linq;
 using UnityEngine.Events;
@@ -118,6 +119,9 @@ namespace UnityEngine.SceneManagement
             {
                 sceneLoaded(new Scene(newHandle), mode);
             }
+            // The engine's older message, with the scene's build index; there is no build list here, so the
+            // index is that of a scene outside it.
+            Engine.SendToAll("OnLevelWasLoaded", -1);
         }
 
         internal static void Reset()
