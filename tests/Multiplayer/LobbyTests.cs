@@ -114,7 +114,7 @@ namespace Tests.Multiplayer
             Assert.Equal("ScorchedSparksMultiplayer", SceneManager.GetActiveScene().name);
             Assert.Equal("quick", PhotonNetwork.room.name);
         }
-    
+
         [Fact]
         public void AQuickMatch_BringsThePlayersFighterToTheMap_AndTheDuelStartsWithTheFoeAsTheBoss()
         {

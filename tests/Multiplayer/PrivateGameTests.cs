@@ -78,7 +78,7 @@ namespace Tests.Multiplayer
             Assert.NotNull(PhotonRemotePlayer.JoinRoom("Other", null));
             Assert.Equal(2, PhotonNetwork.room.playerCount);
         }
-    
+
         [Fact]
         public void AfterADuelWon_BackInTheLobby_TheCodeOfAFriendsGameJoinsItAgain()
         {
