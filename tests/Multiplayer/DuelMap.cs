@@ -27,6 +27,7 @@ namespace Tests.Multiplayer
         public const string Name = "ScorchedSparksMultiplayer";
 
         public PhotonRemotePlayer Foe;
+        public PhotonView FoeView;
         public GameController Game;
         public GamemodeDuel Duel;
         public AppModel Model;
@@ -121,13 +122,22 @@ namespace Tests.Multiplayer
             map.Foe = PhotonRemotePlayer.JoinRoom("Foe", null);
             Load();
             map.Game = UnityEngine.Object.FindObjectOfType<GameController>();
-            map.Game.Model.Boss = new Humanoid(new HumanoidLevels { Health = 100f });
+            map.FoeView = map.Foe.Instantiate(NetworkPlayerRoot.PrefabName, new Vector3(0f, 0f, 10f), Quaternion.Euler(0f, 180f, 0f),
+                new object[] { Newtonsoft.Json.JsonConvert.SerializeObject(new Humanoid(new HumanoidLevels { Health = 100f })) }).GetComponent<PhotonView>();
             MultiplayerHost.Frames(1);
 
             map.Foe.RPC(NetworkEventsDispatcher.Instance.photonView, "RpcPlayerReady", map.Foe.Player.ID);
             MultiplayerHost.Frames(51);
             Assert.True(map.Duel.IsStarted);
             return map;
+        }
+
+        /// <summary>
+        /// The foe's side sends his fighter's health, on his line's middle, standing.
+        /// </summary>
+        public void FoeHealth(float health)
+        {
+            Foe.Send(FoeView, health, 0.5f, 0f);
         }
     }
 }

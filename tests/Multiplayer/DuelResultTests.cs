@@ -10,6 +10,7 @@ namespace Tests.Multiplayer
     public class DuelResultTests
     {
         private PhotonRemotePlayer _foe;
+        private DuelMap _map;
         private GameController _game;
         private GamemodeDuel _duel;
         private GameObject _win;
@@ -25,6 +26,7 @@ namespace Tests.Multiplayer
             _win = MultiplayerHost.Get<GameObject>(map.Duel, "_winView");
             _lose = MultiplayerHost.Get<GameObject>(map.Duel, "_loseView");
             _draw = MultiplayerHost.Get<GameObject>(map.Duel, "_drawView");
+            _map = map;
             _foe = map.Foe;
             _game = map.Game;
             _duel = map.Duel;
@@ -46,7 +48,7 @@ namespace Tests.Multiplayer
             Assert.False(_duel.IsFinished);
             AppController.Instance.Model.ShopModel.AvailableMultiplier = 2;
 
-            _game.Model.Boss.Health = 0f;
+            _map.FoeHealth(0f);
             MultiplayerHost.Frames(1);
 
             Assert.Equal(DuelResult.Won, _duel.Result);
@@ -82,7 +84,7 @@ namespace Tests.Multiplayer
         {
             StartDuel(1f);
             _game.Model.Eli.Health = 50f;
-            _game.Model.Boss.Health = 50f;
+            _map.FoeHealth(50f);
             MultiplayerHost.Frames(11);
 
             Assert.Equal(DuelResult.Draw, _duel.Result);

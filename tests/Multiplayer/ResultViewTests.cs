@@ -53,7 +53,7 @@ namespace Tests.Multiplayer
             _map = DuelMap.Open(60f, ResultView);
             _map.Model.DuelSetting.Rank = 4;
 
-            _map.Game.Model.Boss.Health = 0f;
+            _map.FoeHealth(0f);
             MultiplayerHost.Frames(1);
 
             ResultMultiplayerView view = Shown(DuelResult.Won);
