@@ -77,15 +77,13 @@ public class tk2dUIItem : MonoBehaviour
 }
 
 // A toggle: each click of its item turns it on or off, and its on-state object shows which. Each toggle
-// raises OnToggle and sends its message, with the toggle, to the target object, when both are set.
+// sends its message, with the toggle, to the target object, when both are set.
 public class tk2dUIToggleButton : MonoBehaviour
 {
     public tk2dUIItem uiItem;
     public GameObject onStateGO;
     public GameObject SendMessageTarget;
     public string SendMessageOnToggleMethodName = string.Empty;
-
-    public event Action<tk2dUIToggleButton> OnToggle;
 
     private bool _isOn;
 
@@ -117,10 +115,6 @@ public class tk2dUIToggleButton : MonoBehaviour
     private void Toggle()
     {
         IsOn = !IsOn;
-        if (OnToggle != null)
-        {
-            OnToggle(this);
-        }
         if (SendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnToggleMethodName))
         {
             SendMessageTarget.SendMessage(SendMessageOnToggleMethodName, this, SendMessageOptions.DontRequireReceiver);
