@@ -11,12 +11,16 @@ public static class Program
 {
     public const string FirstScene = "SplashScene";
 
+    // The game is made for Android phones: the host plays one.
+    public const RuntimePlatform Platform = RuntimePlatform.Android;
+
     public static int Main(string[] args)
     {
         string dataPath = args.Length > 0 ? Path.GetFullPath(args[0]) : Path.Combine(Path.GetTempPath(), "game-data");
         int frames = args.Length > 1 ? int.Parse(args[1]) : 300;
         Application.logMessageReceived += (message, stackTrace, type) => Console.WriteLine("[" + type + "] " + message);
         EngineHost.Start(FindResources(), dataPath, FillScene);
+        EngineHost.SetPlatform(Platform);
         Console.WriteLine("Data folder: " + dataPath);
         EngineHost.LoadScene(FirstScene);
         EngineHost.RunFrames(frames, 1f / 30f);

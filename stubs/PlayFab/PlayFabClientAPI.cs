@@ -162,14 +162,14 @@ namespace PlayFab
 
     public static class PlayFabAndroidPlugin
     {
-        // There is no push service here: registration never becomes ready.
+        // The device's push service is ready as soon as the plugin starts.
         public static void Init(string senderId)
         {
             PluginCallbacks.Post(() =>
             {
                 if (PlayFabGoogleCloudMessaging._RegistrationReadyCallback != null)
                 {
-                    PlayFabGoogleCloudMessaging._RegistrationReadyCallback(false);
+                    PlayFabGoogleCloudMessaging._RegistrationReadyCallback(true);
                 }
             });
         }
@@ -180,13 +180,16 @@ namespace PlayFab
         public static Action<bool> _RegistrationReadyCallback;
         public static Action<string, string> _RegistrationCallback;
 
+        // This device's push token, made once for the process.
+        private static readonly string _token = "push-" + Guid.NewGuid().ToString("N");
+
         public static void GetToken()
         {
             PluginCallbacks.Post(() =>
             {
                 if (_RegistrationCallback != null)
                 {
-                    _RegistrationCallback(null, "No push service");
+                    _RegistrationCallback(_token, null);
                 }
             });
         }

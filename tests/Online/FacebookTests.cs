@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CytaVan.Core.Facebook;
 using CytaVan.Utils;
 using Facebook.Unity;
+using Mivezo.App;
 using UnityEngine;
 using Xunit;
 
@@ -28,14 +29,21 @@ public class FacebookTests : IDisposable
     }
 
     [Fact]
-    public void Login_ThenShareAndInvite_RunTheirCallbacks_AndRewardEachOnce()
+    public void Login_ThenShareAndInvite_RunTheirCallbacks_AndPayTheWalletEachOnce_Saved()
     {
+        AppController.Instance.Load();
+        Wallet wallet = AppController.Instance.Model.Wallet;
+        int gold = wallet.Gold;
         FacebookController facebook = FacebookController.Instance;
         Online.Frames(1);
         FacebookHost.Recipients.Add("friend-1");
 
         facebook.Login();
         Online.Frames(2);
+        facebook.Logout();
+        facebook.Login();
+        Online.Frames(2);
+        Assert.Equal(gold + FacebookController.ACTION_COST_LOGIN, AppModel.Load().Wallet.Gold);
         facebook.ShareLink();
         Online.Frames(2);
         facebook.Invite();
@@ -46,6 +54,7 @@ public class FacebookTests : IDisposable
         Assert.True(facebook.IsLoggedIn());
         Assert.Equal(FacebookHost.UserId, GameServiceContext.FaceBookPlayerID);
         Assert.Equal(new[] { FacebookRewardType.Login, FacebookRewardType.Share, FacebookRewardType.Invite }, _rewards);
+        Assert.Equal(gold + FacebookController.ACTION_COST_LOGIN + FacebookController.ACTION_COST_SHARE + FacebookController.ACTION_COST_INVITE, wallet.Gold);
         Assert.Equal(2, FacebookHost.Posts.Count);
         Assert.Equal(new[] { "Come play this game!" }, FacebookHost.Requests);
         Assert.False(facebook.IsExecuting);

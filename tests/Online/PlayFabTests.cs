@@ -4,7 +4,10 @@ using CytaVan.Core;
 using CytaVan.Core.PlayFab;
 using CytaVan.Plugins;
 using GooglePlayGames;
+using Mivezo.App;
 using Mivezo.Configuration;
+using Mivezo.Domain.Game.UI;
+using Mivezo.Scene.Game;
 using PlayFab;
 using PlayFab.ClientModels;
 using UnityEngine;
@@ -39,6 +42,24 @@ public class PlayFabTests
         Online.Frames(1);
         Application.logMessageReceived -= record;
         Assert.Contains("motd: Welcome back", log);
+    }
+
+    [Fact]
+    public void OnceLevel2_4IsCompleted_OpeningTheShopRegistersTheDevicesPushToken()
+    {
+        Online.Start();
+        AppController.Instance.Load();
+        StartGame();
+        GameObject shop = ShopObjects.Store().gameObject;
+        Online.Frames(2);
+        Assert.Empty(PlayFabHost.Requests.OfType<AndroidDevicePushNotificationRegistrationRequest>());
+
+        AppController.Instance.Model.GetLevelItem(typeof(QuietLawn_2_4)).Status = LevelStatus.Completed;
+        shop.SetActive(false);
+        shop.SetActive(true);
+        Online.Frames(2);
+        AndroidDevicePushNotificationRegistrationRequest request = Assert.Single(PlayFabHost.Requests.OfType<AndroidDevicePushNotificationRegistrationRequest>());
+        Assert.False(string.IsNullOrEmpty(request.DeviceToken));
     }
 
     [Fact]

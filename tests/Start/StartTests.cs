@@ -25,18 +25,21 @@ public class StartTests
             _loaded.Add(name);
             Program.FillScene(name);
         });
+        EngineHost.SetPlatform(Program.Platform);
         EngineHost.LoadScene(Program.FirstScene);
         EngineHost.RunFrames(60, 1f / 30f);
         EngineHost.Quit();
     }
 
     [Fact]
-    public void FirstLaunchCountsOneAndGoesToTheTutorial_TheNextCountsTwo()
+    public void FirstLaunchSignsInCountsOneAndGoesToTheTutorial_TheNextCountsTwo()
     {
         string data = NewDataFolder();
         Launch(data);
         Assert.Equal(new[] { "SplashScene", "BaseLoadingScene", "0_1_ShaneTutor" }, _loaded);
         Assert.Equal(1, PlayerPrefs.GetInt("LaunchCount"));
+        Assert.True(PlayFab.PlayFabClientAPI.IsClientLoggedIn());
+        Assert.Equal(100.0, GooglePlayGames.PlayGamesHost.Achievements["ACHIEVEMENT_ID_TUTORIAL"]);
 
         Launch(data);
         Assert.Equal(2, PlayerPrefs.GetInt("LaunchCount"));

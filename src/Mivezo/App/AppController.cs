@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using CytaVan.Core;
+using CytaVan.Core.Facebook;
 using CytaVan.Scene;
 using Mivezo.Domain.App.Settings;
 using Mivezo.Domain.Game.UI;
@@ -21,6 +22,17 @@ namespace Mivezo.App
         public AppModel Model
         {
             get { return _model; }
+        }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            FacebookController.OnRewardSuccess += OnFacebookRewardSuccess;
+        }
+
+        protected override void OnReleaseResource()
+        {
+            FacebookController.OnRewardSuccess -= OnFacebookRewardSuccess;
         }
 
         public void Load()
@@ -52,6 +64,12 @@ namespace Mivezo.App
             SceneController scene = FindObjectOfType<SceneController>();
             LevelItem level = scene != null ? _model.GetLevelItem(scene.GetType()) : null;
             return level ?? _model.GetLevelItem(_model.MissionSetting.Mission);
+        }
+
+        // A Facebook action's reward is paid in gold, as much as FacebookController gives for it.
+        private void OnFacebookRewardSuccess(FacebookRewardType rewardType)
+        {
+            _model.Wallet.Gold += FacebookController.GetRewardCost(rewardType);
         }
 
         private void OnApplicationQuit()

@@ -1,27 +1,27 @@
 using CytaVan.Core;
+using CytaVan.Core.PlayFab;
 using UnityEngine;
 
 namespace Mivezo.App
 {
     /// <summary>
-    /// The push notifications' session. It starts once the player has allowed notifications
-    /// ("NotificationAllow" in the player prefs), and once only however often it is asked to.
+    /// The push notifications' session. Once the player has allowed notifications
+    /// ("NotificationAllow" in the player prefs), each session registers the device's push token
+    /// with PlayFab.
     /// </summary>
     public class PushManager : DonDestroyMonoSingleton<PushManager>
     {
         private const string NotificationAllowKey = "NotificationAllow";
 
-        private bool _isSessionStarted;
-
         public void StartSession()
         {
-            if (_isSessionStarted || PlayerPrefs.GetInt(NotificationAllowKey, 0) != 1)
+            if (PlayerPrefs.GetInt(NotificationAllowKey, 0) != 1)
             {
                 return;
             }
 
-            _isSessionStarted = true;
             Debug.Log("PushManager::StartSession");
+            DonDestroyMonoSingleton<PlayFabManager>.Instance.RegisterForPushNotifications();
         }
     }
 }
