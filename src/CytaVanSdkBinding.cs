@@ -1,3 +1,4 @@
+// Stand-in for the game's native side on the device (network state, rich media), which is not here.
 using CytaVan.Core;
 using UnityEngine;
 

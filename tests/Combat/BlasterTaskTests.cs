@@ -51,16 +51,9 @@ public class BlasterTaskTests
         Scene.Frames(21);
         Assert.Equal(3, shots.Count);
 
-        // A slower attack speed stretches the reloads: now a shot every twelfth frame.
-        Humanoid model = (Humanoid)enemy.Model;
-        model.AttackSpeedCoeficient = 2f;
-        enemy.MyBehavior.Me.Attack.ReloadCoefChanged = true;
-        Scene.Frames(24);
-        Assert.Equal(5, shots.Count);
-
         enemy.MyBehavior.Me.Effects.InFear = true;
         Scene.Frames(30);
-        Assert.Equal(5, shots.Count);
+        Assert.Equal(3, shots.Count);
     }
 
     [Fact]

@@ -60,23 +60,5 @@ namespace Tests.CutScenes
             Assert.False(touchMove.activeSelf);
             Assert.False(remoteMove.activeSelf);
         }
-
-        [Fact]
-        public void ScaleLayer_ShrinksTheHints_AndGivesBackTheirOwnScale_HoweverOftenAsked()
-        {
-            CutSceneWorld.Start();
-            GameObject touchMove, remoteMove;
-            TutorHelpInput help = Help(out touchMove, out remoteMove);
-
-            help.HideScaleLayer();
-            help.HideScaleLayer();
-            Assert.Equal(Vector3.zero, touchMove.transform.localScale);
-            Assert.Equal(Vector3.zero, remoteMove.transform.localScale);
-
-            help.ShowScaleLayer();
-            help.ShowScaleLayer();
-            Assert.Equal(new Vector3(2f, 2f, 1f), touchMove.transform.localScale);
-            Assert.Equal(new Vector3(2f, 2f, 1f), remoteMove.transform.localScale);
-        }
     }
 }

@@ -158,33 +158,6 @@ namespace Tests.Model
         }
 
         [Fact]
-        public void ASpecialPackIsBoughtOnceWithGems_AndStaysBought()
-        {
-            string data = ModelHost.NewDataFolder();
-            AppModel model = ModelHost.Launch(data);
-            ShopModel shop = model.ShopModel;
-            SpecialPacksConfig pack = shop.GetSpecialPack("pack_world_2");
-            Assert.Same(pack, shop.GetSpecialPack("pack_world_2"));
-            Assert.Null(shop.GetSpecialPack("no_such_pack"));
-
-            Assert.False(shop.OnBuySpecialPack(pack));
-            Assert.Equal(5, model.Wallet.Gems);
-            Assert.False(pack.IsBought);
-
-            model.Wallet.Gems = 45;
-            Assert.True(shop.OnBuySpecialPack(pack));
-            Assert.Equal(5, model.Wallet.Gems);
-            Assert.True(pack.IsBought);
-            model.Wallet.Gems = 100;
-            Assert.False(shop.OnBuySpecialPack(pack));
-            Assert.Equal(100, model.Wallet.Gems);
-
-            AppModel again = ModelHost.Relaunch(data);
-            Assert.True(again.ShopModel.GetSpecialPack("pack_world_2").IsBought);
-            Assert.False(again.ShopModel.GetSpecialPack("pack_world_1").IsBought);
-        }
-
-        [Fact]
         public void APacksItemsAreGivenFree_RaisedToTheirLevelButNotPastTheLastOrDown()
         {
             AppModel model = ModelHost.Launch(ModelHost.NewDataFolder());

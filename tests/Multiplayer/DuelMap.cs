@@ -128,7 +128,7 @@ namespace Tests.Multiplayer
 
             map.Foe.RPC(NetworkEventsDispatcher.Instance.photonView, "RpcPlayerReady", map.Foe.Player.ID);
             MultiplayerHost.Frames(51);
-            Assert.True(map.Duel.IsStarted);
+            Assert.True(map.Duel.TimeLeft < duration);
             return map;
         }
 

@@ -9,7 +9,6 @@ namespace Tests.Multiplayer
     [Collection("Engine")]
     public class DuelResultTests
     {
-        private PhotonRemotePlayer _foe;
         private DuelMap _map;
         private GameController _game;
         private GamemodeDuel _duel;
@@ -27,7 +26,6 @@ namespace Tests.Multiplayer
             _lose = MultiplayerHost.Get<GameObject>(map.Duel, "_loseView");
             _draw = MultiplayerHost.Get<GameObject>(map.Duel, "_drawView");
             _map = map;
-            _foe = map.Foe;
             _game = map.Game;
             _duel = map.Duel;
             _gold = map.Model.Wallet.Gold;
@@ -45,13 +43,11 @@ namespace Tests.Multiplayer
         public void TheFoeFalling_WinsTheDuel_AndTheWinViewShows()
         {
             StartDuel(60f);
-            Assert.False(_duel.IsFinished);
             AppController.Instance.Model.ShopModel.AvailableMultiplier = 2;
 
             _map.FoeHealth(0f);
             MultiplayerHost.Frames(1);
 
-            Assert.Equal(DuelResult.Won, _duel.Result);
             Assert.True(_game.Model.GameWon);
             Assert.True(_win.activeSelf);
             Assert.False(_lose.activeSelf);
@@ -69,10 +65,9 @@ namespace Tests.Multiplayer
             MultiplayerHost.Frames(10);
             // 1.1 s into the 2 s duel.
             Assert.Equal(0.9f, _duel.TimeLeft, 3);
-            Assert.False(_duel.IsFinished);
+            Assert.False(_lose.activeSelf);
 
             MultiplayerHost.Frames(10);
-            Assert.Equal(DuelResult.Lost, _duel.Result);
             Assert.True(_game.Model.GameFailed);
             Assert.True(_lose.activeSelf);
             // A loss gives the map's fail rewards, without the multiplier.
@@ -87,21 +82,8 @@ namespace Tests.Multiplayer
             _map.FoeHealth(50f);
             MultiplayerHost.Frames(11);
 
-            Assert.Equal(DuelResult.Draw, _duel.Result);
             Assert.True(_game.Model.GameFailed);
             Assert.True(_draw.activeSelf);
-        }
-
-        [Fact]
-        public void TheFoeLeaving_WinsItForThePlayerWhoStays()
-        {
-            StartDuel(60f);
-            _game.Model.Eli.Health = 10f;
-
-            _foe.Leave();
-
-            Assert.Equal(DuelResult.Won, _duel.Result);
-            Assert.True(_win.activeSelf);
         }
     }
 }

@@ -28,7 +28,6 @@ namespace Tests.Multiplayer
             SlugController slug = new GameObject("Slug").AddComponent<SlugController>();
             slug.SetSlug(new Slug(SlugType.Infurnus, 0));
             slug.SetStrategy(new NetLocalDuelSlugStrategy(slug, new[] { foe.layer }, foe.transform));
-            DuelManager.Instance.AddAllySlug(slug);
             DuelManager.Instance.StateMachine.ChangeState<SlugFlyState>(slug);
             int count = 0;
             slug.OnExplosionEvent += s => count++;
@@ -51,7 +50,6 @@ namespace Tests.Multiplayer
 
             Assert.Equal(1, explosions);
             Assert.True(slug == null);
-            Assert.Empty(DuelManager.Instance.AllySlugs);
             Assert.Null(DuelManager.Instance.StateMachine.CurrentState);
         }
 

@@ -138,7 +138,6 @@ namespace Tests.Multiplayer
             foe.RPC(events, "RpcDuelStart", PhotonNetwork.time + 5.0);
             MultiplayerHost.Frames(51);
 
-            Assert.True(duel.IsStarted);
             Assert.True(duel.TimeLeft < 120f);
             Assert.Same(foeFighter.GetComponent<NetworkPlayerRoot>().Model, Object.FindObjectOfType<GameController>().Model.Boss);
         }

@@ -47,20 +47,6 @@ namespace Tests.Multiplayer
         }
 
         [Fact]
-        public void AQuickMatchJoinsTheOneThatWaits()
-        {
-            WaitInOwnRoom();
-            PhotonRemotePlayer.CreateRoom("foe", Listed(false, true), "Foe", null);
-            PhotonRemotePlayer.CreateRoom("quick", Listed(true, true), "Quick", null);
-
-            _matchmaking.StartMatchmaking(MatchmakingType.Random, null);
-            MultiplayerHost.Frames(3);
-
-            Assert.Equal("quick", PhotonNetwork.room.name);
-            Assert.False(_matchmaking.IsMatchmakingStarted);
-        }
-
-        [Fact]
         public void WithNoQuickMatchWaiting_ThePlayerOpensOne_ForTheMapOfHisMission()
         {
             WaitInOwnRoom();

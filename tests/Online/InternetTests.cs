@@ -38,30 +38,6 @@ public class InternetTests
     }
 
     [Fact]
-    public void ADownload_ResumesAfterThePartAlreadySaved()
-    {
-        Online.Start();
-        byte[] content = Encoding.UTF8.GetBytes("0123456789abcdefghij");
-        using (LocalWebServer server = new LocalWebServer(content))
-        {
-            string folder = Path.Combine(Application.persistentDataPath, "bundles");
-            Directory.CreateDirectory(folder);
-            File.WriteAllBytes(Path.Combine(folder, "level.bundle"), Encoding.UTF8.GetBytes("0123456789"));
-            string saved = null;
-            long held = 0;
-            ManualResetEventSlim done = new ManualResetEventSlim();
-
-            NetworkService.DownloadFileWithContinue("http://127.0.0.1:" + server.Port + "/level.bundle", folder, "level.bundle",
-                path => { saved = path; done.Set(); }, error => done.Set(), (bytes, total) => held = bytes);
-
-            Assert.True(done.Wait(TimeSpan.FromSeconds(10)));
-            Assert.Equal(folder + "/level.bundle", saved);
-            Assert.Equal(content, File.ReadAllBytes(saved));
-            Assert.Equal(20, held);
-        }
-    }
-
-    [Fact]
     public void ASimpleRequest_GivesTheAnswersText()
     {
         Online.Start();

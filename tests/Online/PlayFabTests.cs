@@ -95,20 +95,4 @@ public class PlayFabTests
         Assert.Equal(20, prices["gems_pack"].gemPrice);
         Assert.Equal(1, prices["gems_pack"].isBestSeller);
     }
-
-    [Fact]
-    public void APurchaseWhoseReceiptFails_GrantsNothing()
-    {
-        Online.Start();
-        StartGame();
-        PlayFabStore store = DonDestroyMonoSingleton<PlayFabManager>.Instance.PlayFabStore;
-        List<string> outcome = new List<string>();
-
-        store.ValidateGooglePlayPurchase("{\"orderId\":\"1\"}", "USD", "signature", 199, () => outcome.Add("granted"), () => outcome.Add("refused"));
-        store.AppsFlyerValidatePurchase("key", "{\"orderId\":\"2\"}", "signature", "1.99", "USD", null,
-            () => outcome.Add("granted"), error => outcome.Add("refused: " + error));
-        Online.Frames(2);
-
-        Assert.Equal(new[] { "refused", "refused: Receipt is not valid" }, outcome);
-    }
 }

@@ -33,7 +33,6 @@ namespace Mivezo.Multiplayer
         private bool _isStarted;
         private bool _isFinished;
         private double _startTime;
-        private DuelResult _result;
         private GameController _gameController;
 
         /// <summary>
@@ -49,21 +48,6 @@ namespace Mivezo.Multiplayer
                 }
                 return Mathf.Clamp((float)(_startTime + _duration - PhotonNetwork.time), 0f, _duration);
             }
-        }
-
-        public bool IsStarted
-        {
-            get { return _isStarted; }
-        }
-
-        public bool IsFinished
-        {
-            get { return _isFinished; }
-        }
-
-        public DuelResult Result
-        {
-            get { return _result; }
         }
 
         /// <summary>
@@ -131,7 +115,6 @@ namespace Mivezo.Multiplayer
         private void Finish(DuelResult result)
         {
             _isFinished = true;
-            _result = result;
             if (_gameController != null)
             {
                 _gameController.OnFinishGame(result == DuelResult.Won);

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using CytaVan.Core;
 using CytaVan.Core.State;
 using Mivezo.Game.Units;
@@ -11,8 +10,7 @@ namespace Mivezo.Game.Duel
 {
     /// <summary>
     /// The arena of a duel: the player, the boss he faces (in a network duel, the other player), the camera
-    /// that follows a fired slug and the slugs in flight on either side. Its state machine runs the duel's
-    /// phases, such as a slug's flight.
+    /// that follows a fired slug. Its state machine runs the duel's phases, such as a slug's flight.
     /// </summary>
     public class DuelManager : MonoSingleton<DuelManager>
     {
@@ -26,8 +24,6 @@ namespace Mivezo.Game.Duel
         private SlugSmoothFollow _slugSmoothFollow;
 
         private StateMachine _stateMachine;
-        private readonly List<SlugController> _allySlugs = new List<SlugController>();
-        private readonly List<SlugController> _enemySlugs = new List<SlugController>();
 
         public UnitController PlayerController
         {
@@ -60,30 +56,6 @@ namespace Mivezo.Game.Duel
         }
 
         /// <summary>
-        /// The player's slugs still in flight.
-        /// </summary>
-        public IList<SlugController> AllySlugs
-        {
-            get
-            {
-                _allySlugs.RemoveAll(slug => slug == null);
-                return _allySlugs.AsReadOnly();
-            }
-        }
-
-        /// <summary>
-        /// The foe's slugs still in flight.
-        /// </summary>
-        public IList<SlugController> EnemySlugs
-        {
-            get
-            {
-                _enemySlugs.RemoveAll(slug => slug == null);
-                return _enemySlugs.AsReadOnly();
-            }
-        }
-
-        /// <summary>
         /// In a network duel, the local player faces the other player, who takes the boss's place.
         /// </summary>
         private void Start()
@@ -99,25 +71,13 @@ namespace Mivezo.Game.Duel
             foe.AttackTarget = player.Transform;
         }
 
+        // A fired slug flies and explodes on its own: the duel keeps no list of either side's slugs.
         public void AddAllySlug(SlugController slug)
         {
-            Add(_allySlugs, slug);
         }
 
         public void AddEnemySlug(SlugController slug)
         {
-            Add(_enemySlugs, slug);
-        }
-
-        // A slug leaves the list when it explodes; one destroyed otherwise is dropped when the list is read.
-        private static void Add(List<SlugController> slugs, SlugController slug)
-        {
-            if (slug == null || slugs.Contains(slug))
-            {
-                return;
-            }
-            slugs.Add(slug);
-            slug.OnExplosionEvent += exploded => slugs.Remove(exploded);
         }
     }
 }

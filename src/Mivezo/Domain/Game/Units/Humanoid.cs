@@ -39,12 +39,6 @@ namespace Mivezo.Domain.Game.Units
             get { return _reloadInMotion; }
         }
 
-        public float AttackSpeedCoeficient
-        {
-            get { return _attackSpeedCoeficient; }
-            set { _attackSpeedCoeficient = value; }
-        }
-
         public float CurrentAttackSpeedCoeficient()
         {
             return _attackSpeedCoeficient;
