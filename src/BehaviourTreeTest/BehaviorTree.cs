@@ -327,9 +327,10 @@ namespace BehaviourTreeTest
 			if (tr == null)
 				return;
 
-			_playerController = tr.GetComponent<PlayerController>();
-			if (_playerController != null)
+			var playerController = tr.GetComponent<PlayerController>();
+			if (playerController != null)
 			{
+				_playerController = playerController;
 				// Only an EliController player is tracked. Any other player clears the reference
 				// and the reload state.
 				if (_playerController.GetType() != typeof(EliController))
@@ -382,9 +383,10 @@ namespace BehaviourTreeTest
 			if (tr == null)
 				return;
 
-			_playerController = tr.GetComponent<PlayerController>();
-			if (_playerController != null)
+			var playerController = tr.GetComponent<PlayerController>();
+			if (playerController != null)
 			{
+				_playerController = playerController;
 				if (_playerController.GetType() != typeof(EliController))
 				{
 					_playerController = null;
@@ -503,7 +505,7 @@ namespace BehaviourTreeTest
 					dataHolder.Value.Me.Controller.Animator.SetTrigger("OnDeath");
 					dataHolder.Value.Me.Controller.Model.Health = dataHolder.Value.Me.Controller.Model.Health;
 					mustDestroy = true;
-					var soulGo = Resources.Load("Prefabs/Game/Units/prf_FX_Soul_Up_Smoke") as GameObject;
+					var soulGo = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Game/Units/prf_FX_Soul_Up_Smoke") as GameObject);
 					soulGo.transform.position = dataHolder.Value.Me.Controller.transform.position;
 					return TaskStatus.Failure;
 
