@@ -17,8 +17,8 @@ namespace BehaviourTreeTest
         public SharedBool isTargetFinded;
 
         /// <summary>
-        /// One shared helper object per task instance, created when the field is initialised; it is
-        /// parented to the target so the point follows it.
+        /// One shared helper object per task instance, created when the field is initialised and again
+        /// if it was destroyed together with its target; it is parented to the target so the point follows it.
         /// </summary>
         private Transform _movePoint = new GameObject("~movePoint").transform;
         private UnitController _unitController;
@@ -38,11 +38,11 @@ namespace BehaviourTreeTest
 
         public override void OnStart()
         {
-            // Controller and target are cached on first start and are not refreshed if the shared
-            // values change later.
+            // The controller is cached on first start; the target is refreshed from the shared
+            // value on every start.
             if (_unitController == null)
                 _unitController = unitController.Value;
-            if (_attackTarget == null)
+            if (_attackTarget != attackTarget.Value)
                 _attackTarget = attackTarget.Value;
 
             if (isAlive.Value && isTargetFinded.Value)
@@ -69,6 +69,8 @@ namespace BehaviourTreeTest
             // equal odds.
             angle += Mathf.Sign(UnityEngine.Random.Range(-1, 1)) * 30;
             Vector3 movePoint = _attackTarget.position + Quaternion.AngleAxis(angle, Vector3.up) * Vector3.forward * _distanceForMe;
+            if (_movePoint == null)
+                _movePoint = new GameObject("~movePoint").transform;
             _movePoint.position = movePoint;
             _movePoint.parent = attackTargetController.Value.transform;
             // The local height is zeroed so the point lies on the target's plane.
@@ -95,7 +97,7 @@ namespace BehaviourTreeTest
 
                 // Success requires that in one frame the unit both moved less than one frame of
                 // run speed and turned under 5°/s, i.e. it has stopped at the point.
-                if (Vector3.Distance(_oldPos, _unitController.transform.position) < _unitController.Model.RunSpeed * Time.deltaTime)
+                else if (Vector3.Distance(_oldPos, _unitController.transform.position) < _unitController.Model.RunSpeed * Time.deltaTime)
                 {
                     if (Mathf.Abs(_oldAngle.eulerAngles.y - _unitController.transform.rotation.eulerAngles.y) < 5 * Time.deltaTime)
                     {
