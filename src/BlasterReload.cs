@@ -45,9 +45,9 @@ public class BlasterReload : BehaviorDesigner.Runtime.Tasks.Action
 
         reloadTime += Time.deltaTime;
 
-        // When the attack speed coefficient changes mid-wait, the delay is recomputed with the
+        // When a ranged attacker's speed coefficient changes mid-wait, the delay is recomputed with the
         // blaster formula, but time already waited is kept.
-        if (dataHolder.Value.Me.Attack.ReloadCoefChanged)
+        if (dataHolder.Value.Me.Attack.ReloadCoefChanged && dataHolder.Value.Me.AttackSettings.IsRangeAttacker)
         {
             unitReloadTime = (((Humanoid)dataHolder.Value.Me.Controller.Model).Blaster.FireRate + 0.02f) * ((Humanoid)dataHolder.Value.Me.Controller.Model).CurrentAttackSpeedCoeficient();
         }
