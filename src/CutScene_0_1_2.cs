@@ -528,8 +528,10 @@ public class CutScene_0_1_2 : MivezoCutScene
     private IEnumerator Find_KordSlug(float weit)
     {
         yield return new WaitForSeconds(weit);
-        Part_2.SlugKord = FindObjectOfType<SlugController>().gameObject;
+        SlugController slugKord = FindObjectOfType<SlugController>();
+        Part_2.SlugKord = slugKord != null ? slugKord.gameObject : null;
         if (Part_2.SlugKord) { Part_2.FindSlugKord = true; }
+        else { StartCoroutine(Find_KordSlug(0.5f)); }
     }
 
 	private IEnumerator MoveTarget(int index, float speed, Vector3 target, float weit = 0f)
