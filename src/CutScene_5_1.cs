@@ -197,6 +197,7 @@ public class CutScene_5_1 : MivezoCutScene
 			Objective [0].position = _eliController.transform.position;
 			Objective [1].position = _eliController.transform.position;
 
+			Scan = true;
 			StartCoroutine (_part_0 (0.11f, 0f));
 		}
         StartCoroutine(AfterStart(0.1f));
