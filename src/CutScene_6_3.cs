@@ -169,6 +169,10 @@ public class CutScene_6_3 : MivezoCutScene
                 StartCoroutine(_part_0_skip(0.5f));
                 _skip = false;
             }
+            if (_assistantController != null)
+            {
+                _assistantController.Model.AddSpeedCoeficient(this.GetType(), 1);
+            }
             part_0 = false;
         }
         if (part_1)
