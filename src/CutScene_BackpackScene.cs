@@ -1192,7 +1192,7 @@ public class CutScene_BackpackScene : MonoBehaviour
 		{
 			if (AppStore.activeSelf || Gifts.activeSelf ||
 				(!SlugPriviwe.activeSelf && Infurnus != null
-					&& !Infurnus.IsInformation))
+					&& Infurnus.IsInformation))
 			{
 				if (hand2d.GetComponent<MeshRenderer>().enabled)
 				{
