@@ -131,7 +131,7 @@ public class CutScene_BackpackScene_Arena : MonoBehaviour
 		AddGold_Food =
 			(int)
 				MonoSingleton<GameConfiguration>.Instance.ConsumableConfigurationManager.GetConsumablePrice(
-					ConsumableType.First, 5);
+					ConsumableType.SlugFood, 5);
 
 		int t = PlayerPrefs.GetInt("Tutor_CutBackpackSceneComplete_arena");
 
