@@ -88,8 +88,8 @@ public class CutScene_BackpackScene_Survival : MonoBehaviour
     void Start()
     {
         int key = 0;
-        key = PlayerPrefs.GetInt("Tutor_CutSurvivalComplete");
         key = 0;
+        key = PlayerPrefs.GetInt("Tutor_CutSurvivalComplete");
         if (key == 1)
         {
             TutorialSurvivalSceneComplete = true;
@@ -127,6 +127,10 @@ public class CutScene_BackpackScene_Survival : MonoBehaviour
                 return;
             }
         }
+
+        // A tutorial finished on an earlier visit (its key saved) picks no map either.
+        if (TutorialSurvivalSceneComplete)
+            return;
 
         // The int overload excludes the upper bound, so r is 0, 1 or 2.
         r = UnityEngine.Random.Range(0, 3);
@@ -286,12 +290,12 @@ public class CutScene_BackpackScene_Survival : MonoBehaviour
         PlayerPrefs.SetInt("Tutor_CutSurvivalComplete", 1);
         StartCoroutine(Part_Start());
 
-        for (i = 0; i < btnMission.Length; i++)
+        for (i = 0; btnMission != null && i < btnMission.Length; i++)
         {
             btnMission[i].enabled = true;
         }
 
-        for (i = 0; i < btnUIItem.Length; i++)
+        for (i = 0; btnUIItem != null && i < btnUIItem.Length; i++)
         {
             btnUIItem[i].enabled = true;
         }
