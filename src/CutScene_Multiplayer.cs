@@ -329,6 +329,7 @@ public class CutScene_Multiplayer : MivezoCutScene
                     () =>
                     {
                         PlayerPrefs.SetInt("Tutor_Multiplayer", 1);
+                        Time.timeScale = 1f;
                         SceneLoader.LoadFromPrev<MultiplayerSceneController>(true);
                     },
                     null,
