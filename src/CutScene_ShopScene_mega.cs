@@ -185,14 +185,12 @@ public class CutScene_ShopScene_mega : MonoBehaviour {
         if (AppController.Instance.Model.MissionSetting.Armor.Type == Mivezo.Configuration.ArmorType.Light) {
             _ArmorLiteEquip = 1;
         }
-        _ArmorLiteEquip = 1;
         for (i = 0; i < AppController.Instance.Model.ShopModel.Armors.Count; i ++) {
             if (AppController.Instance.Model.ShopModel.Armors[i].IsBought && AppController.Instance.Model.ShopModel.Armors[i].Type == Mivezo.Configuration.ArmorType.Light) {
                 _buyArmorLite = 1;
                 break;
             }
         }
-        _buyArmorLite = 1;
 
 		// The tutorial counts as finished if its own flag is 1 or if QuietLawn_2_3 is already
 		// completed. Otherwise it plays again on every visit until OnBtnStartClick stores the
