@@ -1796,14 +1796,16 @@ public class CutScene_Tutor : MivezoCutScene
                     if (!PopupConfirmShow)
                     {
                         Debug.Log("PopupConfirmShow_Slide_Show");
+                        storeHelpHidden = true;
                         Help.HideLayer();
                     }
                 }
                 else
                 {
-                    if (PopupAppStore.activeSelf && PopupConfirmShow)
+                    if (storeHelpHidden)
                     {
                         Debug.Log("PopupConfirmShow_Hide_Slede");
+                        storeHelpHidden = false;
                         Help.ShowLayer();
                     }
                 }
@@ -2036,6 +2038,7 @@ public class CutScene_Tutor : MivezoCutScene
     [HideInInspector]
     public bool MiniMapClse = false;
     float weitHand;
+    bool storeHelpHidden = false;
     int coutFireMost;
     float timer = 0.4f;
 
