@@ -139,6 +139,21 @@ namespace CytaVan.Core.Ads
         public void onRewardedVideoClosed(bool b)
         {
             AudioListener.volume = 1;
+
+            if (!b)
+            {
+                ReportRewardFail();
+            }
+        }
+
+        private void ReportRewardFail()
+        {
+            GetRewardSuccessEvent = null;
+
+            if (GetRewardFailEvent != null)
+            {
+                GetRewardFailEvent.Invoke();
+            }
         }
         public void onRewardedVideoFinished(int amount, string name)
         {
