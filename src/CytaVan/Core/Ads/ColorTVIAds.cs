@@ -33,6 +33,7 @@ namespace CytaVan.Core.Ads
         private bool _isInterstitialAdsAvailable = false;
         private bool _canShowAd = true;
         private bool _adsShowing = false;
+        private bool _rewardEarned = false;
 
         public bool CanShowAd
         {
@@ -219,12 +220,13 @@ namespace CytaVan.Core.Ads
 
 			Debug.Log("ColorTVIAds::Ad has been closed for placement: " + placementId);
 
-            // RewardFailEvent runs on every close, even after OnCurrencyEarned has already run
-            // RewardSuccessEvent. Handlers must cope with both firing for one ad.
-            if (GetRewardFailEvent != null)
+            // RewardFailEvent runs on close only when OnCurrencyEarned has not already run
+            // RewardSuccessEvent for this ad.
+            if (!_rewardEarned && GetRewardFailEvent != null)
             {
                 GetRewardFailEvent.Invoke();
             }
+            _rewardEarned = false;
 		}
 
 		//callback when ad expires
@@ -257,6 +259,8 @@ namespace CytaVan.Core.Ads
 		public void OnCurrencyEarned (ColorTvCurrency coins)
 		{
 			Debug.Log("ColorTVIAds::User has been awarded for placement " + coins.Placement + ": " + coins.Amount + " x " + coins.Type);
+
+            _rewardEarned = true;
 
             // Unlike the Appodeal adapter, the success handler is not cleared here. It runs again
             // on every later currency callback.
