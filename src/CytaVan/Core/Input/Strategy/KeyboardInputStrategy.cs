@@ -131,20 +131,20 @@ namespace CytaVan.Core.Input.Strategy {
         }
 
         /// <summary>
-        /// The += below expects the entry that DownKeys created when the key went down.
+        /// Adds to the entry that DownKeys created when the key went down, or starts one if it is missing.
         /// </summary>
         private void PressKeys() {
             if (GetKeyPress(KeyCode.UpArrow))
             {
                 Use_OnButtonPress(InputEvent.Up);
                 Use_OnMoveEvent(new Vector2(0, 1));
-                timing[KeyCode.UpArrow] += Time.deltaTime;
+                timing[KeyCode.UpArrow] = (timing.ContainsKey(KeyCode.UpArrow) ? timing[KeyCode.UpArrow] : 0f) + Time.deltaTime;
             }
             else if (GetKeyPress(KeyCode.DownArrow))
             {
                 Use_OnButtonPress(InputEvent.Down);
                 Use_OnMoveEvent(new Vector2(0, -1));
-                timing[KeyCode.DownArrow] += Time.deltaTime;
+                timing[KeyCode.DownArrow] = (timing.ContainsKey(KeyCode.DownArrow) ? timing[KeyCode.DownArrow] : 0f) + Time.deltaTime;
             }
             else if (GetKeyPress(KeyCode.LeftArrow))
             {
@@ -152,19 +152,19 @@ namespace CytaVan.Core.Input.Strategy {
                 Use_OnAccelMoveLeft();
                 Use_OnButtonPress(InputEvent.Left);
                 Use_OnMoveEvent(new Vector2(-1, 0));
-                timing[KeyCode.LeftArrow] += Time.deltaTime;
+                timing[KeyCode.LeftArrow] = (timing.ContainsKey(KeyCode.LeftArrow) ? timing[KeyCode.LeftArrow] : 0f) + Time.deltaTime;
             }
             else if (GetKeyPress(KeyCode.RightArrow))
             {
                 Use_OnAccelMoveRight();
                 Use_OnButtonPress(InputEvent.Right);
                 Use_OnMoveEvent(new Vector2(1, 0));
-                timing[KeyCode.RightArrow] += Time.deltaTime;
+                timing[KeyCode.RightArrow] = (timing.ContainsKey(KeyCode.RightArrow) ? timing[KeyCode.RightArrow] : 0f) + Time.deltaTime;
             }
             else if (GetKeyPress(KeyCode.Return))
             {
                 Use_OnButtonPress(InputEvent.Enter);
-                timing[KeyCode.Return] += Time.deltaTime;
+                timing[KeyCode.Return] = (timing.ContainsKey(KeyCode.Return) ? timing[KeyCode.Return] : 0f) + Time.deltaTime;
             }
         }
 
@@ -197,7 +197,7 @@ namespace CytaVan.Core.Input.Strategy {
             {
                 // Holding Return longer than 0.3 s, about 18 frames at 60 fps, opens the minimap
                 // instead of sending Enter up.
-                if (timing[KeyCode.Return] > 0.3f) {
+                if (timing.ContainsKey(KeyCode.Return) && timing[KeyCode.Return] > 0.3f) {
                     OnOpenMinimap();
                 } else {
                     Use_OnButtonUp(InputEvent.Enter);
