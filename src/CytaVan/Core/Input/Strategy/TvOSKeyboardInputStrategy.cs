@@ -231,7 +231,7 @@ namespace CytaVan.Core.Input.Strategy
 				} else if (x < -0.5f && y < 0.5f && y > -0.5f) {
 					swipeCharacter = true;
 					Debug.Log("TvOSKeyboardInputStrategy::onClickStart LeftButton ");
-				} else if (y > 0.5f) {
+				} else if (y > 0.5f && x >= -0.5f) {
 					swipeCharacter = true;
 					Debug.Log("TvOSKeyboardInputStrategy::onClickStart UpButton");
 				} else if (y < -0.5f) {
