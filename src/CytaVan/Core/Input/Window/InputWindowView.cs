@@ -109,7 +109,7 @@ namespace CytaVan.Core.Input.Window
         {
             // Adds elements that became active and removes those that went inactive. A removed
             // selection moves to an active neighbour, the previous one first. If neither neighbour
-            // is active, it keeps pointing at the removed node.
+            // is active, it is cleared.
             foreach (var element in _elements)
             {
                 if (element.IsActive() && !_orderedElements.Contains(element))
@@ -135,6 +135,10 @@ namespace CytaVan.Core.Input.Window
             }
             //sort after removing
             _orderedElements = new LinkedList<InputWindowElement>(_orderedElements.OrderBy(a => a.OrderID));
+            if (LastSelectedElement != null)
+            {
+                LastSelectedElement = _orderedElements.Find(LastSelectedElement.Value);
+            }
         }
 
         public LinkedListNode<InputWindowElement> GetElement(int orderId)
