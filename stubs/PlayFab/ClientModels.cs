@@ -11,6 +11,13 @@ namespace PlayFab.ClientModels
         public bool? CreateAccount;
     }
 
+    public class LoginWithGameCenterRequest
+    {
+        public string TitleId;
+        public string PlayerId;
+        public bool? CreateAccount;
+    }
+
     public class LoginResult
     {
         public string SessionTicket;

@@ -47,6 +47,11 @@ namespace PlayFab
             Answer(request, false, resultCallback, errorCallback, () => PlayFabHost.SignIn(request.AccessToken, request.CreateAccount == true));
         }
 
+        public static void LoginWithGameCenter(LoginWithGameCenterRequest request, Action<LoginResult> resultCallback, ErrorCallback errorCallback, object customData = null)
+        {
+            Answer(request, false, resultCallback, errorCallback, () => PlayFabHost.SignIn("GameCenter:" + request.PlayerId, request.CreateAccount == true));
+        }
+
         public static void GetAccountInfo(GetAccountInfoRequest request, Action<GetAccountInfoResult> resultCallback, ErrorCallback errorCallback, object customData = null)
         {
             Answer(request, true, resultCallback, errorCallback, () => new GetAccountInfoResult

@@ -51,8 +51,8 @@ namespace CytaVan.Core.PlayFab
 			}
 			else if (Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				// The iPhone path never sets googlePlusToken, so LogInToAccount only logs a
-				// warning there unless a token was stored earlier.
+				// The iPhone path signs in with the Game Center player id unless a Google token
+				// was stored earlier.
 				DonDestroyMonoSingleton<GameServiceContext>.Instance.OnPlayerAuthenticated += () =>
 				{
 					LogInToAccount();
@@ -75,6 +75,16 @@ namespace CytaVan.Core.PlayFab
 					TitleId = PlayFabSettings.TitleId
 				};
 				PlayFabClientAPI.LoginWithGoogleAccount(request, OnGoogleAccountLoginResult, OnGoogleLoginHasAccountError);
+			}
+			else if (Application.platform == RuntimePlatform.IPhonePlayer)
+			{
+				var request = new LoginWithGameCenterRequest
+				{
+					PlayerId = DonDestroyMonoSingleton<GameServiceContext>.Instance.PlayerIdentifier(),
+					CreateAccount = createAccount,
+					TitleId = PlayFabSettings.TitleId
+				};
+				PlayFabClientAPI.LoginWithGameCenter(request, OnGameCenterLoginResult, OnGameCenterLoginHasAccountError);
 			}
 			else
 			{
@@ -327,6 +337,10 @@ namespace CytaVan.Core.PlayFab
 				// before that second request can fail.
 				OnPlayFabError = null;
 			}
+			else
+			{
+				OnLoginError(error);
+			}
 		}
 		
 		public void StartGooglePlusLogin(string callBackMethod = "OnGoogleTokenReceived")
@@ -351,7 +365,7 @@ namespace CytaVan.Core.PlayFab
 			Debug.LogWarningFormat("<b><color=red>{0}</color></b>", "PlayFabLogin::OnGoogleLoginHasAccountError No account matches this Google/");
 
 			// The second attempt's failure lands here again, but OnPlayFabError is then null, so
-			// only the first warning is logged.
+			// it is reported through OnLoginFail.
 			if (OnPlayFabError != null)
 			{
 				if (Application.platform == RuntimePlatform.IPhonePlayer)
@@ -385,6 +399,10 @@ namespace CytaVan.Core.PlayFab
 				}
 
 				OnPlayFabError = null;
+			}
+			else
+			{
+				OnLoginError(error);
 			}
 		}
 
