@@ -17,8 +17,8 @@ namespace CytaVan.Core.PlayFab
 		[SerializeField]
 		private PlayFabStore _playFabStore;
 		/// <summary>
-		/// Creates the store lazily when read before Start has run; Start then makes a second store
-		/// object and replaces this reference.
+		/// Creates the store lazily when read before Start has run; Start then reuses that store
+		/// object and keeps this reference.
 		/// </summary>
 		public PlayFabStore PlayFabStore
 		{
@@ -74,7 +74,7 @@ namespace CytaVan.Core.PlayFab
 			logInGO.transform.parent = this.transform;
 			logInGO.transform.position = Vector3.zero;
 
-			GameObject storeGO = new GameObject("PlayFabStore", typeof(PlayFabStore));
+			GameObject storeGO = PlayFabStore.gameObject;
 			storeGO.transform.parent = this.transform;
 			storeGO.transform.position = Vector3.zero;
 
