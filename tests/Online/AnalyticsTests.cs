@@ -31,8 +31,8 @@ public class AnalyticsTests
             "Facebook QuietLawn_2_3 GameStatus=Play",
             "Flurry QuietLawn_2_3 GameStatus=Complete",
             "GoogleAnalytics item transactionId=order-1,name=Gold pack,sku=gold_pack,price=4.99,quantity=1,category=BuyServerSuccess,currencyCode=USD",
-            "UnityAnalytics transaction productId=order-1,amount=4.99,currency=USD",
-            "AppsFlyer af_purchase af_revenue=4,af_content_type=inApps,af_content_id=gold_pack,af_currency=USD,af_quantity=1",
+            "UnityAnalytics transaction productId=gold_pack,amount=4.99,currency=USD",
+            "AppsFlyer af_purchase af_revenue=4.99,af_content_type=inApps,af_content_id=gold_pack,af_currency=USD,af_quantity=1",
             "Facebook purchase productId=gold_pack,amount=4.99,currency=USD",
             "Flurry QuietLawn_2_3 InApp=gold_pack"
         }, Sent(from));

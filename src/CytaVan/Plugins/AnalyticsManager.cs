@@ -369,13 +369,13 @@ namespace CytaVan.Plugins{
             InAppLogParams.Add("currencyCode", currencyCode);
             // Unity Analytics receives every call, whatever the category; receipt and signature
             // are always null here.
-            UnityAnalyticsLogTransaction(transactionId, (decimal) price, currencyCode, null, null);
+            UnityAnalyticsLogTransaction(SKU, (decimal) price, currencyCode, null, null);
             // Only this category reaches AppsFlyer, Facebook and the per-level Flurry event.
             if (category == "BuyServerSuccess") {
                 //AppsFlyer Analytics
                 Dictionary<string, string> appsFlyerEventValue = new Dictionary<string, string>();
-                // The price is cast to int before formatting, so 4.99 is sent as "4".
-                appsFlyerEventValue.Add(AFInAppEvents.REVENUE, ((int) price).ToString());
+                // The price is formatted with its fractional part, so 4.99 is sent as "4.99".
+                appsFlyerEventValue.Add(AFInAppEvents.REVENUE, price.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 appsFlyerEventValue.Add(AFInAppEvents.CONTENT_TYPE, "inApps");
                 appsFlyerEventValue.Add(AFInAppEvents.CONTENT_ID, SKU);
                 appsFlyerEventValue.Add(AFInAppEvents.CURRENCY, currencyCode);
