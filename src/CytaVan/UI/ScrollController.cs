@@ -27,6 +27,9 @@ namespace CytaVan.UI
 
         private bool _touched;
 
+        //true while a smooth goto glide keeps input and the collider off
+        private bool _gliding;
+
         //switch for disable all scroll functions
         //use it, because we use unscaled time
         public bool allowInput = true;
@@ -122,6 +125,12 @@ namespace CytaVan.UI
             InputManager.Instance.OnTouchStart += OnTouchStart;
             InputManager.Instance.OnTouch += OnMove;
             InputManager.Instance.OnTouchEnd += OnTouchEnd;
+
+            //resume a glide that was interrupted by deactivation
+            if (_gliding)
+            {
+                StartCoroutine("CheckCompleteSmoothTransitionCoroutine");
+            }
         }
 
         void OnDisable()
@@ -181,16 +190,24 @@ namespace CytaVan.UI
             // Input and the collider stay off until the glide is within about 0.22 (squared 0.05)
             // of the target.
             allowInput = false;
+            _gliding = true;
             // Clearing the touch hands control of the value to Update.
             _touched = false;//end up touch if we have scroll to goto
-            _scrollArea.enabled = false;
+            if (_scrollArea != null)
+            {
+                _scrollArea.enabled = false;
+            }
 
             //wait while scroll not moved to entered value with some delta
             yield return new WaitWhile(() => (_smoothValue - _currentValue)
                 .sqrMagnitude > 0.05f);
 
             allowInput = true;
-            _scrollArea.enabled = true;
+            if (_scrollArea != null)
+            {
+                _scrollArea.enabled = true;
+            }
+            _gliding = false;
             yield break;
         }
 
