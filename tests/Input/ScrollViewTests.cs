@@ -47,14 +47,14 @@ public class ScrollViewTests
         list.Rebuild();
         LevelRow[] rows = list.GetComponentsInChildren<LevelRow>();
 
-        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, rows.Select(r => r.Level));
-        Assert.Equal(new[] { 0f, -0.25f, -0.5f, -0.75f, -1f, -1.25f }, rows.Select(r => r.transform.position.y));
+        Assert.Equal(new[] { 0, 1, 2, 3, 4 }, rows.Select(r => r.Level));
+        Assert.Equal(new[] { 0f, -0.25f, -0.5f, -0.75f, -1f }, rows.Select(r => r.transform.position.y));
 
         list.SetCurrentItem(7);
         list.Rebuild();
         Scene.Frames(2);
 
-        Assert.Equal(new[] { 7, 8, 9 }, rows.Where(r => r.gameObject.activeSelf).Select(r => r.Level));
+        Assert.Equal(new[] { 6, 7, 8, 9 }, rows.Where(r => r.gameObject.activeSelf).Select(r => r.Level));
         Assert.Equal(0.125f, rows[0].transform.position.x);
     }
 }

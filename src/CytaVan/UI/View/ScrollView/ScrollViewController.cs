@@ -348,7 +348,10 @@ namespace CytaVan.UI.View.ScrollView
 		/// <param name="index">Index.</param>
 		public void SetCurrentItem(int index)
 		{
-			this._currentOffset = _itemHeight * index;
+			this.CurrentIndex = index;
+			this._currentOffset = 0f;
+			this.Move(_itemHeight * CurrentIndex);
+			this.Rebuild();
 		}
 		/// <summary>
 		/// 아이템 정렬
@@ -377,15 +380,11 @@ namespace CytaVan.UI.View.ScrollView
             }
 
 
-            while(_items.Count < i)
+            while(_items.Count > i)
             {
-                _items.RemoveAt(i);
+                GameObject.Destroy(_items[_items.Count - 1].gameObject);
+                _items.RemoveAt(_items.Count - 1);
             }
-
-            /// 아이템 프리팹 
-            item = GameObject.Instantiate(_itemPrefab) as GameObject;
-            item.transform.parent = this.transform;
-            _items.Add(item.GetComponent(typeof(TItem)) as TItem);
 		}
 		/// <summary>
 		/// 아이템 위치 이동
@@ -433,6 +432,10 @@ namespace CytaVan.UI.View.ScrollView
 		/// </summary>
 		void Update()
 		{
+			if (this._isPressed)
+			{
+				return;
+			}
 			// Inertia: SmoothDamp brings the force toward 0 over about 0.5 s, and each frame moves
 			// by the amount it dropped.
 			if (Mathf.Abs(_swipeForce) > 0.01f)
