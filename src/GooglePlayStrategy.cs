@@ -304,8 +304,8 @@ public class GooglePlayStrategy : MonoBehaviour, IGameService
     //Player photo
     public void LoadProfilePhotoForLocalPlayer()
     {
-        // The URL may be empty before the profile loads; the download then fails and is silently
-        // skipped.
+        // The URL may be empty before the profile loads; the download then fails and
+        // OnProfilePhotoFailed is raised.
         String photo_url = PlayGamesPlatform.Instance.GetUserImageUrl();
         String userId = PlayGamesPlatform.Instance.GetUserId();
         Debug.Log(String.Format("GooglePlayStrategy::LoadProfilePhotoForLocalPlayer for userId {0} from {1}",
@@ -433,6 +433,10 @@ public class GooglePlayStrategy : MonoBehaviour, IGameService
         // replace the saved file.
         if (IOSystem.IsFileExist(folderToSave, imageFileName))
         {
+            if (OnProfilePhotoLoaded != null)
+            {
+                OnProfilePhotoLoaded(IO.Path.Combine(folderToSave, imageFileName));
+            }
             yield break;
         }
 
@@ -440,9 +444,13 @@ public class GooglePlayStrategy : MonoBehaviour, IGameService
         WWW www = new WWW(url);
         yield return www;
 
-        // On any download error nothing is written and no event is raised.
+        // On any download error nothing is written and OnProfilePhotoFailed is raised.
         if (!String.IsNullOrEmpty(www.error))
         {
+            if (OnProfilePhotoFailed != null)
+            {
+                OnProfilePhotoFailed(www.error);
+            }
             yield break;
         }
 
@@ -454,6 +462,11 @@ public class GooglePlayStrategy : MonoBehaviour, IGameService
             // Writes to the same persistentDataPath and file name that LoadPlayerData uses for
             // ProfilePhotoPath.
             IOSystem.SaveBytes(Application.persistentDataPath, imageFileName, ref bytes, false, false);
+        }
+
+        if (OnProfilePhotoLoaded != null)
+        {
+            OnProfilePhotoLoaded(IO.Path.Combine(folderToSave, imageFileName));
         }
     }
 }
