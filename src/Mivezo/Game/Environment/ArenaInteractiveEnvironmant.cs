@@ -241,10 +241,15 @@ namespace Mivezo.Game.Environment
 				}
 			}
 
-			// With a slug type set, only that type counts. For Size, every type except Flopper
-			// counts. A rejected hit clears Eli's and the assistant's aim at this object.
+			// With a slug type set, only that type counts, and a hit with no attacker has no type.
+			// For Size, every type except Flopper counts. A rejected hit clears Eli's and the
+			// assistant's aim at this object.
 			if(slugTypeActive != SlugType.NONE)
 			{
+				if(parent == null)
+				{
+					return;
+				}
 				if(slugTypeActive == parent.slugType )
 				{
 					//Pass
