@@ -92,9 +92,11 @@ namespace Mivezo.Game.Units.Ally.Assistant
 
         private void ResetAssistant()
         {
-            // Unlike GoToHospital this does not check the configuration singleton is alive, and
-            // heals without saving.
-            healthRestoreManager.GetHealthConfiguration(_assistant.Type).Heal();
+            // Unlike GoToHospital this heals without saving.
+            var healthConfig = healthRestoreManager;
+            if (healthConfig == null || _assistant == null)
+                return;
+            healthConfig.GetHealthConfiguration(_assistant.Type).Heal();
         }
 
         void OnApplicationPause(bool pauseStatus)
