@@ -107,10 +107,13 @@ namespace Mivezo.Game.Units.Animals
                 if (Random.Range(0, 100) < Drops.dropsItem[Drops.i].roll)
                 {
                     InstantiateItem();
-                    // In Single mode the first successful roll ends the method, so the list is not
-                    // cleared.
+                    // In Single mode the first successful roll ends the method. The list is
+                    // emptied first so a later call drops nothing.
                     if (Drops.DropType == dropType.Single)
+                    {
+                        Drops.dropsItem = new dropsSetup.items[0];
                         return;
+                    }
                 }
                 Drops.i++;
                 if (Drops.i == Drops.dropsItem.Length) Drops.i = 0;
