@@ -131,10 +131,11 @@ namespace Mivezo.Game.Units.Player
 
                 if (_target != null)
                 {
-                    var slugPrefab = SpawnSlug(_slug.Type, GetShotPoint(), Quaternion.identity);
-                    // The direction is taken from ShotPoint directly, so this path needs a
-                    // ShotPoint even though GetShotPoint has a fallback.
-                    var dir = (_target.position - _controller.ShotPoint.position).normalized;
+                    var shotPoint = GetShotPoint();
+                    var slugPrefab = SpawnSlug(_slug.Type, shotPoint, Quaternion.identity);
+                    // The direction is taken from the same shot point used for the spawn,
+                    // including the fallback when there is no ShotPoint.
+                    var dir = (_target.position - shotPoint).normalized;
                     slugPrefab.transform.rotation = Quaternion.LookRotation(dir);
 
                     slugPrefab.layer = LayerMask.NameToLayer("AllySlugLayer");
