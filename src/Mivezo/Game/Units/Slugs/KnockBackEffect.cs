@@ -17,12 +17,14 @@ namespace Mivezo.Game.Units.Slugs
         private float _finishTime;
         private UnitController _controller;
         private GameObject _effect;
+        private bool _knockedDown;
 
         override protected void OnStart(object[] args)
         {
             base.OnStart(args);
 
             _controller = (UnitController)args[0];
+            _knockedDown = false;
 
             // The early returns below leave the effect running with _finishTime 0, so the first
             // Update finishes it.
@@ -58,6 +60,7 @@ namespace Mivezo.Game.Units.Slugs
             }
 
             _controller.OnFallDown();
+            _knockedDown = true;
 
             if (_effect == null)
             {
@@ -109,7 +112,7 @@ namespace Mivezo.Game.Units.Slugs
 
         override protected void OnFinish()
         {
-            if (_controller != null && !_controller.Model.IsDead())
+            if (_knockedDown && _controller != null && !_controller.Model.IsDead())
             {
                 _controller.OnStandUp();
 
