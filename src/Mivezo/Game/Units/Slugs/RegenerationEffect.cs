@@ -5,7 +5,7 @@ using Mivezo.Domain.Game.Units;
 namespace Mivezo.Game.Units.Slugs
 {
     /// <summary>
-    /// Heals the model by a fixed amount on every frame until the time runs out or the model dies.
+    /// Heals the model at a fixed rate per second until the time runs out or the model dies.
     /// </summary>
     public class RegenerationEffect : UnitEffect
     {
@@ -19,8 +19,7 @@ namespace Mivezo.Game.Units.Slugs
             base.OnStart(args);
             _model = (Unit)args[0];
             _finishTime = (float)args[1] + Time.time;
-            // Named per second but added once per frame, so the healing scales with frame rate: 2
-            // at 60 fps gives 120 per second.
+            // Healing per second; Update scales it by the frame time so it does not depend on frame rate.
             _hpPerSecond = (float)args[2];
 
             if (_effect == null)
@@ -48,7 +47,7 @@ namespace Mivezo.Game.Units.Slugs
                 return;
             }
 
-            _model.Health += _hpPerSecond;
+            _model.Health += _hpPerSecond * Time.deltaTime;
         }
 
         override protected void OnFinish()
