@@ -24,6 +24,7 @@ namespace Mivezo.Multiplayer
         private NetworkConnector _connector;
         protected override void OnCreate()
         {
+			DontDestroyOnLoad(this.gameObject);
 			ConfigPhotonPrefabs();
 			PhotonNetwork.playerName = "Server";
         }
