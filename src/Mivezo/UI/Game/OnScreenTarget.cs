@@ -73,10 +73,10 @@ namespace Mivezo.UI.Game
             Vector2 normalized = Vector2.zero;
 
             // viewport to camera top right coordinates
-            screenAspect = screenSize.y/screenSize.x;
-            // View width is taken as 2 * orthographicSize, height as that times height/width, so a
-            // 1920x1080 screen with size 5 gives 10 x 5.625.
-            Vector2 viewSize = new Vector2(_cameraUI.orthographicSize * 2.0f, _cameraUI.orthographicSize * screenAspect * 2.0f);
+            screenAspect = screenSize.x/screenSize.y;
+            // View height is taken as 2 * orthographicSize, width as that times width/height, so a
+            // 1920x1080 screen with size 5 gives 17.78 x 10.
+            Vector2 viewSize = new Vector2(_cameraUI.orthographicSize * screenAspect * 2.0f, _cameraUI.orthographicSize * 2.0f);
             viewportPoint.x = viewportPoint.x / screenSize.x * viewSize.x;
             viewportPoint.y = viewportPoint.y / screenSize.y * viewSize.y;
 
