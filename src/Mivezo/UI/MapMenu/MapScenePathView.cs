@@ -122,8 +122,8 @@ namespace Mivezo.UI.MapMenu
 					path_2_2_to_2_3.GetComponent<AnimateMoveShader>().enabled		= isLevelCompleted;
 					path_2_2_to_2_3.GetComponent<MeshRenderer>().material			= isLevelCompleted ? unlockPathMaterial : defaultPathMaterial;
 
-					path_2_2_to_Arena.GetComponent<AnimateMoveShader>().enabled		= isLevelUnlocked || isLevelCompleted;
-					path_2_2_to_Arena.GetComponent<MeshRenderer>().material			=!isLevelUnlocked ? unlockArenaPathMatetial : defaultPathMaterial;
+					path_2_2_to_Arena.GetComponent<AnimateMoveShader>().enabled		= isLevelCompleted;
+					path_2_2_to_Arena.GetComponent<MeshRenderer>().material			= isLevelCompleted ? unlockArenaPathMatetial : defaultPathMaterial;
 					
 					break;
 				case "2.3":
