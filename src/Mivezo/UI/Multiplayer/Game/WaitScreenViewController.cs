@@ -17,11 +17,16 @@ namespace Mivezo.UI.Multiplayer.Game
         private double _startTime = 0;
 
         /// <summary>
-        /// Subscribes to a static event and never unsubscribes.
+        /// Subscribes to a static event and unsubscribes when destroyed.
         /// </summary>
         protected override void OnStart()
         {
             Mivezo.Multiplayer.Events.NetworkEventsDispatcher.OnDuelStartEvent += OnDuelStartEvent;
+        }
+
+        protected override void OnReleaseResource()
+        {
+            Mivezo.Multiplayer.Events.NetworkEventsDispatcher.OnDuelStartEvent -= OnDuelStartEvent;
         }
 
         private void OnDuelStartEvent(double startTime)
