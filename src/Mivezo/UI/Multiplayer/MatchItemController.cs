@@ -48,6 +48,10 @@ namespace Mivezo.UI.Multiplayer
         private void OnPlay()
         {
             RoomInfo model = _model;
+            if (model == null)
+            {
+                return;
+            }
 
             // Reads the room's OD property as a string and throws if it is missing or not a
             // string.
