@@ -50,7 +50,7 @@ namespace Mivezo.UI.Popup
         public void ShowPopUp()
         {
             gameObject.SetActive(true);
-            _isShowPopUp = true;
+            _isShowPopUp = false;
 
             transform.DOLocalMoveY(0, 1, false).SetUpdate(true).OnComplete(
                 () =>
