@@ -88,26 +88,33 @@ namespace Mivezo.UI.Popup
 
             float stPos = 0;
 
+            foreach (var item in _specialPacksItems.Values)
+            {
+                item.gameObject.SetActive(false);
+            }
+
             foreach (var config in visibleSpecialPackConfigs)
             {
                 specialPackConfig = modelShop.GetSpecialPack(config.Id);
 
                 SpecialPackItemController spItem;
 
-                // A pack id seen before reuses its item and its old position, so only new packs
-                // advance the position.
+                // A pack id seen before reuses its item, placed at the current position; every
+                // pack advances the position.
                 if (_specialPacksItems.ContainsKey(specialPackConfig.Id))
                 {
                     Debug.LogWarning("Already have Key: " + specialPackConfig.Id);
                     spItem = _specialPacksItems[specialPackConfig.Id];
+                    spItem.gameObject.SetActive(true);
+                    spItem.transform.localPosition = new Vector3(stPos, 0f, 0f);
                 }
                 else
                 {
                     spItem = CreateNewListSpecialPacksItem(new Vector3(stPos, 0f, 0f));
                     _specialPacksItems.Add(specialPackConfig.Id, spItem);
-
-                    stPos += 7.28f;
                 }
+
+                stPos += 7.28f;
 
                 spItem.ShowItems(specialPackConfig);
             }
