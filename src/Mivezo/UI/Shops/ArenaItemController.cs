@@ -65,8 +65,8 @@ namespace Mivezo.UI.Shops
 		{
 
 			DuelSetting _duelSetting = MonoSingleton<AppController>.Instance.Model.DuelSetting;
-			// The foe is replaced only when one is already set. A null Foe is left unchanged.
-			if (_model != null && _duelSetting.Foe != null)
+			// The foe is set to this card's item whenever the card holds one.
+			if (_model != null)
 			{
 				_duelSetting.Foe = _model;
 			}
