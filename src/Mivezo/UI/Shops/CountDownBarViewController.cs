@@ -122,7 +122,7 @@ namespace Mivezo.UI.Shops
 					if (value)
 					{
 						this._transformTweener = this.transform.DOLocalMove(ShowPosition, MoveAnimationTime)
-							.OnStart(() => { gameObject.SetActive(true); });
+							.OnStart(() => { gameObject.SetActive(true); _show = true; });
 					}
 					else
 					{
