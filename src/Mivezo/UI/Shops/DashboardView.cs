@@ -786,8 +786,8 @@ namespace Mivezo.UI.Shops
         #endregion
 
         /// <summary>
-        /// Recovery has priority over Upgrade; the final SetColorScheme(Default) runs
-        /// unconditionally after those branches.
+        /// Recovery has priority over Upgrade; otherwise Default is used, and Locked when the item
+        /// is locked and not bought.
         /// </summary>
         protected void RecalculateColorScheme()
         {
@@ -801,9 +801,15 @@ namespace Mivezo.UI.Shops
                 {
                     this.SetColorScheme(DashboardColorScheme.Upgrade);
                 }
+                else
+                {
+                    this.SetColorScheme(DashboardColorScheme.Default);
+                }
             }
-
-            this.SetColorScheme(DashboardColorScheme.Default);
+            else
+            {
+                this.SetColorScheme(DashboardColorScheme.Locked);
+            }
         }
 
         /// <summary>
