@@ -146,9 +146,9 @@ public class RecommendedItemController : UIController<RecommendedItemView>
                 break;
             case ItemType.Consumable:
                 ConsumableItem c = MonoSingleton<AppController>.Instance.Model.ShopModel.GetConsumable((ConsumableType)_modelValue);
-                // A consumable counts as acquired only when its count is strictly above
+                // A consumable counts as acquired once its count reaches
                 // UpgradeLevel.
-                if ( c != null && c.Count > View.UpgradeLevel ) {
+                if ( c != null && c.Count >= View.UpgradeLevel ) {
                     View.UpdateViewType(AnnounceItemViewType.Acquired);
                 }
                 break;
