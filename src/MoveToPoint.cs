@@ -288,7 +288,7 @@ public class MoveToPoint : BehaviorDesigner.Runtime.Tasks.Action
         // For melee units chasing a target with a TeamController, distance is measured by a
         // raycast to the target's surface instead of its pivot, so a large target counts as in
         // reach.
-        if (isTargetFinded.Value && !isRangeAttacker.Value && enemyRoot.Value.GetComponent<Mivezo.Game.Units.Mechanisms.Spline.TeamController>() != null)
+        if (isTargetFinded.Value && !isRangeAttacker.Value && enemyRoot.Value != null && enemyRoot.Value.GetComponent<Mivezo.Game.Units.Mechanisms.Spline.TeamController>() != null)
         {
             AnimalController animalUnit = (AnimalController)unitController.Value;
             // Squared reach with 0.1 slack, compared with the squared hit distance below.
@@ -310,6 +310,7 @@ public class MoveToPoint : BehaviorDesigner.Runtime.Tasks.Action
                          ))
                     {
 
+                        DisablePathfinder();
                         return TaskStatus.Success;
                     }
                 }
