@@ -37,7 +37,7 @@ public class RetreatPoint : Conditional
             {
                 return nodeTarget.GetNextPathPoint(me.position, 20f).position;
             }
-            else
+            else if (dataHolder.Value.Me.MovementSettings.PatrolPath != null)
             {
                 return GetPointFromPatrolPoint();
             }
