@@ -28,6 +28,8 @@ public class StepBack : Action
             gameController = GameObject.FindObjectOfType<GameController>();
         }
 
+        _isTargetFinded = dataHolder.Value.Enemy.Exist;
+
         if (dataHolder.Value.Me.Controller.PathFinder == null)
             return;
 
