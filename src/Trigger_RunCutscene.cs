@@ -78,8 +78,8 @@ public class Trigger_RunCutScene : MonoBehaviour
 
     void SwitchText()
     {
-        // Ends the scene once every line has been shown; _Textindex is never reset, so a reused
-        // trigger ends at the first timer expiry.
+        // Ends the scene once every line has been shown, then resets _Textindex and the timer so a
+        // reused trigger plays the lines again.
         if(_CutSceneTextString.Length > 0 && _Textindex < _CutSceneTextString.Length)
         {
             _TimerLocal = _TimeSwitch;
@@ -89,6 +89,8 @@ public class Trigger_RunCutScene : MonoBehaviour
         else
         {
             CutSceneMode(false);
+            _Textindex = 0;
+            _TimerLocal = _TimeSwitch;
             if (b_Once)
             {
                 this.gameObject.SetActive(false);
