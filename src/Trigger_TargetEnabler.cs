@@ -36,9 +36,9 @@ public class Trigger_TargetEnabler : MonoBehaviour
                 _SwitchTargetState(false);
             }
         }
-        // Runs for any collider, not just the player, so any object entering uses up a one-shot
+        // Only the player entering uses up a one-shot
         // enter action.
-        if (b_OnEnterOnce)
+        if (b_OnEnterOnce && _Collider.tag == "Player")
         {
             b_OnEnter = false;
         }      
@@ -57,8 +57,8 @@ public class Trigger_TargetEnabler : MonoBehaviour
                 _SwitchTargetState(false);
             }
         }
-        // Same for exit: any exiting collider disables further exit actions.
-        if (b_OnExitOnce)
+        // Same for exit: only the player exiting disables further exit actions.
+        if (b_OnExitOnce && _Collider.tag == "Player")
         {
             b_OnExit = false;
         }
