@@ -25,9 +25,8 @@ public class bounce : MonoBehaviour {
         // Raised by one unit so the ray is cast above floor level.
         startPos = _transform.position + Vector3.up;
         newPoint = startPos;
-        // Only the random yaw varies between shots; the x and z of the start position are also
-        // used as Euler angles.
-        _ray = Quaternion.Euler(startPos.x, Random.Range(0f, 360f), startPos.z) * Vector3.one;
+        // Only the random yaw varies between shots; the direction stays level.
+        _ray = Quaternion.Euler(0f, Random.Range(0f, 360f), 0f) * Vector3.forward;
     }
 	
 	// Update is called once per frame
