@@ -70,9 +70,9 @@ namespace Mivezo.UI.Game
             }
             direction = direction.normalized;
 
-            // The UI camera's view: 2 * orthographicSize wide, scaled by the screen's aspect in height.
-            float halfWidth = _cameraUI.orthographicSize - _screenOffset;
-            float halfHeight = _cameraUI.orthographicSize * screenSize.y / screenSize.x - _screenOffset;
+            // The UI camera's view: 2 * orthographicSize high, scaled by the screen's aspect in width.
+            float halfWidth = _cameraUI.orthographicSize * screenSize.x / screenSize.y - _screenOffset;
+            float halfHeight = _cameraUI.orthographicSize - _screenOffset;
             float toEdge = Mathf.Min(
                 direction.x != 0f ? halfWidth / Mathf.Abs(direction.x) : float.MaxValue,
                 direction.y != 0f ? halfHeight / Mathf.Abs(direction.y) : float.MaxValue);
