@@ -63,4 +63,26 @@ public class TriggerTests
         Assert.Same(open, gate.clip);
         Assert.False(trigger.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TargetEnabler_SwitchesItsTargetsOnceForThePlayer_WhoeverEntersFirst()
+    {
+        Scene.Start();
+        GameObject gate = Scene.Object("Gate");
+        gate.SetActive(false);
+        Trigger_TargetEnabler trigger = Scene.Object("Trigger").AddComponent<Trigger_TargetEnabler>();
+        Scene.Set(trigger, "_TargetObject", new[] { gate });
+        trigger.b_OnEnter = true;
+        trigger.b_OnEnterOnce = true;
+        Scene.Frames(1);
+
+        trigger.gameObject.SendMessage("OnTriggerEnter", Scene.Collider("Enemy"));
+        Assert.False(gate.activeSelf);
+        trigger.gameObject.SendMessage("OnTriggerEnter", Scene.Collider("Player"));
+        Assert.True(gate.activeSelf);
+
+        gate.SetActive(false);
+        trigger.gameObject.SendMessage("OnTriggerEnter", Scene.Collider("Player"));
+        Assert.False(gate.activeSelf);
+    }
 }

@@ -45,9 +45,28 @@ public class EffectRulesTests
         Assert.True(ally.IsFallDown);
         Assert.False(ally.enabled);
         Assert.False(ally.PathFinder.enabled);
-        Scene.Frames(11);
+        // A second knock-back while he is down leaves him down for the first one's time.
+        Scene.Frames(2);
+        MonoCommand.ExecuteOn<KnockBackEffect>(ally.gameObject, ally, 1f, 1f, null);
+        Scene.Frames(2);
+        Assert.True(ally.IsFallDown);
+        Scene.Frames(7);
         Assert.False(ally.IsFallDown);
         Assert.True(ally.enabled);
+    }
+
+    [Fact]
+    public void Regeneration_HealsItsRateEachSecond()
+    {
+        Scene.Start();
+        FollowerController ally = CombatScene.Ally<FollowerController>("Pronto", Vector3.zero, AllyType.Pronto);
+        Scene.Frames(1);
+        ally.Model.Health = ally.Model.MaxHealth - 50f;
+        float before = ally.Model.Health;
+
+        MonoCommand.ExecuteOn<RegenerationEffect>(ally.gameObject, ally.Model, 5f, 3f, null);
+        Scene.Frames(10);
+        Assert.InRange(ally.Model.Health - before, 2.5f, 3.5f);
     }
 
     [Fact]

@@ -66,4 +66,23 @@ public class EnvironmentTests
         Assert.InRange(ally.Model.MaxHealth - ally.Model.Health, 9.9f, 10.1f);
         Assert.Null(ally.GetComponent<DamageOverTimeEffect>());
     }
+
+    [Fact]
+    public void ArenaObjectOfASlugType_TakesOnlyThatSlugsHits_NoneWithoutAnAttacker()
+    {
+        Scene.Start();
+        ArenaInteractiveEnvironmant crystal = CombatScene.Unit<ArenaInteractiveEnvironmant>("Crystal", Vector3.zero, "NeutralLayer", c =>
+        {
+            Scene.Set(c, "_health", 3f);
+            Scene.Set(c, "_layers", new string[0]);
+            c.slugTypeActive = SlugType.Geoshard;
+        });
+        Scene.Frames(1);
+
+        crystal.OnDamage(1f, null);
+        crystal.OnDamage(1f, new Attacker(typeof(Raider), null, null, SlugType.Infurnus, DamageType.Direct));
+        Assert.Equal(3f, crystal.Model.Health);
+        crystal.OnDamage(1f, new Attacker(typeof(Raider), null, null, SlugType.Geoshard, DamageType.Direct));
+        Assert.Equal(2f, crystal.Model.Health);
+    }
 }

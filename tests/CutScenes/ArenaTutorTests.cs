@@ -114,6 +114,7 @@ namespace Tests.CutScenes
         {
             string data = Path.Combine(Path.GetTempPath(), "arena-tutor-" + Guid.NewGuid().ToString("N"));
             CutScene_BackpackScene_Arena tutor = Tutor(data);
+            AppController.Instance.Model.Wallet.Gold = 0;
             tutor.gameObject.SetActive(true);
             ArenaItemController rival = Rival();
             RecommendedItemController slug = Recommended("Slug", ConsumableType.First, 0f);
@@ -130,12 +131,18 @@ namespace Tests.CutScenes
             AssertAsks(tutor, equip);
             Assert.False(tutor.BtnNext.enabled);
 
+            Assert.Null(AppController.Instance.Model.DuelSetting.Foe);
             equip.Touch();
             CutSceneWorld.Frames(1);
             AssertAsks(tutor, tutor.BtnNext);
+            Assert.Equal("BossKord", AppController.Instance.Model.DuelSetting.Foe.Type);
 
+            // An empty wallet is topped up to five medkits and five slug foods.
+            ConsumableConfigurationManager prices = GameConfiguration.Instance.ConsumableConfigurationManager;
             tutor.BtnNext.Touch();
             CutSceneWorld.Frames(10);
+            Assert.Equal((int)(prices.GetConsumablePrice(ConsumableType.Medkit, 5) + prices.GetConsumablePrice(ConsumableType.SlugFood, 5)),
+                (int)AppController.Instance.Model.Wallet.Gold);
             AssertAsks(tutor, medkit.View.CurButton(1));
             Assert.False(food.View.CurButton(1).enabled);
             Assert.False(tutor.BtnStart.enabled);

@@ -193,5 +193,23 @@ namespace Tests.CutScenes
             Assert.False(tutor.hand2dFlip.activeSelf);
             Assert.All(maps, m => Assert.True(m.CurButton(0).enabled));
         }
+   
+
+        [Fact]
+        public void SurvivalTutor_IsNotShownAgain_OnceMarkedDone()
+        {
+            StartApp();
+            PlayerPrefs.SetInt("Tutor_CutSurvivalComplete", 1);
+            List<SurvivalMapItemView> maps;
+            CutScene_BackpackScene_Survival tutor = SurvivalMenu(out maps);
+            CutSceneWorld.Frames(1);
+            tutor.gameObject.SendMessage("StartScene", maps);
+            CutSceneWorld.Frames(3);
+
+            Assert.False(tutor.hand2d.activeSelf);
+            Assert.False(tutor.hand2dFlip.activeSelf);
+            Assert.True(tutor.BtnStart.enabled);
+            Assert.All(maps, m => Assert.True(m.CurButton(0).enabled));
+        }
     }
 }

@@ -142,6 +142,51 @@ public class EnemyRulesTests
     }
 
     [Fact]
+    public void MoveToPoint_WithATargetFoundButNoEnemyRoot_ReachesItsPointAndStops()
+    {
+        EnemyScene.Start();
+        Transform point = new GameObject("Point").transform;
+        point.position = new Vector3(2f, 0f, 0f);
+        Trooper trooper = EnemyScene.Trooper(Vector3.zero, new MoveToPoint { moveType = MoveToPoint.MoveType.Run });
+        BehaviorTree tree = trooper.GetComponent<BehaviorTree>();
+        tree.SetVariable("unitController", (UnitControllerVar)trooper);
+        tree.SetVariable("canMove", new SharedBool { Value = true });
+        tree.SetVariable("isAlive", new SharedBool { Value = true });
+        tree.SetVariable("isTargetFinded", new SharedBool { Value = true });
+        tree.SetVariable("targetReachedDistance", new SharedFloat { Value = 0.26f });
+        tree.SetVariable("moveTargetType", new MoveTargetTypeSharedVariable());
+        SharedBool moving = new SharedBool();
+        tree.SetVariable("movingInProgress", moving);
+        tree.SetVariable("pointToMove", new SharedTransform { Value = point });
+
+        Scene.Frames(30);
+        Assert.True(EnemyScene.Ground(trooper.transform.position, point.position) <= 0.6f);
+        Assert.False(moving.Value);
+    }
+
+    [Fact]
+    public void StepBack_WithTheEnemyInViewFromItsStart_StepsBack_AndRetreatWithNoEnemyOrPatrolStaysPut()
+    {
+        EnemyScene.Start();
+        Trooper trooper = EnemyScene.Trooper(Vector3.zero);
+        Hero eli = EnemyScene.Hero(new Vector3(0f, 0f, 3f));
+        Scene.Frames(1);
+        BehaviorDataHolder data = EnemyScene.Data(trooper);
+        EnemyScene.See(trooper, eli);
+        new StepBackPoint { dataHolder = data }.OnStart();
+        StepBack step = new StepBack { dataHolder = data };
+        step.OnStart();
+        Assert.Equal(TaskStatus.Running, step.OnUpdate());
+        Assert.True(trooper.PathFinder.canMove);
+
+        // Cover near, but no enemy to hide from and no patrol path to fall back on.
+        EnemyScene.Lose(trooper, eli);
+        EnemyScene.Cover(new Vector3(3f, 0f, 0f), new Vector3(3f, 0f, -1f));
+        new RetreatPoint { dataHolder = data }.OnStart();
+        Assert.True(EnemyScene.Ground(data.Me.Movement.MovePoint.position, trooper.transform.position) < 0.6f);
+    }
+
+    [Fact]
     public void TreeChase_RunsToAPointBesideTheTargetAt35PercentOfTheBlastersRange_AndStopsWhenTheUnitDies()
     {
         EnemyScene.Start();

@@ -53,4 +53,19 @@ public class KeyboardInputTests
 
         Assert.Equal(new[] { "down Left", "move -1,0", "move -1,0", "up Left", "stop" }, _heard);
     }
+
+    [Fact]
+    public void TwoArrowKeysDownTogether_EachIsReleasedInTurn()
+    {
+        EngineHost.PressKey(KeyCode.UpArrow);
+        EngineHost.PressKey(KeyCode.DownArrow);
+        Scene.Frames(1);
+        EngineHost.ReleaseKey(KeyCode.UpArrow);
+        Scene.Frames(2);
+        EngineHost.ReleaseKey(KeyCode.DownArrow);
+        Scene.Frames(1);
+
+        Assert.Contains("up Up", _heard);
+        Assert.Contains("up Down", _heard);
+    }
 }

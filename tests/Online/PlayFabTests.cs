@@ -95,4 +95,15 @@ public class PlayFabTests
         Assert.Equal(20, prices["gems_pack"].gemPrice);
         Assert.Equal(1, prices["gems_pack"].isBestSeller);
     }
+
+    [Fact]
+    public void OnAnIPhone_SignsInWithTheGameCenterPlayer()
+    {
+        Online.Start();
+        EngineHost.SetPlatform(RuntimePlatform.IPhonePlayer);
+        StartGame();
+
+        Assert.Contains(PlayFabHost.Requests, r => r is LoginWithGameCenterRequest);
+        Assert.True(PlayFabClientAPI.IsClientLoggedIn());
+    }
 }
