@@ -49,11 +49,15 @@ namespace UnityEngine
             }
         }
 
+        // Keys pressed or released between the same two frames all count for the next one.
         internal static void Press(KeyCode key, bool down)
         {
+            if (_pressFrame != Time.frameCount)
+            {
+                _down.Clear();
+                _up.Clear();
+            }
             _pressFrame = Time.frameCount;
-            _down.Clear();
-            _up.Clear();
             if (down)
             {
                 _held.Add(key);
