@@ -13,7 +13,8 @@ namespace PlayFab
     {
         internal sealed class Account
         {
-            public string GoogleToken;
+            // The Google token, or "GameCenter:" and the Game Center player id, that the account signs in with.
+            public string SignInId;
             public string FacebookToken;
             public string DisplayName;
             public DateTime Created;
@@ -67,20 +68,20 @@ namespace PlayFab
             _signInError = error;
         }
 
-        internal static object SignIn(string googleToken, bool createAccount)
+        internal static object SignIn(string signInId, bool createAccount)
         {
             if (_signInError.HasValue)
             {
                 return Error(400, _signInError.Value, "Sign-in refused: " + _signInError.Value);
             }
-            Account account = _accounts.Find(a => a.GoogleToken == googleToken);
+            Account account = _accounts.Find(a => a.SignInId == signInId);
             if (account == null)
             {
                 if (!createAccount)
                 {
                     return Error(400, PlayFabErrorCode.AccountNotFound, "User not found");
                 }
-                account = new Account { GoogleToken = googleToken, Created = DateTime.UtcNow };
+                account = new Account { SignInId = signInId, Created = DateTime.UtcNow };
                 _accounts.Add(account);
             }
             _player = account;
