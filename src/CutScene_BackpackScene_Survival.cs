@@ -88,7 +88,6 @@ public class CutScene_BackpackScene_Survival : MonoBehaviour
     void Start()
     {
         int key = 0;
-        key = 0;
         key = PlayerPrefs.GetInt("Tutor_CutSurvivalComplete");
         if (key == 1)
         {

@@ -36,8 +36,7 @@ public class Trigger_TargetEnabler : MonoBehaviour
                 _SwitchTargetState(false);
             }
         }
-        // Only the player entering uses up a one-shot
-        // enter action.
+        // Only the player entering uses up a one-shot enter action.
         if (b_OnEnterOnce && _Collider.tag == "Player")
         {
             b_OnEnter = false;

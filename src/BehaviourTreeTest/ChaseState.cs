@@ -42,8 +42,7 @@ namespace BehaviourTreeTest
             // value on every start.
             if (_unitController == null)
                 _unitController = unitController.Value;
-            if (_attackTarget != attackTarget.Value)
-                _attackTarget = attackTarget.Value;
+            _attackTarget = attackTarget.Value;
 
             if (isAlive.Value && isTargetFinded.Value)
             {
