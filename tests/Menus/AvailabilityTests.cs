@@ -119,6 +119,18 @@ public class AvailabilityTests
             MenusHost.Frames(30);
             Assert.False(CheckInternetService.Instance.IsInternetAvailable);
             Assert.False(NextIsOn(view));
+
+            // Once it is back, so is Next.
+            using (LocalWebServer again = new LocalWebServer(Encoding.UTF8.GetBytes("ok")))
+            {
+                EngineHost.SetWebServer("127.0.0.1", again.Port);
+                for (int frame = 0; frame < 30 && !CheckInternetService.Instance.IsInternetAvailable; frame++)
+                {
+                    MenusHost.Frames(1);
+                }
+                Assert.True(CheckInternetService.Instance.IsInternetAvailable);
+                Assert.True(NextIsOn(view));
+            }
         }
     }
 

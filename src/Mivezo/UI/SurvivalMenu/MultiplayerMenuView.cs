@@ -133,10 +133,9 @@ namespace Mivezo.UI.SurvivalMenu
 
         private void InternetConnectionAppear()
 	    {
-	        // Update the item before clearing the flag, so this call still keeps Next off; it
-	        // comes back only on the next UpdateItem.
-	        UpdateItem();
+	        // Clear the flag before the update, so Next comes back at once when tickets remain.
             _connectionLost = false;
+	        UpdateItem();
         }
 
 		#region Methods
