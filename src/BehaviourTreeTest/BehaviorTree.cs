@@ -505,6 +505,8 @@ namespace BehaviourTreeTest
 					dataHolder.Value.Me.Controller.Animator.SetTrigger("OnDeath");
 					dataHolder.Value.Me.Controller.Model.Health = dataHolder.Value.Me.Controller.Model.Health;
 					mustDestroy = true;
+					// The death plays out before the unit is removed, as with the other units.
+					destroyTime = 0.2f;
 					var soulGo = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Game/Units/prf_FX_Soul_Up_Smoke") as GameObject);
 					soulGo.transform.position = dataHolder.Value.Me.Controller.transform.position;
 					return TaskStatus.Failure;

@@ -103,6 +103,22 @@ public class EnemyJobTests
     }
 
     [Fact]
+    public void Trooper_Killed_IsMarkedDead_AndIsGoneAfterAFifthOfASecond()
+    {
+        EnemyScene.Start();
+        Trooper trooper = EnemyScene.Trooper(Vector3.zero, new BehaviourTreeTest.IsAliveState());
+        Scene.Frames(1);
+
+        trooper.OnDamage(1000f);
+        Scene.Frames(1);
+        Assert.False(EnemyScene.Data(trooper).Me.UnitSettings.IsALive);
+        Scene.Frames(1);
+        Assert.True(trooper != null);
+        Scene.Frames(2);
+        Assert.True(trooper == null);
+    }
+
+    [Fact]
     public void Trooper_RangedWithThePlayerClose_StepsBackFacingHim()
     {
         EnemyScene.Start();
