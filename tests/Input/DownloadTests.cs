@@ -55,6 +55,36 @@ public class DownloadTests : IDisposable
     }
 
     [Fact]
+    public void AnAnswerWithNoLength_IsDownloadedWhole()
+    {
+        byte[] content = new byte[9000];
+        new System.Random(3).NextBytes(content);
+        using (LocalWebServer server = new LocalWebServer(content) { NoLength = true })
+        {
+            Download("http://127.0.0.1:" + server.Port + "/level.bundle");
+            Assert.True(_done.Task.Wait(TimeSpan.FromSeconds(20)));
+        }
+
+        Assert.Equal(content, File.ReadAllBytes(Path.Combine(_folder, "level.bundle")));
+    }
+
+    [Fact]
+    public void ADownloadBrokenOff_ReportsItsError_AndLeavesItsFileClosedWithWhatCame()
+    {
+        byte[] content = new byte[400000];
+        using (LocalWebServer server = new LocalWebServer(content) { BreakOff = true })
+        {
+            Download("http://127.0.0.1:" + server.Port + "/level.bundle");
+            Assert.Throws<AggregateException>(() => _done.Task.Wait(TimeSpan.FromSeconds(20)));
+        }
+
+        using (FileStream file = new FileStream(Path.Combine(_folder, "level.bundle"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+        {
+            Assert.True(file.Length > 0 && file.Length < content.Length);
+        }
+    }
+
+    [Fact]
     public void DownloadWithNothingAnsweringReportsItsError()
     {
         Download("http://127.0.0.1:" + Online.ClosedPort() + "/level.bundle");

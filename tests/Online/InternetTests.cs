@@ -38,6 +38,17 @@ public class InternetTests
     }
 
     [Fact]
+    public void TheUniqueId_IsMadeAfterAnHourOfPlay_AndKeptForLaterCalls()
+    {
+        Online.Start();
+        EngineHost.RunFrames(1, 3600f);
+
+        string id = NetworkService.GetUniqueID();
+        Assert.Equal(id, PlayerPrefs.GetString("ID"));
+        Assert.Equal(id, NetworkService.GetUniqueID());
+    }
+
+    [Fact]
     public void ASimpleRequest_GivesTheAnswersText()
     {
         Online.Start();

@@ -50,6 +50,11 @@ internal sealed class LocalWebServer : IDisposable
 
     public int Requests { get; private set; }
 
+    // Answers sent in chunks, with no length; answers broken off halfway.
+    public bool NoLength { get; set; }
+
+    public bool BreakOff { get; set; }
+
     // The Range header of each request, null where none was asked.
     public readonly List<string> Ranges = new List<string>();
 
@@ -85,7 +90,18 @@ internal sealed class LocalWebServer : IDisposable
                     from = int.Parse(range.Substring(6).TrimEnd('-'));
                     context.Response.StatusCode = 206;
                 }
-                context.Response.ContentLength64 = _content.Length - from;
+                context.Response.SendChunked = NoLength;
+                if (!NoLength)
+                {
+                    context.Response.ContentLength64 = _content.Length - from;
+                }
+                if (BreakOff)
+                {
+                    context.Response.OutputStream.Write(_content, from, (_content.Length - from) / 2);
+                    context.Response.OutputStream.Flush();
+                    context.Response.Abort();
+                    continue;
+                }
                 context.Response.OutputStream.Write(_content, from, _content.Length - from);
                 context.Response.Close();
             }

@@ -71,6 +71,8 @@ namespace CytaVan.Utils
         private static void DownloadFile(string urlToFile, string folderToSave, string fileName,
             Action<string> OnSuccess, Action<string> OnFail, Action<long, long> OnProgressChanged)
         {
+            FileStream fs = null;
+            HttpWebResponse response = null;
             try
             {
                 HttpWebRequest request = WebRequest.Create(urlToFile) as HttpWebRequest;
@@ -84,7 +86,6 @@ namespace CytaVan.Utils
 
 
                 int localByte = 0;
-                FileStream fs = null;
 
                 // An existing file is opened for append, so new bytes follow the ones already
                 // saved.
@@ -106,8 +107,8 @@ namespace CytaVan.Utils
                 startBytes += localByte;
 
                 // A local file at least as long as the remote one counts as complete and is
-                // returned without downloading.
-                if (fs.Length >= ContentLength)
+                // returned without downloading; with no length given, the download goes on.
+                if (ContentLength >= 0 && fs.Length >= ContentLength)
                 {
                     fs.Close();
                     Debug.Log("File " + urlToFile + " alreadyDownloaded and Saved to " + folderToSave + "/" + fileName);
@@ -124,7 +125,7 @@ namespace CytaVan.Utils
                 // saved, the server sends from byte 1000.
                 req.AddRange(localByte);
                 Stream str = null;
-                HttpWebResponse response = req.GetResponse() as HttpWebResponse;
+                response = req.GetResponse() as HttpWebResponse;
                 str = response.GetResponseStream();
                 long newContentLength = response.ContentLength;
                 Debug.Log(newContentLength + " " + localByte.ToString());
@@ -158,6 +159,18 @@ namespace CytaVan.Utils
                     OnFail(ex.ToString());
                 }
             }
+            finally
+            {
+                // A failed download keeps the bytes saved so far for the next try.
+                if (fs != null)
+                {
+                    fs.Close();
+                }
+                if (response != null)
+                {
+                    response.Close();
+                }
+            }
            
             }
 
@@ -175,7 +188,7 @@ namespace CytaVan.Utils
             // seconds appear as "FF".
             string uniqueID = Application.systemLanguage + "-" +
                 string.Format("{0:X}", Convert.ToInt32(num)) + "-" +
-                string.Format("{0:X}", Convert.ToInt32(Time.time * 1000000f)) + "-" +
+                string.Format("{0:X}", Convert.ToInt64(Time.time * 1000000f)) + "-" +
                 string.Format("{0:X}", random.Next(0x3b9aca00));
             Debug.Log("Generated Unique ID: " + uniqueID);
             if (PlayerPrefsSystem.HasKey(str))
